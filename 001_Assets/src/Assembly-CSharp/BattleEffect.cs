@@ -1,0 +1,12 @@
+public enum BattleEffect
+{
+	Start,
+	PartyDamage,
+	EnemyDamage,
+	SkillHeal,
+	SkillAction,
+	PartyHeal,
+	EnemySkillAction,
+	End,
+	Continue
+}

@@ -1,0 +1,8 @@
+public enum BuffIconType
+{
+	Attack,
+	Defence,
+	Speed,
+	Search,
+	Other
+}

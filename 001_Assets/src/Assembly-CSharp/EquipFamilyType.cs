@@ -1,0 +1,12 @@
+public enum EquipFamilyType : int
+{
+	None,
+	Sword,
+	Spear,
+	Gun,
+	Bow,
+	Staff,
+	HeavyArmor,
+	LightArmor,
+	Robe
+}

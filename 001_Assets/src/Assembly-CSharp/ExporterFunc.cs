@@ -1,0 +1,4 @@
+namespace LitJson
+{
+	internal delegate void ExporterFunc(object obj, JsonWriter writer);
+}

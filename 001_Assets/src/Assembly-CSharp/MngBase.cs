@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface MngBase
+{
+	void Start();
+
+	void Update();
+}

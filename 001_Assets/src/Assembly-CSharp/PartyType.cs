@@ -1,0 +1,5 @@
+public enum PartyType
+{
+	NormalQuest,
+	MultiQuest
+}

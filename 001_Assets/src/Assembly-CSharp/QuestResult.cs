@@ -1,0 +1,7 @@
+public enum QuestResult
+{
+	Failure,
+	Success,
+	Timeup,
+	Lose
+}

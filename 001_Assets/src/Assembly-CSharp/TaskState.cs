@@ -1,0 +1,11 @@
+namespace CielaSpike
+{
+	public enum TaskState
+	{
+		Init,
+		Running,
+		Done,
+		Cancelled,
+		Error
+	}
+}

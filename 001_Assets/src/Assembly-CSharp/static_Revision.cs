@@ -1,0 +1,4 @@
+public static class Revision
+{
+    public const int number_g = 1;
+}

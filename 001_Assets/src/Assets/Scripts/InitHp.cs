@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class InitHp : MonoBehaviour
+{
+    private void Start()
+    {
+    }
+
+    private void Init()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Assets.Scripts.Quest
+{
+    class QuestConfig
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace QuaviRex
+{
+	internal class LogEntity
+	{
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GameInfo {
+    public string app_version;
+    public int master_version;
+}

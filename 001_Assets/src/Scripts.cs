@@ -1,0 +1,47 @@
+using System;
+
+[Serializable]
+internal enum JOB_TYPE
+{
+	COMMAND = 1,
+	INJECTION,
+	IMPACT,
+	TRICTION,
+	BUNT,
+	SIX_DIS,
+}
+
+[Serializable]
+internal enum JOB_TYPE_ORDER
+{
+	INJECTION = 0,
+	IMPACT = 1,
+	TRICTION = 2,
+	BUNT = 3,
+	SIX_DIS = 4,
+	COMMAND = 5,
+}
+
+[Serializable]
+internal enum GRADE_POSITION
+{
+	STILL,
+	EQUIPMENT,
+	CHARA,
+	JOB,
+}
+
+[Serializable]
+internal enum ETC_RECORD
+{
+	CONTINUE_LZOGIN,
+	LZOGIN,
+	POINT,
+	EXP,
+	QUEST_PLAY_COUNT,
+	QUEST_MULTI_PLAY_COUNT,
+	QUEST_CONTINUE_COUNT,
+	DAMAGE_MAX,
+	DAMAGE_OVER_KILL,
+	FIRST_RECORD_TIME,
+}
