@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using DBRecord;
 using LitJson;
-using Quest;
+using static Quest;
 
 /// <summary>
 /// ゲーム内キャラクター
