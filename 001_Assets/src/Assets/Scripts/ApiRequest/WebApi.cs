@@ -82,7 +82,7 @@ public sealed class WebApi : SimpleLoader
 	public override void Start()
 	{
         base.Start();
-        socialKey_ = PlayerPrefs.GetString("socialKey");
+        socialKey_ = PlayerPrefs.GetString(PlayerPrefsUtility.PLAYRE_PREF_SOCIAL_KEY);
         if(socialKey_ == string.Empty) socialKey_ = null;
 	}
 	

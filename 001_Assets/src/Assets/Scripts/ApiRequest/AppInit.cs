@@ -1,0 +1,43 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// 起動時の接続設定。常駐オブジェクト "ConnectionManager" に付き、接続先サーバーの種類を決めて
+/// Config・セーブファイル・通信（WebApi）を初期化する。
+/// </summary>
+public class AppInit : MonoBehaviour
+{
+	public enum ServerType
+	{
+		DEV,
+		FEATURE,
+		MASTER,
+		STAGING,
+		STAGING_FEATURE,
+		RELEASE,
+		REVIEW,
+	}
+
+	// 接続先の環境変数（どのサーバー種別も同じ URL を指す）
+	private const string ENV_GAME_SERVER_URL = "GAME_SERVER_URL";
+
+	public ServerType serverType = ServerType.RELEASE;
+
+	/// <summary>
+	/// サーバー種別ごとの接続先（末尾は "/"）
+	/// </summary>
+	public static string getUrlRoot(ServerType type)
+	{
+		string url = Environment.GetEnvironmentVariable(ENV_GAME_SERVER_URL) ?? string.Empty;
+		return url.EndsWith("/") ? url : url + "/";
+	}
+
+	void Awake()
+	{
+		DontDestroyOnLoad(gameObject);
+
+		Singleton<Config>.GI().setServerType(serverType);
+		SaveFileManager.Initialize();
+		WebApi.GI().Start();
+	}
+}
