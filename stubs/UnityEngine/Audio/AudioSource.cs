@@ -1,0 +1,142 @@
+// Stand-in for the Unity engine: AudioSource and AudioListener. Nothing is heard; Play() makes isPlaying true until the
+// clip's length has passed in game time (a blank clip lasts 0 seconds; a looping clip with a length plays until stopped).
+namespace UnityEngine
+{
+	public enum AudioRolloffMode
+	{
+		Logarithmic = 0,
+		Linear = 1,
+		Custom = 2
+	}
+
+	public sealed class AudioSource : Behaviour
+	{
+		private AudioClip m_Clip;
+		private bool m_Playing;
+		private bool m_Paused;
+		private float m_StartTime;     // game time at which the clip's time 0 falls
+		private float m_PausedAt;      // clip time when paused
+		private float m_Volume = 1f;
+		private float m_Pitch = 1f;
+
+		public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
+		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
+		public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
+		public bool loop { get; set; }
+		public bool mute { get; set; }
+		public bool playOnAwake { get; set; } = true;
+		public int priority { get; set; } = 128;
+		public float panStereo { get; set; }
+		public float panLevel { get; set; } = 1f;
+		public float spatialBlend { get; set; }
+		public float pan { get; set; }
+		public float dopplerLevel { get; set; } = 1f;
+		public float minDistance { get; set; } = 1f;
+		public float maxDistance { get; set; } = 500f;
+		public AudioRolloffMode rolloffMode { get; set; }
+		public bool bypassEffects { get; set; }
+		public bool ignoreListenerVolume { get; set; }
+		public bool ignoreListenerPause { get; set; }
+
+		private float ClipLength { get { return m_Clip != null ? m_Clip.length : 0f; } }
+		private float Rate { get { return Mathf.Abs(m_Pitch) > 0f ? Mathf.Abs(m_Pitch) : 1f; } }
+
+		private void UpdateState()
+		{
+			if (!m_Playing || m_Paused) return;
+			float len = ClipLength;
+			if (loop && len > 0f) return;
+			if ((Time.time - m_StartTime) * Rate >= len) m_Playing = false;
+		}
+
+		public bool isPlaying
+		{
+			get
+			{
+				UpdateState();
+				return m_Playing && !m_Paused;
+			}
+		}
+
+		public float time
+		{
+			get
+			{
+				UpdateState();
+				if (!m_Playing) return 0f;
+				if (m_Paused) return m_PausedAt;
+				float t = (Time.time - m_StartTime) * Rate;
+				float len = ClipLength;
+				return loop && len > 0f ? t % len : Mathf.Min(t, len);
+			}
+			set
+			{
+				float t = Mathf.Clamp(value, 0f, ClipLength);
+				if (m_Paused) m_PausedAt = t;
+				else m_StartTime = Time.time - t / Rate;
+			}
+		}
+
+		public int timeSamples
+		{
+			get { return m_Clip != null ? (int)(time * m_Clip.frequency) : 0; }
+			set { if (m_Clip != null && m_Clip.frequency > 0) time = (float)value / m_Clip.frequency; }
+		}
+
+		public void Play()
+		{
+			if (m_Clip == null) return;
+			m_Playing = true;
+			m_Paused = false;
+			m_StartTime = Time.time;
+		}
+
+		public void Play(ulong delay) { PlayDelayed(delay / 44100f); }
+
+		public void PlayDelayed(float delay)
+		{
+			if (m_Clip == null) return;
+			m_Playing = true;
+			m_Paused = false;
+			m_StartTime = Time.time + delay;
+		}
+
+		public void PlayScheduled(double time) { PlayDelayed(0f); }
+
+		// One-shots overlap the source's own clip and are not reported by isPlaying.
+		public void PlayOneShot(AudioClip clip) { }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { }
+
+		public void Stop()
+		{
+			m_Playing = false;
+			m_Paused = false;
+		}
+
+		public void Pause()
+		{
+			UpdateState();
+			if (!m_Playing || m_Paused) return;
+			m_PausedAt = time;
+			m_Paused = true;
+		}
+
+		public void UnPause()
+		{
+			if (!m_Paused) return;
+			m_Paused = false;
+			m_StartTime = Time.time - m_PausedAt / Rate;
+		}
+
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
+	}
+
+	public sealed class AudioListener : Behaviour
+	{
+		private static float s_Volume = 1f;
+
+		public static float volume { get { return s_Volume; } set { s_Volume = Mathf.Clamp01(value); } }
+		public static bool pause { get; set; }
+	}
+}

@@ -1,0 +1,75 @@
+// Stand-in for the Unity engine: EventSystem, the holder of the current selection (there is no pointer input here).
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+	public class EventSystem : UIBehaviour
+	{
+		private static readonly List<EventSystem> s_Systems = new List<EventSystem>();
+		private GameObject m_CurrentSelected;
+		private bool m_SelectionGuard;
+
+		private GameObject m_FirstSelected;
+		private bool m_sendNavigationEvents = true;
+		private int m_DragThreshold = 5;
+
+		public static EventSystem current
+		{
+			get { return s_Systems.Count > 0 ? s_Systems[0] : null; }
+			set
+			{
+				int index = s_Systems.IndexOf(value);
+				if (index >= 0)
+				{
+					s_Systems.RemoveAt(index);
+					s_Systems.Insert(0, value);
+				}
+			}
+		}
+
+		public bool sendNavigationEvents { get { return m_sendNavigationEvents; } set { m_sendNavigationEvents = value; } }
+		public int pixelDragThreshold { get { return m_DragThreshold; } set { m_DragThreshold = value; } }
+		public GameObject firstSelectedGameObject { get { return m_FirstSelected; } set { m_FirstSelected = value; } }
+		public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
+		public GameObject lastSelectedGameObject { get { return null; } }
+		public bool alreadySelecting { get { return m_SelectionGuard; } }
+		public BaseInputModule currentInputModule { get { return GetComponent<BaseInputModule>(); } }
+		public bool isFocused { get { return true; } }
+
+		public void SetSelectedGameObject(GameObject selected) { SetSelectedGameObject(selected, new BaseEventData(this)); }
+
+		public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
+		{
+			if (m_SelectionGuard) return;
+			if (selected == m_CurrentSelected) return;
+			m_SelectionGuard = true;
+			ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.deselectHandler);
+			m_CurrentSelected = selected;
+			ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.selectHandler);
+			m_SelectionGuard = false;
+		}
+
+		// No pointer is ever over a UI object in a headless run.
+		public bool IsPointerOverGameObject() { return false; }
+		public bool IsPointerOverGameObject(int pointerId) { return false; }
+
+		// Nothing is hit: there is no screen.
+		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
+
+		public void UpdateModules() { }
+
+		protected override void OnEnable()
+		{
+			base.OnEnable();
+			if (!s_Systems.Contains(this)) s_Systems.Add(this);
+		}
+
+		protected override void OnDisable()
+		{
+			s_Systems.Remove(this);
+			base.OnDisable();
+		}
+
+		public override string ToString() { return "<b>Selected:</b>" + currentSelectedGameObject; }
+	}
+}

@@ -1,0 +1,24 @@
+// Stand-in for the Unity engine: UIBehaviour, the MonoBehaviour base of every UI component, with its protected lifecycle.
+namespace UnityEngine.EventSystems
+{
+	public abstract class UIBehaviour : MonoBehaviour
+	{
+		protected UIBehaviour() { }
+
+		protected virtual void Awake() { }
+		protected virtual void OnEnable() { }
+		protected virtual void Start() { }
+		protected virtual void OnDisable() { }
+		protected virtual void OnDestroy() { }
+		protected virtual void OnRectTransformDimensionsChange() { }
+		protected virtual void OnBeforeTransformParentChanged() { }
+		protected virtual void OnTransformParentChanged() { }
+		protected virtual void OnDidApplyAnimationProperties() { }
+		protected virtual void OnCanvasGroupChanged() { }
+		protected virtual void OnCanvasHierarchyChanged() { }
+
+		public virtual bool IsActive() { return isActiveAndEnabled; }
+
+		public bool IsDestroyed() { return this == null; }
+	}
+}

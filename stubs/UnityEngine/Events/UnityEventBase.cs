@@ -1,0 +1,43 @@
+// Stand-in for the Unity engine: UnityEventBase, the listener list behind every UnityEvent.
+// Listeners added at run time are called in the order added; persistent (inspector) listeners never exist here.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public enum UnityEventCallState
+	{
+		Off = 0,
+		EditorAndRuntime = 1,
+		RuntimeOnly = 2
+	}
+
+	[Serializable]
+	public abstract class UnityEventBase
+	{
+		private readonly List<Delegate> m_Calls = new List<Delegate>();
+
+		protected void AddCall(Delegate call)
+		{
+			if (call != null) m_Calls.Add(call);
+		}
+
+		protected void RemoveCall(Delegate call)
+		{
+			// Unity removes every registration of the same target and method.
+			m_Calls.RemoveAll(c => c.Equals(call));
+		}
+
+		// A copy, so listeners may add or remove listeners while being called.
+		protected Delegate[] GetCalls() { return m_Calls.ToArray(); }
+
+		public int GetPersistentEventCount() { return 0; }
+		public string GetPersistentMethodName(int index) { return string.Empty; }
+		public Object GetPersistentTarget(int index) { return null; }
+		public void SetPersistentListenerState(int index, UnityEventCallState state) { }
+
+		public void RemoveAllListeners() { m_Calls.Clear(); }
+
+		public override string ToString() { return base.ToString() + " " + GetType().FullName; }
+	}
+}

@@ -1,0 +1,145 @@
+// Stand-in for the Unity engine: Camera, a holder of its projection settings with the screen/world conversions
+// worked out from its transform (orthographic or simple perspective); nothing is rendered.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum CameraClearFlags
+	{
+		Skybox = 1,
+		Color = 2,
+		SolidColor = 2,
+		Depth = 3,
+		Nothing = 4
+	}
+
+	public sealed class Camera : Behaviour
+	{
+		private float m_OrthographicSize = 5f;
+		private float m_FieldOfView = 60f;
+		private Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
+
+		public bool orthographic { get; set; }
+		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
+		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
+		public float nearClipPlane { get; set; } = 0.3f;
+		public float farClipPlane { get; set; } = 1000f;
+		public int cullingMask { get; set; } = -1;
+		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+		public Color backgroundColor { get; set; } = new Color(0.192157f, 0.3019608f, 0.4745098f, 0f);
+		public float depth { get; set; }
+		public RenderTexture targetTexture { get; set; }
+		public bool allowHDR { get; set; }
+		public bool useOcclusionCulling { get; set; } = true;
+		public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
+
+		public Rect pixelRect
+		{
+			get { return new Rect(m_Rect.x * ScreenWidth, m_Rect.y * ScreenHeight, m_Rect.width * ScreenWidth, m_Rect.height * ScreenHeight); }
+			set { m_Rect = new Rect(value.x / ScreenWidth, value.y / ScreenHeight, value.width / ScreenWidth, value.height / ScreenHeight); }
+		}
+		public int pixelWidth { get { return (int)pixelRect.width; } }
+		public int pixelHeight { get { return (int)pixelRect.height; } }
+		public float aspect { get { Rect r = pixelRect; return r.height > 0f ? r.width / r.height : 1f; } }
+
+		private int ScreenWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
+		private int ScreenHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
+
+		// The enabled camera tagged "MainCamera", as in Unity.
+		public static Camera main
+		{
+			get
+			{
+				foreach (Camera c in FindObjectsOfType<Camera>())
+					if (c.isActiveAndEnabled && c.CompareTag("MainCamera")) return c;
+				return null;
+			}
+		}
+
+		// Only set while a camera renders, which never happens here.
+		public static Camera current { get { return null; } }
+
+		public static Camera[] allCameras
+		{
+			get
+			{
+				List<Camera> list = new List<Camera>();
+				foreach (Camera c in FindObjectsOfType<Camera>()) if (c.isActiveAndEnabled) list.Add(c);
+				list.Sort((a, b) => a.depth.CompareTo(b.depth));
+				return list.ToArray();
+			}
+		}
+
+		public static int allCamerasCount { get { return allCameras.Length; } }
+
+		// Half the view's height at distance z in front of the camera.
+		private float HalfHeightAt(float z)
+		{
+			if (orthographic) return m_OrthographicSize;
+			return (float)Math.Tan(m_FieldOfView * Mathf.Deg2Rad / 2f) * z;
+		}
+
+		public Vector3 ViewportToWorldPoint(Vector3 position)
+		{
+			float halfH = HalfHeightAt(position.z);
+			float halfW = halfH * aspect;
+			Vector3 local = new Vector3((position.x * 2f - 1f) * halfW, (position.y * 2f - 1f) * halfH, position.z);
+			return transform.position + transform.rotation * local;
+		}
+
+		public Vector3 WorldToViewportPoint(Vector3 position)
+		{
+			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+			float halfH = HalfHeightAt(local.z);
+			float halfW = halfH * aspect;
+			if (halfH == 0f || halfW == 0f) return new Vector3(0.5f, 0.5f, local.z);
+			return new Vector3(local.x / halfW / 2f + 0.5f, local.y / halfH / 2f + 0.5f, local.z);
+		}
+
+		public Vector3 ScreenToViewportPoint(Vector3 position)
+		{
+			Rect r = pixelRect;
+			return new Vector3(r.width > 0f ? (position.x - r.x) / r.width : 0f, r.height > 0f ? (position.y - r.y) / r.height : 0f, position.z);
+		}
+
+		public Vector3 ViewportToScreenPoint(Vector3 position)
+		{
+			Rect r = pixelRect;
+			return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
+		}
+
+		public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
+		public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
+
+		public Ray ViewportPointToRay(Vector3 position)
+		{
+			if (orthographic)
+			{
+				Vector3 p = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
+				return new Ray(p, transform.rotation * Vector3.forward);
+			}
+			Vector3 far = ViewportToWorldPoint(new Vector3(position.x, position.y, 1f));
+			return new Ray(transform.position, far - transform.position);
+		}
+
+		public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
+
+		public Matrix4x4 worldToCameraMatrix
+		{
+			get { return Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse; }
+		}
+
+		public Matrix4x4 projectionMatrix
+		{
+			get
+			{
+				if (orthographic) return Matrix4x4.Ortho(-m_OrthographicSize * aspect, m_OrthographicSize * aspect, -m_OrthographicSize, m_OrthographicSize, nearClipPlane, farClipPlane);
+				return Matrix4x4.Perspective(m_FieldOfView, aspect, nearClipPlane, farClipPlane);
+			}
+		}
+
+		public void Render() { }
+		public void ResetAspect() { }
+	}
+}

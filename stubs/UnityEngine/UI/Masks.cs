@@ -1,0 +1,23 @@
+// Stand-in for the Unity engine: Mask and RectMask2D, plain holders (nothing is clipped, since nothing is drawn).
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	public class Mask : UIBehaviour
+	{
+		public bool showMaskGraphic { get; set; } = true;
+		public RectTransform rectTransform { get { return transform as RectTransform; } }
+		public Graphic graphic { get { return GetComponent<Graphic>(); } }
+		public virtual bool MaskEnabled() { return IsActive() && graphic != null; }
+		public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera) { return true; }
+		public virtual Material GetModifiedMaterial(Material baseMaterial) { return baseMaterial; }
+	}
+
+	public class RectMask2D : UIBehaviour
+	{
+		public RectTransform rectTransform { get { return transform as RectTransform; } }
+		public Rect canvasRect { get { RectTransform rt = rectTransform; return rt != null ? rt.rect : new Rect(); } }
+		public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera) { return true; }
+		public virtual void PerformClipping() { }
+	}
+}

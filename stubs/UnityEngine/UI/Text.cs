@@ -1,0 +1,107 @@
+// Stand-in for the Unity engine: Text, a UI label holding its text and font settings; preferred sizes are estimated from the text.
+using System;
+
+namespace UnityEngine.UI
+{
+	public class Text : MaskableGraphic
+	{
+		private Font m_Font;
+		private int m_FontSize = 14;
+		private FontStyle m_FontStyle = FontStyle.Normal;
+		private bool m_BestFit;
+		private int m_MinSize = 10;
+		private int m_MaxSize = 40;
+		private TextAnchor m_Alignment = TextAnchor.UpperLeft;
+		private bool m_AlignByGeometry;
+		private bool m_RichText = true;
+		private HorizontalWrapMode m_HorizontalOverflow = HorizontalWrapMode.Wrap;
+		private VerticalWrapMode m_VerticalOverflow = VerticalWrapMode.Truncate;
+		private float m_LineSpacing = 1f;
+		protected string m_Text = string.Empty;
+
+		public virtual string text
+		{
+			get { return m_Text; }
+			set { m_Text = value ?? string.Empty; }
+		}
+
+		public Font font { get { return m_Font; } set { m_Font = value; } }
+		public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
+		public FontStyle fontStyle { get { return m_FontStyle; } set { m_FontStyle = value; } }
+		public bool resizeTextForBestFit { get { return m_BestFit; } set { m_BestFit = value; } }
+		public int resizeTextMinSize { get { return m_MinSize; } set { m_MinSize = value; } }
+		public int resizeTextMaxSize { get { return m_MaxSize; } set { m_MaxSize = value; } }
+		public TextAnchor alignment { get { return m_Alignment; } set { m_Alignment = value; } }
+		public bool alignByGeometry { get { return m_AlignByGeometry; } set { m_AlignByGeometry = value; } }
+		public bool supportRichText { get { return m_RichText; } set { m_RichText = value; } }
+		public HorizontalWrapMode horizontalOverflow { get { return m_HorizontalOverflow; } set { m_HorizontalOverflow = value; } }
+		public VerticalWrapMode verticalOverflow { get { return m_VerticalOverflow; } set { m_VerticalOverflow = value; } }
+		public float lineSpacing { get { return m_LineSpacing; } set { m_LineSpacing = value; } }
+		public float pixelsPerUnit { get { return 1f; } }
+
+		public override Texture mainTexture { get { return m_Font != null ? m_Font.material != null ? m_Font.material.mainTexture : null : null; } }
+
+		// Estimate: half the font size for a narrow (ASCII) character, the full size for a wide one; rich-text tags are skipped.
+		public virtual float preferredWidth
+		{
+			get
+			{
+				float widest = 0f;
+				foreach (string line in Lines()) widest = Math.Max(widest, LineWidth(line));
+				return widest;
+			}
+		}
+
+		public virtual float preferredHeight
+		{
+			get
+			{
+				string[] lines = Lines();
+				if (m_Text.Length == 0) return 0f;
+				return m_FontSize * (1f + (lines.Length - 1) * m_LineSpacing);
+			}
+		}
+
+		public virtual float minWidth { get { return 0f; } }
+		public virtual float minHeight { get { return 0f; } }
+		public virtual float flexibleWidth { get { return -1f; } }
+		public virtual float flexibleHeight { get { return -1f; } }
+
+		private string[] Lines() { return StripTags(m_Text).Split('\n'); }
+
+		private float LineWidth(string line)
+		{
+			float w = 0f;
+			foreach (char c in line) w += c < 0x80 || (c >= 0xFF61 && c <= 0xFF9F) ? m_FontSize * 0.5f : m_FontSize;
+			return w;
+		}
+
+		private string StripTags(string s)
+		{
+			if (!m_RichText || s.IndexOf('<') < 0) return s;
+			System.Text.StringBuilder sb = new System.Text.StringBuilder(s.Length);
+			int i = 0;
+			while (i < s.Length)
+			{
+				if (s[i] == '<')
+				{
+					int end = s.IndexOf('>', i);
+					if (end > i)
+					{
+						string tag = s.Substring(i + 1, end - i - 1).TrimStart('/');
+						if (tag.StartsWith("b") || tag.StartsWith("i") || tag.StartsWith("size") || tag.StartsWith("color") || tag.StartsWith("material") || tag.StartsWith("quad"))
+						{
+							i = end + 1;
+							continue;
+						}
+					}
+				}
+				sb.Append(s[i]);
+				i++;
+			}
+			return sb.ToString();
+		}
+
+		public override string ToString() { return m_Text; }
+	}
+}

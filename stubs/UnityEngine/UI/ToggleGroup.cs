@@ -1,0 +1,43 @@
+// Stand-in for the Unity engine: ToggleGroup, which keeps at most one of its toggles on.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	public class ToggleGroup : UIBehaviour
+	{
+		private bool m_AllowSwitchOff;
+		private readonly List<Toggle> m_Toggles = new List<Toggle>();
+
+		public bool allowSwitchOff { get { return m_AllowSwitchOff; } set { m_AllowSwitchOff = value; } }
+
+		public void NotifyToggleOn(Toggle toggle)
+		{
+			foreach (Toggle t in m_Toggles.ToArray())
+			{
+				if (t == toggle) continue;
+				t.isOn = false;
+			}
+		}
+
+		public void UnregisterToggle(Toggle toggle) { m_Toggles.Remove(toggle); }
+
+		public void RegisterToggle(Toggle toggle)
+		{
+			if (!m_Toggles.Contains(toggle)) m_Toggles.Add(toggle);
+		}
+
+		public bool AnyTogglesOn() { return m_Toggles.Find(x => x.isOn) != null; }
+
+		public IEnumerable<Toggle> ActiveToggles() { return m_Toggles.Where(x => x.isOn); }
+
+		public void SetAllTogglesOff()
+		{
+			bool old = m_AllowSwitchOff;
+			m_AllowSwitchOff = true;
+			foreach (Toggle t in m_Toggles.ToArray()) t.isOn = false;
+			m_AllowSwitchOff = old;
+		}
+	}
+}

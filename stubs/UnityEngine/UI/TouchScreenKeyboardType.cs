@@ -1,0 +1,18 @@
+// Stand-in for the Unity engine: TouchScreenKeyboardType, the kinds of on-screen keyboard.
+namespace UnityEngine
+{
+	public enum TouchScreenKeyboardType
+	{
+		Default = 0,
+		ASCIICapable = 1,
+		NumbersAndPunctuation = 2,
+		URL = 3,
+		NumberPad = 4,
+		PhonePad = 5,
+		NamePhonePad = 6,
+		EmailAddress = 7,
+		NintendoNetworkAccount = 8,
+		Social = 9,
+		Search = 10
+	}
+}
