@@ -1,0 +1,71 @@
+// Stand-in for the Unity engine: yield instructions for coroutines (run by EngineLoop).
+using System;
+using System.Collections;
+
+namespace UnityEngine
+{
+	public class YieldInstruction { }
+
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal EngineLoop.Routine m_Routine;
+		internal Coroutine() { }
+	}
+
+	// Waits on game time (Time.time).
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal float m_Seconds;
+		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
+	}
+
+	public sealed class WaitForEndOfFrame : YieldInstruction { }
+
+	public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+	public abstract class CustomYieldInstruction : IEnumerator
+	{
+		public abstract bool keepWaiting { get; }
+		public object Current { get { return null; } }
+		public bool MoveNext() { return keepWaiting; }
+		public virtual void Reset() { }
+	}
+
+	// Waits on real time (Time.realtimeSinceStartup).
+	public class WaitForSecondsRealtime : CustomYieldInstruction
+	{
+		float m_WaitUntil;
+		public WaitForSecondsRealtime(float time) { m_WaitUntil = Time.realtimeSinceStartup + time; }
+		public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_WaitUntil; } }
+	}
+
+	public sealed class WaitUntil : CustomYieldInstruction
+	{
+		readonly Func<bool> m_Predicate;
+		public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
+		public override bool keepWaiting { get { return !m_Predicate(); } }
+	}
+
+	public sealed class WaitWhile : CustomYieldInstruction
+	{
+		readonly Func<bool> m_Predicate;
+		public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
+		public override bool keepWaiting { get { return m_Predicate(); } }
+	}
+
+	// A coroutine that yields it waits until isDone.
+	public class AsyncOperation : YieldInstruction
+	{
+		internal bool m_IsDone = true;
+		public bool isDone { get { return m_IsDone; } }
+		public float progress { get { return m_IsDone ? 1f : 0f; } }
+		public int priority { get; set; }
+		public bool allowSceneActivation { get; set; } = true;
+	}
+
+	public class ResourceRequest : AsyncOperation
+	{
+		internal Object m_Asset;
+		public Object asset { get { return m_Asset; } }
+	}
+}

@@ -1,0 +1,162 @@
+// Stand-in for the Unity engine: placeholders for the scene and prefab content that is not in the repository.
+//
+// Rule: when the stand-in creates a scene root from the scene table, or a component is added to a placeholder
+// GameObject (by GetComponent on a placeholder, or by filling), the component's serialized fields (public
+// non-static non-readonly fields without [NonSerialized], and [SerializeField] ones, through the type
+// hierarchy) that are still null get what Unity's deserializer would give from an empty scene:
+//   string "", arrays empty, List<> empty, [Serializable] non-Unity classes/structs new (filled the same way,
+//   up to 5 nested levels), GameObject fields a placeholder child named after the field, concrete Component
+//   fields a placeholder child (named after the field) carrying that component (interfaces, abstract types,
+//   Component/Behaviour/MonoBehaviour themselves stay null). Other Unity objects (Sprite, TextAsset...) stay null.
+// Depth: the component a fill starts from is level 0; the components made for its fields (level 1) are filled
+// the same way; the components made for theirs (level 2) only get the plain values (strings, lists,
+// classes): their GameObject/Component fields stay null. A later GetComponent on a placeholder starts a new fill.
+// Placeholder children are placeholders themselves, with a RectTransform (the content is mostly UI).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	internal static class Placeholders
+	{
+		const int MaxObjectLevel = 1;   // components at level 0 and 1 get object placeholders for their fields
+		const int MaxClassDepth = 5;
+
+		internal static bool CanAdd(Type type)
+		{
+			return type != null && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface
+				&& !type.IsGenericTypeDefinition && type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour);
+		}
+
+		internal static Transform NewChild(string name, Transform parent)
+		{
+			GameObject go = new GameObject(name, parent.m_GameObject.m_IsAsset, true);
+			go.m_IsPlaceholder = true;
+			go.m_Transform.SetParent(parent, false);
+			return go.m_Transform;
+		}
+
+		// A blank asset GameObject (prefab from Resources or an AssetBundle): not in the scene, no lifecycle.
+		internal static GameObject NewPrefab(string name)
+		{
+			GameObject go = new GameObject(name, true, true);
+			go.m_IsPlaceholder = true;
+			return go;
+		}
+
+		internal static bool IsSerialized(FieldInfo f)
+		{
+			if (f.IsStatic || f.IsInitOnly || f.IsLiteral) return false;
+			if (f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
+			return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
+		}
+
+		internal static IEnumerable<FieldInfo> SerializedFields(Type type, Type stopAt)
+		{
+			for (Type t = type; t != null && t != stopAt && t != typeof(object); t = t.BaseType)
+			{
+				if (t == typeof(MonoBehaviour) || t == typeof(Behaviour) || t == typeof(Component) || t == typeof(Object)) yield break;
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (IsSerialized(f)) yield return f;
+			}
+		}
+
+		internal static void Fill(Component c, int level)
+		{
+			if (c is Transform) return;
+			FillFields(c, c.m_GameObject, level, 0);
+		}
+
+		static void FillFields(object target, GameObject owner, int level, int classDepth)
+		{
+			foreach (FieldInfo f in SerializedFields(target.GetType(), null))
+			{
+				object value;
+				try { value = f.GetValue(target); }
+				catch (Exception) { continue; }
+				if (value != null) continue;
+				object made = Make(f.FieldType, f.Name, owner, level, classDepth);
+				if (made != null)
+				{
+					try { f.SetValue(target, made); }
+					catch (Exception) { }
+				}
+			}
+			// [Serializable] structs hold their strings etc. too
+			foreach (FieldInfo f in SerializedFields(target.GetType(), null))
+			{
+				Type ft = f.FieldType;
+				if (!ft.IsValueType || ft.IsPrimitive || ft.IsEnum || classDepth >= MaxClassDepth) continue;
+				if (!ft.IsDefined(typeof(SerializableAttribute), false) || ft.Assembly == typeof(Object).Assembly || ft.Namespace == "System") continue;
+				object boxed = f.GetValue(target);
+				FillFields(boxed, owner, level, classDepth + 1);
+				try { f.SetValue(target, boxed); }
+				catch (Exception) { }
+			}
+		}
+
+		static object Make(Type t, string fieldName, GameObject owner, int level, int classDepth)
+		{
+			if (t == typeof(string)) return string.Empty;
+			if (t.IsArray) return t.GetArrayRank() == 1 ? Array.CreateInstance(t.GetElementType(), 0) : null;
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
+			if (t == typeof(GameObject))
+			{
+				if (level > MaxObjectLevel) return null;
+				return NewChild(fieldName, owner.m_Transform).m_GameObject;
+			}
+			if (typeof(Component).IsAssignableFrom(t))
+			{
+				if (level > MaxObjectLevel || !CanAdd(t)) return null;
+				Transform child = NewChild(fieldName, owner.m_Transform);
+				return child.m_GameObject.AddComponentInternal(t, true, level + 1);
+			}
+			if (typeof(Object).IsAssignableFrom(t)) return null;
+			if (t.IsClass && !t.IsAbstract && classDepth < MaxClassDepth && t.IsDefined(typeof(SerializableAttribute), false)
+				&& t.Assembly != typeof(Object).Assembly && t.Namespace != "System" && !typeof(Delegate).IsAssignableFrom(t)
+				&& !typeof(IDictionary).IsAssignableFrom(t))
+			{
+				ConstructorInfo ctor = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+				if (ctor == null) return null;
+				object o;
+				try { o = ctor.Invoke(null); }
+				catch (Exception) { return null; }
+				FillFields(o, owner, level, classDepth + 1);
+				return o;
+			}
+			return null;
+		}
+
+		// A blank asset of the requested type, named as asked: a GameObject placeholder for GameObject/Object
+		// (or a Component type, returned on such a placeholder), a blank instance otherwise.
+		internal static Object BlankAsset(Type type, string name)
+		{
+			if (type == null || type == typeof(Object) || type == typeof(GameObject)) return NewPrefab(name);
+			if (typeof(Component).IsAssignableFrom(type))
+			{
+				GameObject go = NewPrefab(name);
+				return go.FindOrAddOnPlaceholder(type);
+			}
+			if (type == typeof(TextAsset)) return new TextAsset(string.Empty) { name = name };
+			if (type.FullName == "UnityEngine.Texture")
+			{
+				Type tex2D = typeof(Object).Assembly.GetType("UnityEngine.Texture2D");
+				if (tex2D != null) type = tex2D;
+			}
+			if (type.IsAbstract || type.IsInterface) return null;
+			if (!typeof(Object).IsAssignableFrom(type)) return null;
+			try
+			{
+				Object o = (Object)Activator.CreateInstance(type, true);
+				o.name = name;
+				return o;
+			}
+			catch (Exception)
+			{
+				return null;
+			}
+		}
+	}
+}

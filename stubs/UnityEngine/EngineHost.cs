@@ -1,0 +1,103 @@
+// Stand-in for the Unity engine: EngineHost, the host's handle on the stand-in (used by the Player program
+// and the tests; not a Unity type).
+//
+// - Scenes: RegisterScene(name, root types). Application.LoadLevel/LoadLevelAdditive and
+//   SceneManager.LoadScene load at the END of the current frame (as Unity does); a load asked for between
+//   frames happens at the end of the next Frame(). Loading (not additive) destroys every root object not marked
+//   with DontDestroyOnLoad, then, for each root type, makes a GameObject named after the type, tagged
+//   "RootObject", adds the component, fills its serialized fields with placeholders (see Core/Placeholders.cs),
+//   then Awake/OnEnable run; Start runs before its first Update, in the next frame.
+// - Frame(): (1) waits (up to 10 s real time) for the WWW requests in flight, so that a request started in frame
+//   N is done in frame N+1; (2) advances Time by 1/30 s; (3) runs the main-thread queue (RunOnMainThread),
+//   Start, Update, coroutines, Invoke, LateUpdate, end-of-frame coroutines, pending Destroys, pending scene loads.
+// - RunOnMainThread(action): for background threads (e.g. the Thread Ninja stand-in): the action runs on the
+//   thread that calls Frame(), at the start of the next frame, after Time has advanced.
+// - Settings (fixed defaults, settable): ScreenWidth/ScreenHeight/ScreenDpi, DeviceUniqueIdentifier,
+//   DeviceModel, DeviceName, OperatingSystem, Platform, SystemLanguage, InternetReachability, and the Input
+//   state (Touches, MouseButtons, MousePosition, KeysHeld; nothing is pressed unless the host sets it).
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class EngineHost
+	{
+		static string s_DataPath;
+		static readonly List<string> s_ResourceRoots = new List<string>();
+
+		// Application.persistentDataPath; default Path.GetFullPath("playerdata"); created on demand.
+		// Application.temporaryCachePath is DataPath/cache.
+		public static string DataPath
+		{
+			get { return s_DataPath ?? (s_DataPath = Path.GetFullPath("playerdata")); }
+			set { s_DataPath = string.IsNullOrEmpty(value) ? null : Path.GetFullPath(value); }
+		}
+
+		// Folders that play the part of Unity's Resources folders (TextAsset files: any extension).
+		public static List<string> ResourceRoots { get { return s_ResourceRoots; } }
+
+		public static void RegisterScene(string name, params Type[] rootTypes)
+		{
+			if (!EngineLoop.s_Scenes.ContainsKey(name)) EngineLoop.s_SceneOrder.Add(name);
+			EngineLoop.s_Scenes[name] = rootTypes ?? Type.EmptyTypes;
+		}
+
+		public static void Frame() { EngineLoop.Frame(); }
+
+		public static void Frames(int n)
+		{
+			for (int i = 0; i < n; i++) EngineLoop.Frame();
+		}
+
+		// Runs frames until done() is true or maxFrames have run; returns done().
+		public static bool RunUntil(Func<bool> done, int maxFrames)
+		{
+			for (int i = 0; i < maxFrames; i++)
+			{
+				if (done()) return true;
+				EngineLoop.Frame();
+			}
+			return done();
+		}
+
+		// For tests: destroys every object at once (OnDisable/OnDestroy run), clears the scene table, time,
+		// invokes, coroutines, pending loads and destroys, the main-thread queue, the Resources and
+		// AssetBundle caches, WWW requests in flight and the PlayerPrefs cache (not the file).
+		public static void Reset()
+		{
+			EngineLoop.Reset();
+			Time.Reset();
+			PlayerPrefs.ResetCache();
+			Resources.ResetCache();
+			WWW.ResetInFlight();
+			Caching.ResetMemory();
+			Input.ResetState();
+		}
+
+		// Live root GameObjects of the scene, in creation order.
+		public static IEnumerable<GameObject> RootObjects
+		{
+			get { return new List<GameObject>(EngineLoop.RootObjects()); }
+		}
+
+		// Runs an action on the main thread at the start of the next frame (thread-safe).
+		public static void RunOnMainThread(Action action) { EngineLoop.RunOnMainThread(action); }
+
+		// ---- settings ----
+		public static int ScreenWidth = 640;
+		public static int ScreenHeight = 1136;
+		public static float ScreenDpi = 326f;
+		public static string DeviceUniqueIdentifier = "standin-0000-0000-0000-000000000001";
+		public static string DeviceModel = "StandIn Phone";
+		public static string DeviceName = "standin";
+		public static string OperatingSystem = "Android OS 7.0 / API-24 (NRD90M/0001)";
+		public static RuntimePlatform Platform = RuntimePlatform.Android;
+		public static SystemLanguage SystemLanguage = SystemLanguage.Japanese;
+		public static NetworkReachability InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		public static readonly List<Touch> Touches = new List<Touch>();
+		public static readonly HashSet<int> MouseButtons = new HashSet<int>();
+		public static Vector3 MousePosition;
+		public static readonly HashSet<KeyCode> KeysHeld = new HashSet<KeyCode>();
+	}
+}
