@@ -23,6 +23,9 @@ namespace UnityEngine
 
 		public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
 
+		// Unity 4's shortcut (the scripts still use it): the Renderer on this object.
+		public Renderer renderer { get { return m_GameObject.GetComponent<Renderer>(); } }
+
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }

@@ -101,6 +101,35 @@ namespace UnityEngine
 			return AddComponentInternal(componentType, m_IsPlaceholder, 0);
 		}
 
+		// Unity 4's AddComponent(string) (the scripts still call it): the component class of that name.
+		public Component AddComponent(string className)
+		{
+			Type type = FindComponentType(className);
+			if (type == null)
+			{
+				Debug.LogError("AddComponent asking for invalid class name '" + className + "'", this);
+				return null;
+			}
+			return AddComponent(type);
+		}
+
+		static Type FindComponentType(string className)
+		{
+			if (string.IsNullOrEmpty(className)) return null;
+			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type[] types;
+				try { types = a.GetTypes(); }
+				catch (ReflectionTypeLoadException e) { types = e.Types; }
+				foreach (Type t in types)
+					if (t != null && (t.Name == className || t.FullName == className) && typeof(Component).IsAssignableFrom(t)) return t;
+			}
+			return null;
+		}
+
+		// Unity 4's shortcut (the scripts still use it): the Renderer on this object.
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+
 		internal Component AddComponentInternal(Type type, bool fill, int fillLevel)
 		{
 			if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface)
