@@ -1,0 +1,83 @@
+using System;
+using DBRecord;
+using LitJson;
+using Xunit;
+
+// Reads and writes the game's data through the project's own records and the way WebApi, RoomData
+// and the user-table container use them.
+public class JsonDataTests
+{
+	// A user-data answer as the server sends it (numbers partly as strings, a null name), decrypted with zero
+	// padding: the trailing NULs stay at the end of the text.
+	const string UserDataAnswer =
+		"{\"trn_user_player\":[{\"id\":\"101\",\"name\":\"\\u52c7\\u8005\",\"comment\":null,\"coin\":500,\"tutorial_progress\":\"3\"," +
+		"\"player_rank\":12,\"last_login_date\":\"2017-06-28 12:00:00\"}]," +
+		"\"trn_user_chara\":[{\"id\":1,\"player_data_id\":101,\"chara_info_id\":7,\"hp\":\"120\"},{\"id\":2,\"player_data_id\":101,\"chara_info_id\":8,\"hp\":95}]," +
+		"\"trn_user_item\":[]}\0\0\0\0\0";
+
+	[Fact]
+	public void UserDataAnswerFillsTheUserTableAndADeltaUpdatesIt()
+	{
+		// WebApi.loadUserData / updateTrnUserData: the first table builds the container
+		UserTable user = JsonMapper.ToObject<UserTable>(UserDataAnswer);
+		var container = new UserTableContainer();
+		container.update(user);
+
+		Assert.Equal(101, user.trn_user_player[0].id);
+		Assert.Equal("勇者", user.trn_user_player[0].name);
+		Assert.Null(user.trn_user_player[0].comment);
+		Assert.Equal(3, user.trn_user_player[0].tutorial_progress);
+		Assert.Equal(120, container.trn_user_chara[1].hp);
+		Assert.Empty(user.trn_user_item);
+		Assert.Null(user.trn_user_equip);
+
+		// a later answer's UserTableDelta changes one chara; the table is rebuilt from the container
+		UserTable delta = JsonMapper.ToObject<UserTable>("{\"trn_user_chara\":[{\"id\":2,\"player_data_id\":101,\"chara_info_id\":8,\"hp\":130}]}");
+		container.update(delta);
+		user.update(ref container, ref delta);
+
+		Assert.Equal(2, user.trn_user_chara.Length);
+		Assert.Equal(130, Array.Find(user.trn_user_chara, c => c.id == 2).hp);
+		Assert.Equal(120, Array.Find(user.trn_user_chara, c => c.id == 1).hp);
+	}
+
+	[Fact]
+	public void UserTableSavedByWebApiLoadsBackTheSame()
+	{
+		UserTable user = JsonMapper.ToObject<UserTable>(UserDataAnswer);
+
+		// WebApi saves JsonMapper.ToJson(trnUserTable) and loadUserData reads it back
+		string saved = JsonMapper.ToJson(user);
+		UserTable loaded = JsonMapper.ToObject<UserTable>(saved);
+
+		Assert.Contains("\"name\":\"\\u52C7\\u8005\"", saved);
+		Assert.Equal(saved, JsonMapper.ToJson(loaded));
+		Assert.Equal("勇者", loaded.trn_user_player[0].name);
+		Assert.Equal(500, loaded.trn_user_player[0].coin);
+		Assert.Equal(7, loaded.trn_user_chara[0].chara_info_id);
+	}
+
+	[Fact]
+	public void RoomMemberIsReadFromTheRoomCheckAnswerAsRoomDataDoes()
+	{
+		JsonData json = JsonMapper.ToObject(
+			"{\"ErrorCode\":0,\"RoomData\":{\"room_data_id\":\"55\",\"friend\":true," +
+			"\"member_1\":{\"player_data_id\":101,\"name\":\"taro\",\"comment\":\"hi\",\"chara_info_id\":7,\"job_info_id\":2,\"chara_hp\":\"300\"}," +
+			"\"member_2\":null}}");
+
+		Assert.True(JsonData.JsonDataContainsKey(json, "RoomData"));
+		Assert.False(JsonData.JsonDataContainsKey(json, "RoomList"));
+		Assert.Equal("0", json["ErrorCode"].ToString());
+
+		JsonData room = json["RoomData"];
+		Assert.Equal(55, int.Parse(room["room_data_id"].ToString()));
+		Assert.Null(room["member_2"]);
+
+		MultiMember member = JsonMapper.ToObject<MultiMember>(room["member_1"].ToJson());
+		Assert.Equal(101, member.player_data_id);
+		Assert.Equal("taro", member.name.ToString());
+		Assert.Equal(7, (int)member.chara_info_id);
+		Assert.Equal(2, (int)member.job_info_id);
+		Assert.Equal(300, member.chara_hp);
+	}
+}
