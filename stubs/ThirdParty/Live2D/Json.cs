@@ -13,7 +13,7 @@ namespace live2d
 
 		public static Value parseFromString(string str)
 		{
-			using (JsonDocument doc = JsonDocument.Parse(str, options))
+			using (JsonDocument doc = JsonDocument.Parse(str.TrimStart('\uFEFF'), options))
 			{
 				return new Value(doc.RootElement.Clone());
 			}
