@@ -54,14 +54,13 @@ public class LAppModel
 
 	public void update()
 	{
-		if (live2DModel == null)
-		{
-			return;
-		}
-
+		// モデルが読み込まれていなくてもモーションは進める(待っている流れが止まらないように)
 		bool playing = !mainMotionManager.isFinished();
 		mainMotionManager.updateParam(live2DModel);
-		live2DModel.update();
+		if (live2DModel != null)
+		{
+			live2DModel.update();
+		}
 
 		if (playing && mainMotionManager.isFinished())
 		{
