@@ -98,7 +98,7 @@ public class AssetBundleManager {
 	/// <param name="targetId">対象数</param>
 	/// <param name="value1">通常CGかどうか。サポートキャラやアイコンかどうか</param>
 	/// <param name="value2">素材の種類 レアCG 通常CGなど</param>
-	public void loadAssetBundle( LoadAssetBundleCallback callback, AssetBundleManager.ResourceType type, int targetId, int value1 = 0, int value2 = (int)AssetBundleManager.CharacterAssetType.CHARACTER_ASSET_STAND ) {
+	public void loadAssetBundle( LoadAssetBundleCallback callback, AssetBundleManager.ResourceType type, int targetId = 0, int value1 = 0, int value2 = (int)AssetBundleManager.CharacterAssetType.CHARACTER_ASSET_STAND ) {
 		//初回ならリストを初期化
 		if (m_assetBundleData.Count == 0) {
 			AssetBundleDownloader.instance.generateAssetBundleDataList();

@@ -170,7 +170,7 @@ public class AudioManager : MonoSingleton<AudioManager>
 
 	private const string SCENE_TITLE = "Title";
 
-	private const string SCENE_RESOURCE_DOWNLOAD = "DownLoad";
+	private const string SCENE_RESOURCE_DOWNLOAD = "Download";
 
 	private const string SCENE_FIRST_RESOURCE_DOWNLOAD = "FirstDownLoad";
 
@@ -341,7 +341,7 @@ public class AudioManager : MonoSingleton<AudioManager>
 		return result;
 	}
 
-	public void PlayButtonSE(bool isPositiveButton)
+	public void PlayButtonSE(bool isPositiveButton = true)
 	{
 		string text = "se_i_002";
 		if (!isPositiveButton)
@@ -564,7 +564,7 @@ public class AudioManager : MonoSingleton<AudioManager>
 		switch (sceneName)
 		{
 		case "Title":
-		case "DownLoad":
+		case "Download":
 			text = "bgm_title";
 			break;
 		case "FirstDownLoad":

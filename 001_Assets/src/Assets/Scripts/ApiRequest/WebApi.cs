@@ -2263,4 +2263,93 @@ public sealed class WebApi : SimpleLoader
 			}, debugStatus);
 		}
     }
+
+	//==============================================================================
+	// アセットバンドルのダウンロード（AssetBundleDownloader から呼ばれる）
+	//==============================================================================
+
+	public const int A_ERROR_RESOURCE_DOWNLOAD = 200001;											//[A]リソースのダウンロード失敗
+
+	// リソース種別ごとの取得先URL（全種別がアセットの取得先を共有する。末尾は "/"）
+	public string getResourceUrl(string type)
+	{
+		return Singleton<Config>.GI().getAssetUrlRoot() + "/";
+	}
+
+	// アセットバンドルのCRCを取得する
+	// hash（DL済みの版のCRC）と同じならDL不要として0を返す。取得できなかったときもエラー表示の後に0を返す
+	public void loadBundleHash(string baseUrl, uint hash, string path, WebApiMan.callbackFuncCRC callback)
+	{
+		string versionUrl = this.getBundleUrl(baseUrl, path, ".crc");
+
+		requestCore(delegate (WWWResponse wwwResponse)
+		{
+			uint crc = 0;
+			try
+			{
+				crc = System.Convert.ToUInt32(wwwResponse.www.text);
+			}
+			catch (Exception)
+			{
+				this.showErrorDialog(WebApiUtility.getMstErrorCode(A_ERROR_RESOURCE_DOWNLOAD), () =>
+				{
+					callback(0);
+				}, versionUrl);
+				return;
+			}
+
+			callback((crc == hash) ? 0 : crc);
+		}, versionUrl, null, null, WaitOneRequestType.NoWait, null, TIMEOUT_SECOND);
+	}
+
+	// アセットバンドルをDLしてキャッシュに入れる（キャッシュにあればそれを使う）
+	// 失敗したときはエラー表示の後に null を返す
+	public void loadBundleObject(string baseUrl, uint crc, string path, WebApiMan.callbackFuncAssetBundle callback)
+	{
+		string assetUrl = this.getBundleUrl(baseUrl, path, string.Empty);
+		string cacheKey = "originalKey=" + path; // originalKeyを付加
+
+		CacheInfo info = new CacheInfo();
+		info.crc = crc;
+		info.version = 0;
+
+		requestCore(delegate (WWWResponse wwwResponse)
+		{
+			try
+			{
+				if (wwwResponse.www == null || wwwResponse.www.assetBundle == null)
+				{
+					this.showErrorDialog(WebApiUtility.getMstErrorCode(A_ERROR_RESOURCE_DOWNLOAD), () =>
+					{
+						callback(null);
+					}, assetUrl);
+					return;
+				}
+
+				// DL済みの版のCRCを覚えておく（次回のDL要否の判定に使う）
+				PlayerPrefs.SetInt(PlayerPrefsUtility.PLAYER_PREFS_BUNDLE_CRC + baseUrl + path, (int)crc);
+				callback(wwwResponse.www.assetBundle);
+			}
+			catch (Exception)
+			{
+				this.showErrorDialog(WebApiUtility.getMstErrorCode(A_ERROR_RESOURCE_DOWNLOAD), () =>
+				{
+					callback(null);
+				}, assetUrl);
+			}
+		}, assetUrl, null, info, WaitOneRequestType.NoWait, cacheKey, TIMEOUT_SECOND);
+	}
+
+	// アセットバンドルのURL（AssetLoader と同じ形：ディレクトリは小文字、ソーシャルキー付き）
+	private string getBundleUrl(string baseUrl, string path, string extension)
+	{
+		int lastSlashIndex = path.LastIndexOf("/");
+		string url = baseUrl + path.Substring(0, lastSlashIndex + 1).ToLower() + path.Substring(lastSlashIndex + 1) + extension;
+
+		if (this.socialKey != null)
+		{
+			url += "?social_key=" + this.socialKey;
+		}
+		return url;
+	}
 }

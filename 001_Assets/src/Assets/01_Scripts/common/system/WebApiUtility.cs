@@ -998,4 +998,13 @@ public static class WebApiUtility
         }
         return false;
     }
+
+    //==============================================================================
+    // アセットバンドル
+    //==============================================================================
+    /// <summary> DL済みアセットバンドルの版のCRC（キャッシュにある版の識別値）。DLしたことがなければ crc のまま </summary>
+    public static uint getBundleHashCode(string baseUrl, uint crc, string path)
+    {
+        return (uint)PlayerPrefs.GetInt(PlayerPrefsUtility.PLAYER_PREFS_BUNDLE_CRC + baseUrl + path, (int)crc);
+    }
 }

@@ -52,6 +52,8 @@ public class PlayerPrefsUtility
 
     public static readonly string PLAYER_PREFS_PURCHASE_RESTORE_ID = "PLAYER_PREFS_PURCHASE_RESTORE_ID";
 
+    public static readonly string PLAYER_PREFS_BUNDLE_CRC = "PLAYER_PREFS_BUNDLE_CRC_";                       // DL済みアセットバンドルのCRC（URLを付けたキー）
+
 
     // プロパティ
     public static string PLAYER_PREFS_UUID { get { return PRIVATE_PLAYER_PREFS_UUID + "_" + TrnUserDataUtility.getConnectionSuffix(); } }

@@ -30,7 +30,7 @@ public static class SaveFileManager
 
     public static string getSavePath(string filename)
     {
-        filename = filename.GetHashCode().ToString();
+        filename = System.Linq.Enumerable.Aggregate(filename, 0, (h, c) => unchecked(h * 31 + c)).ToString(); // Mono の string.GetHashCode と同じ値（.NET の値は実行ごとに変わる）
 
         string path = _persistentDataPath + filename + ".bytes";
 
