@@ -3,6 +3,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
+	[RequireComponent(typeof(RectTransform))]
 	public abstract class LayoutGroup : UIBehaviour
 	{
 		private RectOffset m_Padding = new RectOffset();
@@ -45,6 +46,7 @@ namespace UnityEngine.UI
 		public int constraintCount { get { return m_ConstraintCount; } set { m_ConstraintCount = Mathf.Max(1, value); } }
 	}
 
+	[RequireComponent(typeof(RectTransform))]
 	public class LayoutElement : UIBehaviour
 	{
 		public bool ignoreLayout { get; set; }
@@ -57,6 +59,7 @@ namespace UnityEngine.UI
 		public int layoutPriority { get; set; } = 1;
 	}
 
+	[RequireComponent(typeof(RectTransform))]
 	public class ContentSizeFitter : UIBehaviour
 	{
 		public enum FitMode { Unconstrained = 0, MinSize = 1, PreferredSize = 2 }

@@ -3,6 +3,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
+	[RequireComponent(typeof(RectTransform))]
 	public class Mask : UIBehaviour
 	{
 		public bool showMaskGraphic { get; set; } = true;
@@ -13,6 +14,7 @@ namespace UnityEngine.UI
 		public virtual Material GetModifiedMaterial(Material baseMaterial) { return baseMaterial; }
 	}
 
+	[RequireComponent(typeof(RectTransform))]
 	public class RectMask2D : UIBehaviour
 	{
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
