@@ -8,26 +8,26 @@ namespace UnityEngine
 	{
 		public const float FrameStep = 1f / 30f;
 
-		static float s_Time;
-		static float s_UnscaledTime;
+		static double s_Time;          // accumulated in double so that n frames give n/30 s exactly
+		static double s_UnscaledTime;
 		static float s_DeltaTime;
 		static float s_UnscaledDeltaTime;
 		static int s_FrameCount;
 		static float s_TimeScale = 1f;
 		static readonly Stopwatch s_Clock = Stopwatch.StartNew();
 
-		public static float time { get { return s_Time; } }
-		public static float unscaledTime { get { return s_UnscaledTime; } }
+		public static float time { get { return (float)s_Time; } }
+		public static float unscaledTime { get { return (float)s_UnscaledTime; } }
 		public static float deltaTime { get { return s_DeltaTime; } }
 		public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
 		public static float smoothDeltaTime { get { return s_DeltaTime; } }
-		public static float fixedTime { get { return s_Time; } }
+		public static float fixedTime { get { return (float)s_Time; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float maximumDeltaTime { get; set; } = 1f / 3f;
 		public static int frameCount { get { return s_FrameCount; } }
 		public static int renderedFrameCount { get { return s_FrameCount; } }
 		public static float realtimeSinceStartup { get { return (float)s_Clock.Elapsed.TotalSeconds; } }
-		public static float timeSinceLevelLoad { get { return s_Time - EngineLoop.s_LevelLoadTime; } }
+		public static float timeSinceLevelLoad { get { return (float)s_Time - EngineLoop.s_LevelLoadTime; } }
 		public static int captureFramerate { get; set; }
 
 		public static float timeScale
@@ -40,15 +40,15 @@ namespace UnityEngine
 		{
 			s_FrameCount++;
 			s_UnscaledDeltaTime = FrameStep;
-			s_UnscaledTime += FrameStep;
+			s_UnscaledTime += 1.0 / 30.0;
 			s_DeltaTime = FrameStep * s_TimeScale;
-			s_Time += s_DeltaTime;
+			s_Time += s_TimeScale / 30.0;
 		}
 
 		internal static void Reset()
 		{
-			s_Time = 0f;
-			s_UnscaledTime = 0f;
+			s_Time = 0;
+			s_UnscaledTime = 0;
 			s_DeltaTime = 0f;
 			s_UnscaledDeltaTime = 0f;
 			s_FrameCount = 0;
