@@ -721,7 +721,7 @@ parent		: 親オブジェクト
         }
     }
 
-    public static Type getHashtableValue<Type>(Hashtable baseHt, string[] keys = null)
+    public static Type getHashtableValue<Type>(Hashtable baseHt, params string[] keys)
     {
 
         object buff = (object)baseHt;

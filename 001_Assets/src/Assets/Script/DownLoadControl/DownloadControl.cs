@@ -100,7 +100,7 @@ public class DownloadControl : MonoBehaviour
 		SceneDirectionManager.active = false;
 		this.playInsideBarAnime();
 		this.settingLayout();
-		base.StartCoroutineAsync(this.loadLocalData());
+		this.StartCoroutineAsync(this.loadLocalData());
 	}
 
 	private void OnDestroy()

@@ -1,0 +1,77 @@
+// Part of the host (stands for the Unity player, which is not rebuilt): starts the game-server stand-in,
+// loads the Title scene headless, runs frames and takes typed commands from standard input, one a line:
+//   tick N | tree [path] | click PATH | call PATH Component.Method [arg] | type PATH TEXT | toggle PATH | scene NAME | quit
+// Settings: GAME_SERVER_URL (if set, no server stand-in is started), PLAYER_DATA (persistentDataPath, default ./playerdata).
+using System;
+using System.IO;
+using UnityEngine;
+
+namespace Player
+{
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			GameServer.Server server = null;
+			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
+			{
+				server = GameServer.Server.Start();
+				Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+			}
+			Console.WriteLine("game server: " + Environment.GetEnvironmentVariable("GAME_SERVER_URL"));
+
+			EngineHost.DataPath = Path.GetFullPath(Environment.GetEnvironmentVariable("PLAYER_DATA") ?? "playerdata");
+			string root = FindProjectRoot();
+			if (root != null)
+			{
+				foreach (string top in new[] { "001_Assets", "002_live2d" })
+				{
+					string dir = Path.Combine(root, top);
+					if (!Directory.Exists(dir)) continue;
+					foreach (string resources in Directory.GetDirectories(dir, "Resources", SearchOption.AllDirectories))
+					{
+						EngineHost.ResourceRoots.Add(resources);
+					}
+				}
+			}
+
+			SceneTable.Register();
+			Application.LoadLevel("Title");
+			EngineHost.Frame();
+
+			var commands = new Commands();
+			string line;
+			while ((line = Console.ReadLine()) != null)
+			{
+				line = line.Trim();
+				if (line.Length == 0 || line.StartsWith("#")) continue;
+				if (line == "quit") break;
+				try
+				{
+					commands.Run(line);
+				}
+				catch (Exception e)
+				{
+					while (e is System.Reflection.TargetInvocationException && e.InnerException != null) e = e.InnerException;
+					Console.WriteLine("error: " + e.Message);
+				}
+				Console.Out.Flush();
+			}
+			if (server != null) server.Dispose();
+			return 0;
+		}
+
+		// the folder that holds Assembly-CSharp.csproj, from the working directory or the program's own
+		private static string FindProjectRoot()
+		{
+			foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+			{
+				for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+				{
+					if (File.Exists(Path.Combine(dir.FullName, "Assembly-CSharp.csproj"))) return dir.FullName;
+				}
+			}
+			return null;
+		}
+	}
+}

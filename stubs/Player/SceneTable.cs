@@ -1,0 +1,40 @@
+// Part of the host (stands for the Unity player and the project's scene files, which are not here):
+// the scene table, scene name -> the root controllers that the scene would hold. A type that is not built
+// (still on the Compile Remove list) is named in a log line and left out of its scene.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Player
+{
+	public static class SceneTable
+	{
+		public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
+		{
+			{ "Title", new[] { "ControlTitle", "GameObjectLoader" } },
+			{ "Maintenance", new[] { "MaintenanceSceneController" } },
+			{ "Download", new[] { "DownloadControl", "TipsBalloonControl" } },
+			{ "Bonus", new[] { "InitBonus" } },
+			{ "Home", new[] { "HomeStartManager", "HomeQuestStateController", "HomeBannerButton", "HomeCharacterMessage", "CharacterChange", "HomeMenuBatchSetup", "HomeReternEffect", "HomeQuestTimeUpdate", "ControlTutorialInHome", "WebviewManager" } },
+		};
+
+		public static void Register()
+		{
+			foreach (var scene in Scenes)
+			{
+				var types = new List<Type>();
+				foreach (string name in scene.Value)
+				{
+					Type type = Type.GetType(name + ", Assembly-CSharp");
+					if (type == null)
+					{
+						Console.WriteLine("scene " + scene.Key + ": " + name + " is not built, left out");
+						continue;
+					}
+					types.Add(type);
+				}
+				EngineHost.RegisterScene(scene.Key, types.ToArray());
+			}
+		}
+	}
+}
