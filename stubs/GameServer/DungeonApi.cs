@@ -223,11 +223,20 @@ namespace GameServer
 			return result;
 		}
 
-		/// <summary>A value of the end parameter: by name, else by position (the order QuestMenuManager.ConnectEndDungeon builds it in).</summary>
+		private static readonly string[] EndNames =
+		{
+			"endType", "clearTime", "clearRank", "exp", "fureaiPoint", "coin", "dropItemList", "killEnemyNumList", "trapNumList",
+			"maxDamage", "maxOverkillDamage", "totalOverkillDamage",
+		};
+
+		/// <summary>
+		/// A value of the end parameter (the rs&lt;…&gt; QuestMenuManager.ConnectEndDungeon builds): by the QuestResultData
+		/// names when it carries them, else by position, in the order ConnectEndDungeon fills it.
+		/// </summary>
 		private static JsonNode EndArg(Ctx c, string name, int index)
 		{
 			JsonObject o = c.Param as JsonObject;
-			if (o != null && o.ContainsKey(name)) return o[name];
+			if (o != null && EndNames.Any(o.ContainsKey)) return o[name];
 			JsonNode[] values = o != null ? o.Select(kv => kv.Value).ToArray() : c.Param is JsonArray a ? a.ToArray() : new JsonNode[0];
 			return index < values.Length ? values[index] : null;
 		}

@@ -49,7 +49,6 @@ namespace GameServer
 		public readonly List<int> Members = new List<int>();	// player ids, the leader first
 		public bool Started;
 		public int UseNowEnd, UseExpUp, UseRareDropUp;
-		public JsonObject StartAnswer;
 	}
 
 	/// <summary>Master data, players and rooms.</summary>

@@ -156,8 +156,17 @@ namespace GameServer
 			bool crypt = requestJson.Length > 0 && !requestJson.TrimStart().StartsWith("{", StringComparison.Ordinal);
 			if (crypt)
 			{
-				// base64 whose '+' a plain form encoder left unescaped came in as ' '
-				requestJson = AesCryptGraphy.connectParameterDecryptRJ128(requestJson.Replace(' ', '+'), AesKey()).TrimEnd('\0');
+				try
+				{
+					// base64 whose '+' a plain form encoder left unescaped came in as ' '
+					requestJson = AesCryptGraphy.connectParameterDecryptRJ128(requestJson.Replace(' ', '+'), AesKey()).TrimEnd('\0');
+				}
+				catch (Exception e) when (e is FormatException || e is ArgumentException || e is System.Security.Cryptography.CryptographicException)
+				{
+					// not readable: answered (in plain text) with the connection error
+					requestJson = "";
+					crypt = false;
+				}
 			}
 
 			JsonObject answer;
