@@ -96,9 +96,10 @@ namespace UnityEngine
 			return (T)AddComponent(typeof(T));
 		}
 
+		// As in Unity: a component added by a script gets no placeholder filling (its fields stay as constructed).
 		public Component AddComponent(Type componentType)
 		{
-			return AddComponentInternal(componentType, m_IsPlaceholder, 0);
+			return AddComponentInternal(componentType, false, 0);
 		}
 
 		// Unity 4's AddComponent(string) (the scripts still call it): the component class of that name.
@@ -337,7 +338,8 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
-			if (!EngineLoop.SendMessageTo(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
+			// as Unity: inactive objects get no messages
+			if (!(activeInHierarchy && EngineLoop.SendMessageTo(this, methodName, value)) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!", this);
 		}
 

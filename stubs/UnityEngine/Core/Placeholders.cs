@@ -11,7 +11,13 @@
 // Depth: the component a fill starts from is level 0; the components made for its fields (level 1) are filled
 // the same way; the components made for theirs (level 2) only get the plain values (strings, lists,
 // classes): their GameObject/Component fields stay null. A later GetComponent on a placeholder starts a new fill.
+// The engine's own components (UI and the like) are filled by the same rule.
 // Placeholder children are placeholders themselves, with a RectTransform (the content is mostly UI).
+// On a placeholder GameObject: GetComponent<T>()/GetComponent(Type) adds a missing concrete T (filled as above),
+// GetComponentInChildren adds it on the object itself when no child has it, transform.Find(path)/FindChild makes
+// the missing path, GetChild(i) makes the missing children "Child<n>" up to i. A scene root from the scene table,
+// a Resources/AssetBundle prefab and its clones are placeholders. Objects made by scripts (new GameObject,
+// AddComponent) are not: there Unity's own behaviour holds (GetComponent may return null, Find may miss).
 using System;
 using System.Collections;
 using System.Collections.Generic;
