@@ -6,6 +6,9 @@ using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
 
+// Every test that drives EngineHost shares its global state: none run in parallel.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 // The engine stand-in's flow (scene table, placeholders, lifecycle, coroutines, Instantiate, DontDestroyOnLoad,
 // persistent files) seen through first-commit scripts. The scripts are reached by name: while a script is still
 // left out of the build (Compile Remove), its test says so in the output and checks nothing.

@@ -1,0 +1,184 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The request pipeline (WebApi over SimpleLoader, pumped each frame by AppObject) against the game-server
+// stand-in: registration and login, and the error routing of WebApi.checkErrorCode and RunRetry.
+public class RequestPipelineTests : IDisposable
+{
+	private readonly string dataPath = Path.Combine(Path.GetTempPath(), "RequestPipelineTests-" + Guid.NewGuid().ToString("N"));
+	private GameServer.Server server;
+
+	public RequestPipelineTests()
+	{
+		EngineHost.Reset();
+		EngineHost.DataPath = dataPath;
+		EngineHost.RegisterScene("Title");
+		EngineHost.RegisterScene("Download");
+		EngineHost.RegisterScene("Maintenance", typeof(MaintenanceSceneController));
+		WebApi.GI().removeUserData();
+		WebApi.GI().removeMasterData();
+	}
+
+	public void Dispose()
+	{
+		EngineHost.Reset();
+		if (server != null) server.Dispose();
+		try { Directory.Delete(dataPath, true); } catch (IOException) { }
+	}
+
+	// the Title's ConnectionManager against a server at url
+	private void Connect(string url)
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", url);
+		new GameObject("ConnectionManager", typeof(AppInit), typeof(AppObject));
+	}
+
+	private void ConnectToServer()
+	{
+		server = GameServer.Server.Start();
+		Connect(server.Url);
+	}
+
+	private void Login()
+	{
+		bool done = false;
+		WebApi.GI().player_Login(json => done = true, null);
+		Assert.True(EngineHost.RunUntil(() => done, 60), "no login answer");
+	}
+
+	private static ConnectionErrorPopup ErrorPopup()
+	{
+		return UnityEngine.Object.FindObjectOfType<ConnectionErrorPopup>();
+	}
+
+	private static void Press(ConnectionErrorPopup popup, string button)
+	{
+		popup.transform.Find(button).GetComponent<Button>().onClick.Invoke();
+		EngineHost.Frames(3);
+	}
+
+	[Fact]
+	public void LoginRegistersAPlayerOnceThenLogsInWithTheStoredKey()
+	{
+		ConnectToServer();
+		Login();
+		string socialKey = PlayerPrefs.GetString(PlayerPrefsUtility.PLAYRE_PREF_SOCIAL_KEY);
+		Assert.False(string.IsNullOrEmpty(socialKey));
+		int playerId = WebApi.GI().trnUserTable.trn_user_player[0].id;
+
+		WebApi.GI().removeUserData();
+		Login();
+		Assert.Equal(socialKey, PlayerPrefs.GetString(PlayerPrefsUtility.PLAYRE_PREF_SOCIAL_KEY));
+		Assert.Equal(playerId, WebApi.GI().trnUserTable.trn_user_player[0].id);
+	}
+
+	[Fact]
+	public void AnErrorCodeOfTheSessionCategoryShowsItsDialogThenGoesBackToTheTitle()
+	{
+		ConnectToServer();
+		bool masterLoaded = false;
+		WebApi.GI().system_GetMasterTableByVersion(() => masterLoaded = true, null);
+		Assert.True(EngineHost.RunUntil(() => masterLoaded, 60));
+		PlayerPrefs.SetString(PlayerPrefsUtility.PLAYRE_PREF_SOCIAL_KEY, "no-such-player");
+
+		WebApi.GI().player_Login(json => Assert.Fail("an error answer reached the caller"), null);
+		Assert.True(EngineHost.RunUntil(() => ErrorPopup() != null, 60));
+		ConnectionErrorPopup popup = ErrorPopup();
+		Assert.Contains("ユーザー情報が確認できませんでした", popup.transform.Find("messageText").GetComponent<Text>().text);
+
+		Application.LoadLevel("Download");
+		EngineHost.Frame();
+		Press(popup, "okButton");
+		Assert.Equal("Title", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void MaintenanceAnswersMoveToTheMaintenanceSceneAndSayWhetherItIsAnEmergency()
+	{
+		ConnectToServer();
+		server.Settings.Maintenance = WebApi.ERROR_CODE_MAINTENANCE_EMERGENCY;
+		WebApi.GI().system_getAccessUrl(() => Assert.Fail("a maintenance answer reached the caller"));
+		Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "Maintenance", 90));
+		Assert.True(MaintenanceSceneController.maintenanceEmergency);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<MaintenanceSceneController>());
+	}
+
+	[Fact]
+	public void AnOptionalAppUpdateCanBeDeclinedAndGoesOnToTheDownload()
+	{
+		ConnectToServer();
+		server.Settings.AppUpdate = WebApi.ERROR_ANY_APPLI_VERION_UP;
+		WebApi.GI().system_getAccessUrl(() => Assert.Fail("an update answer reached the caller"));
+		Assert.True(EngineHost.RunUntil(() => ErrorPopup() != null, 60));
+		Press(ErrorPopup(), "cancelButton");
+		Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "Download", 90));
+		Assert.Equal(server.Settings.UpdateUrl, Singleton<Config>.GI().getUrlStore());
+	}
+
+	[Fact]
+	public void AForcedAppUpdateOnlyLeadsToTheStoreAndBackToTheTitle()
+	{
+		ConnectToServer();
+		server.Settings.AppUpdate = WebApi.ERROR_FORCE_APPLI_VERION_UP;
+		WebApi.GI().system_getAccessUrl(() => Assert.Fail("an update answer reached the caller"));
+		Assert.True(EngineHost.RunUntil(() => ErrorPopup() != null, 60));
+		Assert.False(ErrorPopup().transform.Find("cancelButton").gameObject.activeSelf);
+		Application.LoadLevel("Download");
+		EngineHost.Frame();
+		Press(ErrorPopup(), "okButton");
+		Assert.Equal("Title", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void UnreadableAnswersAreRetriedThenTheUserDataIsDroppedAndTheTitleShown()
+	{
+		// a server that answers every request with text that is not JSON
+		int requests = 0;
+		var listener = new HttpListener();
+		var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+		listener.Start();
+		var thread = new Thread(() => {
+			while (listener.IsListening)
+			{
+				try
+				{
+					HttpListenerContext context = listener.GetContext();
+					Interlocked.Increment(ref requests);
+					byte[] body = Encoding.UTF8.GetBytes("<html>busy</html>");
+					context.Response.OutputStream.Write(body, 0, body.Length);
+					context.Response.Close();
+				}
+				catch (Exception) { return; }
+			}
+		}) { IsBackground = true };
+		thread.Start();
+		try
+		{
+			Connect("http://127.0.0.1:" + port + "/");
+			SaveFileManager.save("{}", WebApi.GI().getUserDataFilePath());
+			WebApi.GI().player_Login(json => Assert.Fail("an unreadable answer reached the caller"), null);
+			Assert.True(EngineHost.RunUntil(() => ErrorPopup() != null, 120));
+			Assert.Equal(3, requests);
+			Application.LoadLevel("Download");
+			EngineHost.Frame();
+			Press(ErrorPopup(), "okButton");
+			Assert.Equal("Title", Application.loadedLevelName);
+			Assert.False(File.Exists(WebApi.GI().getUserDataFilePath()));
+		}
+		finally
+		{
+			listener.Stop();
+		}
+	}
+}
