@@ -46,7 +46,7 @@ public class AssetBundleDownloader {
 
 			for (int i = list_i.Value.Count - 1; 0 <= i; --i) {
 				AssetBundleData bundle = list_i.Value [i];
-				uint hash = WebApiUtility.getBundleHashCode (base_url, bundle.crc, bundle.path);
+				uint hash = WebApiUtility.getBundleHashCode (base_url, bundle.crc, bundle.url);
 
 				// CRCをメモる
 				bundle.crc = hash;
@@ -64,7 +64,7 @@ public class AssetBundleDownloader {
 					}
 					crcList [list_i.Key].Add (bundle);
 				};
-				WebApi.GI ().loadBundleHash (base_url, hash, bundle.path, callback_);
+				WebApi.GI ().loadBundleHash (base_url, hash, bundle.url, callback_);
 				yield return new WaitWhile (() => isCRCDLWaitng);
 			}
 			total += count;
@@ -90,7 +90,7 @@ public class AssetBundleDownloader {
 						total = total - 1;
 					}
 				};
-				WebApi.GI ().loadBundleObject (base_url, bundle.crc, bundle.path, callbackFunc);
+				WebApi.GI ().loadBundleObject (base_url, bundle.crc, bundle.url, callbackFunc);
 				yield return new WaitWhile (() => isDLWaitng);
 			}
 		}
