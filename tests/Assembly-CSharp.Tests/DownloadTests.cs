@@ -1,12 +1,15 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
-// The Download scene's local data (save files, master data by version) and its choice of the next scene.
+// The Download scene (DownloadControl): local save files, master data read back by version, the asset download
+// with the server stand-in, and the choice of the next scene by tutorial progress.
 public class DownloadTests : IDisposable
 {
 	private readonly string dataPath = Path.Combine(Path.GetTempPath(), "DownloadTests-" + Guid.NewGuid().ToString("N"));
+	private GameServer.Server server;
 
 	public DownloadTests()
 	{
@@ -19,20 +22,22 @@ public class DownloadTests : IDisposable
 
 	public void Dispose()
 	{
+		EngineHost.Reset();
 		WebApi.GI().removeMasterData();
 		WebApi.GI().removeUserData();
-		if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+		if (server != null) server.Dispose();
+		try { Directory.Delete(dataPath, true); } catch (IOException) { }
 	}
 
 	[Fact]
 	public void SaveFileNamesAreTheSameInEveryRunAndLoadWhatWasSaved()
 	{
-		// Mono's string hash of "data02", as the game named the file on devices
+		// Mono's string hash of "data02": the name the game gave the file on devices
 		string path = SaveFileManager.getSavePath(SaveFileManager.FILENAME_MASTER_DATA);
 		Assert.Equal(Application.persistentDataPath + "/data/-1338920148.bytes", path);
 
 		SaveFileManager.save("{\"mst_version\":[]}", path);
-		Assert.NotEqual("{\"mst_version\":[]}", File.ReadAllText(path));
+		Assert.DoesNotContain("mst_version", File.ReadAllText(path));
 		Assert.Equal("{\"mst_version\":[]}", SaveFileManager.load(path).TrimEnd('\0'));
 	}
 
@@ -52,29 +57,67 @@ public class DownloadTests : IDisposable
 	}
 
 	[Theory]
-	[InlineData(1, "AreaSelect")]
-	[InlineData(2, "NewQuestForTutorial")]
-	[InlineData(3, "ResultForTutorial")]
-	[InlineData(4, "Home")]
-	[InlineData(6, "Home")]
-	public void DownloadCompleteMovesOnByTutorialProgress(int tutorialProgress, string nextScene)
+	[InlineData(1, false, "AreaSelect")]
+	[InlineData(2, false, "NewQuestForTutorial")]
+	[InlineData(3, false, "ResultForTutorial")]
+	[InlineData(5, false, "Home")]
+	[InlineData(6, false, "Home")]
+	[InlineData(6, true, "Bonus")]
+	public void TheNextSceneFollowsTheTutorialProgressAndTheLoginBonus(int tutorialProgress, bool loginBonus, string nextScene)
 	{
 		WebApi.GI().loadDummyTrnUserData("{\"trn_user_player\":[{\"id\":1,\"tutorial_progress\":" + tutorialProgress + "}]}");
+		if (loginBonus) MonoSingleton<BonusData>.instance.SetLoginRewardRecordID(3);
 
-		DownloadControl download = new GameObject("DownloadControl").AddComponent<DownloadControl>();
-		download.OnDownloadComplete();
+		new GameObject("DownloadControl").AddComponent<DownloadControl>().OnDownloadComplete();
 
 		Assert.Equal(nextScene, MonoSingleton<SceneManager>.instance.GetCurrentScene());
 	}
 
 	[Fact]
-	public void DownloadCompleteShowsTheBonusFirstWhenTheTutorialIsOverAndALoginBonusCame()
+	public void AFirstStartDownloadsEveryBundleOnceAndTheNextStartFindsThemInTheCache()
 	{
-		WebApi.GI().loadDummyTrnUserData("{\"trn_user_player\":[{\"id\":1,\"tutorial_progress\":6}]}");
-		MonoSingleton<BonusData>.instance.SetLoginRewardRecordID(3);
+		server = GameServer.Server.Start();
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+		new GameObject("ConnectionManager", typeof(AppInit), typeof(AppObject));
+		EngineHost.RegisterScene("Download", typeof(DownloadControl));
 
-		new GameObject("DownloadControl").AddComponent<DownloadControl>().OnDownloadComplete();
+		// first start: permission popup, every bundle, then the tutorial's start popup (progress 0), then Home
+		DownloadControl download = LoadDownloadScene();
+		Assert.True(EngineHost.RunUntil(() => Popup(download, "_popupPermission").activeSelf, 600), "no permission popup");
+		download.OnPushedPermissionOK();
+		Assert.True(EngineHost.RunUntil(() => Popup(download, "popup").activeSelf, 6000), "the download did not finish");
+		Assert.Equal("100％", download.transform.Find("_Progress").GetComponent<Text>().text);
+		download.OnStartButton();
+		Assert.Equal("Home", MonoSingleton<SceneManager>.instance.GetCurrentScene());
 
-		Assert.Equal("Bonus", MonoSingleton<SceneManager>.instance.GetCurrentScene());
+		// the bundles are kept in the cache, where AssetLoader (screens) asks for them
+		string itemIcons = Singleton<Config>.GI().getAssetUrlRoot() + "/ab/itemicon/1/itemIcons";
+		if (WebApi.GI().socialKey != null) itemIcons += "?social_key=" + WebApi.GI().socialKey;
+		Assert.True(Caching.IsVersionCached(itemIcons, 0));
+		Image icon = new GameObject("icon").AddComponent<Image>();
+		AssetBundleUtility.setItemIconImage(icon, "item_icon_03");
+		Assert.True(EngineHost.RunUntil(() => icon.sprite != null, 60), "no icon from the item icon bundle");
+		Assert.Equal("item_icon_03", icon.sprite.name);
+
+		// next start: nothing left to download
+		download = LoadDownloadScene();
+		Assert.True(EngineHost.RunUntil(() => Popup(download, "popup").activeSelf, 3000), "the second start did not finish");
+		Assert.False(download.transform.Find("_Progress").gameObject.activeSelf);
+	}
+
+	// the scene's popups start hidden, as in the scene file
+	private static DownloadControl LoadDownloadScene()
+	{
+		Application.LoadLevel("Download");
+		EngineHost.Frame();
+		DownloadControl download = UnityEngine.Object.FindObjectOfType<DownloadControl>();
+		Popup(download, "_popupPermission").SetActive(false);
+		Popup(download, "popup").SetActive(false);
+		return download;
+	}
+
+	private static GameObject Popup(DownloadControl download, string name)
+	{
+		return download.transform.Find(name).gameObject;
 	}
 }
