@@ -715,7 +715,7 @@ public sealed class WebApi : SimpleLoader
 
 	public static void BackToTitle()
 	{
-		var list = FindObjectsOfType<GameObjectLoader>();//網羅処理なので処理が遅い
+		var list = UnityEngine.Object.FindObjectsOfType<GameObjectLoader>();//網羅処理なので処理が遅い
 		foreach(var iter in list)
 		{
 			UnityEngine.Object.Destroy(iter.gameObject);
