@@ -18,8 +18,16 @@ namespace Player
 			{ "Home", new[] { "HomeStartManager", "HomeQuestStateController", "HomeBannerButton", "HomeCharacterMessage", "CharacterChange", "HomeMenuBatchSetup", "HomeReternEffect", "HomeQuestTimeUpdate", "ControlTutorialInHome", "WebviewManager" } },
 		};
 
+		// the length of arrays that the scenes hold (scene objects, art), as "Type.field"
+		public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>
+		{
+			{ "InitBonus.bonusNodes", 15 },			// 15 days of login bonus
+			{ "DownloadControl.OutSideBarList", 21 },	// the progress meter in steps of 5 %
+		};
+
 		public static void Register()
 		{
+			foreach (var length in ArrayLengths) EngineHost.ArrayLengths[length.Key] = length.Value;
 			foreach (var scene in Scenes)
 			{
 				var types = new List<Type>();

@@ -84,6 +84,10 @@ namespace UnityEngine
 		// Runs an action on the main thread at the start of the next frame (thread-safe).
 		public static void RunOnMainThread(Action action) { EngineLoop.RunOnMainThread(action); }
 
+		// Scene content that Unity's scene files would give: the length of an array of scene objects or art, by
+		// "Type.field" (e.g. "InitBonus.bonusNodes"); filled with that many placeholders instead of an empty array.
+		public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
+
 		// ---- settings ----
 		public static int ScreenWidth = 640;
 		public static int ScreenHeight = 1136;

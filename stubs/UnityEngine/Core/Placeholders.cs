@@ -83,7 +83,8 @@ namespace UnityEngine
 				try { value = f.GetValue(target); }
 				catch (Exception) { continue; }
 				if (value != null) continue;
-				object made = Make(f.FieldType, f.Name, owner, level, classDepth);
+				object made = MakeArray(target.GetType().Name + "." + f.Name, f.FieldType, f.Name, owner, level)
+					?? Make(f.FieldType, f.Name, owner, level, classDepth);
 				if (made != null)
 				{
 					try { f.SetValue(target, made); }
@@ -101,6 +102,22 @@ namespace UnityEngine
 				try { f.SetValue(target, boxed); }
 				catch (Exception) { }
 			}
+		}
+
+		// An array of scene objects or art whose length the host gives (EngineHost.ArrayLengths): that many
+		// placeholders or blank assets.
+		static object MakeArray(string key, Type t, string fieldName, GameObject owner, int level)
+		{
+			int length;
+			if (!t.IsArray || !EngineHost.ArrayLengths.TryGetValue(key, out length)) return null;
+			Type e = t.GetElementType();
+			if (!typeof(Object).IsAssignableFrom(e)) return null;
+			bool sceneObject = e == typeof(GameObject) || typeof(Component).IsAssignableFrom(e);
+			if (sceneObject && e != typeof(GameObject) && !CanAdd(e)) return null;
+			Array array = Array.CreateInstance(e, length);
+			for (int i = 0; i < length; i++)
+				array.SetValue(sceneObject ? Make(e, fieldName + i, owner, level, 0) : BlankAsset(e, fieldName + i), i);
+			return array;
 		}
 
 		static object Make(Type t, string fieldName, GameObject owner, int level, int classDepth)
