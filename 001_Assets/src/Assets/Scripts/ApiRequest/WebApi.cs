@@ -715,7 +715,7 @@ public sealed class WebApi : SimpleLoader
 
 	public static void BackToTitle()
 	{
-		var list = FindObjectsOfType<GameObjectLoader>();//網羅処理なので処理が遅い
+		var list = UnityEngine.Object.FindObjectsOfType<GameObjectLoader>();//網羅処理なので処理が遅い
 		foreach(var iter in list)
 		{
 			UnityEngine.Object.Destroy(iter.gameObject);
@@ -1717,7 +1717,7 @@ public sealed class WebApi : SimpleLoader
 	*/
 	public UnityEngine.Coroutine Dungeon_Story(Action<JsonData> callback, int mstDungeonId)
     {
-    	var param = CreateRequestParam(new en<int>(mstDungeonId));
+    	var param = CreateRequestParam(new int[] { mstDungeonId });
 
         return this.request(callback, "Dungeon/story", (JsonData)JsonMapper.ToJson(param), null);
     }

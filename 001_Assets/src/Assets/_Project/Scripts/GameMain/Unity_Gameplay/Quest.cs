@@ -414,7 +414,7 @@ public class Quest
 
 		var dungeonData = WebApiUtility.getTrnUserDungeon_DataId(latestDungeon.dungeon_data_id);
 		var masterDungeon = WebApiUtility.getMstDungeon(dungeonData.dungeon_info_id);
-		_dungeonMst = WebApiUtility.Clone<mstDungeon>(masterDungeon);
+		_dungeonMst = WebApiUtility.Clone(masterDungeon);
 
 		this._startTime = DateTime.ParseExact (latestDungeon.start_time, "yyyy-MM-dd HH:mm:ss", null);
 		this.EndTime = this._startTime.AddSeconds (this._dungeonMst.limit_time);
