@@ -694,7 +694,7 @@ public class QuestMenuManager : MonoBehaviour
 		{
 			if(abInfo.Value != null)
 			{
-				AssetBundleManager.instance.unloadAssetBundle(abInfo.Value);
+				AssetBundleManager.instance.unloadAssetBundle(abInfo.Value, false);
 			}
 		}
 	}
