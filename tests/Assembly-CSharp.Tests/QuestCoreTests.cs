@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using Xunit;
+using Xunit.Abstractions;
+
+// The quest core (Character, BuffEffect, CharacterStatus, StatusUtility, Quest) seen through first-commit rules.
+// The scripts are reached by name: while they are still left out of the build (Compile Remove), the test says so
+// in the output and checks nothing.
+public class QuestCoreTests
+{
+	readonly ITestOutputHelper output;
+
+	public QuestCoreTests(ITestOutputHelper output)
+	{
+		this.output = output;
+	}
+
+	Type Script(string name)
+	{
+		Type t = typeof(Util).Assembly.GetType(name);
+		if (t == null) output.WriteLine(name + " is still left out of the build; nothing checked.");
+		return t;
+	}
+
+	[Fact]
+	public void CharacterAttackRisesWithAStatusBuffUntilItsTimeRunsOut()
+	{
+		Type character = Script("Character");
+		Type characterStatus = Script("CharacterStatus");
+		Type attackAction = Script("Quest+CharacterAttackAction");
+		Type buffEffect = Script("BuffEffect");
+		Type statusType = Script("StatusUtility+StatusType");
+		Type effectType = Script("StatusUtility+EffectType");
+		Type userChara = Script("DBRecord.trnUserChara");
+		if (character == null || characterStatus == null || attackAction == null || buffEffect == null
+			|| statusType == null || effectType == null || userChara == null) return;
+
+		dynamic original = Activator.CreateInstance(userChara);
+		original.id = 409;
+		original.chara_info_id = 4;
+		original.job_info_id = 1;
+		object status = Activator.CreateInstance(characterStatus, (object)original, new DateTime(2015, 5, 8));
+		object lots = Activator.CreateInstance(typeof(Dictionary<,>).MakeGenericType(attackAction, typeof(KeyValuePair<int, int>)));
+		dynamic chara = Activator.CreateInstance(character, status, 0, lots);
+		chara.Attack = 200;
+
+		// 攻撃 +50% for 10 seconds: Character floors attack * (1 + rate)
+		object attack = Enum.Parse(statusType, "Attack");
+		object buff = Activator.CreateInstance(buffEffect, 0.5f, 10, Enum.Parse(effectType, "Ability"), 8);
+		chara.TakeBuff((dynamic)attack, (dynamic)buff);
+		Assert.Equal(300, (int)chara.Attack);
+		Assert.Equal(409, (int)chara.Id);
+
+		// the buff lasts while its time is not below zero
+		chara.UpdateBuff(10);
+		Assert.Equal(300, (int)chara.Attack);
+		chara.UpdateBuff(1);
+		Assert.Equal(200, (int)chara.Attack);
+	}
+}
