@@ -134,14 +134,14 @@ public class ControlTouchRank : MonoBehaviour
 		MonoSingleton<AudioManager>.instance.PlayButtonSE(true);
 		if (isToUp)
 		{
-			ControlInfiniteNode.Direction direction = ControlInfiniteNode.Direction.Up;
+			int direction = 0; // ControlInfiniteNode の DIR.UP
 			this.infiniteNode.SetDirection(direction);
 			this.destinationY = this.centerY + this.nodeWidth;
 			base.StartCoroutine("MoveUp");
 		}
 		else
 		{
-			ControlInfiniteNode.Direction direction2 = ControlInfiniteNode.Direction.Down;
+			int direction2 = 1; // ControlInfiniteNode の DIR.DOWN
 			this.infiniteNode.SetDirection(direction2);
 			this.destinationY = this.centerY - this.nodeWidth;
 			base.StartCoroutine("MoveDown");
