@@ -33,7 +33,7 @@ public class CheckSelectedMember : MonoBehaviour
         }
         if (flag)
         {
-            this.popupMng.SetMessage(InitPopup.POPUP_TYPE.MULTI_EDIT_SETTING_EMPTY, null);
+            this.popupMng.SetMessage(InitPopup.POPUP_TYPE.MULTI_EDIT_SETTING_EMPTY);
             this.popup.gameObject.SetActive(true);
         }
     }
@@ -46,7 +46,7 @@ public class CheckSelectedMember : MonoBehaviour
         if (!PlayerPrefs.HasKey(PlayerPrefsUtility.PLAYER_PREFS_MULTI_SELECTED_CHARACTER_ID))
         {
             // ポップアップ
-            this.popupMng.SetMessage(InitPopup.POPUP_TYPE.MULTI_EDIT_SETTING_COMPLETE, null);
+            this.popupMng.SetMessage(InitPopup.POPUP_TYPE.MULTI_EDIT_SETTING_COMPLETE);
             this.popup.gameObject.SetActive(true);
             return;
         }

@@ -126,7 +126,7 @@ public class MultiRoomController : MonoBehaviour
 		if (MonoSingleton<RoomData>.instance.IsBeforeRoomBreakup())
 		{
 			MonoSingleton<RoomData>.instance.SetRoomBreakupFlg(false);
-			popupMng.SetMessage(InitPopup.POPUP_TYPE.MULTI_QUEST_START_TIMEUP, null);
+			popupMng.SetMessage(InitPopup.POPUP_TYPE.MULTI_QUEST_START_TIMEUP);
 			popup.SetActive(true);
 		}
 
@@ -313,7 +313,7 @@ public class MultiRoomController : MonoBehaviour
 			ExecuteCreateRoom();
 			return;
 		}
-		popupMng.SetMessage(InitPopup.POPUP_TYPE.NO_COIN, null);
+		popupMng.SetMessage(InitPopup.POPUP_TYPE.NO_COIN);
 		popup.SetActive(true);
 	}
 
@@ -330,7 +330,7 @@ public class MultiRoomController : MonoBehaviour
 			ExecuteEnter();
 			return;
 		}
-		popupMng.SetMessage(InitPopup.POPUP_TYPE.NO_COIN, null);
+		popupMng.SetMessage(InitPopup.POPUP_TYPE.NO_COIN);
 		popup.SetActive(true);
 	}
 

@@ -104,10 +104,36 @@ public static class AssetBundleUtility
 		setIconImage( image, imageId, AssetBundleManager.ResourceType.ITEM_ICON );
 	}
 
+	// スチルのアイコンを RawImage に設定する（プレゼント一覧）
+	public static void setStillIconImage( RawImage image, string iconName )
+	{
+		setIconTexture( image, iconName, AssetBundleManager.ResourceType.STILL_ICON );
+	}
+
+	// 装備のアイコンを RawImage に設定する（プレゼント一覧）
+	public static void setEquipmentIconImage( RawImage image, string imageId )
+	{
+		setIconTexture( image, imageId, AssetBundleManager.ResourceType.EQUIP_ICON );
+	}
+
+	// アイテムのアイコンを RawImage に設定する（プレゼント一覧）
+	public static void setItemIconImage( RawImage image, string imageId )
+	{
+		setIconTexture( image, imageId, AssetBundleManager.ResourceType.ITEM_ICON );
+	}
+
 	private static void setIconImage( Image image, string name, AssetBundleManager.ResourceType type )
 	{
 		AssetBundleManager.instance.loadAssetBundle( ( AssetBundle ab ) => {
 			image.sprite = ab.Load( name, typeof( Sprite ) ) as Sprite;
+			return true;
+		}, type, 0, 0, 0 );
+	}
+
+	private static void setIconTexture( RawImage image, string name, AssetBundleManager.ResourceType type )
+	{
+		AssetBundleManager.instance.loadAssetBundle( ( AssetBundle ab ) => {
+			image.texture = ab.Load( name, typeof( Texture ) ) as Texture;
 			return true;
 		}, type, 0, 0, 0 );
 	}

@@ -1151,7 +1151,7 @@ public class InitStillList : MonoBehaviour {
     {
         if (!stillDetail.body.activeSelf)
         {
-            stillDetail.Init();
+            stillDetail.Init(true);
         }
 
         //心画像埋め込み

@@ -42,7 +42,7 @@ public class MemoryFormStillSetting : MonoBehaviour
         } else {
             // マルチキャラ未選択なら、ポップ表示から中断
             if (!PlayerPrefs.HasKey(PlayerPrefsUtility.PLAYER_PREFS_MULTI_SELECTED_CHARACTER_ID)) {
-                popupMng.SetMessage(InitPopup.POPUP_TYPE.MULTI_EDIT_SETTING_STILL, null);
+                popupMng.SetMessage(InitPopup.POPUP_TYPE.MULTI_EDIT_SETTING_STILL);
                 popup.gameObject.SetActive(true);
                 return ;
             }

@@ -21,7 +21,7 @@ public class BaloonControl : MonoBehaviour
 
     private void Start()
     {
-        MonoSingleton<AudioManager>.instance.PlayInterfaceSE(AudioManager.SE_TYPE_IF.BALLOON_1, isSync: false);
+        MonoSingleton<AudioManager>.instance.PlayInterfaceSE(AudioManager.SE_TYPE_IF.BALLOON_1, loop: false);
         checkText(); 
     }
 

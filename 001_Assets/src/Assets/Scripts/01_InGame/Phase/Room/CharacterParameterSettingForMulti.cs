@@ -341,7 +341,7 @@ public class CharacterParameterSettingForMulti : MonoBehaviour
                     button.onClick.AddListener(() =>
                     {
                         InitPopup popup = UnityEngine.GameObject.Find("Canvas_MultiQuestStart/Popup_Leave").GetComponent<InitPopup>();
-                        popup.SetMessage(InitPopup.POPUP_TYPE.LEAVE_ROOM, null);
+                        popup.SetMessage(InitPopup.POPUP_TYPE.LEAVE_ROOM);
                         popup.SetCallbackOkButton(() =>
                         {
                             ExecuteMultiQuestLeave();
@@ -370,7 +370,7 @@ public class CharacterParameterSettingForMulti : MonoBehaviour
                     button.onClick.AddListener(() =>
                     {
                         InitPopup popup = UnityEngine.GameObject.Find("Canvas_MultiQuestStart/Popup_Leave").GetComponent<InitPopup>();
-                        popup.SetMessage(InitPopup.POPUP_TYPE.LEAVE_ROOM, null);
+                        popup.SetMessage(InitPopup.POPUP_TYPE.LEAVE_ROOM);
                         popup.SetCallbackOkButton(() =>
                         {
                             ExecuteMultiQuestLeave();
