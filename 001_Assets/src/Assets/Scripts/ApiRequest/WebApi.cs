@@ -22,6 +22,13 @@ public sealed class WebApi : SimpleLoader
 	public const int A_ERROR_DUNGEON_START_FAIL 	= 200003;  												//[A]ダンジョン開始に失敗した
 	public const int A_ERROR_DUNGEON_RESULT_MISMATCH= 200004; 												//[A]ダンジョンの結果が矛盾
 	
+	// API の結果コード（QuestMenuManager.CheckApiError の 20000・20004 と同じ）
+	public enum ApiResponseCode
+	{
+		SUCCESS_CONTINUED_MESSAGE	= 20000,															// 成功（続けてメッセージを出す）
+		TRN_BAN_DIFF				= 20004,															// ユーザーデータが使えない
+	}
+	
     private static readonly object padlock_ = new object();														// ロック用オブジェクト
     private static WebApi instance_;																// シングルトンインスタンス
     private Document playerDataTable_ = new Document();												// プレーヤーテーブル

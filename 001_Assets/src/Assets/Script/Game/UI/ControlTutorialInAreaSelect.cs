@@ -154,7 +154,7 @@ public class ControlTutorialInAreaSelect : MonoBehaviour
         {
             MonoSingleton<AudioManager>.instance.PlayButtonSE(true);
             popupMng.gameObject.SetActive(true);
-            popupMng.SetMessage(InitPopup.POPUP_TYPE.WARNING_TUTORIAL_EQUIPJOB, null);
+            popupMng.SetMessage(InitPopup.POPUP_TYPE.WARNING_TUTORIAL_EQUIPJOB);
             popup.SetActive(true);
         });
     }

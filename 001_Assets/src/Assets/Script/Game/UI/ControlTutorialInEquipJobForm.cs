@@ -76,7 +76,7 @@ public class ControlTutorialInEquipJobForm : MonoBehaviour
 
     public void ShowPopup()
     {
-        popupMng.SetMessage(InitPopup.POPUP_TYPE.WARNING_TUTORIAL_EQUIPJOB, null);
+        popupMng.SetMessage(InitPopup.POPUP_TYPE.WARNING_TUTORIAL_EQUIPJOB);
         popup.SetActive(true);
     }
 }

@@ -135,7 +135,7 @@ public class ControlTutorialInHome : MonoBehaviour
         btn.onClick.AddListener(()=> {
             MonoSingleton<AudioManager>.instance.PlayButtonSE(true);
             popupMng.gameObject.SetActive(true);
-            popupMng.SetMessage(InitPopup.POPUP_TYPE.WARNING_TUTORIAL_EQUIPJOB, null);
+            popupMng.SetMessage(InitPopup.POPUP_TYPE.WARNING_TUTORIAL_EQUIPJOB);
             popup.SetActive(true);
         });
     }
