@@ -8,13 +8,11 @@ using Xunit;
 // with the server stand-in, and the choice of the next scene by tutorial progress.
 public class DownloadTests : IDisposable
 {
-	private readonly string dataPath = Path.Combine(Path.GetTempPath(), "DownloadTests-" + Guid.NewGuid().ToString("N"));
+	private readonly string dataPath = ClientState.Reset("DownloadTests");
 	private GameServer.Server server;
 
 	public DownloadTests()
 	{
-		EngineHost.Reset();
-		EngineHost.DataPath = dataPath;
 		SaveFileManager.Initialize();
 		WebApi.GI().removeMasterData();
 		WebApi.GI().removeUserData();

@@ -12,18 +12,14 @@ using Xunit;
 // stand-in: registration and login, and the error routing of WebApi.checkErrorCode and RunRetry.
 public class RequestPipelineTests : IDisposable
 {
-	private readonly string dataPath = Path.Combine(Path.GetTempPath(), "RequestPipelineTests-" + Guid.NewGuid().ToString("N"));
+	private readonly string dataPath = ClientState.Reset("RequestPipelineTests");
 	private GameServer.Server server;
 
 	public RequestPipelineTests()
 	{
-		EngineHost.Reset();
-		EngineHost.DataPath = dataPath;
 		EngineHost.RegisterScene("Title");
 		EngineHost.RegisterScene("Download");
 		EngineHost.RegisterScene("Maintenance", typeof(MaintenanceSceneController));
-		WebApi.GI().removeUserData();
-		WebApi.GI().removeMasterData();
 	}
 
 	public void Dispose()
@@ -84,7 +80,7 @@ public class RequestPipelineTests : IDisposable
 	{
 		ConnectToServer();
 		bool masterLoaded = false;
-		WebApi.GI().system_GetMasterTableByVersion(() => masterLoaded = true, null);
+		WebApi.GI().system_GetMasterTableByVersion(() => masterLoaded = true, UnityEngine.Object.FindObjectOfType<AppObject>());
 		Assert.True(EngineHost.RunUntil(() => masterLoaded, 60));
 		PlayerPrefs.SetString(PlayerPrefsUtility.PLAYRE_PREF_SOCIAL_KEY, "no-such-player");
 
@@ -93,8 +89,6 @@ public class RequestPipelineTests : IDisposable
 		ConnectionErrorPopup popup = ErrorPopup();
 		Assert.Contains("ユーザー情報が確認できませんでした", popup.transform.Find("messageText").GetComponent<Text>().text);
 
-		Application.LoadLevel("Download");
-		EngineHost.Frame();
 		Press(popup, "okButton");
 		Assert.Equal("Title", Application.loadedLevelName);
 	}
@@ -105,9 +99,8 @@ public class RequestPipelineTests : IDisposable
 		ConnectToServer();
 		server.Settings.Maintenance = WebApi.ERROR_CODE_MAINTENANCE_EMERGENCY;
 		WebApi.GI().system_getAccessUrl(() => Assert.Fail("a maintenance answer reached the caller"));
-		Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "Maintenance", 90));
+		Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<MaintenanceSceneController>() != null, 90));
 		Assert.True(MaintenanceSceneController.maintenanceEmergency);
-		Assert.NotNull(UnityEngine.Object.FindObjectOfType<MaintenanceSceneController>());
 	}
 
 	[Fact]
@@ -115,10 +108,10 @@ public class RequestPipelineTests : IDisposable
 	{
 		ConnectToServer();
 		server.Settings.AppUpdate = WebApi.ERROR_ANY_APPLI_VERION_UP;
-		WebApi.GI().system_getAccessUrl(() => Assert.Fail("an update answer reached the caller"));
+		WebApi.GI().player_Login(json => Assert.Fail("an update answer reached the caller"), null);
 		Assert.True(EngineHost.RunUntil(() => ErrorPopup() != null, 60));
 		Press(ErrorPopup(), "cancelButton");
-		Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "Download", 90));
+		Assert.True(EngineHost.RunUntil(() => MonoSingleton<SceneManager>.instance.GetCurrentScene() == "Download", 90));
 		Assert.Equal(server.Settings.UpdateUrl, Singleton<Config>.GI().getUrlStore());
 	}
 
@@ -127,11 +120,9 @@ public class RequestPipelineTests : IDisposable
 	{
 		ConnectToServer();
 		server.Settings.AppUpdate = WebApi.ERROR_FORCE_APPLI_VERION_UP;
-		WebApi.GI().system_getAccessUrl(() => Assert.Fail("an update answer reached the caller"));
+		WebApi.GI().player_Login(json => Assert.Fail("an update answer reached the caller"), null);
 		Assert.True(EngineHost.RunUntil(() => ErrorPopup() != null, 60));
 		Assert.False(ErrorPopup().transform.Find("cancelButton").gameObject.activeSelf);
-		Application.LoadLevel("Download");
-		EngineHost.Frame();
 		Press(ErrorPopup(), "okButton");
 		Assert.Equal("Title", Application.loadedLevelName);
 	}
@@ -170,8 +161,6 @@ public class RequestPipelineTests : IDisposable
 			WebApi.GI().player_Login(json => Assert.Fail("an unreadable answer reached the caller"), null);
 			Assert.True(EngineHost.RunUntil(() => ErrorPopup() != null, 120));
 			Assert.Equal(3, requests);
-			Application.LoadLevel("Download");
-			EngineHost.Frame();
 			Press(ErrorPopup(), "okButton");
 			Assert.Equal("Title", Application.loadedLevelName);
 			Assert.False(File.Exists(WebApi.GI().getUserDataFilePath()));

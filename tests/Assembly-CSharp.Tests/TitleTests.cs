@@ -8,18 +8,14 @@ using Xunit;
 // into the Download scene, and the transfer-code import.
 public class TitleTests : IDisposable
 {
-	private readonly string dataPath = Path.Combine(Path.GetTempPath(), "TitleTests-" + Guid.NewGuid().ToString("N"));
+	private readonly string dataPath = ClientState.Reset("TitleTests");
 	private readonly GameServer.Server server = GameServer.Server.Start();
 
 	public TitleTests()
 	{
-		EngineHost.Reset();
-		EngineHost.DataPath = dataPath;
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
 		EngineHost.RegisterScene("Title", typeof(ControlTitle));
 		EngineHost.RegisterScene("Download", typeof(DownloadControl));
-		WebApi.GI().removeUserData();
-		WebApi.GI().removeMasterData();
 	}
 
 	public void Dispose()
@@ -57,7 +53,7 @@ public class TitleTests : IDisposable
 		Assert.True(EngineHost.RunUntil(() => Pressed("startButton"), 60), "start never became possible");
 		Assert.Equal(1, PlayerPrefs.GetInt(PlayerPrefsUtility.PLAYER_PREF_CAN_AGREEMENT));
 
-		Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "Download"
+		Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<DownloadControl>() != null
 			&& !string.IsNullOrEmpty(PlayerPrefs.GetString(PlayerPrefsUtility.PLAYRE_PREF_SOCIAL_KEY)), 300));
 		Assert.NotNull(GameObject.Find("ConnectionManager"));
 	}
@@ -85,6 +81,7 @@ public class TitleTests : IDisposable
 		// the first device: a player with a transfer code and password
 		PlayerPrefs.SetInt(PlayerPrefsUtility.PLAYER_PREF_CAN_AGREEMENT, 1);
 		LoadTitle();
+		Assert.True(EngineHost.RunUntil(() => Title().Find("startButton").GetComponent<Button>().interactable, 60));
 		bool done = false;
 		WebApi.GI().player_Login(json => done = true, null);
 		Assert.True(EngineHost.RunUntil(() => done, 60));
@@ -97,19 +94,16 @@ public class TitleTests : IDisposable
 		Assert.True(EngineHost.RunUntil(() => done, 60));
 
 		// a fresh device
-		EngineHost.Reset();
-		Directory.Delete(dataPath, true);
-		EngineHost.DataPath = dataPath;
+		ClientState.Reset("TitleTests");
 		EngineHost.RegisterScene("Title", typeof(ControlTitle));
 		EngineHost.RegisterScene("Download", typeof(DownloadControl));
-		WebApi.GI().removeUserData();
 		PlayerPrefs.SetInt(PlayerPrefsUtility.PLAYER_PREF_CAN_AGREEMENT, 1);
 		LoadTitle();
 		Title().Find("moveDataIdInput").GetComponent<InputField>().text = code;
 		Title().Find("moveDataPasswordInput").GetComponent<InputField>().text = "pass1234";
 		Assert.True(EngineHost.RunUntil(() => Pressed("moveDataButton"), 60));
 
-		Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "Download"
+		Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<DownloadControl>() != null
 			&& WebApi.GI().trnUserTable != null, 300));
 		Assert.Equal(playerId, WebApi.GI().trnUserTable.trn_user_player[0].id);
 	}

@@ -49,7 +49,8 @@ public class ControlTitle : MonoBehaviour
 		audioManager.PlayTitleCall(Random.Range(0, TITLE_CALL_COUNT));
 		showUserId();
 
-		startButton.interactable = false;
+		// 接続の準備ができるまで押せない（通信はひとつずつしか送れない）
+		setButtonsInteractable(false);
 		startButton.onClick.AddListener(OnPushedStart);
 		moveDataButton.onClick.AddListener(OnPushedMoveData);
 
@@ -73,12 +74,18 @@ public class ControlTitle : MonoBehaviour
 	{
 		if (string.IsNullOrEmpty(WebApi.GI().getSocialKey()))
 		{
-			WebApi.GI().system_getAccessUrl(() => { startButton.interactable = true; });
+			WebApi.GI().system_getAccessUrl(() => { setButtonsInteractable(true); });
 		}
 		else
 		{
-			startButton.interactable = true;
+			setButtonsInteractable(true);
 		}
+	}
+
+	private void setButtonsInteractable(bool interactable)
+	{
+		startButton.interactable = interactable;
+		moveDataButton.interactable = interactable;
 	}
 
 	private void showUserId()

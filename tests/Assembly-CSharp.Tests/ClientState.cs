@@ -1,0 +1,19 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+// A fresh client for each test: the engine's objects and the client's process-wide singletons (WebApi keeps the
+// request in flight and the loaded tables; Config keeps the hosts), as a new start of the app would have them.
+static class ClientState
+{
+	public static string Reset(string name)
+	{
+		EngineHost.Reset();
+		typeof(WebApi).GetField("instance_", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		typeof(Singleton<Config>).GetField("instance_", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		string dataPath = Path.Combine(Path.GetTempPath(), name + "-" + Guid.NewGuid().ToString("N"));
+		EngineHost.DataPath = dataPath;
+		return dataPath;
+	}
+}
