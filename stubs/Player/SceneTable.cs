@@ -13,7 +13,7 @@ namespace Player
 		{
 			{ "Title", new[] { "ControlTitle", "GameObjectLoader" } },
 			{ "Maintenance", new[] { "MaintenanceSceneController" } },
-			{ "Download", new[] { "DownloadControl", "TipsBalloonControl" } },
+			{ "Download", new[] { "DownloadControl" } },
 			{ "Bonus", new[] { "InitBonus" } },
 			{ "Home", new[] { "HomeStartManager", "HomeQuestStateController", "HomeBannerButton", "HomeCharacterMessage", "CharacterChange", "HomeMenuBatchSetup", "HomeReternEffect", "HomeQuestTimeUpdate", "ControlTutorialInHome", "WebviewManager" } },
 		};
@@ -25,9 +25,16 @@ namespace Player
 			{ "DownloadControl.OutSideBarList", 21 },	// the progress meter in steps of 5 %
 		};
 
+		// the scene objects that a scene holds inactive at first (popups shown by the code), as "Type.field"
+		public static readonly string[] InactiveFields =
+		{
+			"DownloadControl.popup", "DownloadControl._popupPermission",
+		};
+
 		public static void Register()
 		{
 			foreach (var length in ArrayLengths) EngineHost.ArrayLengths[length.Key] = length.Value;
+			foreach (string field in InactiveFields) EngineHost.InactiveFields.Add(field);
 			foreach (var scene in Scenes)
 			{
 				var types = new List<Type>();

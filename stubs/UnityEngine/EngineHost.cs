@@ -88,6 +88,9 @@ namespace UnityEngine
 		// "Type.field" (e.g. "InitBonus.bonusNodes"); filled with that many placeholders instead of an empty array.
 		public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
 
+		// Scene content too: the scene objects, by "Type.field", that the scene holds inactive at first (popups).
+		public static readonly HashSet<string> InactiveFields = new HashSet<string>();
+
 		// ---- settings ----
 		public static int ScreenWidth = 640;
 		public static int ScreenHeight = 1136;

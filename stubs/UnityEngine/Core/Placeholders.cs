@@ -8,8 +8,8 @@
 //   up to 5 nested levels), GameObject fields a placeholder child named after the field, concrete Component
 //   fields a placeholder child (named after the field) carrying that component (interfaces, abstract types,
 //   Component/Behaviour/MonoBehaviour themselves stay null). Other Unity objects (Sprite, TextAsset...) stay null.
-// Depth: the component a fill starts from is level 0; the components made for its fields (level 1) are filled
-// the same way; the components made for theirs (level 2) only get the plain values (strings, lists,
+// Depth: the component a fill starts from is level 0; the components made for its fields (level 1) and for
+// theirs (level 2) are filled the same way; the components made below (level 3) only get the plain values (strings, lists,
 // classes): their GameObject/Component fields stay null. A later GetComponent on a placeholder starts a new fill.
 // The engine's own components (UI and the like) are filled by the same rule.
 // Placeholder children are placeholders themselves, with a RectTransform (the content is mostly UI).
@@ -27,7 +27,7 @@ namespace UnityEngine
 {
 	internal static class Placeholders
 	{
-		const int MaxObjectLevel = 1;   // components at level 0 and 1 get object placeholders for their fields
+		const int MaxObjectLevel = 2;   // components at levels 0 to 2 get object placeholders for their fields
 		const int MaxClassDepth = 5;
 
 		internal static bool CanAdd(Type type)
@@ -83,8 +83,14 @@ namespace UnityEngine
 				try { value = f.GetValue(target); }
 				catch (Exception) { continue; }
 				if (value != null) continue;
-				object made = MakeArray(target.GetType().Name + "." + f.Name, f.FieldType, f.Name, owner, level)
+				string key = target.GetType().Name + "." + f.Name;
+				object made = MakeArray(key, f.FieldType, f.Name, owner, level)
 					?? Make(f.FieldType, f.Name, owner, level, classDepth);
+				if (EngineHost.InactiveFields.Contains(key))
+				{
+					GameObject go = made as GameObject ?? (made is Component ? ((Component)made).gameObject : null);
+					if (go != null) go.SetActive(false);
+				}
 				if (made != null)
 				{
 					try { f.SetValue(target, made); }

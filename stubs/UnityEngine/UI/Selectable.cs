@@ -22,9 +22,16 @@ namespace UnityEngine.UI
 		public Transition transition { get { return m_Transition; } set { m_Transition = value; } }
 		public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; } }
 		public SpriteState spriteState { get { return m_SpriteState; } set { m_SpriteState = value; } }
-		public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
+		public Graphic targetGraphic { get { return PrefabTargetGraphic(); } set { m_TargetGraphic = value; } }
 		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-		public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
+		public Image image { get { return PrefabTargetGraphic() as Image; } set { m_TargetGraphic = value; } }
+
+		// On a placeholder (prefab content) the button's own Image is its target graphic, as the editor sets it.
+		private Graphic PrefabTargetGraphic()
+		{
+			if (m_TargetGraphic == null && gameObject.m_IsPlaceholder) m_TargetGraphic = GetComponent<Image>();
+			return m_TargetGraphic;
+		}
 
 		// Interactable when itself is and no parent CanvasGroup forbids it (as in Unity).
 		public virtual bool IsInteractable()
