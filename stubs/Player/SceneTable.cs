@@ -29,6 +29,7 @@ namespace Player
 		public static readonly string[] InactiveFields =
 		{
 			"DownloadControl.popup", "DownloadControl._popupPermission",
+			"InitBonus.lgoinBonusBasePopup", "InitBonus.loginBonusPopup", "InitBonus.surpriseBonusPopup",
 		};
 
 		public static void Register()

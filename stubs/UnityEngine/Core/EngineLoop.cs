@@ -493,6 +493,7 @@ namespace UnityEngine
 				s_LevelLoadTime = Time.time;
 			}
 			List<GameObject> created = new List<GameObject>();
+			List<Component> roots = new List<Component>();
 			s_Suspend++;
 			try
 			{
@@ -501,11 +502,19 @@ namespace UnityEngine
 					GameObject go = new GameObject(type.Name);
 					go.tag = "RootObject";
 					go.m_IsPlaceholder = true;
-					go.AddComponentInternal(type, true, 0);
+					Component c = go.AddComponentInternal(type, false, 0);
+					if ((object)c != null) roots.Add(c);
 					created.Add(go);
 				}
+				// the roots are filled once all exist: a field of a root's type refers to that root, as in the scene
+				Placeholders.s_SceneRoots = roots;
+				foreach (Component c in roots) Placeholders.Fill(c, 0);
 			}
-			finally { s_Suspend--; }
+			finally
+			{
+				Placeholders.s_SceneRoots = null;
+				s_Suspend--;
+			}
 			foreach (GameObject go in created) Activate(go);
 			load.op.m_IsDone = true;
 		}

@@ -12,6 +12,8 @@
 // theirs (level 2) are filled the same way; the components made below (level 3) only get the plain values (strings, lists,
 // classes): their GameObject/Component fields stay null. A later GetComponent on a placeholder starts a new fill.
 // The engine's own components (UI and the like) are filled by the same rule.
+// A field whose type is one of the loading scene's root controllers refers to that root (one object, as in the
+// scene), not to a new placeholder.
 // Placeholder children are placeholders themselves, with a RectTransform (the content is mostly UI).
 // On a placeholder GameObject: GetComponent<T>()/GetComponent(Type) adds a missing concrete T (filled as above),
 // GetComponentInChildren adds it on the object itself when no child has it, transform.Find(path)/FindChild makes
@@ -29,6 +31,9 @@ namespace UnityEngine
 	{
 		const int MaxObjectLevel = 2;   // components at levels 0 to 2 get object placeholders for their fields
 		const int MaxClassDepth = 5;
+
+		// While a scene loads: its root controllers, which fields of their types refer to.
+		internal static List<Component> s_SceneRoots;
 
 		internal static bool CanAdd(Type type)
 		{
@@ -138,6 +143,9 @@ namespace UnityEngine
 			}
 			if (typeof(Component).IsAssignableFrom(t))
 			{
+				if (s_SceneRoots != null)
+					foreach (Component root in s_SceneRoots)
+						if (t.IsInstanceOfType(root)) return root;
 				if (level > MaxObjectLevel || !CanAdd(t)) return null;
 				Transform child = NewChild(fieldName, owner.m_Transform);
 				return child.m_GameObject.AddComponentInternal(t, true, level + 1);
