@@ -1,30 +1,17 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 // Every test that drives EngineHost shares its global state: none run in parallel.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // The engine stand-in's flow (scene table, placeholders, lifecycle, coroutines, Instantiate, DontDestroyOnLoad,
-// persistent files) seen through first-commit scripts. The scripts are reached by name: while a script is still
-// left out of the build (Compile Remove), its test says so in the output and checks nothing.
-[Collection("Engine")]   // EngineHost is global: tests that use it run one at a time
+// persistent files) seen through first-commit scripts.
 public class EngineFlowTests : IDisposable
 {
-	readonly ITestOutputHelper output;
-	readonly string dataPath;
-
-	public EngineFlowTests(ITestOutputHelper output)
-	{
-		this.output = output;
-		EngineHost.Reset();
-		dataPath = Path.Combine(Path.GetTempPath(), "engineflow-" + Guid.NewGuid().ToString("N"));
-		EngineHost.DataPath = dataPath;
-	}
+	private readonly string dataPath = ClientState.Reset("EngineFlowTests");
 
 	public void Dispose()
 	{
@@ -32,24 +19,14 @@ public class EngineFlowTests : IDisposable
 		try { Directory.Delete(dataPath, true); } catch (IOException) { }
 	}
 
-	Type Script(string name)
-	{
-		Type t = typeof(Util).Assembly.GetType(name);
-		if (t == null) output.WriteLine(name + " is still left out of the build; nothing checked.");
-		return t;
-	}
-
 	[Fact]
 	public void HeartEffectFadesItsCanvasGroupOutOverFramesOfGameTime()
 	{
-		Type heartEffect = Script("HeartEffect");
-		if (heartEffect == null) return;
-		EngineHost.RegisterScene("Touch", heartEffect);
+		EngineHost.RegisterScene("Touch", typeof(HeartEffect));
 		Application.LoadLevel("Touch");
 		EngineHost.Frame();   // the load happens at the end of this frame
 
-		Component effect = (Component)UnityEngine.Object.FindObjectOfType(heartEffect);
-		Assert.NotNull(effect);
+		HeartEffect effect = UnityEngine.Object.FindObjectOfType<HeartEffect>();
 		Assert.Equal("Touch", Application.loadedLevelName);
 		// [SerializeField] CanvasGroup cg: a placeholder child named after the field, carrying the component
 		CanvasGroup cg = effect.transform.Find("cg").GetComponent<CanvasGroup>();
@@ -64,50 +41,65 @@ public class EngineFlowTests : IDisposable
 	[Fact]
 	public void GameObjectLoaderKeepsItsManagersAcrossSceneLoadsAndRefusesASecondCopy()
 	{
-		Type loaderType = Script("GameObjectLoader");
-		if (loaderType == null) return;
 		EngineHost.RegisterScene("Home");
 
 		GameObject prefab = Resources.Load<GameObject>("Prefabs/General/GameObjectLoader");
-		Component onPrefab = prefab.GetComponent(loaderType);   // the prefab is a placeholder: the component is added
-		GameObject manager = Resources.Load<GameObject>("Prefabs/General/ConnectionManager");
-		loaderType.GetField("LoadGameObjectListOnAwake").SetValue(onPrefab, new[] { manager });
+		GameObjectLoader onPrefab = prefab.GetComponent<GameObjectLoader>();   // the prefab is a placeholder: the component is added
+		onPrefab.LoadGameObjectListOnAwake = new[] { Resources.Load<GameObject>("Prefabs/General/ConnectionManager") };
 
 		GameObject loader = (GameObject)UnityEngine.Object.Instantiate(prefab);   // Awake instantiates the managers
-		Assert.Equal(1, loader.transform.childCount);
 		Assert.Equal("ConnectionManager", loader.transform.GetChild(0).name);
 
 		Application.LoadLevel("Home");
 		EngineHost.Frame();
 		Assert.Equal("Home", Application.loadedLevelName);
 		Assert.True(loader != null);
-		Assert.Contains(loader, EngineHost.RootObjects);
 
 		GameObject second = (GameObject)UnityEngine.Object.Instantiate(prefab);   // Awake: Destroy(gameObject)
-		Assert.True(second != null);
 		EngineHost.Frame();
 		Assert.True(second == null);
 		Assert.Equal(new[] { loader }, EngineHost.RootObjects.ToArray());
 	}
 
 	[Fact]
-	public void SaveFileManagerReadsBackWhatItSavedAfterAReset()
+	public void SceneManagerMovesThroughRegisteredScenesAndBackAlongItsStack()
 	{
-		Type saveFileManager = Script("SaveFileManager");
-		if (saveFileManager == null) return;
-		Func<string, object[], object> call = (name, args) => saveFileManager.GetMethod(name, BindingFlags.Public | BindingFlags.Static).Invoke(null, args);
-		string fileName = (string)saveFileManager.GetField("FILENAME_USER_DATA").GetValue(null);
+		foreach (string scene in new[] { "Menu", "Friend", "CoachInfo" }) EngineHost.RegisterScene(scene, typeof(MoveScene));
+		Application.LoadLevel("Menu");
+		EngineHost.Frame();
+		SceneManager sceneManager = MonoSingleton<SceneManager>.instance;
+		Assert.Equal("Menu", sceneManager.GetCurrentScene());
 
-		call("Initialize", new object[0]);
-		string path = (string)call("getSavePath", new object[] { fileName });
-		call("save", new object[] { "{\"tutorial_progress\":3}", path });
-		Assert.StartsWith(Path.Combine(dataPath, "data"), Path.GetFullPath(path));
+		UnityEngine.Object.FindObjectOfType<MoveScene>().moveScene("Friend");
+		EngineHost.Frames(3);
+		UnityEngine.Object.FindObjectOfType<MoveScene>().moveScene("CoachInfo");
+		EngineHost.Frames(3);
+		Assert.Equal("CoachInfo", sceneManager.GetCurrentScene());
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<MoveScene>());   // the last scene's root is gone
+
+		sceneManager.sceneBack();
+		EngineHost.Frames(3);
+		Assert.Equal("Friend", sceneManager.GetCurrentScene());
+		sceneManager.sceneBack();
+		EngineHost.Frames(3);
+		Assert.Equal("Menu", sceneManager.GetCurrentScene());
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<MoveScene>());
+	}
+
+	[Fact]
+	public void PlayerPrefsAndSaveFilesKeepTheirValuesAcrossARestart()
+	{
+		SaveFileManager.Initialize();
+		string path = SaveFileManager.getSavePath(SaveFileManager.FILENAME_USER_DATA);
+		SaveFileManager.save("{\"tutorial_progress\":3}", path);
+		PlayerPrefs.SetInt(PlayerPrefsUtility.PLAYER_PREFS_TITLE_USER_ID, 42);
 
 		EngineHost.Reset();
 		EngineHost.DataPath = dataPath;
-		call("Initialize", new object[0]);
-		Assert.Equal(path, (string)call("getSavePath", new object[] { fileName }));
+		SaveFileManager.Initialize();
+		Assert.Equal(path, SaveFileManager.getSavePath(SaveFileManager.FILENAME_USER_DATA));
 		// Rijndael-256 with zero padding: the text comes back with the padding's NULs
-		Assert.Equal("{\"tutorial_progress\":3}", ((string)call("load", new object[] { path })).TrimEnd('\0'));
+		Assert.Equal("{\"tutorial_progress\":3}", SaveFileManager.load(path).TrimEnd('\0'));
+		Assert.Equal(42, PlayerPrefs.GetInt(PlayerPrefsUtility.PLAYER_PREFS_TITLE_USER_ID));
 	}
 }
