@@ -1,24 +1,14 @@
 using System;
 using System.Collections.Generic;
 using Xunit;
-using Xunit.Abstractions;
 
-// The quest core (Character, BuffEffect, CharacterStatus, StatusUtility, Quest) seen through first-commit rules.
-// The scripts are reached by name: while they are still left out of the build (Compile Remove), the test says so
-// in the output and checks nothing.
+// The quest core (Character, BuffEffect, CharacterStatus, StatusUtility) seen through first-commit rules.
 public class QuestCoreTests
 {
-	readonly ITestOutputHelper output;
-
-	public QuestCoreTests(ITestOutputHelper output)
-	{
-		this.output = output;
-	}
-
 	Type Script(string name)
 	{
 		Type t = typeof(Util).Assembly.GetType(name);
-		if (t == null) output.WriteLine(name + " is still left out of the build; nothing checked.");
+		Assert.NotNull(t);
 		return t;
 	}
 
@@ -32,8 +22,6 @@ public class QuestCoreTests
 		Type statusType = Script("StatusUtility+StatusType");
 		Type effectType = Script("StatusUtility+EffectType");
 		Type userChara = Script("DBRecord.trnUserChara");
-		if (character == null || characterStatus == null || attackAction == null || buffEffect == null
-			|| statusType == null || effectType == null || userChara == null) return;
 
 		dynamic original = Activator.CreateInstance(userChara);
 		original.id = 409;
