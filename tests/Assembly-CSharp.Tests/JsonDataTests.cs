@@ -80,4 +80,32 @@ public class JsonDataTests
 		Assert.Equal(2, (int)member.job_info_id);
 		Assert.Equal(300, member.chara_hp);
 	}
+
+	[Fact]
+	public void ARequestParameterBuiltByWebApiRoundTripsThroughJsonMapper()
+	{
+		string dataPath = ClientState.Reset("JsonDataTests");
+		try
+		{
+			new UnityEngine.GameObject("ConnectionManager", typeof(AppInit));
+			UnityEngine.PlayerPrefs.SetString(PlayerPrefsUtility.PLAYRE_PREF_SOCIAL_KEY, "key-1");
+			var create = typeof(WebApi).GetMethod("CreateRequestParam", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.MakeGenericMethod(typeof(System.Collections.Hashtable));
+			var param = (RequestParam<System.Collections.Hashtable>)create.Invoke(WebApi.GI(), new object[] { new System.Collections.Hashtable { { "skip", 1 } } });
+
+			string json = JsonMapper.ToJson(param);
+			var back = JsonMapper.ToObject<RequestParam<System.Collections.Generic.Dictionary<string, int>>>(json);
+			Assert.Equal("key-1", back.social_key);
+			Assert.Equal("1.1.2", back.app_version);
+			Assert.Equal(2, back.device_type);
+			Assert.Equal(0, back.isDebug);					// the release server takes no debug requests
+			Assert.Equal(1, back.param["skip"]);
+			Assert.False(string.IsNullOrEmpty(back.device_id));
+		}
+		finally
+		{
+			UnityEngine.EngineHost.Reset();
+			try { System.IO.Directory.Delete(dataPath, true); } catch (System.IO.IOException) { }
+		}
+	}
 }
