@@ -1,20 +1,17 @@
 // Stand-in for the Unity engine: EngineHost, the host's handle on the stand-in (used by the Player program
 // and the tests; not a Unity type).
 //
-// - Scenes: RegisterScene(name, root types). Application.LoadLevel/LoadLevelAdditive and
-//   SceneManager.LoadScene load at the END of the current frame (as Unity does); a load asked for between
-//   frames happens at the end of the next Frame(). Loading (not additive) destroys every root object not marked
+// - Scenes: RegisterScene(name, root types). Application.LoadLevel/LoadLevelAdditive load at the END of the
+//   current frame (as Unity does); a load asked for between frames happens at the end of the next Frame(). Loading (not additive) destroys every root object not marked
 //   with DontDestroyOnLoad, then, for each root type, makes a GameObject named after the type, tagged
 //   "RootObject", adds the component, fills its serialized fields with placeholders (see Core/Placeholders.cs),
 //   then Awake/OnEnable run; Start runs before its first Update, in the next frame.
 // - Frame(): (1) waits (up to 10 s real time) for the WWW requests in flight, so that a request started in frame
-//   N is done in frame N+1; (2) advances Time by 1/30 s; (3) runs the main-thread queue (RunOnMainThread),
-//   Start, Update, coroutines, Invoke, LateUpdate, end-of-frame coroutines, pending Destroys, pending scene loads.
-// - RunOnMainThread(action): for background threads (e.g. the Thread Ninja stand-in): the action runs on the
-//   thread that calls Frame(), at the start of the next frame, after Time has advanced.
+//   N is done in frame N+1; (2) advances Time by 1/30 s; (3) runs Start, Update,
+//   coroutines, Invoke, LateUpdate, end-of-frame coroutines, pending Destroys, pending scene loads.
 // - Settings (fixed defaults, settable): ScreenWidth/ScreenHeight/ScreenDpi, DeviceUniqueIdentifier,
-//   DeviceModel, DeviceName, OperatingSystem, Platform, SystemLanguage, InternetReachability, and the Input
-//   state (Touches, MouseButtons, MousePosition, KeysHeld; nothing is pressed unless the host sets it).
+//   DeviceModel, DeviceName, OperatingSystem, Platform, InternetReachability, and the Input
+//   state (Touches, MouseButtons, MousePosition; nothing is pressed unless the host sets it).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -81,9 +78,6 @@ namespace UnityEngine
 			get { return new List<GameObject>(EngineLoop.RootObjects()); }
 		}
 
-		// Runs an action on the main thread at the start of the next frame (thread-safe).
-		public static void RunOnMainThread(Action action) { EngineLoop.RunOnMainThread(action); }
-
 		// Scene content that Unity's scene files would give: the length of an array of scene objects or art, by
 		// "Type.field" (e.g. "InitBonus.bonusNodes"); filled with that many placeholders instead of an empty array.
 		public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
@@ -100,11 +94,9 @@ namespace UnityEngine
 		public static string DeviceName = "standin";
 		public static string OperatingSystem = "Android OS 7.0 / API-24 (NRD90M/0001)";
 		public static RuntimePlatform Platform = RuntimePlatform.Android;
-		public static SystemLanguage SystemLanguage = SystemLanguage.Japanese;
 		public static NetworkReachability InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static readonly List<Touch> Touches = new List<Touch>();
 		public static readonly HashSet<int> MouseButtons = new HashSet<int>();
 		public static Vector3 MousePosition;
-		public static readonly HashSet<KeyCode> KeysHeld = new HashSet<KeyCode>();
 	}
 }

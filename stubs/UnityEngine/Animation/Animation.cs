@@ -15,18 +15,6 @@ namespace UnityEngine
 		Clamp = 1
 	}
 
-	public enum PlayMode
-	{
-		StopSameLayer = 0,
-		StopAll = 4
-	}
-
-	public enum QueueMode
-	{
-		CompleteOthers = 0,
-		PlayNow = 2
-	}
-
 	public sealed class AnimationClip : Object
 	{
 		public AnimationClip() { }
@@ -36,7 +24,6 @@ namespace UnityEngine
 		public WrapMode wrapMode { get; set; }
 		public bool legacy { get; set; }
 		public bool empty { get { return true; } }
-		public Bounds localBounds { get; set; }
 
 		public void ClearCurves() { }
 		public void SampleAnimation(GameObject go, float time) { }
@@ -61,13 +48,6 @@ namespace UnityEngine
 		public float normalizedSpeed { get; set; }
 		public float length { get { return 0f; } }
 		public int layer { get; set; }
-		public AnimationBlendMode blendMode { get; set; }
-	}
-
-	public enum AnimationBlendMode
-	{
-		Blend = 0,
-		Additive = 1
 	}
 
 	public sealed class Animation : Behaviour, IEnumerable
@@ -96,44 +76,11 @@ namespace UnityEngine
 
 		public int GetClipCount() { return m_States.Count; }
 
-		public AnimationClip GetClip(string name)
-		{
-			AnimationState s = m_States.Find(x => x.name == name);
-			return s != null ? s.clip : null;
-		}
-
-		public void AddClip(AnimationClip clip, string newName)
-		{
-			RemoveClip(newName);
-			m_States.Add(new AnimationState(newName, clip));
-		}
-
-		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame) { AddClip(clip, newName); }
-		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame, bool addLoopFrame) { AddClip(clip, newName); }
-
-		public void RemoveClip(string clipName) { m_States.RemoveAll(x => x.name == clipName); }
-		public void RemoveClip(AnimationClip clip) { m_States.RemoveAll(x => x.clip == clip); }
-
 		public bool Play() { return true; }
-		public bool Play(PlayMode mode) { return true; }
 		public bool Play(string animation) { return true; }
-		public bool Play(string animation, PlayMode mode) { return true; }
-		public void CrossFade(string animation) { }
-		public void CrossFade(string animation, float fadeLength) { }
-		public void CrossFade(string animation, float fadeLength, PlayMode mode) { }
-		public void Blend(string animation) { }
-		public void Blend(string animation, float targetWeight) { }
-		public void Blend(string animation, float targetWeight, float fadeLength) { }
-		public AnimationState PlayQueued(string animation) { return this[animation]; }
-		public AnimationState PlayQueued(string animation, QueueMode queue) { return this[animation]; }
-		public AnimationState CrossFadeQueued(string animation) { return this[animation]; }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return this[animation]; }
 		public bool IsPlaying(string name) { return false; }
 		public void Stop() { }
 		public void Stop(string name) { }
-		public void Rewind() { }
-		public void Rewind(string name) { }
-		public void Sample() { }
 
 		public IEnumerator GetEnumerator() { return m_States.GetEnumerator(); }
 	}

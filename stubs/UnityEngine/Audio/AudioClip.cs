@@ -1,14 +1,6 @@
 // Stand-in for the Unity engine: AudioClip, a holder of a clip's name, length and samples (a blank clip lasts 0 seconds).
 namespace UnityEngine
 {
-	public enum AudioDataLoadState
-	{
-		Unloaded = 0,
-		Loading = 1,
-		Loaded = 2,
-		Failed = 3
-	}
-
 	public sealed class AudioClip : Object
 	{
 		private float[] m_Data = new float[0];
@@ -21,22 +13,10 @@ namespace UnityEngine
 		public int frequency { get; private set; } = 44100;
 		public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
 		public bool isReadyToPlay { get { return true; } }
-		public AudioDataLoadState loadState { get { return AudioDataLoadState.Loaded; } }
 		public bool preloadAudioData { get { return true; } }
 
 		public bool LoadAudioData() { return true; }
 		public bool UnloadAudioData() { return true; }
-
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-		{
-			AudioClip c = new AudioClip();
-			c.name = name;
-			c.samples = lengthSamples;
-			c.channels = channels;
-			c.frequency = frequency;
-			c.m_Data = new float[System.Math.Max(0, lengthSamples * channels)];
-			return c;
-		}
 
 		public bool GetData(float[] data, int offsetSamples)
 		{

@@ -1,14 +1,7 @@
-// Stand-in for the Unity engine: AudioSource and AudioListener. Nothing is heard; Play() makes isPlaying true until the
+// Stand-in for the Unity engine: AudioSource. Nothing is heard; Play() makes isPlaying true until the
 // clip's length has passed in game time (a blank clip lasts 0 seconds; a looping clip with a length plays until stopped).
 namespace UnityEngine
 {
-	public enum AudioRolloffMode
-	{
-		Logarithmic = 0,
-		Linear = 1,
-		Custom = 2
-	}
-
 	public sealed class AudioSource : Behaviour
 	{
 		private AudioClip m_Clip;
@@ -33,7 +26,6 @@ namespace UnityEngine
 		public float dopplerLevel { get; set; } = 1f;
 		public float minDistance { get; set; } = 1f;
 		public float maxDistance { get; set; } = 500f;
-		public AudioRolloffMode rolloffMode { get; set; }
 		public bool bypassEffects { get; set; }
 		public bool ignoreListenerVolume { get; set; }
 		public bool ignoreListenerPause { get; set; }
@@ -130,13 +122,5 @@ namespace UnityEngine
 
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
-	}
-
-	public sealed class AudioListener : Behaviour
-	{
-		private static float s_Volume = 1f;
-
-		public static float volume { get { return s_Volume; } set { s_Volume = Mathf.Clamp01(value); } }
-		public static bool pause { get; set; }
 	}
 }

@@ -38,7 +38,6 @@ namespace UnityEngine
 		public static string bundleIdentifier { get { return "jp.standin.tansakuquest"; } }
 		public static string productName { get { return "たんさくえすと！"; } }
 		public static string companyName { get { return "StandIn"; } }
-		public static SystemLanguage systemLanguage { get { return EngineHost.SystemLanguage; } }
 		public static NetworkReachability internetReachability { get { return EngineHost.InternetReachability; } }
 		public static int targetFrameRate { get; set; } = 30;
 		public static bool runInBackground { get; set; }
@@ -67,8 +66,6 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single = 0, Additive = 1 }
-
 	public struct Scene
 	{
 		readonly string m_Name;
@@ -86,11 +83,5 @@ namespace UnityEngine.SceneManagement
 		public static int sceneCount { get { return 1; } }
 		public static int sceneCountInBuildSettings { get { return EngineLoop.s_SceneOrder.Count; } }
 		public static Scene GetActiveScene() { return new Scene(EngineLoop.s_LoadedLevelName); }
-		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-		public static void LoadScene(string sceneName, LoadSceneMode mode) { EngineLoop.RequestLoad(sceneName, mode == LoadSceneMode.Additive); }
-		public static void LoadScene(int sceneBuildIndex) { LoadScene(Application.SceneName(sceneBuildIndex), LoadSceneMode.Single); }
-		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { LoadScene(Application.SceneName(sceneBuildIndex), mode); }
-		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return EngineLoop.RequestLoad(sceneName, mode == LoadSceneMode.Additive); }
 	}
 }

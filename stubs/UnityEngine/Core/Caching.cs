@@ -16,9 +16,6 @@ namespace UnityEngine
 
 		public static bool ready { get { return true; } }
 		public static bool enabled { get; set; } = true;
-		public static bool compressionEnabled { get; set; } = true;
-		public static int expirationDelay { get; set; } = 150 * 24 * 3600;
-		public static long maximumAvailableDiskSpace { get; set; } = long.MaxValue;
 
 		static string Dir { get { return Path.Combine(Application.temporaryCachePath, "bundles"); } }
 
@@ -53,32 +50,6 @@ namespace UnityEngine
 		}
 
 		public static bool IsVersionCached(string url, int version) { return Get(url + "#" + version) != null; }
-
-		public static long spaceOccupied
-		{
-			get
-			{
-				lock (s_Lock)
-				{
-					if (!Directory.Exists(Dir)) return 0;
-					long n = 0;
-					foreach (string f in Directory.GetFiles(Dir)) n += new FileInfo(f).Length;
-					return n;
-				}
-			}
-		}
-
-		public static long spaceFree { get { return maximumAvailableDiskSpace - spaceOccupied; } }
-
-		public static bool CleanCache()
-		{
-			lock (s_Lock)
-			{
-				s_Memory.Clear();
-				if (Directory.Exists(Dir)) Directory.Delete(Dir, true);
-				return true;
-			}
-		}
 
 		internal static void ResetMemory()
 		{

@@ -21,22 +21,12 @@ namespace UnityEngine
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
 		public object Current { get { return null; } }
 		public bool MoveNext() { return keepWaiting; }
 		public virtual void Reset() { }
-	}
-
-	// Waits on real time (Time.realtimeSinceStartup).
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		float m_WaitUntil;
-		public WaitForSecondsRealtime(float time) { m_WaitUntil = Time.realtimeSinceStartup + time; }
-		public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_WaitUntil; } }
 	}
 
 	public sealed class WaitUntil : CustomYieldInstruction

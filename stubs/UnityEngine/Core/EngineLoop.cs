@@ -4,7 +4,6 @@
 // Exceptions thrown by a script are logged with Debug.LogException and do not stop the frame.
 using System;
 using System.Collections;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -20,7 +19,6 @@ namespace UnityEngine
 		static readonly List<Routine> s_Routines = new List<Routine>();
 		static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
 		static readonly List<PendingDestroy> s_Destroys = new List<PendingDestroy>();
-		static readonly ConcurrentQueue<Action> s_MainThread = new ConcurrentQueue<Action>();
 		static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
 
 		// scenes
@@ -520,11 +518,6 @@ namespace UnityEngine
 		}
 
 		// ================= frame =================
-		internal static void RunOnMainThread(Action a)
-		{
-			if (a != null) s_MainThread.Enqueue(a);
-		}
-
 		internal static void Frame()
 		{
 			if (s_InFrame) throw new InvalidOperationException("EngineHost.Frame() was called from inside a frame");
@@ -533,13 +526,6 @@ namespace UnityEngine
 			{
 				WWW.CompleteInFlight(TimeSpan.FromSeconds(10));
 				Time.Advance();
-
-				Action a;
-				while (s_MainThread.TryDequeue(out a))
-				{
-					try { a(); }
-					catch (Exception e) { Debug.LogException(e); }
-				}
 
 				MonoBehaviour[] behaviours = s_Behaviours.ToArray();
 				foreach (MonoBehaviour mb in behaviours)
@@ -633,8 +619,6 @@ namespace UnityEngine
 			s_Scenes.Clear();
 			s_SceneOrder.Clear();
 			s_PendingLoads.Clear();
-			Action ignored;
-			while (s_MainThread.TryDequeue(out ignored)) { }
 			s_LoadedLevelName = string.Empty;
 			s_LevelLoadTime = 0f;
 			s_Suspend = 0;

@@ -21,7 +21,6 @@ namespace UnityEngine
 
 	public enum Space { World = 0, Self = 1 }
 
-	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
 
 	public enum RuntimePlatform
 	{
@@ -31,17 +30,7 @@ namespace UnityEngine
 
 	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 
-	public enum SystemLanguage
-	{
-		Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7,
-		Danish = 8, Dutch = 9, English = 10, Estonian = 11, Faroese = 12, Finnish = 13, French = 14, German = 15,
-		Greek = 16, Hebrew = 17, Icelandic = 19, Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23,
-		Latvian = 24, Lithuanian = 25, Norwegian = 26, Polish = 27, Portuguese = 28, Romanian = 29, Russian = 30,
-		SerboCroatian = 31, Slovak = 32, Slovenian = 33, Spanish = 34, Swedish = 35, Thai = 36, Turkish = 37,
-		Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42, Hungarian = 18
-	}
 
-	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
 
 	public sealed class SleepTimeout
 	{
@@ -54,11 +43,5 @@ namespace UnityEngine
 		public UnityException() : base("A Unity Runtime error occurred!") { }
 		public UnityException(string message) : base(message) { }
 		public UnityException(string message, Exception innerException) : base(message, innerException) { }
-	}
-
-	public class MissingReferenceException : Exception
-	{
-		public MissingReferenceException() { }
-		public MissingReferenceException(string message) : base(message) { }
 	}
 }

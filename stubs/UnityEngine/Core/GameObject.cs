@@ -343,31 +343,6 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!", this);
 		}
 
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			bool received = false;
-			foreach (GameObject go in EngineLoop.Hierarchy(this))
-				if (go.activeInHierarchy && EngineLoop.SendMessageTo(go, methodName, parameter)) received = true;
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!", this);
-		}
-
-		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			bool received = false;
-			for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
-				if (t.m_GameObject.activeInHierarchy && EngineLoop.SendMessageTo(t.m_GameObject, methodName, value)) received = true;
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!", this);
-		}
-
 		// ---- static finders (active scene objects only, as Unity) ----
 		public static GameObject Find(string name)
 		{
@@ -390,15 +365,6 @@ namespace UnityEngine
 			}
 			foreach (GameObject go in EngineLoop.AllGameObjects())
 				if (go.name == name && go.activeInHierarchy) return go;
-			return null;
-		}
-
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (GameObject go in EngineLoop.AllGameObjects())
-				if (go.m_Tag == tag && go.activeInHierarchy) return go;
 			return null;
 		}
 

@@ -1,11 +1,9 @@
 // Stand-in for the Unity engine: Input. Nothing is pressed unless the host sets EngineHost.Touches,
-// MouseButtons, MousePosition or KeysHeld ("Down"/"Up" edges are not modelled: they stay false).
+// MouseButtons or MousePosition ("Down"/"Up" edges are not modelled: they stay false).
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-
 	public struct Touch
 	{
 		public int fingerId { get; set; }
@@ -14,7 +12,6 @@ namespace UnityEngine
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
 		public int tapCount { get; set; }
-		public TouchPhase phase { get; set; }
 		public float pressure { get; set; }
 	}
 
@@ -27,17 +24,14 @@ namespace UnityEngine
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static bool mousePresent { get { return false; } }
 		public static Vector3 mousePosition { get { return EngineHost.MousePosition; } }
-		public static bool anyKey { get { return EngineHost.KeysHeld.Count > 0 || EngineHost.MouseButtons.Count > 0; } }
+		public static bool anyKey { get { return EngineHost.MouseButtons.Count > 0; } }
 		public static bool anyKeyDown { get { return false; } }
 
 		public static bool GetMouseButton(int button) { return EngineHost.MouseButtons.Contains(button); }
 		public static bool GetMouseButtonDown(int button) { return false; }
 		public static bool GetMouseButtonUp(int button) { return false; }
-		public static bool GetKey(KeyCode key) { return EngineHost.KeysHeld.Contains(key); }
 		public static bool GetKey(string name) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
 		public static bool GetKeyDown(string name) { return false; }
-		public static bool GetKeyUp(KeyCode key) { return false; }
 		public static bool GetKeyUp(string name) { return false; }
 		public static bool GetButton(string buttonName) { return false; }
 		public static bool GetButtonDown(string buttonName) { return false; }
@@ -49,18 +43,7 @@ namespace UnityEngine
 		{
 			EngineHost.Touches.Clear();
 			EngineHost.MouseButtons.Clear();
-			EngineHost.KeysHeld.Clear();
 			EngineHost.MousePosition = Vector3.zero;
 		}
-	}
-
-	public enum KeyCode
-	{
-		None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, Alpha4 = 52, Alpha5 = 53, Alpha6 = 54, Alpha7 = 55, Alpha8 = 56, Alpha9 = 57,
-		A = 97, B = 98, C = 99, D = 100, E = 101, F = 102, G = 103, H = 104, I = 105, J = 106, K = 107, L = 108, M = 109,
-		N = 110, O = 111, P = 112, Q = 113, R = 114, S = 115, T = 116, U = 117, V = 118, W = 119, X = 120, Y = 121, Z = 122,
-		Delete = 127, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Menu = 319,
-		Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
 	}
 }

@@ -6,7 +6,6 @@ namespace UnityEngine
 		public static int width { get { return EngineHost.ScreenWidth; } }
 		public static int height { get { return EngineHost.ScreenHeight; } }
 		public static float dpi { get { return EngineHost.ScreenDpi; } }
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 		public static bool fullScreen { get; set; } = true;
 		public static bool autorotateToPortrait { get; set; } = true;

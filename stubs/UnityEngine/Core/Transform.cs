@@ -126,28 +126,9 @@ namespace UnityEngine
 			return null;
 		}
 
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; (object)t != null; t = t.m_Parent)
-				if (ReferenceEquals(t, parent)) return true;
-			return false;
-		}
-
 		public void DetachChildren()
 		{
 			foreach (Transform c in m_Children.ToArray()) c.SetParent(null, true);
-		}
-
-		public int GetSiblingIndex()
-		{
-			if ((object)m_Parent != null) return m_Parent.m_Children.IndexOf(this);
-			int i = 0;
-			foreach (GameObject go in EngineLoop.RootObjects())
-			{
-				if (ReferenceEquals(go, m_GameObject)) return i;
-				i++;
-			}
-			return 0;
 		}
 
 		public void SetSiblingIndex(int index)
@@ -236,16 +217,6 @@ namespace UnityEngine
 			set { rotation = Quaternion.FromToRotation(Vector3.right, value); }
 		}
 
-		public Matrix4x4 localToWorldMatrix
-		{
-			get { return Matrix4x4.TRS(position, rotation, lossyScale); }
-		}
-
-		public Matrix4x4 worldToLocalMatrix
-		{
-			get { return localToWorldMatrix.inverse; }
-		}
-
 		public bool hasChanged { get; set; }
 
 		public Vector3 TransformPoint(Vector3 p)
@@ -309,13 +280,6 @@ namespace UnityEngine
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
 			if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * q;
 			else rotation = q * rotation;
-		}
-
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
 		}
 
 		public void LookAt(Transform target) { if ((object)target != null) LookAt(target.position, Vector3.up); }

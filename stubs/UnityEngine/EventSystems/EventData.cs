@@ -34,14 +34,6 @@ namespace UnityEngine.EventSystems
 			Middle = 2
 		}
 
-		public enum FramePressState
-		{
-			Pressed,
-			Released,
-			PressedAndReleased,
-			NotChanged
-		}
-
 		public List<GameObject> hovered = new List<GameObject>();
 
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem)
@@ -63,8 +55,6 @@ namespace UnityEngine.EventSystems
 		public GameObject lastPress { get; private set; }
 		public GameObject rawPointerPress { get; set; }
 		public GameObject pointerDrag { get; set; }
-		public RaycastResult pointerCurrentRaycast { get; set; }
-		public RaycastResult pointerPressRaycast { get; set; }
 		public bool eligibleForClick { get; set; }
 		public int pointerId { get; set; }
 		public Vector2 position { get; set; }
@@ -90,9 +80,6 @@ namespace UnityEngine.EventSystems
 				m_PointerPress = value;
 			}
 		}
-
-		public Camera enterEventCamera { get { return pointerCurrentRaycast.module == null ? null : pointerCurrentRaycast.module.eventCamera; } }
-		public Camera pressEventCamera { get { return pointerPressRaycast.module == null ? null : pointerPressRaycast.module.eventCamera; } }
 
 		public bool IsPointerMoving() { return delta.sqrMagnitude > 0f; }
 		public bool IsScrolling() { return scrollDelta.sqrMagnitude > 0f; }

@@ -11,11 +11,8 @@ namespace UnityEngine.EventSystems
 	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
 	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
 	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-	public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
 	public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
-	public interface IUpdateSelectedHandler : IEventSystemHandler { void OnUpdateSelected(BaseEventData eventData); }
 	public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
 	public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
 	public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
-	public interface ICancelHandler : IEventSystemHandler { void OnCancel(BaseEventData eventData); }
 }

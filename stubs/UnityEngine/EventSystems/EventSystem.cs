@@ -53,9 +53,6 @@ namespace UnityEngine.EventSystems
 		public bool IsPointerOverGameObject() { return false; }
 		public bool IsPointerOverGameObject(int pointerId) { return false; }
 
-		// Nothing is hit: there is no screen.
-		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
-
 		public void UpdateModules() { }
 
 		protected override void OnEnable()

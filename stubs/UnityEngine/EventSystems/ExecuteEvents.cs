@@ -23,13 +23,10 @@ namespace UnityEngine.EventSystems
 		private static readonly EventFunction<IBeginDragHandler> s_BeginDragHandler = (h, d) => h.OnBeginDrag(ValidateEventData<PointerEventData>(d));
 		private static readonly EventFunction<IDragHandler> s_DragHandler = (h, d) => h.OnDrag(ValidateEventData<PointerEventData>(d));
 		private static readonly EventFunction<IEndDragHandler> s_EndDragHandler = (h, d) => h.OnEndDrag(ValidateEventData<PointerEventData>(d));
-		private static readonly EventFunction<IDropHandler> s_DropHandler = (h, d) => h.OnDrop(ValidateEventData<PointerEventData>(d));
 		private static readonly EventFunction<IScrollHandler> s_ScrollHandler = (h, d) => h.OnScroll(ValidateEventData<PointerEventData>(d));
-		private static readonly EventFunction<IUpdateSelectedHandler> s_UpdateSelectedHandler = (h, d) => h.OnUpdateSelected(d);
 		private static readonly EventFunction<ISelectHandler> s_SelectHandler = (h, d) => h.OnSelect(d);
 		private static readonly EventFunction<IDeselectHandler> s_DeselectHandler = (h, d) => h.OnDeselect(d);
 		private static readonly EventFunction<ISubmitHandler> s_SubmitHandler = (h, d) => h.OnSubmit(d);
-		private static readonly EventFunction<ICancelHandler> s_CancelHandler = (h, d) => h.OnCancel(d);
 
 		public static EventFunction<IPointerEnterHandler> pointerEnterHandler { get { return s_PointerEnterHandler; } }
 		public static EventFunction<IPointerExitHandler> pointerExitHandler { get { return s_PointerExitHandler; } }
@@ -40,13 +37,10 @@ namespace UnityEngine.EventSystems
 		public static EventFunction<IBeginDragHandler> beginDragHandler { get { return s_BeginDragHandler; } }
 		public static EventFunction<IDragHandler> dragHandler { get { return s_DragHandler; } }
 		public static EventFunction<IEndDragHandler> endDragHandler { get { return s_EndDragHandler; } }
-		public static EventFunction<IDropHandler> dropHandler { get { return s_DropHandler; } }
 		public static EventFunction<IScrollHandler> scrollHandler { get { return s_ScrollHandler; } }
-		public static EventFunction<IUpdateSelectedHandler> updateSelectedHandler { get { return s_UpdateSelectedHandler; } }
 		public static EventFunction<ISelectHandler> selectHandler { get { return s_SelectHandler; } }
 		public static EventFunction<IDeselectHandler> deselectHandler { get { return s_DeselectHandler; } }
 		public static EventFunction<ISubmitHandler> submitHandler { get { return s_SubmitHandler; } }
-		public static EventFunction<ICancelHandler> cancelHandler { get { return s_CancelHandler; } }
 
 		// The enabled components of the target that implement T (Unity skips disabled Behaviours).
 		private static void GetEventList<T>(GameObject go, List<IEventSystemHandler> results) where T : IEventSystemHandler
@@ -87,24 +81,6 @@ namespace UnityEngine.EventSystems
 			while (t != null)
 			{
 				if (Execute(t.gameObject, eventData, callbackFunction)) return t.gameObject;
-				t = t.parent;
-			}
-			return null;
-		}
-
-		public static bool CanHandleEvent<T>(GameObject go) where T : IEventSystemHandler
-		{
-			List<IEventSystemHandler> handlers = new List<IEventSystemHandler>();
-			GetEventList<T>(go, handlers);
-			return handlers.Count > 0;
-		}
-
-		public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
-		{
-			Transform t = root != null ? root.transform : null;
-			while (t != null)
-			{
-				if (CanHandleEvent<T>(t.gameObject)) return t.gameObject;
 				t = t.parent;
 			}
 			return null;

@@ -51,7 +51,5 @@ namespace UnityEngine.EventSystems
 		public abstract Camera eventCamera { get; }
 		public virtual int sortOrderPriority { get { return int.MinValue; } }
 		public virtual int renderOrderPriority { get { return int.MinValue; } }
-		// Nothing is hit: there is no screen.
-		public virtual void Raycast(PointerEventData eventData, System.Collections.Generic.List<RaycastResult> resultAppendList) { }
 	}
 }

@@ -58,126 +58,15 @@ namespace UnityEngine
 			get { Matrix4x4 m = new Matrix4x4(); m.m00 = 1f; m.m11 = 1f; m.m22 = 1f; m.m33 = 1f; return m; }
 		}
 
-		public bool isIdentity { get { return this == identity; } }
-
-		public Vector4 GetColumn(int index) { return new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]); }
-		public Vector4 GetRow(int index) { return new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]); }
-		public void SetColumn(int index, Vector4 column) { this[0, index] = column.x; this[1, index] = column.y; this[2, index] = column.z; this[3, index] = column.w; }
-		public void SetRow(int index, Vector4 row) { this[index, 0] = row.x; this[index, 1] = row.y; this[index, 2] = row.z; this[index, 3] = row.w; }
-
-		public Matrix4x4 transpose
-		{
-			get
-			{
-				Matrix4x4 t = new Matrix4x4();
-				for (int r = 0; r < 4; r++) for (int c = 0; c < 4; c++) t[r, c] = this[c, r];
-				return t;
-			}
-		}
-
-		public Matrix4x4 inverse { get { return Inverse(this); } }
-
-		public static Matrix4x4 Inverse(Matrix4x4 m)
-		{
-			// Gauss-Jordan on a row-major copy.
-			double[,] w = new double[4, 8];
-			for (int r = 0; r < 4; r++)
-			{
-				for (int c = 0; c < 4; c++) w[r, c] = m[r, c];
-				w[r, 4 + r] = 1.0;
-			}
-			for (int col = 0; col < 4; col++)
-			{
-				int pivot = col;
-				for (int r = col + 1; r < 4; r++) if (Math.Abs(w[r, col]) > Math.Abs(w[pivot, col])) pivot = r;
-				if (Math.Abs(w[pivot, col]) < 1e-12) return zero;
-				if (pivot != col) for (int c = 0; c < 8; c++) { double t = w[col, c]; w[col, c] = w[pivot, c]; w[pivot, c] = t; }
-				double p = w[col, col];
-				for (int c = 0; c < 8; c++) w[col, c] /= p;
-				for (int r = 0; r < 4; r++)
-				{
-					if (r == col) continue;
-					double f = w[r, col];
-					if (f == 0.0) continue;
-					for (int c = 0; c < 8; c++) w[r, c] -= f * w[col, c];
-				}
-			}
-			Matrix4x4 res = new Matrix4x4();
-			for (int r = 0; r < 4; r++) for (int c = 0; c < 4; c++) res[r, c] = (float)w[r, 4 + c];
-			return res;
-		}
-
-		public static Matrix4x4 Translate(Vector3 v)
-		{
-			Matrix4x4 m = identity;
-			m.m03 = v.x; m.m13 = v.y; m.m23 = v.z;
-			return m;
-		}
-		public static Matrix4x4 Scale(Vector3 v)
-		{
-			Matrix4x4 m = new Matrix4x4();
-			m.m00 = v.x; m.m11 = v.y; m.m22 = v.z; m.m33 = 1f;
-			return m;
-		}
-		public static Matrix4x4 Rotate(Quaternion q)
-		{
-			float x = q.x * 2f, y = q.y * 2f, z = q.z * 2f;
-			float xx = q.x * x, yy = q.y * y, zz = q.z * z;
-			float xy = q.x * y, xz = q.x * z, yz = q.y * z;
-			float wx = q.w * x, wy = q.w * y, wz = q.w * z;
-			Matrix4x4 m = new Matrix4x4();
-			m.m00 = 1f - (yy + zz); m.m10 = xy + wz; m.m20 = xz - wy; m.m30 = 0f;
-			m.m01 = xy - wz; m.m11 = 1f - (xx + zz); m.m21 = yz + wx; m.m31 = 0f;
-			m.m02 = xz + wy; m.m12 = yz - wx; m.m22 = 1f - (xx + yy); m.m32 = 0f;
-			m.m03 = 0f; m.m13 = 0f; m.m23 = 0f; m.m33 = 1f;
-			return m;
-		}
-		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
-		{
-			return Translate(pos) * Rotate(q) * Scale(s);
-		}
-		public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
-
-		public static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar)
-		{
-			Matrix4x4 m = identity;
-			m.m00 = 2f / (right - left);
-			m.m11 = 2f / (top - bottom);
-			m.m22 = -2f / (zFar - zNear);
-			m.m03 = -(right + left) / (right - left);
-			m.m13 = -(top + bottom) / (top - bottom);
-			m.m23 = -(zFar + zNear) / (zFar - zNear);
-			return m;
-		}
-		public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
-		{
-			float f = 1f / (float)Math.Tan(fov * Mathf.Deg2Rad / 2f);
-			Matrix4x4 m = new Matrix4x4();
-			m.m00 = f / aspect;
-			m.m11 = f;
-			m.m22 = (zFar + zNear) / (zNear - zFar);
-			m.m23 = 2f * zFar * zNear / (zNear - zFar);
-			m.m32 = -1f;
-			return m;
-		}
-
-		public Vector3 MultiplyPoint(Vector3 p)
-		{
-			float x = m00 * p.x + m01 * p.y + m02 * p.z + m03;
-			float y = m10 * p.x + m11 * p.y + m12 * p.z + m13;
-			float z = m20 * p.x + m21 * p.y + m22 * p.z + m23;
-			float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
-			w = 1f / w;
-			return new Vector3(x * w, y * w, z * w);
-		}
-		public Vector3 MultiplyPoint3x4(Vector3 p)
+		// For Mesh.CombineMeshes.
+		internal Vector3 MultiplyPoint3x4(Vector3 p)
 		{
 			return new Vector3(
 				m00 * p.x + m01 * p.y + m02 * p.z + m03,
 				m10 * p.x + m11 * p.y + m12 * p.z + m13,
 				m20 * p.x + m21 * p.y + m22 * p.z + m23);
 		}
-		public Vector3 MultiplyVector(Vector3 v)
+		internal Vector3 MultiplyVector(Vector3 v)
 		{
 			return new Vector3(
 				m00 * v.x + m01 * v.y + m02 * v.z,
@@ -210,7 +99,7 @@ namespace UnityEngine
 
 		public bool Equals(Matrix4x4 other) { return this == other; }
 		public override bool Equals(object other) { return other is Matrix4x4 && this == (Matrix4x4)other; }
-		public override int GetHashCode() { return GetColumn(0).GetHashCode() ^ (GetColumn(1).GetHashCode() << 2) ^ (GetColumn(2).GetHashCode() >> 2) ^ (GetColumn(3).GetHashCode() >> 1); }
+		public override int GetHashCode() { int h = 0; for (int i = 0; i < 16; i++) h = h * 31 + this[i].GetHashCode(); return h; }
 		public override string ToString()
 		{
 			return string.Format(CultureInfo.InvariantCulture,

@@ -5,15 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags
-	{
-		Skybox = 1,
-		Color = 2,
-		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4
-	}
-
 	public sealed class Camera : Behaviour
 	{
 		private float m_OrthographicSize = 5f;
@@ -23,15 +14,6 @@ namespace UnityEngine
 		public bool orthographic { get; set; }
 		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
 		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
-		public int cullingMask { get; set; } = -1;
-		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-		public Color backgroundColor { get; set; } = new Color(0.192157f, 0.3019608f, 0.4745098f, 0f);
-		public float depth { get; set; }
-		public RenderTexture targetTexture { get; set; }
-		public bool allowHDR { get; set; }
-		public bool useOcclusionCulling { get; set; } = true;
 		public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
 
 		public Rect pixelRect
@@ -39,12 +21,10 @@ namespace UnityEngine
 			get { return new Rect(m_Rect.x * ScreenWidth, m_Rect.y * ScreenHeight, m_Rect.width * ScreenWidth, m_Rect.height * ScreenHeight); }
 			set { m_Rect = new Rect(value.x / ScreenWidth, value.y / ScreenHeight, value.width / ScreenWidth, value.height / ScreenHeight); }
 		}
-		public int pixelWidth { get { return (int)pixelRect.width; } }
-		public int pixelHeight { get { return (int)pixelRect.height; } }
 		public float aspect { get { Rect r = pixelRect; return r.height > 0f ? r.width / r.height : 1f; } }
 
-		private int ScreenWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
-		private int ScreenHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
+		private int ScreenWidth { get { return Screen.width; } }
+		private int ScreenHeight { get { return Screen.height; } }
 
 		// The enabled camera tagged "MainCamera", as in Unity.
 		public static Camera main
@@ -59,19 +39,6 @@ namespace UnityEngine
 
 		// Only set while a camera renders, which never happens here.
 		public static Camera current { get { return null; } }
-
-		public static Camera[] allCameras
-		{
-			get
-			{
-				List<Camera> list = new List<Camera>();
-				foreach (Camera c in FindObjectsOfType<Camera>()) if (c.isActiveAndEnabled) list.Add(c);
-				list.Sort((a, b) => a.depth.CompareTo(b.depth));
-				return list.ToArray();
-			}
-		}
-
-		public static int allCamerasCount { get { return allCameras.Length; } }
 
 		// Half the view's height at distance z in front of the camera.
 		private float HalfHeightAt(float z)
@@ -111,35 +78,5 @@ namespace UnityEngine
 
 		public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
 		public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
-
-		public Ray ViewportPointToRay(Vector3 position)
-		{
-			if (orthographic)
-			{
-				Vector3 p = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-				return new Ray(p, transform.rotation * Vector3.forward);
-			}
-			Vector3 far = ViewportToWorldPoint(new Vector3(position.x, position.y, 1f));
-			return new Ray(transform.position, far - transform.position);
-		}
-
-		public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
-
-		public Matrix4x4 worldToCameraMatrix
-		{
-			get { return Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse; }
-		}
-
-		public Matrix4x4 projectionMatrix
-		{
-			get
-			{
-				if (orthographic) return Matrix4x4.Ortho(-m_OrthographicSize * aspect, m_OrthographicSize * aspect, -m_OrthographicSize, m_OrthographicSize, nearClipPlane, farClipPlane);
-				return Matrix4x4.Perspective(m_FieldOfView, aspect, nearClipPlane, farClipPlane);
-			}
-		}
-
-		public void Render() { }
-		public void ResetAspect() { }
 	}
 }

@@ -5,8 +5,6 @@ namespace UnityEngine
 {
 	public sealed class Shader : Object
 	{
-		private static readonly Dictionary<string, int> s_Ids = new Dictionary<string, int>();
-
 		private Shader() { }
 
 		// Any name gives a shader of that name: the shaders' code is not here.
@@ -15,29 +13,6 @@ namespace UnityEngine
 			Shader s = new Shader();
 			s.name = name;
 			return s;
-		}
-
-		public static int PropertyToID(string name)
-		{
-			lock (s_Ids)
-			{
-				int id;
-				if (!s_Ids.TryGetValue(name, out id))
-				{
-					id = s_Ids.Count + 1;
-					s_Ids.Add(name, id);
-				}
-				return id;
-			}
-		}
-
-		internal static string IdToName(int id)
-		{
-			lock (s_Ids)
-			{
-				foreach (KeyValuePair<string, int> kv in s_Ids) if (kv.Value == id) return kv.Key;
-			}
-			return id.ToString();
 		}
 
 		public bool isSupported { get { return true; } }
@@ -95,37 +70,24 @@ namespace UnityEngine
 		}
 
 		public bool HasProperty(string name) { return m_Props.ContainsKey(name); }
-		public bool HasProperty(int nameID) { return HasProperty(Shader.IdToName(nameID)); }
 
 		public void SetColor(string name, Color value) { m_Props[name] = value; }
-		public void SetColor(int nameID, Color value) { SetColor(Shader.IdToName(nameID), value); }
 		public Color GetColor(string name) { return Get(name, Color.white); }
-		public Color GetColor(int nameID) { return GetColor(Shader.IdToName(nameID)); }
 
 		public void SetVector(string name, Vector4 value) { m_Props[name] = value; }
-		public void SetVector(int nameID, Vector4 value) { SetVector(Shader.IdToName(nameID), value); }
 		public Vector4 GetVector(string name) { return Get(name, Vector4.zero); }
-		public Vector4 GetVector(int nameID) { return GetVector(Shader.IdToName(nameID)); }
 
 		public void SetFloat(string name, float value) { m_Props[name] = value; }
-		public void SetFloat(int nameID, float value) { SetFloat(Shader.IdToName(nameID), value); }
 		public float GetFloat(string name) { object v; return m_Props.TryGetValue(name, out v) ? (v is int ? (int)v : v is float ? (float)v : 0f) : 0f; }
-		public float GetFloat(int nameID) { return GetFloat(Shader.IdToName(nameID)); }
 
 		public void SetInt(string name, int value) { m_Props[name] = (float)value; }
-		public void SetInt(int nameID, int value) { SetInt(Shader.IdToName(nameID), value); }
 		public int GetInt(string name) { return (int)GetFloat(name); }
-		public int GetInt(int nameID) { return GetInt(Shader.IdToName(nameID)); }
 
 		public void SetMatrix(string name, Matrix4x4 value) { m_Props[name] = value; }
-		public void SetMatrix(int nameID, Matrix4x4 value) { SetMatrix(Shader.IdToName(nameID), value); }
 		public Matrix4x4 GetMatrix(string name) { return Get(name, Matrix4x4.identity); }
-		public Matrix4x4 GetMatrix(int nameID) { return GetMatrix(Shader.IdToName(nameID)); }
 
 		public void SetTexture(string name, Texture value) { m_Props[name] = value; }
-		public void SetTexture(int nameID, Texture value) { SetTexture(Shader.IdToName(nameID), value); }
 		public Texture GetTexture(string name) { return Get<Texture>(name, null); }
-		public Texture GetTexture(int nameID) { return GetTexture(Shader.IdToName(nameID)); }
 
 		public void SetTextureOffset(string name, Vector2 value) { m_Props[name + "_ST.offset"] = value; }
 		public Vector2 GetTextureOffset(string name) { return Get(name + "_ST.offset", Vector2.zero); }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Renderer and its kinds (MeshRenderer, SpriteRenderer, LineRenderer), MeshFilter and TextMesh:
+// Stand-in for the Unity engine: Renderer and its kind LineRenderer, MeshFilter and TextMesh:
 // holders of what is set on them; nothing is drawn.
 using System.Collections.Generic;
 
@@ -16,7 +16,6 @@ namespace UnityEngine
 		public int sortingLayerID { get; set; }
 		public string sortingLayerName { get; set; } = "Default";
 		public bool receiveShadows { get; set; } = true;
-		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
 		public Material sharedMaterial
 		{
@@ -61,16 +60,6 @@ namespace UnityEngine
 				m_SharedMaterials[i] = copy;
 			}
 		}
-	}
-
-	public class MeshRenderer : Renderer { }
-
-	public sealed class SpriteRenderer : Renderer
-	{
-		public Sprite sprite { get; set; }
-		public Color color { get; set; } = Color.white;
-		public bool flipX { get; set; }
-		public bool flipY { get; set; }
 	}
 
 	public sealed class MeshFilter : Component
@@ -158,9 +147,7 @@ namespace UnityEngine
 	public sealed class TextMesh : Component
 	{
 		public string text { get; set; } = string.Empty;
-		public Font font { get; set; }
 		public int fontSize { get; set; }
-		public FontStyle fontStyle { get; set; }
 		public float offsetZ { get; set; }
 		public TextAlignment alignment { get; set; }
 		public TextAnchor anchor { get; set; }

@@ -24,31 +24,6 @@ namespace UnityEngine
 		public bool overridePixelPerfect { get; set; }
 		public int targetDisplay { get; set; }
 
-		public bool isRootCanvas
-		{
-			get
-			{
-				Transform p = transform.parent;
-				return p == null || p.GetComponentInParent<Canvas>() == null;
-			}
-		}
-
-		public Canvas rootCanvas
-		{
-			get
-			{
-				Canvas root = this;
-				Transform t = transform.parent;
-				while (t != null)
-				{
-					Canvas c = t.GetComponent<Canvas>();
-					if (c != null) root = c;
-					t = t.parent;
-				}
-				return root;
-			}
-		}
-
 		public static void ForceUpdateCanvases() { }
 	}
 }

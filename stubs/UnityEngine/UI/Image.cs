@@ -11,29 +11,12 @@ namespace UnityEngine.UI
 			Filled = 3
 		}
 
-		public enum FillMethod
-		{
-			Horizontal = 0,
-			Vertical = 1,
-			Radial90 = 2,
-			Radial180 = 3,
-			Radial360 = 4
-		}
-
-		public enum OriginHorizontal { Left = 0, Right = 1 }
-		public enum OriginVertical { Bottom = 0, Top = 1 }
-		public enum Origin90 { BottomLeft = 0, TopLeft = 1, TopRight = 2, BottomRight = 3 }
-		public enum Origin180 { Bottom = 0, Left = 1, Top = 2, Right = 3 }
-		public enum Origin360 { Bottom = 0, Right = 1, Top = 2, Left = 3 }
-
 		private Sprite m_Sprite;
 		private Type m_Type = Type.Simple;
 		private bool m_PreserveAspect;
 		private bool m_FillCenter = true;
-		private FillMethod m_FillMethod = FillMethod.Radial360;
 		private float m_FillAmount = 1f;
 		private bool m_FillClockwise = true;
-		private int m_FillOrigin;
 		private Sprite m_OverrideSprite;
 
 		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
@@ -41,10 +24,8 @@ namespace UnityEngine.UI
 		public Type type { get { return m_Type; } set { m_Type = value; } }
 		public bool preserveAspect { get { return m_PreserveAspect; } set { m_PreserveAspect = value; } }
 		public bool fillCenter { get { return m_FillCenter; } set { m_FillCenter = value; } }
-		public FillMethod fillMethod { get { return m_FillMethod; } set { m_FillMethod = value; } }
 		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
 		public bool fillClockwise { get { return m_FillClockwise; } set { m_FillClockwise = value; } }
-		public int fillOrigin { get { return m_FillOrigin; } set { m_FillOrigin = value; } }
 		public bool hasBorder { get { Sprite s = overrideSprite; return s != null && s.border.sqrMagnitude > 0f; } }
 
 		public override Texture mainTexture { get { Sprite s = overrideSprite; return s != null ? s.texture : null; } }

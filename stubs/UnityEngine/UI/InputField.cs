@@ -28,16 +28,6 @@ namespace UnityEngine.UI
 			Password = 2
 		}
 
-		public enum CharacterValidation
-		{
-			None = 0,
-			Integer = 1,
-			Decimal = 2,
-			Alphanumeric = 3,
-			Name = 4,
-			EmailAddress = 5
-		}
-
 		public enum LineType
 		{
 			SingleLine = 0,
@@ -59,8 +49,6 @@ namespace UnityEngine.UI
 		public Graphic placeholder { get; set; }
 		public ContentType contentType { get; set; }
 		public InputType inputType { get; set; }
-		public TouchScreenKeyboardType keyboardType { get; set; }
-		public CharacterValidation characterValidation { get; set; }
 		public LineType lineType { get; set; }
 		public int characterLimit { get; set; }
 		public bool readOnly { get; set; }

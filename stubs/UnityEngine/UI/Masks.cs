@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Mask and RectMask2D, plain holders (nothing is clipped, since nothing is drawn).
+// Stand-in for the Unity engine: Mask, a plain holder (nothing is clipped, since nothing is drawn).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -12,14 +12,5 @@ namespace UnityEngine.UI
 		public virtual bool MaskEnabled() { return IsActive() && graphic != null; }
 		public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera) { return true; }
 		public virtual Material GetModifiedMaterial(Material baseMaterial) { return baseMaterial; }
-	}
-
-	[RequireComponent(typeof(RectTransform))]
-	public class RectMask2D : UIBehaviour
-	{
-		public RectTransform rectTransform { get { return transform as RectTransform; } }
-		public Rect canvasRect { get { RectTransform rt = rectTransform; return rt != null ? rt.rect : new Rect(); } }
-		public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera) { return true; }
-		public virtual void PerformClipping() { }
 	}
 }

@@ -15,13 +15,6 @@ namespace UnityEngine.UI
 			Clamped = 2
 		}
 
-		public enum ScrollbarVisibility
-		{
-			Permanent = 0,
-			AutoHide = 1,
-			AutoHideAndExpandViewport = 2
-		}
-
 		[Serializable]
 		public class ScrollRectEvent : UnityEvent<Vector2> { }
 
@@ -38,8 +31,6 @@ namespace UnityEngine.UI
 		public float scrollSensitivity { get; set; } = 1f;
 		public Scrollbar horizontalScrollbar { get; set; }
 		public Scrollbar verticalScrollbar { get; set; }
-		public ScrollbarVisibility horizontalScrollbarVisibility { get; set; }
-		public ScrollbarVisibility verticalScrollbarVisibility { get; set; }
 		public Vector2 velocity { get; set; }
 		public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 

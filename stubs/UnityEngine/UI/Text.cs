@@ -1,21 +1,17 @@
-// Stand-in for the Unity engine: Text, a UI label holding its text and font settings; preferred sizes are estimated from the text.
+// Stand-in for the Unity engine: Text, a UI label holding its text and its settings; preferred sizes are estimated from the text.
 using System;
 
 namespace UnityEngine.UI
 {
 	public class Text : MaskableGraphic
 	{
-		private Font m_Font;
 		private int m_FontSize = 14;
-		private FontStyle m_FontStyle = FontStyle.Normal;
 		private bool m_BestFit;
 		private int m_MinSize = 10;
 		private int m_MaxSize = 40;
 		private TextAnchor m_Alignment = TextAnchor.UpperLeft;
 		private bool m_AlignByGeometry;
 		private bool m_RichText = true;
-		private HorizontalWrapMode m_HorizontalOverflow = HorizontalWrapMode.Wrap;
-		private VerticalWrapMode m_VerticalOverflow = VerticalWrapMode.Truncate;
 		private float m_LineSpacing = 1f;
 		protected string m_Text = string.Empty;
 
@@ -25,21 +21,15 @@ namespace UnityEngine.UI
 			set { m_Text = value ?? string.Empty; }
 		}
 
-		public Font font { get { return m_Font; } set { m_Font = value; } }
 		public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
-		public FontStyle fontStyle { get { return m_FontStyle; } set { m_FontStyle = value; } }
 		public bool resizeTextForBestFit { get { return m_BestFit; } set { m_BestFit = value; } }
 		public int resizeTextMinSize { get { return m_MinSize; } set { m_MinSize = value; } }
 		public int resizeTextMaxSize { get { return m_MaxSize; } set { m_MaxSize = value; } }
 		public TextAnchor alignment { get { return m_Alignment; } set { m_Alignment = value; } }
 		public bool alignByGeometry { get { return m_AlignByGeometry; } set { m_AlignByGeometry = value; } }
 		public bool supportRichText { get { return m_RichText; } set { m_RichText = value; } }
-		public HorizontalWrapMode horizontalOverflow { get { return m_HorizontalOverflow; } set { m_HorizontalOverflow = value; } }
-		public VerticalWrapMode verticalOverflow { get { return m_VerticalOverflow; } set { m_VerticalOverflow = value; } }
 		public float lineSpacing { get { return m_LineSpacing; } set { m_LineSpacing = value; } }
 		public float pixelsPerUnit { get { return 1f; } }
-
-		public override Texture mainTexture { get { return m_Font != null ? m_Font.material != null ? m_Font.material.mainTexture : null : null; } }
 
 		// Estimate: half the font size for a narrow (ASCII) character, the full size for a wide one; rich-text tags are skipped.
 		public virtual float preferredWidth

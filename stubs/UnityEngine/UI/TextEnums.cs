@@ -1,14 +1,6 @@
-// Stand-in for the Unity engine: the text layout enums (FontStyle, TextAnchor, wrap modes).
+// Stand-in for the Unity engine: the text layout enums (TextAnchor).
 namespace UnityEngine
 {
-	public enum FontStyle
-	{
-		Normal = 0,
-		Bold = 1,
-		Italic = 2,
-		BoldAndItalic = 3
-	}
-
 	public enum TextAnchor
 	{
 		UpperLeft = 0,
@@ -20,17 +12,5 @@ namespace UnityEngine
 		LowerLeft = 6,
 		LowerCenter = 7,
 		LowerRight = 8
-	}
-
-	public enum HorizontalWrapMode
-	{
-		Wrap = 0,
-		Overflow = 1
-	}
-
-	public enum VerticalWrapMode
-	{
-		Truncate = 0,
-		Overflow = 1
 	}
 }

@@ -7,16 +7,9 @@ namespace UnityEngine.UI
 {
 	public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
 	{
-		public enum ToggleTransition
-		{
-			None = 0,
-			Fade = 1
-		}
-
 		[Serializable]
 		public class ToggleEvent : UnityEvent<bool> { }
 
-		public ToggleTransition toggleTransition { get; set; } = ToggleTransition.Fade;
 		public Graphic graphic { get; set; }
 		private ToggleGroup m_Group;
 		private ToggleEvent m_OnValueChanged = new ToggleEvent();

@@ -9,18 +9,5 @@ namespace UnityEngine
 		public Vector2 uv0;
 		public Vector2 uv1;
 		public Vector4 tangent;
-
-		public static UIVertex simpleVert
-		{
-			get
-			{
-				UIVertex v = new UIVertex();
-				v.position = Vector3.zero;
-				v.normal = Vector3.back;
-				v.tangent = new Vector4(1f, 0f, 0f, -1f);
-				v.color = new Color32(255, 255, 255, 255);
-				return v;
-			}
-		}
 	}
 }
