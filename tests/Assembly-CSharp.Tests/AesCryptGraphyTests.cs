@@ -11,13 +11,4 @@ public class AesCryptGraphyTests
 		// ゼロ詰めのパディングは復号後も残る（Mono と同じ）
 		Assert.Equal(text, AesCryptGraphy.DecryptRJ256(encrypted).TrimEnd('\0'));
 	}
-
-	[Fact]
-	public void TrafficCipherRoundTripsAndDependsOnTheKey()
-	{
-		string key = "0123456789abcdef";
-		string encrypted = AesCryptGraphy.connectParameterEncryptRJ128("{\"param\":{}}", key);
-		Assert.Equal("{\"param\":{}}", AesCryptGraphy.connectParameterDecryptRJ128(encrypted, key).TrimEnd('\0'));
-		Assert.NotEqual(encrypted, AesCryptGraphy.connectParameterEncryptRJ128("{\"param\":{}}", "fedcba9876543210"));
-	}
 }

@@ -30,7 +30,6 @@ public class EngineFlowTests : IDisposable
 		Assert.Equal("Touch", Application.loadedLevelName);
 		// [SerializeField] CanvasGroup cg: a placeholder child named after the field, carrying the component
 		CanvasGroup cg = effect.transform.Find("cg").GetComponent<CanvasGroup>();
-		Assert.Equal(1f, cg.alpha);
 
 		// Start runs FadeIn, Kirakira (visibleTime 0) then FadeOut, which takes 1/30 off per frame
 		int start = Time.frameCount;

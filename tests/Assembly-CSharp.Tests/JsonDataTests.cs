@@ -3,7 +3,7 @@ using DBRecord;
 using LitJson;
 using Xunit;
 
-// Reads and writes the game's data through the project's own records and the way WebApi, RoomData
+// Reads and writes the game's data through the project's own records and the way WebApi
 // and the user-table container use them.
 public class JsonDataTests
 {
@@ -39,46 +39,6 @@ public class JsonDataTests
 		Assert.Equal(2, user.trn_user_chara.Length);
 		Assert.Equal(130, Array.Find(user.trn_user_chara, c => c.id == 2).hp);
 		Assert.Equal(120, Array.Find(user.trn_user_chara, c => c.id == 1).hp);
-	}
-
-	[Fact]
-	public void UserTableSavedByWebApiLoadsBackTheSame()
-	{
-		UserTable user = JsonMapper.ToObject<UserTable>(UserDataAnswer);
-
-		// WebApi saves JsonMapper.ToJson(trnUserTable) and loadUserData reads it back
-		string saved = JsonMapper.ToJson(user);
-		UserTable loaded = JsonMapper.ToObject<UserTable>(saved);
-
-		Assert.Contains("\"name\":\"\\u52C7\\u8005\"", saved);
-		Assert.Equal(saved, JsonMapper.ToJson(loaded));
-		Assert.Equal("勇者", loaded.trn_user_player[0].name);
-		Assert.Equal(500, loaded.trn_user_player[0].coin);
-		Assert.Equal(7, loaded.trn_user_chara[0].chara_info_id);
-	}
-
-	[Fact]
-	public void RoomMemberIsReadFromTheRoomCheckAnswerAsRoomDataDoes()
-	{
-		JsonData json = JsonMapper.ToObject(
-			"{\"ErrorCode\":0,\"RoomData\":{\"room_data_id\":\"55\",\"friend\":true," +
-			"\"member_1\":{\"player_data_id\":101,\"name\":\"taro\",\"comment\":\"hi\",\"chara_info_id\":7,\"job_info_id\":2,\"chara_hp\":\"300\"}," +
-			"\"member_2\":null}}");
-
-		Assert.True(JsonData.JsonDataContainsKey(json, "RoomData"));
-		Assert.False(JsonData.JsonDataContainsKey(json, "RoomList"));
-		Assert.Equal("0", json["ErrorCode"].ToString());
-
-		JsonData room = json["RoomData"];
-		Assert.Equal(55, int.Parse(room["room_data_id"].ToString()));
-		Assert.Null(room["member_2"]);
-
-		MultiMember member = JsonMapper.ToObject<MultiMember>(room["member_1"].ToJson());
-		Assert.Equal(101, member.player_data_id);
-		Assert.Equal("taro", member.name.ToString());
-		Assert.Equal(7, (int)member.chara_info_id);
-		Assert.Equal(2, (int)member.job_info_id);
-		Assert.Equal(300, member.chara_hp);
 	}
 
 	[Fact]

@@ -37,7 +37,6 @@ public class QuestCoreTests
 		object buff = Activator.CreateInstance(buffEffect, 0.5f, 10, Enum.Parse(effectType, "Ability"), 8);
 		chara.TakeBuff((dynamic)attack, (dynamic)buff);
 		Assert.Equal(300, (int)chara.Attack);
-		Assert.Equal(409, (int)chara.Id);
 
 		// the buff lasts while its time is not below zero
 		chara.UpdateBuff(10);

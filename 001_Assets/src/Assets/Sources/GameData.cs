@@ -6,7 +6,7 @@ using System;
 public static class GameData
 {
 	// チュートリアル進行の完了値（コーチ名決定後の更新で 6 になる。スキップでも 6）
-	public const int TUTORIAL_END = 6;
+	private const int TUTORIAL_END = 6;
 
 	// 称号（ランク）アイコンの置き場所
 	private const string GRADE_ICON_PATH = "new/Icon/Grade/grade_icon_";

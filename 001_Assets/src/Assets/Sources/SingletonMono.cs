@@ -17,7 +17,7 @@ public class SingletonMono<T> : MonoBehaviour where T : SingletonMono<T>
 				instance = FindObjectOfType<T>();
 				if (instance == null)
 				{
-					new GameObject(typeof(T).Name).AddComponent<T>();
+					instance = new GameObject(typeof(T).Name).AddComponent<T>();
 				}
 			}
 			return instance;

@@ -94,14 +94,14 @@ public class ControlTitle : MonoBehaviour
 		userIdText.text = (userId == 0) ? string.Empty : "ID:" + userId;
 	}
 
-	public void OnPushedStart()
+	private void OnPushedStart()
 	{
 		MonoSingleton<AudioManager>.instance.PlayButtonSE(true);
 		MonoSingleton<SceneManager>.instance.moveScene(SCENE_DOWNLOAD);
 	}
 
 	// 引き継ぎコードとパスワードで別の端末のデータを引き継ぐ
-	public void OnPushedMoveData()
+	private void OnPushedMoveData()
 	{
 		string moveDataId = moveDataIdInput.text;
 		string password = moveDataPasswordInput.text;
