@@ -20,22 +20,7 @@ namespace Player
 			}
 			Console.WriteLine("game server: " + Environment.GetEnvironmentVariable("GAME_SERVER_URL"));
 
-			EngineHost.DataPath = Path.GetFullPath(Environment.GetEnvironmentVariable("PLAYER_DATA") ?? "playerdata");
-			string root = FindProjectRoot();
-			if (root != null)
-			{
-				foreach (string top in new[] { "001_Assets", "002_live2d" })
-				{
-					string dir = Path.Combine(root, top);
-					if (!Directory.Exists(dir)) continue;
-					foreach (string resources in Directory.GetDirectories(dir, "Resources", SearchOption.AllDirectories))
-					{
-						EngineHost.ResourceRoots.Add(resources);
-					}
-				}
-			}
-
-			SceneTable.Register();
+			Setup(Environment.GetEnvironmentVariable("PLAYER_DATA") ?? "playerdata");
 			Application.LoadLevel("Title");
 			EngineHost.Frame();
 
@@ -59,6 +44,27 @@ namespace Player
 			}
 			if (server != null) server.Dispose();
 			return 0;
+		}
+
+		// the host's part before the first scene: persistentDataPath, the project's Resources folders, the scene table
+		public static void Setup(string dataPath)
+		{
+			EngineHost.DataPath = Path.GetFullPath(dataPath);
+			string root = FindProjectRoot();
+			if (root != null)
+			{
+				foreach (string top in new[] { "001_Assets", "002_live2d" })
+				{
+					string dir = Path.Combine(root, top);
+					if (!Directory.Exists(dir)) continue;
+					foreach (string resources in Directory.GetDirectories(dir, "Resources", SearchOption.AllDirectories))
+					{
+						if (!EngineHost.ResourceRoots.Contains(resources)) EngineHost.ResourceRoots.Add(resources);
+					}
+				}
+			}
+
+			SceneTable.Register();
 		}
 
 		// the folder that holds Assembly-CSharp.csproj, from the working directory or the program's own

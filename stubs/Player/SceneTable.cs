@@ -25,6 +25,12 @@ namespace Player
 			{ "DownloadControl.OutSideBarList", 21 },	// the progress meter in steps of 5 %
 		};
 
+		// the number of sprites in a sheet of art that the code indexes, by the start of its path
+		public static readonly Dictionary<string, int> SpriteSheets = new Dictionary<string, int>
+		{
+			{ "Sprites/Face/", 11 },	// face sheets: AssetLoader.FaceTextureElement.Expression 1..10 (ReviewControl's Object[11])
+		};
+
 		// the scene objects that a scene holds inactive at first (popups shown by the code), as "Type.field"
 		public static readonly string[] InactiveFields =
 		{
@@ -36,6 +42,7 @@ namespace Player
 		{
 			foreach (var length in ArrayLengths) EngineHost.ArrayLengths[length.Key] = length.Value;
 			foreach (string field in InactiveFields) EngineHost.InactiveFields.Add(field);
+			foreach (var sheet in SpriteSheets) EngineHost.SpriteSheets[sheet.Key] = sheet.Value;
 			foreach (var scene in Scenes)
 			{
 				var types = new List<Type>();

@@ -78,7 +78,7 @@ namespace UnityEngine
 		}
 
 		// A folder under a Resources root gives one asset per file in it; otherwise a file of that path gives one
-		// asset; otherwise the result is empty.
+		// asset; otherwise a sprite sheet that EngineHost.SpriteSheets names gives its blank sprites; else empty.
 		public static Object[] LoadAll(string path, Type systemTypeInstance)
 		{
 			path = Normalize(path);
@@ -103,6 +103,16 @@ namespace UnityEngine
 			{
 				Object o = Load(path, systemTypeInstance);
 				if (o != null) list.Add(o);
+			}
+			else if (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(Sprite))
+			{
+				// a sheet of art that is not here: as many blank sprites as the host says the sheet holds
+				foreach (var sheet in EngineHost.SpriteSheets)
+				{
+					if (!path.StartsWith(sheet.Key, StringComparison.Ordinal)) continue;
+					for (int i = 0; i < sheet.Value; i++) list.Add(Load(path + "_" + i, typeof(Sprite)));
+					break;
+				}
 			}
 			return list.ToArray();
 		}
