@@ -391,18 +391,12 @@ namespace GameServer
 			return Ok();
 		}
 
-		/// <summary>A story quest read (the client sends the mst dungeon id): it counts as cleared.</summary>
+		/// <summary>A story quest's opening story read (the client sends the mst dungeon id): the dungeon is marked as tried.</summary>
 		private static JsonNode DungeonStory(Ctx c)
 		{
-			int dungeonId = c.Param is JsonObject o ? o.Select(kv => J.Int(kv.Value)).FirstOrDefault(v => v != 0)
-				: c.Param is JsonArray a ? a.Select(J.Int).FirstOrDefault(v => v != 0) : J.Int(c.Param);
-			JsonObject mst = c.Data.MstById("mst_dungeon", dungeonId);
+			int dungeonId = c.Int("mst_dungeon_id");
 			JsonObject userDungeon = UserDungeon(c, dungeonId);
-			if (mst != null && userDungeon != null)
-			{
-				c.Set("trn_user_dungeon", userDungeon, "challenge_flg", 1);
-				ClearDungeon(c, userDungeon, mst, 0, 0);
-			}
+			if (userDungeon != null) c.Set("trn_user_dungeon", userDungeon, "challenge_flg", 1);
 			var result = Ok();
 			result["dungeon_info_id"] = dungeonId;
 			return result;

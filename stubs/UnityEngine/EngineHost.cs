@@ -5,6 +5,7 @@
 //   current frame (as Unity does); a load asked for between frames happens at the end of the next Frame(). Loading (not additive) destroys every root object not marked
 //   with DontDestroyOnLoad, then, for each root type, makes a GameObject named after the type, tagged
 //   "RootObject", adds the component, fills its serialized fields with placeholders (see Core/Placeholders.cs),
+//   makes the placeholder objects that SceneObjects names for the scene (after the fill),
 //   then Awake/OnEnable run; Start runs before its first Update, in the next frame.
 // - Frame(): (1) waits (up to 10 s real time) for the WWW requests in flight, so that a request started in frame
 //   N is done in frame N+1; (2) advances Time by 1/30 s; (3) runs Start, Update,
@@ -84,6 +85,20 @@ namespace UnityEngine
 
 		// Scene content too: the scene objects, by "Type.field", that the scene holds inactive at first (popups).
 		public static readonly HashSet<string> InactiveFields = new HashSet<string>();
+
+		// Scene content too: the GameObject/Component fields, by "Type.field", that refer to a prefab (an asset the code
+		// instantiates) rather than to an object of the scene: blank prefabs, which take no part in the frame loop.
+		public static readonly HashSet<string> PrefabFields = new HashSet<string>();
+
+		// Scene content too: a field's placeholder that the scene holds under the object of another field of the same
+		// component, "Type.field" -> "otherField" (e.g. an effect under the view that is shown to play it), or "" for a
+		// root object of the scene (tagged "RootObject", as are its clones).
+		public static readonly Dictionary<string, string> ChildFields = new Dictionary<string, string>();
+
+		// Scene content too: objects that the code finds by path (GameObject.Find) or counts (childCount), by scene name;
+		// each path is made of placeholders, under the scene root its first part names, else under a new root object of
+		// that name tagged "RootObject".
+		public static readonly Dictionary<string, string[]> SceneObjects = new Dictionary<string, string[]>();
 
 		// Art that is not here: the number of sprites in a sprite sheet that Resources.LoadAll gives, by the start of
 		// its path (e.g. "Sprites/Face/"); each is a blank sprite.

@@ -117,7 +117,7 @@ public class Script_SpriteStudio_PartsRoot : MonoBehaviour
 			return InstanceGameObjectControl;
 		}
 		Transform parent = transform.parent;
-		if (parent != null && parent.GetComponent<Script_SpriteStudio_LinkPrefab>() != null)
+		if (parent != null && parent.GetComponents<Script_SpriteStudio_LinkPrefab>().Length > 0)
 		{
 			return parent.gameObject;
 		}

@@ -507,6 +507,22 @@ namespace UnityEngine
 				// the roots are filled once all exist: a field of a root's type refers to that root, as in the scene
 				Placeholders.s_SceneRoots = roots;
 				foreach (Component c in roots) Placeholders.Fill(c, 0);
+				// scene objects that the code finds by path or counts: placeholders under the root of that name, or a root of their own
+				string[] paths;
+				if (EngineHost.SceneObjects.TryGetValue(load.name, out paths))
+					foreach (string path in paths)
+					{
+						string[] parts = path.Split(new[] { '/' }, 2);
+						GameObject go = created.Find(r => r.name == parts[0]);
+						if ((object)go == null)
+						{
+							go = new GameObject(parts[0]);
+							go.tag = "RootObject";
+							go.m_IsPlaceholder = true;
+							created.Add(go);
+						}
+						if (parts.Length > 1) go.m_Transform.Find(parts[1]);
+					}
 			}
 			finally
 			{

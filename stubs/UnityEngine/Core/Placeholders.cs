@@ -5,9 +5,11 @@
 // non-static non-readonly fields without [NonSerialized], and [SerializeField] ones, through the type
 // hierarchy) that are still null get what Unity's deserializer would give from an empty scene:
 //   string "", arrays empty, List<> empty, [Serializable] non-Unity classes/structs new (filled the same way,
-//   up to 5 nested levels), GameObject fields a placeholder child named after the field, concrete Component
+//   up to 5 nested levels; one that a field initializer already made is filled the same way), GameObject fields a placeholder child named after the field, concrete Component
 //   fields a placeholder child (named after the field) carrying that component (interfaces, abstract types,
-//   Component/Behaviour/MonoBehaviour themselves stay null). Other Unity objects (Sprite, TextAsset...) stay null.
+//   Component/Behaviour/MonoBehaviour themselves stay null), Object fields (a prefab the scene refers to) a blank
+//   prefab named after the field. Other Unity objects (Sprite, TextAsset...) stay null. A field that the host names
+//   as a prefab (EngineHost.PrefabFields) gets a blank prefab asset (not in the scene, no lifecycle) instead.
 // Depth: the component a fill starts from is level 0; the components made for its fields (level 1) and for
 // theirs (level 2) are filled the same way; the components made below (level 3) only get the plain values (strings, lists,
 // classes): their GameObject/Component fields stay null. A later GetComponent on a placeholder starts a new fill.
@@ -87,10 +89,12 @@ namespace UnityEngine
 				object value;
 				try { value = f.GetValue(target); }
 				catch (Exception) { continue; }
-				if (value != null) continue;
 				string key = target.GetType().Name + "." + f.Name;
-				object made = MakeArray(key, f.FieldType, f.Name, owner, level)
-					?? Make(f.FieldType, f.Name, owner, level, classDepth);
+				// an array that a field initializer made of nulls is what the scene fills
+				if (value != null && !(value is Object[] && EngineHost.ArrayLengths.ContainsKey(key) && Array.TrueForAll((Object[])value, e => (object)e == null))) continue;
+				bool prefab = EngineHost.PrefabFields.Contains(key);
+				object made = MakeArray(key, f.FieldType, f.Name, owner, level, prefab)
+					?? (prefab && !f.FieldType.IsArray ? BlankAsset(f.FieldType, f.Name) : Make(f.FieldType, f.Name, owner, level, classDepth));
 				if (EngineHost.InactiveFields.Contains(key))
 				{
 					GameObject go = made as GameObject ?? (made is Component ? ((Component)made).gameObject : null);
@@ -102,33 +106,57 @@ namespace UnityEngine
 					catch (Exception) { }
 				}
 			}
-			// [Serializable] structs hold their strings etc. too
+			// a placeholder that the scene holds under another field's object, or as a root (EngineHost.ChildFields)
+			foreach (FieldInfo f in SerializedFields(target.GetType(), null))
+			{
+				string parentField;
+				if (!EngineHost.ChildFields.TryGetValue(target.GetType().Name + "." + f.Name, out parentField)) continue;
+				FieldInfo p = target.GetType().GetField(parentField, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				GameObject child = ObjectOf(f.GetValue(target)), parent = p == null ? null : ObjectOf(p.GetValue(target));
+				if ((object)child == null || !child.m_IsPlaceholder) continue;
+				if (parentField.Length == 0)
+				{
+					// a root object of the scene
+					child.m_Transform.SetParent(null, false);
+					child.tag = "RootObject";
+				}
+				else if ((object)parent != null) child.m_Transform.SetParent(parent.m_Transform, false);
+			}
+			// [Serializable] structs, and classes that the script already made (field initializers), hold their strings etc. too
 			foreach (FieldInfo f in SerializedFields(target.GetType(), null))
 			{
 				Type ft = f.FieldType;
-				if (!ft.IsValueType || ft.IsPrimitive || ft.IsEnum || classDepth >= MaxClassDepth) continue;
+				if (ft.IsPrimitive || ft.IsEnum || ft == typeof(string) || typeof(Object).IsAssignableFrom(ft) || classDepth >= MaxClassDepth) continue;
 				if (!ft.IsDefined(typeof(SerializableAttribute), false) || ft.Assembly == typeof(Object).Assembly || ft.Namespace == "System") continue;
 				object boxed = f.GetValue(target);
+				if (boxed == null) continue;
 				FillFields(boxed, owner, level, classDepth + 1);
+				if (!ft.IsValueType) continue;
 				try { f.SetValue(target, boxed); }
 				catch (Exception) { }
 			}
 		}
 
-		// An array of scene objects or art whose length the host gives (EngineHost.ArrayLengths): that many
+		static GameObject ObjectOf(object o)
+		{
+			return o as GameObject ?? (o is Component ? ((Component)o).gameObject : null);
+		}
+
+		// An array (or List<>) of scene objects or art whose length the host gives (EngineHost.ArrayLengths): that many
 		// placeholders or blank assets.
-		static object MakeArray(string key, Type t, string fieldName, GameObject owner, int level)
+		static object MakeArray(string key, Type t, string fieldName, GameObject owner, int level, bool prefab)
 		{
 			int length;
-			if (!t.IsArray || !EngineHost.ArrayLengths.TryGetValue(key, out length)) return null;
-			Type e = t.GetElementType();
+			bool list = t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
+			if (!(t.IsArray || list) || !EngineHost.ArrayLengths.TryGetValue(key, out length)) return null;
+			Type e = list ? t.GetGenericArguments()[0] : t.GetElementType();
 			if (!typeof(Object).IsAssignableFrom(e)) return null;
-			bool sceneObject = e == typeof(GameObject) || typeof(Component).IsAssignableFrom(e);
+			bool sceneObject = !prefab && (e == typeof(GameObject) || typeof(Component).IsAssignableFrom(e));
 			if (sceneObject && e != typeof(GameObject) && !CanAdd(e)) return null;
 			Array array = Array.CreateInstance(e, length);
 			for (int i = 0; i < length; i++)
 				array.SetValue(sceneObject ? Make(e, fieldName + i, owner, level, 0) : BlankAsset(e, fieldName + i), i);
-			return array;
+			return list ? Activator.CreateInstance(t, array) : array;
 		}
 
 		static object Make(Type t, string fieldName, GameObject owner, int level, int classDepth)
@@ -150,6 +178,7 @@ namespace UnityEngine
 				Transform child = NewChild(fieldName, owner.m_Transform);
 				return child.m_GameObject.AddComponentInternal(t, true, level + 1);
 			}
+			if (t == typeof(Object)) return NewPrefab(fieldName);
 			if (typeof(Object).IsAssignableFrom(t)) return null;
 			if (t.IsClass && !t.IsAbstract && classDepth < MaxClassDepth && t.IsDefined(typeof(SerializableAttribute), false)
 				&& t.Assembly != typeof(Object).Assembly && t.Namespace != "System" && !typeof(Delegate).IsAssignableFrom(t)
