@@ -12,6 +12,7 @@ namespace GameServer
 	internal static partial class Api
 	{
 		private const int ErrorDungeonStart = 200003;	// WebApi.A_ERROR_DUNGEON_START_FAIL
+		private const int ErrorWrongParameter = 20000;	// "One of parameters is wrong" (QuestMenuManager): no quest is started
 		private const int ItemExpUp = 1002, ItemContinue = 1003, ItemNowEnd = 1004;
 
 		private static readonly string[] Snapshot =
@@ -91,6 +92,7 @@ namespace GameServer
 			latest["main_mst_still_id"] = mainStill == null ? 0 : J.Int(mainStill["mst_still_id"]);
 			latest["start_time"] = J.Time(start);
 			latest["end_time"] = J.Time(start.AddSeconds(J.Int(mst["limit_time"])));
+			latest["continue_start_time"] = "0000-00-00 00:00:00";	// no continue yet (Quest.ExecuteContinue reads this form)
 			latest["quest_seed"] = c.Data.Random.Next(1, int.MaxValue);
 			latest["use_now_end"] = useNowEnd;
 			latest["use_exp_up"] = useExpUp;
@@ -206,7 +208,7 @@ namespace GameServer
 		private static JsonNode DungeonStart(Ctx c)
 		{
 			JsonObject mst = c.Data.MstById("mst_dungeon", c.Int("dungeonInfoId"));
-			if (mst == null || UserDungeon(c, J.Int(mst["id"])) == null) return Ok(ErrorDungeonStart);
+			if (mst == null || UserDungeon(c, J.Int(mst["id"])) == null) return Ok(ErrorWrongParameter);
 			int useNowEnd = c.Int("useNowEnd"), useExpUp = c.Int("useExpUp");
 			int expUpGems = GemSetting(c, "dungeon_use_gem_num_exp_up", 2);
 			if (J.Int(c.Me["coin"]) < J.Int(mst["cost"])) return Ok(ErrorCostShort);

@@ -92,7 +92,7 @@ namespace Player
 			for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1, sb);
 		}
 
-		// call PATH Component.Method [arg]: what a button bound in the scene would call
+		// call PATH Component.Method [arg]: what a button bound in the scene would call (an object arg is a path)
 		private static void Call(string rest)
 		{
 			string[] parts = rest.Split(new[] { ' ' }, 3);
@@ -115,6 +115,8 @@ namespace Player
 		private static object Convert(string arg, System.Type type)
 		{
 			if (type.IsEnum) return Enum.Parse(type, arg, true);
+			// an object argument (a scene object the button passes, e.g. the tab itself) is named by its path
+			if (typeof(UnityEngine.Object).IsAssignableFrom(type)) return typeof(Component).IsAssignableFrom(type) ? (object)Find(arg).GetComponent(type) : Find(arg);
 			return System.Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture);
 		}
 

@@ -59,6 +59,7 @@ namespace Player
 		// the scene objects that the code finds by path (GameObject.Find) or counts, by scene ("Root/child/..." under that root)
 		public static readonly Dictionary<string, string[]> SceneObjects = new Dictionary<string, string[]>
 		{
+			{ "AreaSelect", new[] { "AreaSelectTabControl/NormalTab", "AreaSelectTabControl/EventTab", "AreaSelectTabControl/CoopTab", "AreaSelectTabControl/PastTab" } },
 			{ "DungeonSelect", new[] { "StartBg/Title" } },
 			{ "Result", new[] { "Main Camera", "ResultGraphControl/_ClearRankBaseGo/Star1", "ResultGraphControl/_ClearRankBaseGo/Star2", "ResultGraphControl/_ClearRankBaseGo/Star3" } },
 		};
@@ -70,12 +71,18 @@ namespace Player
 			"QuestEffectController._treasureEffectPrefab", "QuestEffectController._trapEffectPrefab",
 		};
 
+		// component kinds of which a prefab holds one only (the code tells its prefabs apart by them)
+		public static readonly string[][] ExclusiveComponents =
+		{
+			new[] { "DungeonNode", "StoryQuestNode" },	// DungeonSelectControl: a normal or a story quest node
+		};
+
 		// the scene objects that a scene holds inactive at first (popups shown by the code), as "Type.field"
 		public static readonly string[] InactiveFields =
 		{
 			"DownloadControl.popup", "DownloadControl._popupPermission",
 			"InitBonus.lgoinBonusBasePopup", "InitBonus.loginBonusPopup", "InitBonus.surpriseBonusPopup",
-			"QuestStartButtonControl._fullScreenEffectView",
+			"QuestStartButtonControl._fullScreenEffectView", "QuestMenuManager._statusPopup",
 		};
 
 		public static void Register()
@@ -83,6 +90,7 @@ namespace Player
 			foreach (var length in ArrayLengths) EngineHost.ArrayLengths[length.Key] = length.Value;
 			foreach (string field in InactiveFields) EngineHost.InactiveFields.Add(field);
 			foreach (string field in PrefabFields) EngineHost.PrefabFields.Add(field);
+			foreach (string[] group in ExclusiveComponents) if (!EngineHost.ExclusiveComponents.Contains(group)) EngineHost.ExclusiveComponents.Add(group);
 			foreach (var sheet in SpriteSheets) EngineHost.SpriteSheets[sheet.Key] = sheet.Value;
 			foreach (var child in ChildFields) EngineHost.ChildFields[child.Key] = child.Value;
 			foreach (var objects in SceneObjects) EngineHost.SceneObjects[objects.Key] = objects.Value;

@@ -90,6 +90,10 @@ namespace UnityEngine
 		// instantiates) rather than to an object of the scene: blank prefabs, which take no part in the frame loop.
 		public static readonly HashSet<string> PrefabFields = new HashSet<string>();
 
+		// Prefab content: groups of component types (by name) of which a prefab holds one kind only, so that a
+		// placeholder holding one is not given another (code that tells prefabs apart by GetComponent).
+		public static readonly List<string[]> ExclusiveComponents = new List<string[]>();
+
 		// Scene content too: a field's placeholder that the scene holds under the object of another field of the same
 		// component, "Type.field" -> "otherField" (e.g. an effect under the view that is shown to play it), or "" for a
 		// root object of the scene (tagged "RootObject", as are its clones).

@@ -189,13 +189,23 @@ namespace UnityEngine
 			return null;
 		}
 
-		// On a placeholder, a missing concrete component is added (it stands for prefab content).
+		// On a placeholder, a missing concrete component is added (it stands for prefab content), unless the object
+		// already holds another kind of the same group (EngineHost.ExclusiveComponents: prefabs told apart by it).
 		internal Component FindOrAddOnPlaceholder(Type type)
 		{
 			Component c = FindComponent(type);
-			if ((object)c == null && m_IsPlaceholder && Placeholders.CanAdd(type))
+			if ((object)c == null && m_IsPlaceholder && Placeholders.CanAdd(type) && !HoldsOtherOfGroup(type))
 				c = AddComponentInternal(type, true, 0);
 			return c;
+		}
+
+		bool HoldsOtherOfGroup(Type type)
+		{
+			foreach (string[] group in EngineHost.ExclusiveComponents)
+				if (Array.IndexOf(group, type.Name) >= 0)
+					foreach (Component other in m_Components)
+						if (!other.m_Destroyed && other.GetType() != type && Array.IndexOf(group, other.GetType().Name) >= 0) return true;
+			return false;
 		}
 
 		public T GetComponent<T>()
