@@ -625,7 +625,12 @@ namespace UnityEngine
 				try { DestroyGameObject(root); }
 				catch (Exception e) { Debug.LogException(e); }
 			}
-			foreach (GameObject go in s_GameObjects) go.m_Destroyed = true;
+			// objects made while the roots were destroyed (an OnDestroy that asks a singleton for its instance) go too
+			foreach (GameObject go in s_GameObjects)
+			{
+				go.m_Destroyed = true;
+				foreach (Component c in go.m_Components) c.m_Destroyed = true;
+			}
 			s_GameObjects.Clear();
 			s_Behaviours.Clear();
 			foreach (Routine r in s_Routines) r.done = true;
