@@ -305,7 +305,8 @@ namespace GameServer
 				["dropItemList"] = endType == 1 ? drops.DeepClone() : new JsonArray(),
 				["killEnemyNumList"] = kills == null ? new JsonArray() : kills.DeepClone(),
 				["trapNumList"] = traps == null ? new JsonArray() : traps.DeepClone(),
-				["friendApplyList"] = new JsonArray() };
+				// the players whose friend requests wait for this one: QuestMenuManager adds them to the players met
+				["friendApplyList"] = FriendList(c, FriendRows(c, c.Player, 0, true).Select(kv => kv.Key), 0) };
 		}
 
 		private static void GiveExp(Ctx c, JsonObject chara, int exp)

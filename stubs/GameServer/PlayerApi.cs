@@ -196,14 +196,16 @@ namespace GameServer
 		private static JsonNode PlayerChangeName(Ctx c)
 		{
 			string name = (c.Str("name") ?? "").Trim();
-			if (name.Length == 0 || name.Length > 10) return Ok(ErrorNameLength);
+			if (name.Length == 0 || name.Length > 12) return Ok(ErrorNameLength);
 			c.Set("trn_user_player", c.Me, "name", name);
 			return Ok();
 		}
 
 		private static JsonNode PlayerChangeComment(Ctx c)
 		{
-			c.Set("trn_user_player", c.Me, "comment", c.Str("comment") ?? "");
+			string comment = c.Str("comment") ?? "";
+			if (comment.Length > 50) return Ok(ErrorNameLength);	// InitCoachInfodetail: "最大全角50文字"
+			c.Set("trn_user_player", c.Me, "comment", comment);
 			return Ok();
 		}
 

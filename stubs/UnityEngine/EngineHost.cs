@@ -82,6 +82,14 @@ namespace UnityEngine
 		// "Type.field" (e.g. "InitBonus.bonusNodes"); filled with that many placeholders instead of an empty array.
 		public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
 
+		// Prefab content: a scene object, by "Type.field", that lies inside another object of its owner (the path from the
+		// owner, e.g. "StillNode.limitBreak" = "LimitBreak", whose parent the code hides); placed there, not right under it.
+		public static readonly Dictionary<string, string> FieldParents = new Dictionary<string, string>();
+
+		// Scene content too: a root controller that the scene holds several of, told apart by a serialized number, by
+		// "Type.field" (e.g. "CharacterParameterSetting.m_index" = 3): roots named Type0..Type(n-1), each holding its i.
+		public static readonly Dictionary<string, int> RootCopies = new Dictionary<string, int>();
+
 		// Scene content too: the scene objects, by "Type.field", that the scene holds inactive at first (popups).
 		public static readonly HashSet<string> InactiveFields = new HashSet<string>();
 

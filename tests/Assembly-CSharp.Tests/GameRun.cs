@@ -56,4 +56,19 @@ sealed class GameRun : IDisposable
 		Run("tick 30");
 		return this;
 	}
+
+	// the app started again against the same server and saved data (the stored key logs in), up to Bonus or Home
+	public GameRun Restart()
+	{
+		ClientState.Reset("Restart");
+		Player.Program.Setup(dataPath);
+		Application.LoadLevel("Title");
+		EngineHost.Frame();
+		Run("tick 5");
+		Until(() => GameObject.Find("ControlTitle/startButton").GetComponent<UnityEngine.UI.Button>().interactable, 60, "Title's start");
+		Run("click ControlTitle/startButton");
+		Until(() => Find<HomeStartManager>() != null || Find<InitBonus>() != null, 900, "Bonus or Home");
+		Run("tick 30");
+		return this;
+	}
 }

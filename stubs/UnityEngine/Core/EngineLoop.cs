@@ -497,12 +497,20 @@ namespace UnityEngine
 			{
 				foreach (Type type in s_Scenes[load.name])
 				{
-					GameObject go = new GameObject(type.Name);
-					go.tag = "RootObject";
-					go.m_IsPlaceholder = true;
-					Component c = go.AddComponentInternal(type, false, 0);
-					if ((object)c != null) roots.Add(c);
-					created.Add(go);
+					string numbered = null;
+					int copies = 1;
+					foreach (var copy in EngineHost.RootCopies)
+						if (copy.Key.StartsWith(type.Name + ".", StringComparison.Ordinal)) { numbered = copy.Key.Substring(type.Name.Length + 1); copies = copy.Value; }
+					for (int i = 0; i < copies; i++)
+					{
+						GameObject go = new GameObject(numbered == null ? type.Name : type.Name + i);
+						go.tag = "RootObject";
+						go.m_IsPlaceholder = true;
+						Component c = go.AddComponentInternal(type, false, 0);
+						if ((object)c != null) roots.Add(c);
+						if ((object)c != null && numbered != null) SetNumber(c, numbered, i);
+						created.Add(go);
+					}
 				}
 				// the roots are filled once all exist: a field of a root's type refers to that root, as in the scene
 				Placeholders.s_SceneRoots = roots;
@@ -515,6 +523,15 @@ namespace UnityEngine
 			}
 			foreach (GameObject go in created) Activate(go);
 			load.op.m_IsDone = true;
+		}
+
+		static void SetNumber(Component c, string field, int number)
+		{
+			for (Type t = c.GetType(); t != null; t = t.BaseType)
+			{
+				FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+				if (f != null) { f.SetValue(c, number); return; }
+			}
 		}
 
 		// ================= frame =================

@@ -13,7 +13,7 @@
 // classes): their GameObject/Component fields stay null. A later GetComponent on a placeholder starts a new fill.
 // The engine's own components (UI and the like) are filled by the same rule.
 // A field whose type is one of the loading scene's root controllers refers to that root (one object, as in the
-// scene), not to a new placeholder.
+// scene), not to a new placeholder; an array of that type holds the scene's other roots of the type.
 // Placeholder children are placeholders themselves, with a RectTransform (the content is mostly UI).
 // On a placeholder GameObject: GetComponent<T>()/GetComponent(Type) adds a missing concrete T (filled as above),
 // GetComponentInChildren adds it on the object itself when no child has it, transform.Find(path)/FindChild makes
@@ -89,8 +89,10 @@ namespace UnityEngine
 				catch (Exception) { continue; }
 				if (value != null) continue;
 				string key = target.GetType().Name + "." + f.Name;
-				object made = MakeArray(key, f.FieldType, f.Name, owner, level)
-					?? Make(f.FieldType, f.Name, owner, level, classDepth);
+				string parentPath;
+				GameObject holder = EngineHost.FieldParents.TryGetValue(key, out parentPath) ? owner.m_Transform.Find(parentPath).m_GameObject : owner;
+				object made = MakeArray(key, f.FieldType, f.Name, holder, level)
+					?? Make(f.FieldType, f.Name, holder, level, classDepth);
 				if (EngineHost.InactiveFields.Contains(key))
 				{
 					GameObject go = made as GameObject ?? (made is Component ? ((Component)made).gameObject : null);
@@ -134,6 +136,16 @@ namespace UnityEngine
 		static object Make(Type t, string fieldName, GameObject owner, int level, int classDepth)
 		{
 			if (t == typeof(string)) return string.Empty;
+			if (t.IsArray && s_SceneRoots != null && typeof(Component).IsAssignableFrom(t.GetElementType()))
+			{
+				List<Component> others = s_SceneRoots.FindAll(r => t.GetElementType().IsInstanceOfType(r) && r.m_GameObject != owner);
+				if (others.Count > 0)
+				{
+					Array array = Array.CreateInstance(t.GetElementType(), others.Count);
+					for (int i = 0; i < others.Count; i++) array.SetValue(others[i], i);
+					return array;
+				}
+			}
 			if (t.IsArray) return t.GetArrayRank() == 1 ? Array.CreateInstance(t.GetElementType(), 0) : null;
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
 			if (t == typeof(GameObject))

@@ -27,7 +27,7 @@ public class HomeBannerButton : MonoBehaviour
         Item,
         JobAbility,
         JobChange,
-        MemoryFrom,
+        MemoryForm,
         Menu,
         Mission,
         MissionLimit,
@@ -76,7 +76,7 @@ public class HomeBannerButton : MonoBehaviour
         case (int)BANNER_TYPE.Item:
         case (int)BANNER_TYPE.JobAbility:
         case (int)BANNER_TYPE.JobChange:
-        case (int)BANNER_TYPE.MemoryFrom:
+        case (int)BANNER_TYPE.MemoryForm:
         case (int)BANNER_TYPE.Menu:
         case (int)BANNER_TYPE.Present:
         case (int)BANNER_TYPE.Room:

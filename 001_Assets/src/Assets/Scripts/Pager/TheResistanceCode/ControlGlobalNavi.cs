@@ -266,6 +266,8 @@ public class ControlGlobalNavi : MonoBehaviour
 	void InitValue()
 	{
 		textSceneName.text = sceneName;
+		DBRecord.trnUserPlayer[] players = WebApi.GI().trnUserTable == null ? null : WebApi.GI().trnUserTable.trn_user_player;
+		if (players != null && players.Length > 0) textUserName.text = string.Concat(players[0].name);
 	}
 
 	void SetFooterButtonImage()
