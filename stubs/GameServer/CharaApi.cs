@@ -15,6 +15,11 @@ namespace GameServer
 			return c.Player.Find("trn_user_chara", r => J.Int(r["chara_info_id"]) == charaInfoId);
 		}
 
+		private static bool JobUnlocked(Ctx c, int jobInfoId)
+		{
+			return c.Player.Find("trn_user_job_unlock", u => J.Int(u["job_info_id"]) == jobInfoId) != null;
+		}
+
 		private static JsonObject Job(Ctx c, JsonObject chara, int jobInfoId, bool create)
 		{
 			int charaId = J.Int(chara["id"]);
@@ -87,12 +92,12 @@ namespace GameServer
 			return Ok();
 		}
 
-		/// <summary>The chara's job (charaInfoId = mst chara id); an unlocked job the chara never had starts at level 1.</summary>
+		/// <summary>The chara's job (charaInfoId = mst chara id), if unlocked; a job the chara never had starts at level 1.</summary>
 		private static JsonNode CharaChangeJob(Ctx c)
 		{
 			JsonObject chara = CharaByInfo(c, c.Int("charaInfoId"));
 			int jobInfoId = c.Int("jobInfoId");
-			if (chara == null || c.Data.MstById("mst_job", jobInfoId) == null) return c.Fail(ErrorConnection);
+			if (chara == null || c.Data.MstById("mst_job", jobInfoId) == null || !JobUnlocked(c, jobInfoId)) return c.Fail(ErrorConnection);
 			Job(c, chara, jobInfoId, true);
 			c.Set("trn_user_chara", chara, "job_info_id", jobInfoId);
 			return Ok();
@@ -104,7 +109,7 @@ namespace GameServer
 			JsonObject chara = CharaByInfo(c, c.Int("charaInfoId"));
 			int jobInfoId = c.Int("jobInfoId"), level = c.Int("level");
 			JsonObject mstJob = c.Data.MstById("mst_job", jobInfoId);
-			JsonObject job = chara == null ? null : Job(c, chara, jobInfoId, true);
+			JsonObject job = chara == null || !JobUnlocked(c, jobInfoId) ? null : Job(c, chara, jobInfoId, true);
 			if (job == null || mstJob == null || level != J.Int(job["job_level"]) + 1 || level > J.Int(mstJob["max_level"])) return c.Fail(ErrorConnection);
 			List<JsonObject> needs = c.Data.Mst("mst_job_need_item").Where(n => J.Int(n["mst_job_id"]) == jobInfoId && J.Int(n["level"]) == level).ToList();
 			if (needs.Any(n => c.ItemNum(J.Int(n["mst_item_id"])) < J.Int(n["item_num"]))) return c.Fail(ErrorItemShort);

@@ -559,7 +559,7 @@ namespace GameServer
 					}
 					break;
 				case "equip":
-					for (int i = 0; i < Math.Max(1, num); i++) GiveEquip(dataId, 1, 0);
+					for (int i = 0; i < Math.Max(1, num); i++) GiveEquip(dataId, 1, 1);	// limit_num 0 is gear seen but not had (InitEquipmentList)
 					break;
 				case "still":
 					for (int i = 0; i < Math.Max(1, num); i++) GiveStill(dataId);

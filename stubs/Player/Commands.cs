@@ -54,9 +54,27 @@ namespace Player
 		private static GameObject Find(string path)
 		{
 			if (string.IsNullOrEmpty(path)) throw new ArgumentException("a path is needed");
-			GameObject obj = GameObject.Find(path);
+			GameObject obj = path.EndsWith("]") || path.Contains("]/") ? FindNth(path) : GameObject.Find(path);
 			if (obj == null) throw new ArgumentException("nothing at " + path);
 			return obj;
+		}
+
+		// "LIST/NODE[n]/REST": the n-th (from 0) active NODE among its same-named siblings (the nodes of a list made
+		// from one prefab share a name), then REST below it
+		private static GameObject FindNth(string path)
+		{
+			int open = path.IndexOf('['), close = path.IndexOf(']', open), slash = path.LastIndexOf('/', open);
+			string name = path.Substring(slash + 1, open - slash - 1);
+			GameObject list = slash < 0 ? null : GameObject.Find(path.Substring(0, slash));
+			int n;
+			if ((slash >= 0 && list == null) || !int.TryParse(path.Substring(open + 1, close - open - 1), out n)) return null;
+			var nodes = list == null ? EngineHost.RootObjects.Select(g => g.transform) : list.transform.Cast<Transform>();
+			Transform t = nodes.Where(c => c.name == name && c.gameObject.activeInHierarchy).ElementAtOrDefault(n);
+			foreach (string step in path.Substring(close + 1).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				t = t == null ? null : t.Cast<Transform>().FirstOrDefault(c => c.name == step && c.gameObject.activeInHierarchy);
+			}
+			return t == null ? null : t.gameObject;
 		}
 
 		private static void Tree(string path)

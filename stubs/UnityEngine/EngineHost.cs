@@ -85,6 +85,14 @@ namespace UnityEngine
 		// Scene content too: the scene objects, by "Type.field", that the scene holds inactive at first (popups).
 		public static readonly HashSet<string> InactiveFields = new HashSet<string>();
 
+		// Scene content too: the scene object, by root controller type name, that a root controller sits under (the
+		// code reads its transform.parent); made as a placeholder root with the controller as its child.
+		public static readonly Dictionary<string, string> RootParents = new Dictionary<string, string>();
+
+		// Scene content too: where a scene object sits, by "Type.field", as a path below the component's object (e.g.
+		// "itemDetail/price" for a price text inside the detail panel's price box); elsewhere it is a direct child.
+		public static readonly Dictionary<string, string> FieldParents = new Dictionary<string, string>();
+
 		// Art that is not here: the number of sprites in a sprite sheet that Resources.LoadAll gives, by the start of
 		// its path (e.g. "Sprites/Face/"); each is a blank sprite.
 		public static readonly Dictionary<string, int> SpriteSheets = new Dictionary<string, int>();

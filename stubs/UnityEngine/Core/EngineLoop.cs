@@ -500,6 +500,15 @@ namespace UnityEngine
 					GameObject go = new GameObject(type.Name);
 					go.tag = "RootObject";
 					go.m_IsPlaceholder = true;
+					string parentName;
+					if (EngineHost.RootParents.TryGetValue(type.Name, out parentName))
+					{
+						// the scene object it sits under (its transform.parent): a placeholder root of its own
+						GameObject parent = new GameObject(parentName);
+						parent.tag = "RootObject";
+						parent.m_IsPlaceholder = true;
+						go.m_Transform.SetParent(parent.m_Transform, false);
+					}
 					Component c = go.AddComponentInternal(type, false, 0);
 					if ((object)c != null) roots.Add(c);
 					created.Add(go);
