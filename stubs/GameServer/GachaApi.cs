@@ -1,5 +1,5 @@
-// Stand-in for the game's server (not part of the client, not rebuilt): Gacha/*, Present/takePresent, Mission/takeReward
-// and Charge/do. A draw is a real random draw over mst_gacha_rarity and mst_gacha_element; it takes its cost and adds
+// Stand-in for the game's server (not part of the client, not rebuilt): Gacha/*, Present/takePresent, Mission/takeReward.
+// A draw is a real random draw over mst_gacha_rarity and mst_gacha_element; it takes its cost and adds
 // what was drawn. Presents and mission rewards move to the player's items, stills, equipment, coins and stones.
 using System;
 using System.Collections.Generic;

@@ -62,7 +62,7 @@ namespace GameServer
 			{ "Gacha/execute", GachaExecute },
 			{ "Present/takePresent", PresentTake },
 			{ "Mission/takeReward", MissionTakeReward },
-			{ "Charge/do", c => Ok(ErrorNotPurchased) },
+			{ "Charge/do", ChargeDo },
 			{ "Friend/getFriendList", FriendGetList },
 			{ "Friend/search", FriendSearch },
 			{ "Friend/communication", FriendCommunication },

@@ -16,6 +16,10 @@ namespace Player
 			{ "Download", new[] { "DownloadControl" } },
 			{ "Bonus", new[] { "InitBonus" } },
 			{ "Home", new[] { "HomeStartManager", "HomeQuestStateController", "HomeBannerButton", "HomeCharacterMessage", "CharacterChange", "HomeMenuBatchSetup", "HomeReternEffect", "HomeQuestTimeUpdate", "ControlTutorialInHome", "WebviewManager" } },
+			{ "HeroStonePurchase", new[] { "ControlHeroStone", "ControlGlobalNavi", "MoveScene" } },
+			{ "Setting", new[] { "ControlSetting", "ControlGlobalNavi", "MoveScene" } },
+			{ "DataPortingPublish", new[] { "DataPortingPublishController", "ControlGlobalNavi", "MoveScene" } },
+			{ "Exchange", new[] { "ControlExchange", "ControlGlobalNavi", "MoveScene" } },
 		};
 
 		// the length of arrays that the scenes hold (scene objects, art), as "Type.field"
@@ -36,6 +40,9 @@ namespace Player
 		{
 			"DownloadControl.popup", "DownloadControl._popupPermission",
 			"InitBonus.lgoinBonusBasePopup", "InitBonus.loginBonusPopup", "InitBonus.surpriseBonusPopup",
+			"ControlHeroStone.popupAgeExtra", "ControlHeroStone.popupKick", "ControlHeroStone.popupConfirm", "ControlHeroStone.popupDetail",
+			"ControlPurchase.popup", "ProductNode.sale",
+			"DataPortingPublishController._panel_Complete", "PublishInputFieldManager.m_errorPopup",
 		};
 
 		public static void Register()
