@@ -62,7 +62,7 @@ namespace GameServer
 			{ "Gacha/execute", GachaExecute },
 			{ "Present/takePresent", PresentTake },
 			{ "Mission/takeReward", MissionTakeReward },
-			{ "Charge/do", ChargeDo },
+			{ "Charge/do", c => c.Fail(ErrorNotPurchased) },
 			{ "Friend/getFriendList", FriendGetList },
 			{ "Friend/search", FriendSearch },
 			{ "Friend/communication", FriendCommunication },

@@ -22,9 +22,7 @@ public class ShopTests : IDisposable
 		game.Until(() => game.Find<ProductNode>() != null, 120, "the product list");
 		Assert.Equal("【ゆうしゃ石 10個】", game.Find<ProductNode>().productName.text);
 		game.Run("click ControlHeroStone/parentOfContent/contentForProduct_pre(Clone)/button", "tick 2",
-			"call ControlHeroStone ControlHeroStone.ControlButton 9");
-		game.Until(() => GameObject.Find("ControlHeroStone/purchase/popup") != null, 120, "the purchase's result popup");
-		game.Run("tick 10");
+			"call ControlHeroStone ControlHeroStone.ControlButton 9", "tick 30");
 	}
 
 	[Fact]
@@ -38,14 +36,14 @@ public class ShopTests : IDisposable
 	}
 
 	[Fact]
-	public void APaidPurchaseIsChargedCreditedAndConsumed()
+	public void APaidPurchaseIsRefusedByTheServerAndGivesNoStones()
 	{
 		StorePlugin.PayNextPurchase();
 		BuyFirstProduct();
-		Assert.Equal("正常に購入できました。", Text("ControlHeroStone/purchase/popupMng/Message"));
-		Assert.Equal(10, Me().charge_gem);
-		Assert.Equal(100, Me().free_gem);
-		Assert.Equal("jp.tansaku.gem10", Assert.Single(WebApi.GI().trnUserTable.trn_user_charge).product_id);
+		game.Until(() => game.Find<ConnectionErrorPopup>() != null, 120, "the purchase error dialog");
+		Assert.Null(GameObject.Find("ControlHeroStone/purchase/popup"));
+		Assert.Equal(100, Me().free_gem + Me().charge_gem);
+		Assert.Empty(WebApi.GI().trnUserTable.trn_user_charge);
 	}
 
 	// the news page that Home opens is closed first, as a user does (it checks the player too: the new player has
