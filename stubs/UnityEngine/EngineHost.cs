@@ -85,6 +85,10 @@ namespace UnityEngine
 		// Scene content too: the scene objects, by "Type.field", that the scene holds inactive at first (popups).
 		public static readonly HashSet<string> InactiveFields = new HashSet<string>();
 
+		// Scene content too: the scene objects, by "Type.field", that sit deeper than right under their owner (code
+		// that reaches their transform.parent), as the path of the objects between (e.g. "LimitTime/Frame").
+		public static readonly Dictionary<string, string> FieldParents = new Dictionary<string, string>();
+
 		// Art that is not here: the number of sprites in a sprite sheet that Resources.LoadAll gives, by the start of
 		// its path (e.g. "Sprites/Face/"); each is a blank sprite.
 		public static readonly Dictionary<string, int> SpriteSheets = new Dictionary<string, int>();

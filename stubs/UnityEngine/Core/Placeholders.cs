@@ -14,6 +14,7 @@
 // The engine's own components (UI and the like) are filled by the same rule.
 // A field whose type is one of the loading scene's root controllers refers to that root (one object, as in the
 // scene), not to a new placeholder.
+// A field that the host names in EngineHost.FieldParents gets its placeholder under that path of placeholders.
 // Placeholder children are placeholders themselves, with a RectTransform (the content is mostly UI).
 // On a placeholder GameObject: GetComponent<T>()/GetComponent(Type) adds a missing concrete T (filled as above),
 // GetComponentInChildren adds it on the object itself when no child has it, transform.Find(path)/FindChild makes
@@ -89,8 +90,10 @@ namespace UnityEngine
 				catch (Exception) { continue; }
 				if (value != null) continue;
 				string key = target.GetType().Name + "." + f.Name;
-				object made = MakeArray(key, f.FieldType, f.Name, owner, level)
-					?? Make(f.FieldType, f.Name, owner, level, classDepth);
+				string parents;
+				GameObject at = EngineHost.FieldParents.TryGetValue(key, out parents) ? owner.m_Transform.Find(parents).m_GameObject : owner;
+				object made = MakeArray(key, f.FieldType, f.Name, at, level)
+					?? Make(f.FieldType, f.Name, at, level, classDepth);
 				if (EngineHost.InactiveFields.Contains(key))
 				{
 					GameObject go = made as GameObject ?? (made is Component ? ((Component)made).gameObject : null);

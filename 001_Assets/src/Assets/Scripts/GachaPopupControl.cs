@@ -26,16 +26,44 @@ public class GachaPopupControl : MonoBehaviour
 	private GachaConnection m_connection;
 
 	/// <summary>
+	/// コインなどが足りないときのポップアップ
+	/// </summary>
+	[SerializeField]
+	private InitPopup m_shortagePopup;
+
+	/// <summary>
+	/// ヘッダ + グローバルナビ制御クラス（ゆうしゃ石が足りないときは購入画面へ）
+	/// </summary>
+	[SerializeField]
+	private ControlGlobalNavi m_controlGlobalNavi;
+
+	/// <summary>
 	/// 選択中のガチャのマスタID
 	/// </summary>
 	public int selectGachaId { get; set; }
 
 	/// <summary>
-	/// ガチャを引くボタンを押したとき：確認ポップアップを開く
+	/// ガチャを引くボタンを押したとき：確認ポップアップを開く（1回分の所持数が足りなければ通信せず不足を知らせる）
 	/// </summary>
 	public void OnPushedExecuteButton()
 	{
 		MonoSingleton<AudioManager>.instance.PlayButtonSE(true);
+
+		var cost = TrnUserDataUtility.getGachaCostAndCarry(selectGachaId);
+		if (cost.carry < cost.gachaCostOnce)
+		{
+			var gacha = WebApiUtility.getMstGacha(selectGachaId);
+			if ("gem" == WebApiUtility.getMstGachaType(gacha.mst_gacha_type_id).cost_type)
+			{
+				m_controlGlobalNavi.CallHeroStonePurchaseScene();
+			}
+			else
+			{
+				m_shortagePopup.SetMessage(InitPopup.POPUP_TYPE.NO_COIN);
+				m_shortagePopup.gameObject.SetActive(true);
+			}
+			return;
+		}
 
 		m_executePopup.showPopup(selectGachaId);
 		m_executePopup.gameObject.SetActive(true);
