@@ -17,11 +17,13 @@ using System.Threading;
 
 namespace GameServer
 {
-	/// <summary>Answers the tests can switch: maintenance (90001, 90002) and app update (100001 forced, 100002 optional); 0 = off.</summary>
+	/// <summary>Answers the tests can switch: maintenance (90001, 90002) and app update (100001 forced, 100002 optional); 0 = off.
+	/// ClockShift: seconds by which the server's clock (the SyncTime it sends) is ahead of the machine's.</summary>
 	public class ServerSettings
 	{
 		public int Maintenance { get; set; }
 		public int AppUpdate { get; set; }
+		public int ClockShift { get; set; }
 		public string UpdateUrl { get; set; } = "https://example.invalid/store/tansaku";
 	}
 
@@ -49,7 +51,8 @@ namespace GameServer
 			data_.AssetUrl = AssetUrl;
 			Settings = new ServerSettings {
 				Maintenance = EnvInt("GAME_SERVER_MAINTENANCE"),
-				AppUpdate = EnvInt("GAME_SERVER_APP_UPDATE") };
+				AppUpdate = EnvInt("GAME_SERVER_APP_UPDATE"),
+				ClockShift = EnvInt("GAME_SERVER_CLOCK_SHIFT") };
 			thread_ = new Thread(Loop) { IsBackground = true, Name = "GameServer" };
 			thread_.Start();
 		}
@@ -169,10 +172,17 @@ namespace GameServer
 				}
 			}
 
+			// the session cookie, which the client keeps (WebApi.parseResponseHeader) and sends back as COOKIE
+			string session = context.Request.Headers["Cookie"];
+			if (string.IsNullOrEmpty(session))
+			{
+				session = "s=" + Guid.NewGuid().ToString("N");
+				context.Response.AppendHeader("Set-Cookie", session + "; path=/");
+			}
 			JsonObject answer;
 			lock (lock_)
 			{
-				answer = Answer(key, requestJson);
+				answer = Answer(key, requestJson, session);
 			}
 			string text = answer.ToJsonString(Json);
 			if (crypt)
@@ -219,7 +229,7 @@ namespace GameServer
 		/// <summary>
 		/// The answer WebApi reads (TemplateResponseParam): error_code, ApiResult, UserTableDelta, UserTableDelete, SyncTime.
 		/// </summary>
-		private JsonObject Answer(string key, string requestJson)
+		private JsonObject Answer(string key, string requestJson, string session)
 		{
 			JsonObject body;
 			try
@@ -246,7 +256,7 @@ namespace GameServer
 			{
 				c.Fail(Api.ErrorUnknownApi);
 			}
-			else if (key == "Player/login" && Settings.AppUpdate != 0 && TellUpdate(c))
+			else if (key == "Player/login" && Settings.AppUpdate != 0 && TellUpdate(session))
 			{
 				c.Fail(Settings.AppUpdate);
 				c.ErrorResult = new JsonObject { ["update_url"] = Settings.UpdateUrl };
@@ -278,14 +288,15 @@ namespace GameServer
 				["ApiResult"] = result,
 				["UserTableDelta"] = c.ErrorCode != 0 ? null : c.Delta(),
 				["UserTableDelete"] = c.ErrorCode != 0 ? null : c.Deletes(),
-				["SyncTime"] = J.Now() };
+				["SyncTime"] = J.Time(DateTime.Now.AddSeconds(Settings.ClockShift)) };
 		}
 
-		/// <summary>100001 on every login; 100002 (optional) once per device, since the client goes on to Download and logs in again.</summary>
-		private bool TellUpdate(Ctx c)
+		/// <summary>100001 on every login; 100002 (optional) once per session (the cookie the client keeps), since the
+		/// client goes on to Download and logs in again with a new device_id while it has no social key.</summary>
+		private bool TellUpdate(string session)
 		{
 			if (Settings.AppUpdate != 100002) return true;
-			return data_.ToldOptionalUpdate.Add(J.Str(c.Body["device_id"]) ?? "");
+			return data_.ToldOptionalUpdate.Add(session);
 		}
 
 		// ---- asset bundles ----

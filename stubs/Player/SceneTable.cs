@@ -36,6 +36,7 @@ namespace Player
 		{
 			"DownloadControl.popup", "DownloadControl._popupPermission",
 			"InitBonus.lgoinBonusBasePopup", "InitBonus.loginBonusPopup", "InitBonus.surpriseBonusPopup",
+			"ControlTitle.errorPopup",
 		};
 
 		public static void Register()

@@ -128,6 +128,18 @@ public class RequestPipelineTests : IDisposable
 	}
 
 	[Fact]
+	public void AClientClockFiveMinutesOffTheServersShowsTheTimeErrorThenTheTitle()
+	{
+		ConnectToServer();
+		server.Settings.ClockShift = 6 * 60;
+		WebApi.GI().system_getAccessUrl(() => { });
+		Assert.True(EngineHost.RunUntil(() => ErrorPopup() != null, 60), "no time-shift dialog");
+		Assert.Contains("時刻ずれ許容範囲外", ErrorPopup().transform.Find("messageText").GetComponent<Text>().text);
+		Press(ErrorPopup(), "okButton");
+		Assert.Equal("Title", Application.loadedLevelName);
+	}
+
+	[Fact]
 	public void UnreadableAnswersAreRetriedThenTheUserDataIsDroppedAndTheTitleShown()
 	{
 		// a server that answers every request with text that is not JSON

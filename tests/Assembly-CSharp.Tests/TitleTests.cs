@@ -107,4 +107,28 @@ public class TitleTests : IDisposable
 			&& WebApi.GI().trnUserTable != null, 300));
 		Assert.Equal(playerId, WebApi.GI().trnUserTable.trn_user_player[0].id);
 	}
+
+	[Fact]
+	public void AWrongTransferCodeShowsItsOwnMessageBeforeTheMasterDataIsLoaded()
+	{
+		// an earlier start loaded the master data, which saves its error codes apart
+		LoadTitle();
+		bool loaded = false;
+		WebApi.GI().system_GetMasterTableByVersion(() => loaded = true, UnityEngine.Object.FindObjectOfType<AppObject>());
+		Assert.True(EngineHost.RunUntil(() => loaded, 60));
+
+		// the app started again on the same device
+		ClientState.Reset("TitleTests");
+		EngineHost.DataPath = dataPath;
+		EngineHost.RegisterScene("Title", typeof(ControlTitle));
+		PlayerPrefs.SetInt(PlayerPrefsUtility.PLAYER_PREF_CAN_AGREEMENT, 1);
+		LoadTitle();
+		Title().Find("moveDataIdInput").GetComponent<InputField>().text = "NOSUCHCODE";
+		Title().Find("moveDataPasswordInput").GetComponent<InputField>().text = "pass1234";
+		Assert.True(EngineHost.RunUntil(() => Pressed("moveDataButton"), 60));
+
+		Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<ConnectionErrorPopup>() != null, 60));
+		Assert.Equal("引き継ぎIDまたはパスワードが違います。", UnityEngine.Object.FindObjectOfType<ConnectionErrorPopup>()
+			.transform.Find("messageText").GetComponent<Text>().text);
+	}
 }

@@ -18,7 +18,7 @@ public class AppInit : MonoBehaviour
 		REVIEW,
 	}
 
-	// 接続先の環境変数（どのサーバー種別も同じ URL を指す）
+	// 接続先の環境変数（設定されたサーバー種別だけがこの URL を指す）
 	private const string ENV_GAME_SERVER_URL = "GAME_SERVER_URL";
 
 	public ServerType serverType = ServerType.RELEASE;
@@ -28,6 +28,7 @@ public class AppInit : MonoBehaviour
 	/// </summary>
 	public static string getUrlRoot(ServerType type)
 	{
+		if (type != Singleton<Config>.GI().getServerType()) return string.Empty;
 		string url = Environment.GetEnvironmentVariable(ENV_GAME_SERVER_URL) ?? string.Empty;
 		return url.EndsWith("/") ? url : url + "/";
 	}
@@ -38,6 +39,9 @@ public class AppInit : MonoBehaviour
 
 		Singleton<Config>.GI().setServerType(serverType);
 		SaveFileManager.Initialize();
+		// エラーコードのみ別に保存したもの（マスタデータを読む前の通信エラーに使う）
+		string errorMaster = SaveFileManager.load(SaveFileManager.getSavePath(SaveFileManager.FILENAME_MASTER_ERROR));
+		if (!string.IsNullOrEmpty(errorMaster)) WebApi.GI().setMstErrorCode(LitJson.JsonMapper.ToObject<DBRecord.mstErrorCode[]>(errorMaster));
 		WebApi.GI().Start();
 	}
 }
