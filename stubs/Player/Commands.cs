@@ -121,8 +121,11 @@ namespace Player
 		private static void Type(string rest)
 		{
 			string[] parts = rest.Split(new[] { ' ' }, 2);
-			InputField field = Find(parts[0]).GetComponent<InputField>();
+			GameObject obj = Find(parts[0]);
+			InputField field = obj.GetComponent<InputField>();
 			if (field == null) throw new ArgumentException("no InputField at " + parts[0]);
+			// a Text there is the one the InputField shows (its textComponent in the scene file)
+			if (field.textComponent == null) field.textComponent = obj.GetComponents<Text>().FirstOrDefault();
 			field.text = parts.Length > 1 ? parts[1] : string.Empty;
 			field.onEndEdit.Invoke(field.text);
 			Console.WriteLine(parts[0] + " text=\"" + field.text + "\"");

@@ -1,7 +1,8 @@
 // Part of the host (stands for the Unity player, which is not rebuilt): starts the game-server stand-in,
 // loads the Title scene headless, runs frames and takes typed commands from standard input, one a line:
 //   tick N | tree [path] | click PATH | call PATH Component.Method [arg] | type PATH TEXT | toggle PATH | scene NAME | quit
-// Settings: GAME_SERVER_URL (if set, no server stand-in is started), PLAYER_DATA (persistentDataPath, default ./playerdata).
+// Settings: GAME_SERVER_URL (if set, no server stand-in is started), PLAYER_DATA (persistentDataPath, default ./playerdata),
+// PLAYER_SCENE (a scene played on its own with DummyDataLoader's data instead of Title; no server stand-in is started).
 using System;
 using System.IO;
 using UnityEngine;
@@ -13,7 +14,8 @@ namespace Player
 		public static int Main(string[] args)
 		{
 			GameServer.Server server = null;
-			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
+			string scene = Environment.GetEnvironmentVariable("PLAYER_SCENE");
+			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")) && string.IsNullOrEmpty(scene))
 			{
 				server = GameServer.Server.Start();
 				Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
@@ -21,7 +23,8 @@ namespace Player
 			Console.WriteLine("game server: " + Environment.GetEnvironmentVariable("GAME_SERVER_URL"));
 
 			Setup(Environment.GetEnvironmentVariable("PLAYER_DATA") ?? "playerdata");
-			Application.LoadLevel("Title");
+			if (!string.IsNullOrEmpty(scene)) SceneTable.PlayOnItsOwn(scene);
+			Application.LoadLevel(string.IsNullOrEmpty(scene) ? "Title" : scene);
 			EngineHost.Frame();
 
 			var commands = new Commands();

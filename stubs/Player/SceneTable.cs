@@ -3,6 +3,7 @@
 // (still on the Compile Remove list) is named in a log line and left out of its scene.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Player
@@ -16,6 +17,7 @@ namespace Player
 			{ "Download", new[] { "DownloadControl" } },
 			{ "Bonus", new[] { "InitBonus" } },
 			{ "Home", new[] { "HomeStartManager", "HomeQuestStateController", "HomeBannerButton", "HomeCharacterMessage", "CharacterChange", "HomeMenuBatchSetup", "HomeReternEffect", "HomeQuestTimeUpdate", "ControlTutorialInHome", "WebviewManager" } },
+			{ "Debug", new[] { "DebugInputManager", "CharaDataControl", "EquipDataControl", "ItemDataControl", "MemoryDataControl" } },	// no name in the code: the debug editors' screen
 		};
 
 		// the length of arrays that the scenes hold (scene objects, art), as "Type.field"
@@ -23,6 +25,7 @@ namespace Player
 		{
 			{ "InitBonus.bonusNodes", 15 },			// 15 days of login bonus
 			{ "DownloadControl.OutSideBarList", 21 },	// the progress meter in steps of 5 %
+			{ "CharaDataControl._Job_Level", 6 }, { "CharaDataControl._Input_Job_Level", 6 }, { "CharaDataControl._Job_Level_Max", 6 },	// JOB_LIST's six jobs
 		};
 
 		// the number of sprites in a sheet of art that the code indexes, by the start of its path
@@ -37,10 +40,28 @@ namespace Player
 			"DownloadControl.popup", "DownloadControl._popupPermission",
 			"InitBonus.lgoinBonusBasePopup", "InitBonus.loginBonusPopup", "InitBonus.surpriseBonusPopup",
 			"ControlTitle.errorPopup",
+			"DebugInputManager._PopUp",
 		};
+
+		// the assets that scene objects refer to, as "Type.field" -> Resources path
+		public static readonly Dictionary<string, string> SceneAssets = new Dictionary<string, string>
+		{
+			{ "DummyDataLoader.m_masterData", "DummyData/MasterData" },
+			{ "DummyDataLoader.m_trnUserData", "DummyData/TrnUserData" },
+		};
+
+		// a scene played on its own, as in the editor: DummyDataLoader at its root fills the data from its two files
+		public static void PlayOnItsOwn(string scene)
+		{
+			string[] roots;
+			Scenes.TryGetValue(scene, out roots);
+			EngineHost.RegisterScene(scene, new[] { "DummyDataLoader" }.Concat(roots ?? new string[0])
+				.Select(name => Type.GetType(name + ", Assembly-CSharp")).Where(type => type != null).ToArray());
+		}
 
 		public static void Register()
 		{
+			foreach (var asset in SceneAssets) EngineHost.SceneAssets[asset.Key] = asset.Value;
 			foreach (var length in ArrayLengths) EngineHost.ArrayLengths[length.Key] = length.Value;
 			foreach (string field in InactiveFields) EngineHost.InactiveFields.Add(field);
 			foreach (var sheet in SpriteSheets) EngineHost.SpriteSheets[sheet.Key] = sheet.Value;

@@ -85,6 +85,9 @@ namespace UnityEngine
 		// Scene content too: the scene objects, by "Type.field", that the scene holds inactive at first (popups).
 		public static readonly HashSet<string> InactiveFields = new HashSet<string>();
 
+		// Scene content too: the assets (TextAssets...) that a scene's objects refer to, by "Type.field": a Resources path.
+		public static readonly Dictionary<string, string> SceneAssets = new Dictionary<string, string>();
+
 		// Art that is not here: the number of sprites in a sprite sheet that Resources.LoadAll gives, by the start of
 		// its path (e.g. "Sprites/Face/"); each is a blank sprite.
 		public static readonly Dictionary<string, int> SpriteSheets = new Dictionary<string, int>();

@@ -7,7 +7,8 @@
 //   string "", arrays empty, List<> empty, [Serializable] non-Unity classes/structs new (filled the same way,
 //   up to 5 nested levels), GameObject fields a placeholder child named after the field, concrete Component
 //   fields a placeholder child (named after the field) carrying that component (interfaces, abstract types,
-//   Component/Behaviour/MonoBehaviour themselves stay null). Other Unity objects (Sprite, TextAsset...) stay null.
+//   Component/Behaviour/MonoBehaviour themselves stay null). Other Unity objects (Sprite, TextAsset...) stay null,
+//   unless EngineHost.SceneAssets names the asset the scene refers to.
 // Depth: the component a fill starts from is level 0; the components made for its fields (level 1) and for
 // theirs (level 2) are filled the same way; the components made below (level 3) only get the plain values (strings, lists,
 // classes): their GameObject/Component fields stay null. A later GetComponent on a placeholder starts a new fill.
@@ -89,7 +90,9 @@ namespace UnityEngine
 				catch (Exception) { continue; }
 				if (value != null) continue;
 				string key = target.GetType().Name + "." + f.Name;
+				string asset;
 				object made = MakeArray(key, f.FieldType, f.Name, owner, level)
+					?? (EngineHost.SceneAssets.TryGetValue(key, out asset) ? Resources.Load(asset, f.FieldType) : null)
 					?? Make(f.FieldType, f.Name, owner, level, classDepth);
 				if (EngineHost.InactiveFields.Contains(key))
 				{
