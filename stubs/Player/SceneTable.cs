@@ -17,6 +17,9 @@ namespace Player
 			{ "Download", new[] { "DownloadControl" } },
 			{ "Bonus", new[] { "InitBonus" } },
 			{ "Home", new[] { "HomeStartManager", "HomeQuestStateController", "HomeBannerButton", "HomeCharacterMessage", "CharacterChange", "HomeMenuBatchSetup", "HomeReternEffect", "HomeQuestTimeUpdate", "ControlTutorialInHome", "WebviewManager" } },
+			{ "Gacha", new[] { "GachaControl", "GachaScrollControl", "GachaPopupControl", "GachaConnection", "GachaOneMorePopup", "GachaExecuteDirection", "GachaResultControl", "GachaDetailPopupControl", "ControlGlobalNavi", "ControlHeaderData", "MoveScene" } },
+			{ "Present", new[] { "ControlPresent", "ControlGlobalNavi", "ControlHeaderData", "MoveScene" } },
+			{ "Mission", new[] { "MissionList", "MissionTabControl", "MissionConnection", "MissionPopup", "ControlGlobalNavi", "ControlHeaderData", "MoveScene" } },
 			{ "Debug", new[] { "DebugInputManager", "CharaDataControl", "EquipDataControl", "ItemDataControl", "MemoryDataControl" } },	// no name in the code: the debug editors' screen
 		};
 
@@ -25,6 +28,7 @@ namespace Player
 		{
 			{ "InitBonus.bonusNodes", 15 },			// 15 days of login bonus
 			{ "DownloadControl.OutSideBarList", 21 },	// the progress meter in steps of 5 %
+			{ "MissionCellControl.m_rewardList", 2 },	// a mission's reward slots (MissionPopup shows up to 2)
 			{ "CharaDataControl._Job_Level", 6 }, { "CharaDataControl._Input_Job_Level", 6 }, { "CharaDataControl._Job_Level_Max", 6 },	// JOB_LIST's six jobs
 		};
 
@@ -39,8 +43,18 @@ namespace Player
 		{
 			"DownloadControl.popup", "DownloadControl._popupPermission",
 			"InitBonus.lgoinBonusBasePopup", "InitBonus.loginBonusPopup", "InitBonus.surpriseBonusPopup",
+			"GachaPopupControl.m_executePopup", "GachaPopupControl.m_detailPopup", "GachaPopupControl.m_shortagePopup", "GachaConnection.m_direction", "GachaConnection.m_gachaResult",
+			"ControlPresent.popup", "ControlPresent.presentResultPopup",
+			"MissionConnection.m_resultPopup",
 			"ControlTitle.errorPopup",
 			"DebugInputManager._PopUp",
+		};
+
+		// the scene objects that sit deeper than right under their owner (the code reaches their parent), as "Type.field"
+		public static readonly Dictionary<string, string> FieldParents = new Dictionary<string, string>
+		{
+			{ "MissionCellControl.m_limitDate", "LimitTime/Frame" },	// the frame hidden for a mission without a time limit
+			{ "StillNode.limitBreak", "LimitBreak" },			// the limit-break frame that GachaDetailStillPopup hides
 		};
 
 		// the assets that scene objects refer to, as "Type.field" -> Resources path
@@ -65,6 +79,7 @@ namespace Player
 			foreach (var length in ArrayLengths) EngineHost.ArrayLengths[length.Key] = length.Value;
 			foreach (string field in InactiveFields) EngineHost.InactiveFields.Add(field);
 			foreach (var sheet in SpriteSheets) EngineHost.SpriteSheets[sheet.Key] = sheet.Value;
+			foreach (var parents in FieldParents) EngineHost.FieldParents[parents.Key] = parents.Value;
 			foreach (var scene in Scenes)
 			{
 				var types = new List<Type>();

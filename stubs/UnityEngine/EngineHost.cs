@@ -85,6 +85,10 @@ namespace UnityEngine
 		// Scene content too: the scene objects, by "Type.field", that the scene holds inactive at first (popups).
 		public static readonly HashSet<string> InactiveFields = new HashSet<string>();
 
+		// Scene content too: the scene objects, by "Type.field", that sit deeper than right under their owner (code
+		// that reaches their transform.parent), as the path of the objects between (e.g. "LimitTime/Frame").
+		public static readonly Dictionary<string, string> FieldParents = new Dictionary<string, string>();
+
 		// Scene content too: the assets (TextAssets...) that a scene's objects refer to, by "Type.field": a Resources path.
 		public static readonly Dictionary<string, string> SceneAssets = new Dictionary<string, string>();
 
