@@ -3,6 +3,7 @@
 // (still on the Compile Remove list) is named in a log line and left out of its scene.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Player
@@ -23,6 +24,7 @@ namespace Player
 			{ "Gacha", new[] { "GachaControl", "GachaScrollControl", "GachaPopupControl", "GachaConnection", "GachaOneMorePopup", "GachaExecuteDirection", "GachaResultControl", "GachaDetailPopupControl", "ControlGlobalNavi", "ControlHeaderData", "MoveScene" } },
 			{ "Present", new[] { "ControlPresent", "ControlGlobalNavi", "ControlHeaderData", "MoveScene" } },
 			{ "Mission", new[] { "MissionList", "MissionTabControl", "MissionConnection", "MissionPopup", "ControlGlobalNavi", "ControlHeaderData", "MoveScene" } },
+			{ "Debug", new[] { "DebugInputManager", "CharaDataControl", "EquipDataControl", "ItemDataControl", "MemoryDataControl" } },	// no name in the code: the debug editors' screen
 		};
 
 		// the length of arrays that the scenes hold (scene objects, art), as "Type.field"
@@ -31,6 +33,7 @@ namespace Player
 			{ "InitBonus.bonusNodes", 15 },			// 15 days of login bonus
 			{ "DownloadControl.OutSideBarList", 21 },	// the progress meter in steps of 5 %
 			{ "MissionCellControl.m_rewardList", 2 },	// a mission's reward slots (MissionPopup shows up to 2)
+			{ "CharaDataControl._Job_Level", 6 }, { "CharaDataControl._Input_Job_Level", 6 }, { "CharaDataControl._Job_Level_Max", 6 },	// JOB_LIST's six jobs
 		};
 
 		// the number of sprites in a sheet of art that the code indexes, by the start of its path
@@ -50,6 +53,8 @@ namespace Player
 			"GachaPopupControl.m_executePopup", "GachaPopupControl.m_detailPopup", "GachaPopupControl.m_shortagePopup", "GachaConnection.m_direction", "GachaConnection.m_gachaResult",
 			"ControlPresent.popup", "ControlPresent.presentResultPopup",
 			"MissionConnection.m_resultPopup",
+			"ControlTitle.errorPopup",
+			"DebugInputManager._PopUp",
 		};
 
 		// the scene objects that sit deeper than right under their owner (the code reaches their parent), as "Type.field"
@@ -59,8 +64,25 @@ namespace Player
 			{ "StillNode.limitBreak", "LimitBreak" },			// the limit-break frame that GachaDetailStillPopup hides
 		};
 
+		// the assets that scene objects refer to, as "Type.field" -> Resources path
+		public static readonly Dictionary<string, string> SceneAssets = new Dictionary<string, string>
+		{
+			{ "DummyDataLoader.m_masterData", "DummyData/MasterData" },
+			{ "DummyDataLoader.m_trnUserData", "DummyData/TrnUserData" },
+		};
+
+		// a scene played on its own, as in the editor: DummyDataLoader at its root fills the data from its two files
+		public static void PlayOnItsOwn(string scene)
+		{
+			string[] roots;
+			Scenes.TryGetValue(scene, out roots);
+			EngineHost.RegisterScene(scene, new[] { "DummyDataLoader" }.Concat(roots ?? new string[0])
+				.Select(name => Type.GetType(name + ", Assembly-CSharp")).Where(type => type != null).ToArray());
+		}
+
 		public static void Register()
 		{
+			foreach (var asset in SceneAssets) EngineHost.SceneAssets[asset.Key] = asset.Value;
 			foreach (var length in ArrayLengths) EngineHost.ArrayLengths[length.Key] = length.Value;
 			foreach (string field in InactiveFields) EngineHost.InactiveFields.Add(field);
 			foreach (var sheet in SpriteSheets) EngineHost.SpriteSheets[sheet.Key] = sheet.Value;

@@ -89,6 +89,9 @@ namespace UnityEngine
 		// that reaches their transform.parent), as the path of the objects between (e.g. "LimitTime/Frame").
 		public static readonly Dictionary<string, string> FieldParents = new Dictionary<string, string>();
 
+		// Scene content too: the assets (TextAssets...) that a scene's objects refer to, by "Type.field": a Resources path.
+		public static readonly Dictionary<string, string> SceneAssets = new Dictionary<string, string>();
+
 		// Art that is not here: the number of sprites in a sprite sheet that Resources.LoadAll gives, by the start of
 		// its path (e.g. "Sprites/Face/"); each is a blank sprite.
 		public static readonly Dictionary<string, int> SpriteSheets = new Dictionary<string, int>();
