@@ -3,6 +3,7 @@
 // (still on the Compile Remove list) is named in a log line and left out of its scene.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Player
@@ -21,6 +22,14 @@ namespace Player
 			{ "JobChange", new[] { "JobChangeScrollControl", "JobChangePopUpControl", "JobInformationSetting", "ControlGlobalNavi", "MoveScene" } },
 			{ "JobAbility", new[] { "CharacterAbilityControl", "JobAbilityTouchControl", "ControlGlobalNavi", "MoveScene" } },
 			{ "Item", new[] { "initItemList", "ControlItem", "ControlGlobalNavi", "MoveScene" } },
+			{ "HeroStonePurchase", new[] { "ControlHeroStone", "ControlGlobalNavi", "MoveScene" } },
+			{ "Setting", new[] { "ControlSetting", "ControlGlobalNavi", "MoveScene" } },
+			{ "DataPortingPublish", new[] { "DataPortingPublishController", "ControlGlobalNavi", "MoveScene" } },
+			{ "Exchange", new[] { "ControlExchange", "ControlGlobalNavi", "MoveScene" } },
+			{ "Gacha", new[] { "GachaControl", "GachaScrollControl", "GachaPopupControl", "GachaConnection", "GachaOneMorePopup", "GachaExecuteDirection", "GachaResultControl", "GachaDetailPopupControl", "ControlGlobalNavi", "ControlHeaderData", "MoveScene" } },
+			{ "Present", new[] { "ControlPresent", "ControlGlobalNavi", "ControlHeaderData", "MoveScene" } },
+			{ "Mission", new[] { "MissionList", "MissionTabControl", "MissionConnection", "MissionPopup", "ControlGlobalNavi", "ControlHeaderData", "MoveScene" } },
+			{ "Debug", new[] { "DebugInputManager", "CharaDataControl", "EquipDataControl", "ItemDataControl", "MemoryDataControl" } },	// no name in the code: the debug editors' screen
 		};
 
 		// the length of arrays that the scenes hold (scene objects, art), as "Type.field"
@@ -36,6 +45,8 @@ namespace Player
 			{ "JobLevelUpItemControl.m_jobLevelUpItems", 3 },	// the items a job level up needs
 			{ "JobChangeLevelupConfirm.m_itemTexts", 3 },
 			{ "initItemList.sortButtons", 3 },		// new, count, default
+			{ "MissionCellControl.m_rewardList", 2 },	// a mission's reward slots (MissionPopup shows up to 2)
+			{ "CharaDataControl._Job_Level", 6 }, { "CharaDataControl._Input_Job_Level", 6 }, { "CharaDataControl._Job_Level_Max", 6 },	// JOB_LIST's six jobs
 		};
 
 		// the number of sprites in a sheet of art that the code indexes, by the start of its path
@@ -51,12 +62,6 @@ namespace Player
 			{ "JobChangeScrollControl", "JobScroll" },
 		};
 
-		// where a scene object sits below the component that holds it, as "Type.field" -> path (elsewhere a direct child)
-		public static readonly Dictionary<string, string> FieldParents = new Dictionary<string, string>
-		{
-			{ "initItemList.priceText", "itemDetail/price" },	// the price in the detail panel's price box, shown with it
-		};
-
 		// the scene objects that a scene holds inactive at first (popups shown by the code), as "Type.field"
 		public static readonly string[] InactiveFields =
 		{
@@ -67,15 +72,48 @@ namespace Player
 			"JobChangePopUpControl._jobDirection", "JobDirectionController.m_jobChangeController", "JobDirectionController.m_jobLevelUpController",
 			"InitEquipmentList.messageWindow", "CharacterAbilityControl.m_refinePopupController", "EquipAbilitySetting.DetailController", "AbilityListControl.DetailController",
 			"initItemList.popup", "ControlItem.popup", "ControlItem.salePopup",
+			"ControlHeroStone.popupAgeExtra", "ControlHeroStone.popupKick", "ControlHeroStone.popupConfirm", "ControlHeroStone.popupDetail",
+			"ControlPurchase.popup", "ProductNode.sale",
+			"DataPortingPublishController._panel_Complete", "PublishInputFieldManager.m_errorPopup",
+			"GachaPopupControl.m_executePopup", "GachaPopupControl.m_detailPopup", "GachaPopupControl.m_shortagePopup", "GachaConnection.m_direction", "GachaConnection.m_gachaResult",
+			"ControlPresent.popup", "ControlPresent.presentResultPopup",
+			"MissionConnection.m_resultPopup",
+			"ControlTitle.errorPopup",
+			"DebugInputManager._PopUp",
 		};
+
+		// the scene objects that sit deeper than right under their owner (the code reaches their parent), as "Type.field"
+		public static readonly Dictionary<string, string> FieldParents = new Dictionary<string, string>
+		{
+			{ "MissionCellControl.m_limitDate", "LimitTime/Frame" },	// the frame hidden for a mission without a time limit
+			{ "StillNode.limitBreak", "LimitBreak" },			// the limit-break frame that GachaDetailStillPopup hides
+			{ "initItemList.priceText", "itemDetail/price" },		// the price in the detail panel's price box, shown with it
+		};
+
+		// the assets that scene objects refer to, as "Type.field" -> Resources path
+		public static readonly Dictionary<string, string> SceneAssets = new Dictionary<string, string>
+		{
+			{ "DummyDataLoader.m_masterData", "DummyData/MasterData" },
+			{ "DummyDataLoader.m_trnUserData", "DummyData/TrnUserData" },
+		};
+
+		// a scene played on its own, as in the editor: DummyDataLoader at its root fills the data from its two files
+		public static void PlayOnItsOwn(string scene)
+		{
+			string[] roots;
+			Scenes.TryGetValue(scene, out roots);
+			EngineHost.RegisterScene(scene, new[] { "DummyDataLoader" }.Concat(roots ?? new string[0])
+				.Select(name => Type.GetType(name + ", Assembly-CSharp")).Where(type => type != null).ToArray());
+		}
 
 		public static void Register()
 		{
+			foreach (var asset in SceneAssets) EngineHost.SceneAssets[asset.Key] = asset.Value;
 			foreach (var length in ArrayLengths) EngineHost.ArrayLengths[length.Key] = length.Value;
 			foreach (string field in InactiveFields) EngineHost.InactiveFields.Add(field);
 			foreach (var sheet in SpriteSheets) EngineHost.SpriteSheets[sheet.Key] = sheet.Value;
 			foreach (var parent in RootParents) EngineHost.RootParents[parent.Key] = parent.Value;
-			foreach (var parent in FieldParents) EngineHost.FieldParents[parent.Key] = parent.Value;
+			foreach (var parents in FieldParents) EngineHost.FieldParents[parents.Key] = parents.Value;
 			foreach (var scene in Scenes)
 			{
 				var types = new List<Type>();

@@ -89,9 +89,12 @@ namespace UnityEngine
 		// code reads its transform.parent); made as a placeholder root with the controller as its child.
 		public static readonly Dictionary<string, string> RootParents = new Dictionary<string, string>();
 
-		// Scene content too: where a scene object sits, by "Type.field", as a path below the component's object (e.g.
-		// "itemDetail/price" for a price text inside the detail panel's price box); elsewhere it is a direct child.
+		// Scene content too: the scene objects, by "Type.field", that sit deeper than right under their owner (code
+		// that reaches their transform.parent), as the path of the objects between (e.g. "LimitTime/Frame").
 		public static readonly Dictionary<string, string> FieldParents = new Dictionary<string, string>();
+
+		// Scene content too: the assets (TextAssets...) that a scene's objects refer to, by "Type.field": a Resources path.
+		public static readonly Dictionary<string, string> SceneAssets = new Dictionary<string, string>();
 
 		// Art that is not here: the number of sprites in a sprite sheet that Resources.LoadAll gives, by the start of
 		// its path (e.g. "Sprites/Face/"); each is a blank sprite.
