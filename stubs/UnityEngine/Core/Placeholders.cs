@@ -7,13 +7,15 @@
 //   string "", arrays empty, List<> empty, [Serializable] non-Unity classes/structs new (filled the same way,
 //   up to 5 nested levels), GameObject fields a placeholder child named after the field, concrete Component
 //   fields a placeholder child (named after the field) carrying that component (interfaces, abstract types,
-//   Component/Behaviour/MonoBehaviour themselves stay null). Other Unity objects (Sprite, TextAsset...) stay null.
+//   Component/Behaviour/MonoBehaviour themselves stay null). Other Unity objects (Sprite, TextAsset...) stay null,
+//   unless EngineHost.SceneAssets names the asset the scene refers to.
 // Depth: the component a fill starts from is level 0; the components made for its fields (level 1) and for
 // theirs (level 2) are filled the same way; the components made below (level 3) only get the plain values (strings, lists,
 // classes): their GameObject/Component fields stay null. A later GetComponent on a placeholder starts a new fill.
 // The engine's own components (UI and the like) are filled by the same rule.
 // A field whose type is one of the loading scene's root controllers refers to that root (one object, as in the
 // scene), not to a new placeholder; an array of that type holds the scene's other roots of the type.
+// A field that the host names in EngineHost.FieldParents gets its placeholder under that path of placeholders.
 // Placeholder children are placeholders themselves, with a RectTransform (the content is mostly UI).
 // On a placeholder GameObject: GetComponent<T>()/GetComponent(Type) adds a missing concrete T (filled as above),
 // GetComponentInChildren adds it on the object itself when no child has it, transform.Find(path)/FindChild makes
@@ -89,10 +91,11 @@ namespace UnityEngine
 				catch (Exception) { continue; }
 				if (value != null) continue;
 				string key = target.GetType().Name + "." + f.Name;
-				string parentPath;
-				GameObject holder = EngineHost.FieldParents.TryGetValue(key, out parentPath) ? owner.m_Transform.Find(parentPath).m_GameObject : owner;
-				object made = MakeArray(key, f.FieldType, f.Name, holder, level)
-					?? Make(f.FieldType, f.Name, holder, level, classDepth);
+				string parents, asset;
+				GameObject at = EngineHost.FieldParents.TryGetValue(key, out parents) ? owner.m_Transform.Find(parents).m_GameObject : owner;
+				object made = MakeArray(key, f.FieldType, f.Name, at, level)
+					?? (EngineHost.SceneAssets.TryGetValue(key, out asset) ? Resources.Load(asset, f.FieldType) : null)
+					?? Make(f.FieldType, f.Name, at, level, classDepth);
 				if (EngineHost.InactiveFields.Contains(key))
 				{
 					GameObject go = made as GameObject ?? (made is Component ? ((Component)made).gameObject : null);
