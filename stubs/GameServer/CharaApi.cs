@@ -178,15 +178,26 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Touches: num touches costing exp fureai points; the exp raises the fureai level (mst_fureai_level of the
-		/// costume), and each level up sends a present, answered in takes {"&lt;present id&gt;": true}.
+		/// Touches: num touches costing exp fureai points, on the row of the costume costumeId (an mst_costume id);
+		/// the exp raises the fureai level (mst_fureai_level of the costume), and each level up sends a present,
+		/// answered in takes {"&lt;present id&gt;": true}.
 		/// </summary>
 		private static JsonNode FureaiUpdate(Ctx c)
 		{
 			int charaId = c.Int("charaId");
 			int num = Math.Max(0, c.Int("num")), exp = Math.Max(0, c.Int("exp"));
-			JsonObject fureai = c.Player.Find("trn_user_fureai", f => J.Int(f["mst_chara_id"]) == charaId);
-			if (fureai == null) return c.Fail(ErrorConnection);
+			if (CharaByInfo(c, charaId) == null) return c.Fail(ErrorConnection);
+			// one fureai row a costume; the usual clothes (costume_id 0) are costume 0
+			JsonObject worn = c.Data.MstById("mst_costume", c.Int("costumeId"));
+			int wornId = (worn == null || J.Int(worn["mst_chara_id"]) != charaId || J.Int(worn["costume_id"]) == 0) ? 0 : J.Int(worn["id"]);
+			JsonObject fureai = c.Player.Find("trn_user_fureai", f => J.Int(f["mst_chara_id"]) == charaId && J.Int(f["mst_costume_id"]) == wornId);
+			if (fureai == null)
+			{
+				fureai = c.Add("trn_user_fureai");
+				fureai["mst_chara_id"] = charaId;
+				fureai["mst_costume_id"] = wornId;
+				fureai["fureai_level"] = 1;
+			}
 			int points = J.Int(c.Me["fureai_point"]);
 			c.Set("trn_user_player", c.Me, "fureai_point", Math.Max(0, points - exp));
 			fureai["fureai_touch_num"] = J.Int(fureai["fureai_touch_num"]) + num;
@@ -203,6 +214,7 @@ namespace GameServer
 				if (now == null || next == null || J.Int(now["next_level_exp"]) <= 0 || J.Int(fureai["fureai_exp"]) < J.Int(now["next_level_exp"])) break;
 				fureai["fureai_exp"] = J.Int(fureai["fureai_exp"]) - J.Int(now["next_level_exp"]);
 				fureai["fureai_level"] = level + 1;
+				fureai["fureai_touch_num"] = J.Int(fureai["fureai_exp"]) / Math.Max(1, J.Int(next["need_point"]));	// the touches towards the new level
 				JsonObject present = c.Present("free_gem", 0, 20, J.Str(next["name"]) + "になったお祝い", 2);
 				takes[J.Int(present["id"]).ToString()] = true;
 			}

@@ -142,24 +142,48 @@ namespace GameServer
 				int day = J.Int(c.Me["continue_login_count"]) % 15 + 1;
 				c.Me["continue_login_count"] = day;
 				c.Me["login_count"] = J.Int(c.Me["login_count"]) + 1;
-				JsonObject reward = c.Data.Mst("mst_login_reward").FirstOrDefault(r => J.Int(r["day"]) == day);
+				JsonObject reward = LoginRewards(c, BonusDaily).FirstOrDefault(r => J.Int(r["day"]) == day);
 				var login = new JsonArray();
 				if (reward != null)
 				{
-					int rewardId = J.Int(reward["id"]);
-					foreach (JsonObject set in c.Data.Mst("mst_set_item").Where(s => J.Str(s["table"]) == "mst_login_reward" && J.Int(s["record_id"]) == rewardId))
-					{
-						c.Present(J.Str(set["data_type"]), J.Int(set["data_id"]), J.Int(set["data_num"]), J.Str(reward["present_message"]), 3);
-					}
-					JsonObject seen = c.Add("trn_user_login_bonus");
-					seen["mst_login_reward_id"] = rewardId;
-					login.Add(new JsonObject { ["mst_login_reward_id"] = rewardId });
+					login.Add(GiveLoginReward(c, reward));
 				}
-				result["BonusInfo"] = new JsonObject { ["login"] = login, ["surprise"] = new JsonArray() };
+				// a surprise bonus in its season is given once
+				var surprise = new JsonArray();
+				foreach (JsonObject once in LoginRewards(c, BonusSurprise).ToList())
+				{
+					if (p["trn_user_login_bonus"].Any(b => J.Int(b["mst_login_reward_id"]) == J.Int(once["id"]))) continue;
+					surprise.Add(GiveLoginReward(c, once));
+				}
+				result["BonusInfo"] = new JsonObject { ["login"] = login, ["surprise"] = surprise };
 			}
 			c.Me["last_login_date"] = J.Now();
 			c.Touch("trn_user_player", c.Me);
 			return result;
+		}
+
+		private const int BonusDaily = 1, BonusSurprise = 2;	// mst_login_bonus.type
+
+		/// <summary>The mst_login_reward rows of the login bonuses of that type in their season.</summary>
+		private static IEnumerable<JsonObject> LoginRewards(Ctx c, int type)
+		{
+			DateTime now = DateTime.Now;
+			var bonusIds = c.Data.Mst("mst_login_bonus").Where(b => J.Int(b["type"]) == type
+				&& J.ParseTime(b["start_season"]) <= now && now <= J.ParseTime(b["end_season"])).Select(b => J.Int(b["id"])).ToList();
+			return c.Data.Mst("mst_login_reward").Where(r => bonusIds.Contains(J.Int(r["login_bonus_info_id"])));
+		}
+
+		/// <summary>The reward's set items go to the present box; it is recorded as received; its BonusInfo entry.</summary>
+		private static JsonObject GiveLoginReward(Ctx c, JsonObject reward)
+		{
+			int rewardId = J.Int(reward["id"]);
+			foreach (JsonObject set in c.Data.Mst("mst_set_item").Where(s => J.Str(s["table"]) == "mst_login_reward" && J.Int(s["record_id"]) == rewardId))
+			{
+				c.Present(J.Str(set["data_type"]), J.Int(set["data_id"]), J.Int(set["data_num"]), J.Str(reward["present_message"]), 3);
+			}
+			JsonObject seen = c.Add("trn_user_login_bonus");
+			seen["mst_login_reward_id"] = rewardId;
+			return new JsonObject { ["mst_login_reward_id"] = rewardId };
 		}
 
 		private static JsonNode PlayerGetAllData(Ctx c)
@@ -175,12 +199,17 @@ namespace GameServer
 			return c.Player.LastResult == null ? Ok() : c.Player.LastResult.DeepClone();
 		}
 
-		/// <summary>Badges: unread news and friend requests received.</summary>
+		/// <summary>Badges: unread news (active news in their period without a read trn_user_information row) and
+		/// friend requests received.</summary>
 		private static JsonNode PlayerCheck(Ctx c)
 		{
+			DateTime now = DateTime.Now;
+			int unread = c.Data.Mst("mst_information").Count(i => J.Int(i["active"]) == 1
+				&& J.ParseTime(i["start_datetime"]) <= now && now <= J.ParseTime(i["end_datetime"])
+				&& !c.Player["trn_user_information"].Any(r => J.Int(r["mst_information_id"]) == J.Int(i["id"]) && J.Int(r["new_flg"]) == 0));
 			var result = Ok();
 			result["badge"] = new JsonObject {
-				["information_num"] = 0,
+				["information_num"] = unread,
 				["friend_num"] = FriendRows(c, c.Player, 0, true).Count() };
 			return result;
 		}

@@ -89,6 +89,23 @@ namespace UnityEngine
 		// its path (e.g. "Sprites/Face/"); each is a blank sprite.
 		public static readonly Dictionary<string, int> SpriteSheets = new Dictionary<string, int>();
 
+		// Scene content too: the named scene objects that the code finds by path (GameObject.Find), by scene, as
+		// "Canvas_Touch/Panel/Gauge", or with its script "Canvas_Touch/Panel/Content:ControlTouchRank" (that object
+		// holds only the script named); a root named "Main Camera" is the scene's camera (tag MainCamera). A path in
+		// InactiveFields starts inactive.
+		public static readonly Dictionary<string, string[]> SceneObjects = new Dictionary<string, string[]>();
+
+		// Prefab content: the scripts a Resources prefab carries, by its path (e.g. "Prefabs/Touch/Live2D_Canvas").
+		public static readonly Dictionary<string, string[]> PrefabScripts = new Dictionary<string, string[]>();
+
+		// Prefab content too: the tag of a Resources prefab, by its path.
+		public static readonly Dictionary<string, string> PrefabTags = new Dictionary<string, string>();
+
+		// Fields, by "Type.field", that the scene or prefab leaves empty (the code finds the object itself), and
+		// asset fields that hold the Resources asset of the path given (e.g. a prefab's TextAsset).
+		public static readonly HashSet<string> EmptyFields = new HashSet<string>();
+		public static readonly Dictionary<string, string> AssetFields = new Dictionary<string, string>();
+
 		// ---- settings ----
 		public static int ScreenWidth = 640;
 		public static int ScreenHeight = 1136;

@@ -12,6 +12,7 @@ static class ClientState
 		EngineHost.Reset();
 		typeof(WebApi).GetField("instance_", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		typeof(Singleton<Config>).GetField("instance_", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		typeof(HomeBadgeNotificateManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		string dataPath = Path.Combine(Path.GetTempPath(), name + "-" + Guid.NewGuid().ToString("N"));
 		EngineHost.DataPath = dataPath;
 		return dataPath;

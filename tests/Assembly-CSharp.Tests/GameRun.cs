@@ -56,4 +56,20 @@ sealed class GameRun : IDisposable
 		Run("tick 30");
 		return this;
 	}
+
+	// the app closed and started again against the same server and saved data: Title, start, the login with the
+	// stored key, until the scene after Download (Bonus or Home)
+	public GameRun Restart()
+	{
+		ClientState.Reset("restart");
+		Player.Program.Setup(dataPath);
+		Application.LoadLevel("Title");
+		EngineHost.Frame();
+		Run("tick 5");
+		Until(() => GameObject.Find("ControlTitle/startButton").GetComponent<UnityEngine.UI.Button>().interactable, 60, "Title's start");
+		Run("click ControlTitle/startButton");
+		Until(() => Find<InitBonus>() != null || Find<HomeStartManager>() != null, 600, "Bonus or Home");
+		Run("tick 30");
+		return this;
+	}
 }

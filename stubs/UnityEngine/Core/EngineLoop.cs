@@ -504,6 +504,10 @@ namespace UnityEngine
 					if ((object)c != null) roots.Add(c);
 					created.Add(go);
 				}
+				// the scene objects that the code finds by path (EngineHost.SceneObjects), with their scripts
+				string[] entries;
+				if (EngineHost.SceneObjects.TryGetValue(load.name, out entries))
+					foreach (string entry in entries) MakeSceneObject(entry, created, roots);
 				// the roots are filled once all exist: a field of a root's type refers to that root, as in the scene
 				Placeholders.s_SceneRoots = roots;
 				foreach (Component c in roots) Placeholders.Fill(c, 0);
@@ -515,6 +519,31 @@ namespace UnityEngine
 			}
 			foreach (GameObject go in created) Activate(go);
 			load.op.m_IsDone = true;
+		}
+
+		// "A/B/C" or "A/B/C:Script": placeholders along the path (the root tagged RootObject, or MainCamera for
+		// Unity's "Main Camera"), the last one inactive when EngineHost.InactiveFields names the path; with a
+		// script, the last one holds that script and no other (it is not a placeholder)
+		static void MakeSceneObject(string entry, List<GameObject> created, List<Component> roots)
+		{
+			int colon = entry.IndexOf(':');
+			string path = colon < 0 ? entry : entry.Substring(0, colon);
+			string[] names = path.Split('/');
+			GameObject root = created.Find(g => g.name == names[0] && (object)g.m_Transform.m_Parent == null);
+			if ((object)root == null)
+			{
+				root = new GameObject(names[0], false, true);
+				root.tag = names[0] == "Main Camera" ? "MainCamera" : "RootObject";
+				root.m_IsPlaceholder = true;
+				created.Add(root);
+			}
+			Transform t = root.m_Transform;
+			for (int i = 1; i < names.Length; i++) t = t.FindExisting(names[i]) ?? Placeholders.NewChild(names[i], t);
+			if (EngineHost.InactiveFields.Contains(path)) t.m_GameObject.m_ActiveSelf = false;
+			if (colon < 0) return;
+			t.m_GameObject.m_IsPlaceholder = false;	// it holds the script named, and no other
+			Component c = t.m_GameObject.AddComponentInternal(GameObject.FindComponentType(entry.Substring(colon + 1)), false, 0);
+			if ((object)c != null) roots.Add(c);
 		}
 
 		// ================= frame =================

@@ -114,7 +114,7 @@ namespace UnityEngine
 			return AddComponent(type);
 		}
 
-		static Type FindComponentType(string className)
+		internal static Type FindComponentType(string className)
 		{
 			if (string.IsNullOrEmpty(className)) return null;
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())

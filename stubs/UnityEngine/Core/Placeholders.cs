@@ -13,7 +13,9 @@
 // classes): their GameObject/Component fields stay null. A later GetComponent on a placeholder starts a new fill.
 // The engine's own components (UI and the like) are filled by the same rule.
 // A field whose type is one of the loading scene's root controllers refers to that root (one object, as in the
-// scene), not to a new placeholder.
+// scene), not to a new placeholder; the same holds for the scripts of a prefab that the host names
+// (EngineHost.PrefabScripts). Host facts: EngineHost.EmptyFields stay null (the scene leaves them empty),
+// EngineHost.AssetFields get the Resources asset of the path named (a TextAsset the prefab holds).
 // Placeholder children are placeholders themselves, with a RectTransform (the content is mostly UI).
 // On a placeholder GameObject: GetComponent<T>()/GetComponent(Type) adds a missing concrete T (filled as above),
 // GetComponentInChildren adds it on the object itself when no child has it, transform.Find(path)/FindChild makes
@@ -89,8 +91,10 @@ namespace UnityEngine
 				catch (Exception) { continue; }
 				if (value != null) continue;
 				string key = target.GetType().Name + "." + f.Name;
-				object made = MakeArray(key, f.FieldType, f.Name, owner, level)
-					?? Make(f.FieldType, f.Name, owner, level, classDepth);
+				if (EngineHost.EmptyFields.Contains(key)) continue;
+				string asset;
+				object made = EngineHost.AssetFields.TryGetValue(key, out asset) ? Resources.Load(asset, f.FieldType)
+					: MakeArray(key, f.FieldType, f.Name, owner, level) ?? Make(f.FieldType, f.Name, owner, level, classDepth);
 				if (EngineHost.InactiveFields.Contains(key))
 				{
 					GameObject go = made as GameObject ?? (made is Component ? ((Component)made).gameObject : null);
@@ -164,6 +168,23 @@ namespace UnityEngine
 				return o;
 			}
 			return null;
+		}
+
+		// A prefab that the host says carries scripts (EngineHost.PrefabScripts): they are added and filled as the
+		// prefab file would give them, a field of one of their types referring to that script on the prefab.
+		internal static void AddPrefabScripts(GameObject prefab, string[] scripts)
+		{
+			List<Component> added = new List<Component>();
+			foreach (string name in scripts)
+			{
+				Type type = GameObject.FindComponentType(name);
+				Component c = (object)type == null ? null : prefab.FindComponent(type) ?? prefab.AddComponentInternal(type, false, 0);
+				if ((object)c != null) added.Add(c);
+			}
+			List<Component> sceneRoots = s_SceneRoots;
+			s_SceneRoots = added;
+			try { foreach (Component c in added) Fill(c, 0); }
+			finally { s_SceneRoots = sceneRoots; }
 		}
 
 		// A blank asset of the requested type, named as asked: a GameObject placeholder for GameObject/Object

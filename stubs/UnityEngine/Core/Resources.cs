@@ -64,6 +64,11 @@ namespace UnityEngine
 			else if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) result = Placeholders.BlankAsset(type, LastPart(path));
 			else result = Placeholders.BlankAsset(type, path);
 
+			string[] scripts;
+			GameObject prefab = result as GameObject ?? (result is Component ? ((Component)result).gameObject : null);
+			if ((object)prefab != null && EngineHost.PrefabScripts.TryGetValue(path, out scripts)) Placeholders.AddPrefabScripts(prefab, scripts);
+			string tag;
+			if ((object)prefab != null && EngineHost.PrefabTags.TryGetValue(path, out tag)) prefab.tag = tag;
 			if (result != null) s_Cache[key] = result;
 			return result;
 		}

@@ -176,7 +176,7 @@ public class Live2DManager : MonoBehaviour
 
         lines = WebApi.GI().masterDataTable.mst_fureai_text.Length;
 
-        int charaID = PlayerPrefs.GetInt(PlayerPrefsUtility.PLAYER_PREF_HOME_MEMBER);
+        int charaID = PlayerPrefs.GetInt(PlayerPrefsUtility.PLAYER_PREF_HOME_MEMBER, 1);
         model.SetCharaName(GetCharaNameFromID(charaID));
         model.SetCharaID(charaID);
 

@@ -177,6 +177,7 @@ public class HomeStartManager : MonoBehaviour
             Live2DManager live = GameObject.Find("Live2D_Canvas(Clone)").GetComponent<Live2DManager>();
             live.StartGreeting();
         }
+        MonoSingleton<SceneManager>.instance.GreetingDone();
     }
 
     private void countDown()
