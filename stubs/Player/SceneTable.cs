@@ -3,6 +3,7 @@
 // (still on the Compile Remove list) is named in a log line and left out of its scene.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Player
@@ -16,6 +17,19 @@ namespace Player
 			{ "Download", new[] { "DownloadControl" } },
 			{ "Bonus", new[] { "InitBonus" } },
 			{ "Home", new[] { "HomeStartManager", "HomeQuestStateController", "HomeBannerButton", "HomeCharacterMessage", "CharacterChange", "HomeMenuBatchSetup", "HomeReternEffect", "HomeQuestTimeUpdate", "ControlTutorialInHome", "WebviewManager", "HomeBannerSetup", "GrobalMenuManager", "ControlGlobalNavi", "MoveScene" } },
+			{ "EquipJobForm", new[] { "ScrollPerspectiveScaler", "JobParameterSetting", "CharacterFocusSetting", "ControlTutorialInEquipJobForm", "ControlGlobalNavi", "MoveScene" } },
+			{ "EquipmentList", new[] { "InitEquipmentList", "ControlGlobalNavi", "MoveScene" } },
+			{ "JobChange", new[] { "JobChangeScrollControl", "JobChangePopUpControl", "JobInformationSetting", "ControlGlobalNavi", "MoveScene" } },
+			{ "JobAbility", new[] { "CharacterAbilityControl", "JobAbilityTouchControl", "ControlGlobalNavi", "MoveScene" } },
+			{ "Item", new[] { "initItemList", "ControlItem", "ControlGlobalNavi", "MoveScene" } },
+			{ "HeroStonePurchase", new[] { "ControlHeroStone", "ControlGlobalNavi", "MoveScene" } },
+			{ "Setting", new[] { "ControlSetting", "ControlGlobalNavi", "MoveScene" } },
+			{ "DataPortingPublish", new[] { "DataPortingPublishController", "ControlGlobalNavi", "MoveScene" } },
+			{ "Exchange", new[] { "ControlExchange", "ControlGlobalNavi", "MoveScene" } },
+			{ "Gacha", new[] { "GachaControl", "GachaScrollControl", "GachaPopupControl", "GachaConnection", "GachaOneMorePopup", "GachaExecuteDirection", "GachaResultControl", "GachaDetailPopupControl", "ControlGlobalNavi", "ControlHeaderData", "MoveScene" } },
+			{ "Present", new[] { "ControlPresent", "ControlGlobalNavi", "ControlHeaderData", "MoveScene" } },
+			{ "Mission", new[] { "MissionList", "MissionTabControl", "MissionConnection", "MissionPopup", "ControlGlobalNavi", "ControlHeaderData", "MoveScene" } },
+			{ "Debug", new[] { "DebugInputManager", "CharaDataControl", "EquipDataControl", "ItemDataControl", "MemoryDataControl" } },	// no name in the code: the debug editors' screen
 			{ "Room", new[] { "ControlGlobalNavi", "MoveScene" } },
 			{ "Menu", new[] { "ControlGlobalNavi", "MoveScene", "WebviewManager" } },
 			{ "Touch", new[] { "TouchStartManager", "ControlGlobalNavi", "MoveScene" } },
@@ -26,6 +40,16 @@ namespace Player
 		{
 			{ "InitBonus.bonusNodes", 15 },			// 15 days of login bonus
 			{ "DownloadControl.OutSideBarList", 21 },	// the progress meter in steps of 5 %
+			{ "InitEquipmentList.tabbuttons", 3 },		// all, weapons, protectors
+			{ "InitEquipmentList.equipmentTypeButtons", 9 },	// the 8 equipment families (CONDITION_TYPE), then "all"
+			{ "InitEquipmentList.sortButtons", 4 },		// rarity, new, limit break, level
+			{ "ControlEquipmentDetail.normalGauges", 4 },	// attack, defense, speed, search
+			{ "ControlEquipmentDetail.gaugeValues", 4 },
+			{ "JobLevelUpItemControl.m_jobLevelUpItems", 3 },	// the items a job level up needs
+			{ "JobChangeLevelupConfirm.m_itemTexts", 3 },
+			{ "initItemList.sortButtons", 3 },		// new, count, default
+			{ "MissionCellControl.m_rewardList", 2 },	// a mission's reward slots (MissionPopup shows up to 2)
+			{ "CharaDataControl._Job_Level", 6 }, { "CharaDataControl._Input_Job_Level", 6 }, { "CharaDataControl._Job_Level_Max", 6 },	// JOB_LIST's six jobs
 		};
 
 		// the number of sprites in a sheet of art that the code indexes, by the start of its path
@@ -34,11 +58,31 @@ namespace Player
 			{ "Sprites/Face/", 11 },	// face sheets: AssetLoader.FaceTextureElement.Expression 1..10 (ReviewControl's Object[11])
 		};
 
+		// the scene object a root controller sits under (the code reads its transform.parent), by type name
+		public static readonly Dictionary<string, string> RootParents = new Dictionary<string, string>
+		{
+			{ "ScrollPerspectiveScaler", "CharacterScroll" },	// the carousel's content under its scroll view
+			{ "JobChangeScrollControl", "JobScroll" },
+		};
+
 		// the scene objects that a scene holds inactive at first (popups shown by the code), as "Type.field"
 		public static readonly string[] InactiveFields =
 		{
 			"DownloadControl.popup", "DownloadControl._popupPermission",
 			"InitBonus.lgoinBonusBasePopup", "InitBonus.loginBonusPopup", "InitBonus.surpriseBonusPopup",
+			"JobChangePopUpControl._Conttoller_NeedItem", "JobChangePopUpControl._Conttoller_Confirmation", "JobChangePopUpControl._Conttoller_Result",
+			"JobChangePopUpControl._Conttoller_ItemInfo", "JobChangePopUpControl._Conttoller_JobChange", "JobChangePopUpControl._Controller_jobNotLean",
+			"JobChangePopUpControl._jobDirection", "JobDirectionController.m_jobChangeController", "JobDirectionController.m_jobLevelUpController",
+			"InitEquipmentList.messageWindow", "CharacterAbilityControl.m_refinePopupController", "EquipAbilitySetting.DetailController", "AbilityListControl.DetailController",
+			"initItemList.popup", "ControlItem.popup", "ControlItem.salePopup",
+			"ControlHeroStone.popupAgeExtra", "ControlHeroStone.popupKick", "ControlHeroStone.popupConfirm", "ControlHeroStone.popupDetail",
+			"ControlPurchase.popup", "ProductNode.sale",
+			"DataPortingPublishController._panel_Complete", "PublishInputFieldManager.m_errorPopup",
+			"GachaPopupControl.m_executePopup", "GachaPopupControl.m_detailPopup", "GachaPopupControl.m_shortagePopup", "GachaConnection.m_direction", "GachaConnection.m_gachaResult",
+			"ControlPresent.popup", "ControlPresent.presentResultPopup",
+			"MissionConnection.m_resultPopup",
+			"ControlTitle.errorPopup",
+			"DebugInputManager._PopUp",
 			"Canvas_Touch/Panel/Popup_Lvup/Popup", "Canvas_Touch/Panel/Popup_NoPoint/Popup",
 		};
 
@@ -72,22 +116,43 @@ namespace Player
 			"CharacterChange.m_live2dCanvas",	// the Live2D canvas is made at run time by HomeStartManager
 		};
 
-		// asset fields that hold a Resources asset of the project, as "Type.field" -> its path
-		public static readonly Dictionary<string, string> AssetFields = new Dictionary<string, string>
+		// the scene objects that sit deeper than right under their owner (the code reaches their parent), as "Type.field"
+		public static readonly Dictionary<string, string> FieldParents = new Dictionary<string, string>
 		{
-			{ "Live2DManager.tempData_1", "Live2D/tempData_1" },	// the model's path, name and serif data
+			{ "MissionCellControl.m_limitDate", "LimitTime/Frame" },	// the frame hidden for a mission without a time limit
+			{ "StillNode.limitBreak", "LimitBreak" },			// the limit-break frame that GachaDetailStillPopup hides
+			{ "initItemList.priceText", "itemDetail/price" },		// the price in the detail panel's price box, shown with it
 		};
+
+		// the assets that scene objects refer to, as "Type.field" -> Resources path
+		public static readonly Dictionary<string, string> SceneAssets = new Dictionary<string, string>
+		{
+			{ "DummyDataLoader.m_masterData", "DummyData/MasterData" },
+			{ "DummyDataLoader.m_trnUserData", "DummyData/TrnUserData" },
+			{ "Live2DManager.tempData_1", "Live2D/tempData_1" },	// the Live2D prefab's model path, name and serif data
+		};
+
+		// a scene played on its own, as in the editor: DummyDataLoader at its root fills the data from its two files
+		public static void PlayOnItsOwn(string scene)
+		{
+			string[] roots;
+			Scenes.TryGetValue(scene, out roots);
+			EngineHost.RegisterScene(scene, new[] { "DummyDataLoader" }.Concat(roots ?? new string[0])
+				.Select(name => Type.GetType(name + ", Assembly-CSharp")).Where(type => type != null).ToArray());
+		}
 
 		public static void Register()
 		{
+			foreach (var asset in SceneAssets) EngineHost.SceneAssets[asset.Key] = asset.Value;
 			foreach (var objects in SceneObjects) EngineHost.SceneObjects[objects.Key] = objects.Value;
 			foreach (var prefab in PrefabScripts) EngineHost.PrefabScripts[prefab.Key] = prefab.Value;
 			foreach (var prefab in PrefabTags) EngineHost.PrefabTags[prefab.Key] = prefab.Value;
 			foreach (string field in EmptyFields) EngineHost.EmptyFields.Add(field);
-			foreach (var asset in AssetFields) EngineHost.AssetFields[asset.Key] = asset.Value;
 			foreach (var length in ArrayLengths) EngineHost.ArrayLengths[length.Key] = length.Value;
 			foreach (string field in InactiveFields) EngineHost.InactiveFields.Add(field);
 			foreach (var sheet in SpriteSheets) EngineHost.SpriteSheets[sheet.Key] = sheet.Value;
+			foreach (var parent in RootParents) EngineHost.RootParents[parent.Key] = parent.Value;
+			foreach (var parents in FieldParents) EngineHost.FieldParents[parents.Key] = parents.Value;
 			foreach (var scene in Scenes)
 			{
 				var types = new List<Type>();

@@ -85,6 +85,17 @@ namespace UnityEngine
 		// Scene content too: the scene objects, by "Type.field", that the scene holds inactive at first (popups).
 		public static readonly HashSet<string> InactiveFields = new HashSet<string>();
 
+		// Scene content too: the scene object, by root controller type name, that a root controller sits under (the
+		// code reads its transform.parent); made as a placeholder root with the controller as its child.
+		public static readonly Dictionary<string, string> RootParents = new Dictionary<string, string>();
+
+		// Scene content too: the scene objects, by "Type.field", that sit deeper than right under their owner (code
+		// that reaches their transform.parent), as the path of the objects between (e.g. "LimitTime/Frame").
+		public static readonly Dictionary<string, string> FieldParents = new Dictionary<string, string>();
+
+		// Scene content too: the assets (TextAssets...) that a scene's objects refer to, by "Type.field": a Resources path.
+		public static readonly Dictionary<string, string> SceneAssets = new Dictionary<string, string>();
+
 		// Art that is not here: the number of sprites in a sprite sheet that Resources.LoadAll gives, by the start of
 		// its path (e.g. "Sprites/Face/"); each is a blank sprite.
 		public static readonly Dictionary<string, int> SpriteSheets = new Dictionary<string, int>();
@@ -101,10 +112,8 @@ namespace UnityEngine
 		// Prefab content too: the tag of a Resources prefab, by its path.
 		public static readonly Dictionary<string, string> PrefabTags = new Dictionary<string, string>();
 
-		// Fields, by "Type.field", that the scene or prefab leaves empty (the code finds the object itself), and
-		// asset fields that hold the Resources asset of the path given (e.g. a prefab's TextAsset).
+		// Fields, by "Type.field", that the scene or prefab leaves empty (the code finds the object itself).
 		public static readonly HashSet<string> EmptyFields = new HashSet<string>();
-		public static readonly Dictionary<string, string> AssetFields = new Dictionary<string, string>();
 
 		// ---- settings ----
 		public static int ScreenWidth = 640;

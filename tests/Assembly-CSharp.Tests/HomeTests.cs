@@ -83,7 +83,9 @@ public class HomeTests : IDisposable
 	public void TheFooterMovesAndTheBackButtonReturnsAlongTheStack()
 	{
 		game.ToHome().Run("call WebViewObject WebViewObject.CallFromJS close", "tick 5");
-		game.Run("call MoveScene MoveScene.moveScene Room", "tick 40");
+		game.Run("click HomeQuestStateController/m_questButton", "tick 40");
+		Assert.Equal("AreaSelect", game.Scene);
+		game.Run("scene Home", "tick 40", "call MoveScene MoveScene.moveScene Room", "tick 40");
 		Assert.Equal("Room", game.Scene);
 		Assert.Equal("", Scenes.getSceneStackPeek());		// entering Room clears the stack
 
@@ -143,6 +145,21 @@ public class HomeTests : IDisposable
 		Assert.Equal("Home", game.Scene);
 		Assert.Equal(3, PlayerPrefs.GetInt(PlayerPrefsUtility.PLAYER_PREF_HOME_MEMBER));
 		Assert.Equal("Live2D/chara03/chara03_01.model", GameObject.Find("Live2D_Canvas(Clone)").GetComponent<LAppModelProxy>().path);
+	}
+
+	[Fact]
+	public void AFirstVisitOpensTheScreensGuidanceOnceAndItsButtonOpensItAgain()
+	{
+		game.ToHome().Run("call WebViewObject WebViewObject.CallFromJS close", "tick 5", "call MoveScene MoveScene.moveScene Gacha", "tick 40");
+		GuidanceControl guidance = game.Find<GuidanceControl>();
+		Assert.Equal("guidance_500_1", guidance.transform.Find("panelImage").GetComponent<RawImage>().texture.name);
+		for (int page = 0; page < 3; page++) game.Run("call ControlGlobalNavi/Guidance(Clone) GuidanceControl.OnPushedNext", "tick 1");
+		Assert.Null(game.Find<GuidanceControl>());		// three pages, then closed
+
+		game.Run("call MoveScene MoveScene.moveScene Home", "tick 40", "call MoveScene MoveScene.moveScene Gacha", "tick 40");
+		Assert.Null(game.Find<GuidanceControl>());
+		game.Run("call ControlGlobalNavi ControlGlobalNavi.OnPushedGuidanceButton", "tick 5");
+		Assert.NotNull(game.Find<GuidanceControl>());
 	}
 
 	[Fact]
