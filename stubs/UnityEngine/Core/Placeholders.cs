@@ -14,7 +14,9 @@
 // classes): their GameObject/Component fields stay null. A later GetComponent on a placeholder starts a new fill.
 // The engine's own components (UI and the like) are filled by the same rule.
 // A field whose type is one of the loading scene's root controllers refers to that root (one object, as in the
-// scene), not to a new placeholder; an array of that type holds the scene's other roots of the type.
+// scene), not to a new placeholder; an array of that type holds the scene's other roots of the type; the same holds
+// for the scripts of a prefab that the host names (EngineHost.PrefabScripts). Fields in EngineHost.EmptyFields stay
+// null (the scene leaves them empty).
 // A field that the host names in EngineHost.FieldParents gets its placeholder under that path of placeholders.
 // Placeholder children are placeholders themselves, with a RectTransform (the content is mostly UI).
 // On a placeholder GameObject: GetComponent<T>()/GetComponent(Type) adds a missing concrete T (filled as above),
@@ -91,6 +93,7 @@ namespace UnityEngine
 				catch (Exception) { continue; }
 				if (value != null) continue;
 				string key = target.GetType().Name + "." + f.Name;
+				if (EngineHost.EmptyFields.Contains(key)) continue;
 				string parents, asset;
 				GameObject at = EngineHost.FieldParents.TryGetValue(key, out parents) ? owner.m_Transform.Find(parents).m_GameObject : owner;
 				object made = MakeArray(key, f.FieldType, f.Name, at, level)
@@ -179,6 +182,23 @@ namespace UnityEngine
 				return o;
 			}
 			return null;
+		}
+
+		// A prefab that the host says carries scripts (EngineHost.PrefabScripts): they are added and filled as the
+		// prefab file would give them, a field of one of their types referring to that script on the prefab.
+		internal static void AddPrefabScripts(GameObject prefab, string[] scripts)
+		{
+			List<Component> added = new List<Component>();
+			foreach (string name in scripts)
+			{
+				Type type = GameObject.FindComponentType(name);
+				Component c = (object)type == null ? null : prefab.FindComponent(type) ?? prefab.AddComponentInternal(type, false, 0);
+				if ((object)c != null) added.Add(c);
+			}
+			List<Component> sceneRoots = s_SceneRoots;
+			s_SceneRoots = added;
+			try { foreach (Component c in added) Fill(c, 0); }
+			finally { s_SceneRoots = sceneRoots; }
 		}
 
 		// A blank asset of the requested type, named as asked: a GameObject placeholder for GameObject/Object
