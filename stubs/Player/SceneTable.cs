@@ -3,6 +3,7 @@
 // (still on the Compile Remove list) is named in a log line and left out of its scene.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Player
@@ -15,7 +16,29 @@ namespace Player
 			{ "Maintenance", new[] { "MaintenanceSceneController" } },
 			{ "Download", new[] { "DownloadControl" } },
 			{ "Bonus", new[] { "InitBonus" } },
-			{ "Home", new[] { "HomeStartManager", "HomeQuestStateController", "HomeBannerButton", "HomeCharacterMessage", "CharacterChange", "HomeMenuBatchSetup", "HomeReternEffect", "HomeQuestTimeUpdate", "ControlTutorialInHome", "WebviewManager" } },
+			{ "Home", new[] { "HomeStartManager", "HomeQuestStateController", "HomeBannerButton", "HomeCharacterMessage", "CharacterChange", "HomeMenuBatchSetup", "HomeReternEffect", "HomeQuestTimeUpdate", "ControlTutorialInHome", "WebviewManager", "HomeBannerSetup", "GrobalMenuManager", "ControlGlobalNavi", "MoveScene" } },
+			{ "Friend", new[] { "InitFriendList", "ControlFriendTab", "ControlFriendPopup", "InitCoachInfo", "ControlGlobalNavi", "MoveScene" } },
+			{ "CoachInfo", new[] { "InitCoachInfo", "ControlCoachInfo", "ControlGlobalNavi", "MoveScene" } },
+			{ "CoachInfoDetail", new[] { "InitCoachInfodetail", "ControlCoachInfoDetail", "ControlGlobalNavi", "MoveScene" } },
+			{ "Album", new[] { "AlbumLeaderCharacter", "ControlGlobalNavi", "MoveScene" } },
+			{ "Still", new[] { "InitStillList", "ControlStill", "ControlGlobalNavi", "MoveScene" } },
+			{ "MemoryForm", new[] { "InitMemoryForm", "CharacterParameterSetting", "MemoryFormStillSetting", "MemoryFormTotalHpSetting", "MemoryFormDetailController", "ControlGlobalNavi", "MoveScene" } },
+			{ "EquipJobForm", new[] { "ScrollPerspectiveScaler", "JobParameterSetting", "CharacterFocusSetting", "ControlTutorialInEquipJobForm", "ControlGlobalNavi", "MoveScene" } },
+			{ "EquipmentList", new[] { "InitEquipmentList", "ControlGlobalNavi", "MoveScene" } },
+			{ "JobChange", new[] { "JobChangeScrollControl", "JobChangePopUpControl", "JobInformationSetting", "ControlGlobalNavi", "MoveScene" } },
+			{ "JobAbility", new[] { "CharacterAbilityControl", "JobAbilityTouchControl", "ControlGlobalNavi", "MoveScene" } },
+			{ "Item", new[] { "initItemList", "ControlItem", "ControlGlobalNavi", "MoveScene" } },
+			{ "HeroStonePurchase", new[] { "ControlHeroStone", "ControlGlobalNavi", "MoveScene" } },
+			{ "Setting", new[] { "ControlSetting", "ControlGlobalNavi", "MoveScene" } },
+			{ "DataPortingPublish", new[] { "DataPortingPublishController", "ControlGlobalNavi", "MoveScene" } },
+			{ "Exchange", new[] { "ControlExchange", "ControlGlobalNavi", "MoveScene" } },
+			{ "Gacha", new[] { "GachaControl", "GachaScrollControl", "GachaPopupControl", "GachaConnection", "GachaOneMorePopup", "GachaExecuteDirection", "GachaResultControl", "GachaDetailPopupControl", "ControlGlobalNavi", "ControlHeaderData", "MoveScene" } },
+			{ "Present", new[] { "ControlPresent", "ControlGlobalNavi", "ControlHeaderData", "MoveScene" } },
+			{ "Mission", new[] { "MissionList", "MissionTabControl", "MissionConnection", "MissionPopup", "ControlGlobalNavi", "ControlHeaderData", "MoveScene" } },
+			{ "Debug", new[] { "DebugInputManager", "CharaDataControl", "EquipDataControl", "ItemDataControl", "MemoryDataControl" } },	// no name in the code: the debug editors' screen
+			{ "Room", new[] { "ControlGlobalNavi", "MoveScene" } },
+			{ "Menu", new[] { "ControlGlobalNavi", "MoveScene", "WebviewManager" } },
+			{ "Touch", new[] { "TouchStartManager", "ControlGlobalNavi", "MoveScene" } },
 			{ "AreaSelect", new[] { "AreaSelectTabControl", "ControlTutorialInAreaSelect", "ControlGlobalNavi", "MoveScene" } },
 			{ "DungeonSelect", new[] { "DungeonSelectControl", "ControlTutorialInDungeonSelect", "InitItemPopup", "ControlGlobalNavi", "MoveScene" } },
 			{ "Talk", new[] { "TalkControl" } },
@@ -30,6 +53,30 @@ namespace Player
 		{
 			{ "InitBonus.bonusNodes", 15 },			// 15 days of login bonus
 			{ "DownloadControl.OutSideBarList", 21 },	// the progress meter in steps of 5 %
+			{ "InitFriendList.taps", 4 },				// friends, received, sent, search
+			{ "FriendNode.buttonInApplyNode", 2 },		// deny, accept
+			{ "InitCoachInfodetail.gradeGauges", 4 },	// GRADE_POSITION
+			{ "InitCoachInfodetail.charaLevels", 4 },	// one a heroine (mst_chara)
+			{ "InitCoachInfodetail.charaNames", 4 },
+			{ "InitCoachInfodetail.jobLevels", 6 },		// JOB_TYPE_ORDER
+			{ "InitCoachInfodetail.etcRecord", 10 },	// ETC_RECORD
+			{ "InitStillList.jobIcons", 6 },			// one a job (JOB_TYPE)
+			{ "InitStillList.jobIconsInStillCard", 6 },
+			{ "InitStillList.memberButtons", 5 },		// one a heroine, then "all"
+			{ "InitStillList.jobButtons", 7 },			// one a job, then "all"
+			{ "InitStillList.sortButtons", 2 },			// newest, limit break
+			{ "MemoryFormDetailController.m_targetJobs", 6 },	// one a job (JOB_TYPE)
+			{ "JobIconController._sprites", 6 },		// job icons, one a job
+			{ "InitEquipmentList.tabbuttons", 3 },		// all, weapons, protectors
+			{ "InitEquipmentList.equipmentTypeButtons", 9 },	// the 8 equipment families (CONDITION_TYPE), then "all"
+			{ "InitEquipmentList.sortButtons", 4 },		// rarity, new, limit break, level
+			{ "ControlEquipmentDetail.normalGauges", 4 },	// attack, defense, speed, search
+			{ "ControlEquipmentDetail.gaugeValues", 4 },
+			{ "JobLevelUpItemControl.m_jobLevelUpItems", 3 },	// the items a job level up needs
+			{ "JobChangeLevelupConfirm.m_itemTexts", 3 },
+			{ "initItemList.sortButtons", 3 },		// new, count, default
+			{ "MissionCellControl.m_rewardList", 2 },	// a mission's reward slots (MissionPopup shows up to 2)
+			{ "CharaDataControl._Job_Level", 6 }, { "CharaDataControl._Input_Job_Level", 6 }, { "CharaDataControl._Job_Level_Max", 6 },	// JOB_LIST's six jobs
 			{ "DungeonInfo.StarImages", 3 },		// QuestStartController: the clear rank's three stars
 			{ "LogNode._iconSprites", 3 },			// a quest log's icon: battle, treasure, other
 			{ "QuestEffectController._statusIcons", 4 },	// the buff icons of the three party members and the enemy
@@ -49,19 +96,63 @@ namespace Player
 			{ "Sprites/Face/", 11 },	// face sheets: AssetLoader.FaceTextureElement.Expression 1..10 (ReviewControl's Object[11])
 		};
 
-		// a field's scene object that the scene holds under another field's object, as "Type.field" -> "otherField" ("" = a root)
-		public static readonly Dictionary<string, string> ChildFields = new Dictionary<string, string>
+		// the scene object a root controller sits under (the code reads its transform.parent), by type name
+		public static readonly Dictionary<string, string> RootParents = new Dictionary<string, string>
 		{
-			{ "QuestStartButtonControl._questStartEffect", "_fullScreenEffectView" },	// the start effect plays when its view is shown
-			{ "ResultTouchControl.CanvasForResultTreasure", "" },	// a canvas of the Result scene, cloned for the rewards
+			{ "ScrollPerspectiveScaler", "CharacterScroll" },	// the carousel's content under its scroll view
+			{ "JobChangeScrollControl", "JobScroll" },
 		};
 
-		// the scene objects that the code finds by path (GameObject.Find) or counts, by scene ("Root/child/..." under that root)
+		// the scene objects that a scene holds inactive at first (popups shown by the code), as "Type.field"
+		public static readonly string[] InactiveFields =
+		{
+			"DownloadControl.popup", "DownloadControl._popupPermission",
+			"InitBonus.lgoinBonusBasePopup", "InitBonus.loginBonusPopup", "InitBonus.surpriseBonusPopup",
+			"InitFriendList.noTargetPopup", "ControlFriendPopup.canvas", "InitCoachInfo.detailWindow",
+			"ControlCoachInfoDetail.popupCoachName", "ControlCoachInfoDetail.popupComment", "InitCoachInfodetail.popup",
+			"ControlStillDetail.body", "InitStillList.closeButton", "InitStillList.stillCardMask", "MemoryFormDetailController.m_controller",
+			"JobChangePopUpControl._Conttoller_NeedItem", "JobChangePopUpControl._Conttoller_Confirmation", "JobChangePopUpControl._Conttoller_Result",
+			"JobChangePopUpControl._Conttoller_ItemInfo", "JobChangePopUpControl._Conttoller_JobChange", "JobChangePopUpControl._Controller_jobNotLean",
+			"JobChangePopUpControl._jobDirection", "JobDirectionController.m_jobChangeController", "JobDirectionController.m_jobLevelUpController",
+			"InitEquipmentList.messageWindow", "CharacterAbilityControl.m_refinePopupController", "EquipAbilitySetting.DetailController", "AbilityListControl.DetailController",
+			"initItemList.popup", "ControlItem.popup", "ControlItem.salePopup",
+			"ControlHeroStone.popupAgeExtra", "ControlHeroStone.popupKick", "ControlHeroStone.popupConfirm", "ControlHeroStone.popupDetail",
+			"ControlPurchase.popup", "ProductNode.sale",
+			"DataPortingPublishController._panel_Complete", "PublishInputFieldManager.m_errorPopup",
+			"GachaPopupControl.m_executePopup", "GachaPopupControl.m_detailPopup", "GachaPopupControl.m_shortagePopup", "GachaConnection.m_direction", "GachaConnection.m_gachaResult",
+			"ControlPresent.popup", "ControlPresent.presentResultPopup",
+			"MissionConnection.m_resultPopup",
+			"ControlTitle.errorPopup",
+			"DebugInputManager._PopUp",
+			"Canvas_Touch/Panel/Popup_Lvup/Popup", "Canvas_Touch/Panel/Popup_NoPoint/Popup",
+			"QuestStartButtonControl._fullScreenEffectView", "QuestMenuManager._statusPopup",
+		};
+
+		// the named scene objects that the code finds by path, by scene ("path" or "path:Script"; see EngineHost)
 		public static readonly Dictionary<string, string[]> SceneObjects = new Dictionary<string, string[]>
 		{
+			{ "Touch", new[] { "Main Camera:Camera", "EventSystem", "SSCamera", "Canvas_GlobalNavi/Panel/Header:ControlHeaderData",
+				"Canvas_Touch/Panel/Parameters/Gauge/Bar", "Canvas_Touch/Panel/Parameters/SelectMenuGroup",
+				"Canvas_Touch/Panel/Parameters/BannerGroup/Content:ControlTouchRank",
+				"Canvas_Touch/Panel/Popup_Lvup:InitLevelupPopup", "Canvas_Touch/Panel/Popup_Lvup/Popup",
+				"Canvas_Touch/Panel/Popup_NoPoint/Popup" } },
 			{ "AreaSelect", new[] { "AreaSelectTabControl/NormalTab", "AreaSelectTabControl/EventTab", "AreaSelectTabControl/CoopTab", "AreaSelectTabControl/PastTab" } },
 			{ "DungeonSelect", new[] { "StartBg/Title" } },
 			{ "Result", new[] { "Main Camera", "ResultGraphControl/_ClearRankBaseGo/Star1", "ResultGraphControl/_ClearRankBaseGo/Star2", "ResultGraphControl/_ClearRankBaseGo/Star3" } },
+		};
+
+		// the scripts that a Resources prefab carries, by its path
+		public static readonly Dictionary<string, string[]> PrefabScripts = new Dictionary<string, string[]>
+		{
+			{ "Prefabs/Touch/Live2D_Canvas", new[] { "LAppModelProxy", "Live2DManager" } },
+			{ "Prefabs/Touch/Live2dManager", new[] { "ControlTouch" } },
+			{ "Prefabs/Touch/HeartEffect", new[] { "HeartEffect", "ReturnObject" } },
+		};
+
+		// the tag of a Resources prefab, by its path
+		public static readonly Dictionary<string, string> PrefabTags = new Dictionary<string, string>
+		{
+			{ "Prefabs/Touch/Live2D_Canvas", "Fureai" }, { "Prefabs/Touch/Live2dManager", "Fureai" },
 		};
 
 		// the Component/GameObject fields that refer to a prefab the code instantiates (not to a scene object), as "Type.field"
@@ -77,23 +168,62 @@ namespace Player
 			new[] { "DungeonNode", "StoryQuestNode" },	// DungeonSelectControl: a normal or a story quest node
 		};
 
-		// the scene objects that a scene holds inactive at first (popups shown by the code), as "Type.field"
-		public static readonly string[] InactiveFields =
+		// fields that the scene or prefab leaves empty, as "Type.field" (the code finds the object itself)
+		public static readonly string[] EmptyFields =
 		{
-			"DownloadControl.popup", "DownloadControl._popupPermission",
-			"InitBonus.lgoinBonusBasePopup", "InitBonus.loginBonusPopup", "InitBonus.surpriseBonusPopup",
-			"QuestStartButtonControl._fullScreenEffectView", "QuestMenuManager._statusPopup",
+			"CharacterChange.m_live2dCanvas",	// the Live2D canvas is made at run time by HomeStartManager
 		};
+
+		// the root controllers that a scene holds several of, told apart by a serialized number, as "Type.field"
+		public static readonly Dictionary<string, int> RootCopies = new Dictionary<string, int>
+		{
+			{ "CharacterParameterSetting.m_index", 3 },	// the party's three members
+			{ "MemoryFormStillSetting.m_index", 10 },		// the ten memory (still) slots
+		};
+
+		// the scene objects that sit deeper than right under their owner (the code reaches their parent), as "Type.field"
+		// ("" = a root object of the scene)
+		public static readonly Dictionary<string, string> FieldParents = new Dictionary<string, string>
+		{
+			{ "MissionCellControl.m_limitDate", "LimitTime/Frame" },	// the frame hidden for a mission without a time limit
+			{ "StillNode.limitBreak", "LimitBreak" },			// the limit-break frame that GachaDetailStillPopup hides
+			{ "initItemList.priceText", "itemDetail/price" },		// the price in the detail panel's price box, shown with it
+			{ "QuestStartButtonControl._questStartEffect", "_fullScreenEffectView" },	// the start effect plays when its view is shown
+			{ "ResultTouchControl.CanvasForResultTreasure", "" },	// a root canvas of the Result scene (""), cloned for the rewards
+		};
+
+		// the assets that scene objects refer to, as "Type.field" -> Resources path
+		public static readonly Dictionary<string, string> SceneAssets = new Dictionary<string, string>
+		{
+			{ "DummyDataLoader.m_masterData", "DummyData/MasterData" },
+			{ "DummyDataLoader.m_trnUserData", "DummyData/TrnUserData" },
+			{ "Live2DManager.tempData_1", "Live2D/tempData_1" },	// the Live2D prefab's model path, name and serif data
+		};
+
+		// a scene played on its own, as in the editor: DummyDataLoader at its root fills the data from its two files
+		public static void PlayOnItsOwn(string scene)
+		{
+			string[] roots;
+			Scenes.TryGetValue(scene, out roots);
+			EngineHost.RegisterScene(scene, new[] { "DummyDataLoader" }.Concat(roots ?? new string[0])
+				.Select(name => Type.GetType(name + ", Assembly-CSharp")).Where(type => type != null).ToArray());
+		}
 
 		public static void Register()
 		{
+			foreach (var asset in SceneAssets) EngineHost.SceneAssets[asset.Key] = asset.Value;
+			foreach (var copies in RootCopies) EngineHost.RootCopies[copies.Key] = copies.Value;
+			foreach (var objects in SceneObjects) EngineHost.SceneObjects[objects.Key] = objects.Value;
+			foreach (var prefab in PrefabScripts) EngineHost.PrefabScripts[prefab.Key] = prefab.Value;
+			foreach (var prefab in PrefabTags) EngineHost.PrefabTags[prefab.Key] = prefab.Value;
+			foreach (string field in EmptyFields) EngineHost.EmptyFields.Add(field);
 			foreach (var length in ArrayLengths) EngineHost.ArrayLengths[length.Key] = length.Value;
 			foreach (string field in InactiveFields) EngineHost.InactiveFields.Add(field);
 			foreach (string field in PrefabFields) EngineHost.PrefabFields.Add(field);
 			foreach (string[] group in ExclusiveComponents) if (!EngineHost.ExclusiveComponents.Contains(group)) EngineHost.ExclusiveComponents.Add(group);
 			foreach (var sheet in SpriteSheets) EngineHost.SpriteSheets[sheet.Key] = sheet.Value;
-			foreach (var child in ChildFields) EngineHost.ChildFields[child.Key] = child.Value;
-			foreach (var objects in SceneObjects) EngineHost.SceneObjects[objects.Key] = objects.Value;
+			foreach (var parent in RootParents) EngineHost.RootParents[parent.Key] = parent.Value;
+			foreach (var parents in FieldParents) EngineHost.FieldParents[parents.Key] = parents.Value;
 			foreach (var scene in Scenes)
 			{
 				var types = new List<Type>();

@@ -5,7 +5,6 @@
 //   current frame (as Unity does); a load asked for between frames happens at the end of the next Frame(). Loading (not additive) destroys every root object not marked
 //   with DontDestroyOnLoad, then, for each root type, makes a GameObject named after the type, tagged
 //   "RootObject", adds the component, fills its serialized fields with placeholders (see Core/Placeholders.cs),
-//   makes the placeholder objects that SceneObjects names for the scene (after the fill),
 //   then Awake/OnEnable run; Start runs before its first Update, in the next frame.
 // - Frame(): (1) waits (up to 10 s real time) for the WWW requests in flight, so that a request started in frame
 //   N is done in frame N+1; (2) advances Time by 1/30 s; (3) runs Start, Update,
@@ -83,6 +82,10 @@ namespace UnityEngine
 		// "Type.field" (e.g. "InitBonus.bonusNodes"); filled with that many placeholders instead of an empty array.
 		public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
 
+		// Scene content too: a root controller that the scene holds several of, told apart by a serialized number, by
+		// "Type.field" (e.g. "CharacterParameterSetting.m_index" = 3): roots named Type0..Type(n-1), each holding its i.
+		public static readonly Dictionary<string, int> RootCopies = new Dictionary<string, int>();
+
 		// Scene content too: the scene objects, by "Type.field", that the scene holds inactive at first (popups).
 		public static readonly HashSet<string> InactiveFields = new HashSet<string>();
 
@@ -94,19 +97,36 @@ namespace UnityEngine
 		// placeholder holding one is not given another (code that tells prefabs apart by GetComponent).
 		public static readonly List<string[]> ExclusiveComponents = new List<string[]>();
 
-		// Scene content too: a field's placeholder that the scene holds under the object of another field of the same
-		// component, "Type.field" -> "otherField" (e.g. an effect under the view that is shown to play it), or "" for a
-		// root object of the scene (tagged "RootObject", as are its clones).
-		public static readonly Dictionary<string, string> ChildFields = new Dictionary<string, string>();
+		// Scene content too: the scene object, by root controller type name, that a root controller sits under (the
+		// code reads its transform.parent); made as a placeholder root with the controller as its child.
+		public static readonly Dictionary<string, string> RootParents = new Dictionary<string, string>();
 
-		// Scene content too: objects that the code finds by path (GameObject.Find) or counts (childCount), by scene name;
-		// each path is made of placeholders, under the scene root its first part names, else under a new root object of
-		// that name tagged "RootObject".
-		public static readonly Dictionary<string, string[]> SceneObjects = new Dictionary<string, string[]>();
+		// Scene content too: the scene objects, by "Type.field", that sit deeper than right under their owner (code
+		// that reaches their transform.parent), as the path of the objects between (e.g. "LimitTime/Frame"), or "" for a
+		// root object of the scene (tagged "RootObject", as are its clones).
+		public static readonly Dictionary<string, string> FieldParents = new Dictionary<string, string>();
+
+		// Scene content too: the assets (TextAssets...) that a scene's objects refer to, by "Type.field": a Resources path.
+		public static readonly Dictionary<string, string> SceneAssets = new Dictionary<string, string>();
 
 		// Art that is not here: the number of sprites in a sprite sheet that Resources.LoadAll gives, by the start of
 		// its path (e.g. "Sprites/Face/"); each is a blank sprite.
 		public static readonly Dictionary<string, int> SpriteSheets = new Dictionary<string, int>();
+
+		// Scene content too: the named scene objects that the code finds by path (GameObject.Find), by scene, as
+		// "Canvas_Touch/Panel/Gauge", or with its script "Canvas_Touch/Panel/Content:ControlTouchRank" (that object
+		// holds only the script named); a root named "Main Camera" is the scene's camera (tag MainCamera). A path in
+		// InactiveFields starts inactive.
+		public static readonly Dictionary<string, string[]> SceneObjects = new Dictionary<string, string[]>();
+
+		// Prefab content: the scripts a Resources prefab carries, by its path (e.g. "Prefabs/Touch/Live2D_Canvas").
+		public static readonly Dictionary<string, string[]> PrefabScripts = new Dictionary<string, string[]>();
+
+		// Prefab content too: the tag of a Resources prefab, by its path.
+		public static readonly Dictionary<string, string> PrefabTags = new Dictionary<string, string>();
+
+		// Fields, by "Type.field", that the scene or prefab leaves empty (the code finds the object itself).
+		public static readonly HashSet<string> EmptyFields = new HashSet<string>();
 
 		// ---- settings ----
 		public static int ScreenWidth = 640;

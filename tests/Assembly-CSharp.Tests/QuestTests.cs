@@ -59,7 +59,7 @@ public class QuestTests : IDisposable
 		Assert.Equal(quest.QuestLogs.Count, LogNodes());
 		int leader = Tables.trn_user_party[0].chara_data_id_0;
 		int exp = quest.TotalExp, rank = quest.ClearRank, charaExp = WebApiUtility.getTrnUserChara_DataId(leader).chara_exp;
-		var drops = quest.DropItems.Where(d => d.dataType == "item").GroupBy(d => d.dataId).ToDictionary(g => g.Key, g => ItemNum(g.Key) + g.Count());
+		var drops = quest.DropItems.Where(d => d.dataType == "item").GroupBy(d => d.dataId).ToDictionary(g => g.Key, g => ItemNum(g.Key) + g.Sum(d => Math.Max(1, d.num)));
 
 		game.Run("call QuestMenuManager QuestMenuManager.OnClickQuestResult");
 		game.Until(() => game.Find<AcquisitionControl>() != null, 300, "Result");
@@ -134,14 +134,8 @@ public class QuestTests : IDisposable
 		ToDungeonSelect("NormalTab", 1, 1);
 		Quest before = StartQuest(false);
 
-		// a new start of the app against the same server, with the same saved data
-		string data = EngineHost.DataPath;
-		ClientState.Reset("QuestTestsRestart");
-		Player.Program.Setup(data);
-		Application.LoadLevel("Title");
-		game.Run("tick 5", "click ControlTitle/startButton");
-		game.Until(() => game.Find<InitBonus>() != null || game.Find<HomeStartManager>() != null, 900, "Bonus or Home");
-		if (game.Find<InitBonus>() != null) game.Run("tick 10", "call InitBonus InitBonus.TappedBasePopup", "click InitBonus/loginBonusButton");
+		game.Restart();
+		if (game.Find<InitBonus>() != null) game.Run("click InitBonus/loginBonusButton", "tick 5", "click InitBonus/surpriseBonusButton", "tick 60");
 		game.Until(() => game.Find<HomeStartManager>() != null, 300, "Home");
 		game.Run("tick 10");
 

@@ -497,32 +497,37 @@ namespace UnityEngine
 			{
 				foreach (Type type in s_Scenes[load.name])
 				{
-					GameObject go = new GameObject(type.Name);
-					go.tag = "RootObject";
-					go.m_IsPlaceholder = true;
-					Component c = go.AddComponentInternal(type, false, 0);
-					if ((object)c != null) roots.Add(c);
-					created.Add(go);
+					string numbered = null;
+					int copies = 1;
+					foreach (var copy in EngineHost.RootCopies)
+						if (copy.Key.StartsWith(type.Name + ".", StringComparison.Ordinal)) { numbered = copy.Key.Substring(type.Name.Length + 1); copies = copy.Value; }
+					for (int i = 0; i < copies; i++)
+					{
+						GameObject go = new GameObject(numbered == null ? type.Name : type.Name + i);
+						go.tag = "RootObject";
+						go.m_IsPlaceholder = true;
+						string parentName;
+						if (EngineHost.RootParents.TryGetValue(type.Name, out parentName))
+						{
+							// the scene object it sits under (its transform.parent): a placeholder root of its own
+							GameObject parent = new GameObject(parentName);
+							parent.tag = "RootObject";
+							parent.m_IsPlaceholder = true;
+							go.m_Transform.SetParent(parent.m_Transform, false);
+						}
+						Component c = go.AddComponentInternal(type, false, 0);
+						if ((object)c != null) roots.Add(c);
+						if ((object)c != null && numbered != null) SetNumber(c, numbered, i);
+						created.Add(go);
+					}
 				}
+				// the scene objects that the code finds by path (EngineHost.SceneObjects), with their scripts
+				string[] entries;
+				if (EngineHost.SceneObjects.TryGetValue(load.name, out entries))
+					foreach (string entry in entries) MakeSceneObject(entry, created, roots);
 				// the roots are filled once all exist: a field of a root's type refers to that root, as in the scene
 				Placeholders.s_SceneRoots = roots;
 				foreach (Component c in roots) Placeholders.Fill(c, 0);
-				// scene objects that the code finds by path or counts: placeholders under the root of that name, or a root of their own
-				string[] paths;
-				if (EngineHost.SceneObjects.TryGetValue(load.name, out paths))
-					foreach (string path in paths)
-					{
-						string[] parts = path.Split(new[] { '/' }, 2);
-						GameObject go = created.Find(r => r.name == parts[0]);
-						if ((object)go == null)
-						{
-							go = new GameObject(parts[0]);
-							go.tag = "RootObject";
-							go.m_IsPlaceholder = true;
-							created.Add(go);
-						}
-						if (parts.Length > 1) go.m_Transform.Find(parts[1]);
-					}
 			}
 			finally
 			{
@@ -531,6 +536,40 @@ namespace UnityEngine
 			}
 			foreach (GameObject go in created) Activate(go);
 			load.op.m_IsDone = true;
+		}
+
+		static void SetNumber(Component c, string field, int number)
+		{
+			for (Type t = c.GetType(); t != null; t = t.BaseType)
+			{
+				FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+				if (f != null) { f.SetValue(c, number); return; }
+			}
+		}
+
+		// "A/B/C" or "A/B/C:Script": placeholders along the path (the root tagged RootObject, or MainCamera for
+		// Unity's "Main Camera"), the last one inactive when EngineHost.InactiveFields names the path; with a
+		// script, the last one holds that script and no other (it is not a placeholder)
+		static void MakeSceneObject(string entry, List<GameObject> created, List<Component> roots)
+		{
+			int colon = entry.IndexOf(':');
+			string path = colon < 0 ? entry : entry.Substring(0, colon);
+			string[] names = path.Split('/');
+			GameObject root = created.Find(g => g.name == names[0] && (object)g.m_Transform.m_Parent == null);
+			if ((object)root == null)
+			{
+				root = new GameObject(names[0], false, true);
+				root.tag = names[0] == "Main Camera" ? "MainCamera" : "RootObject";
+				root.m_IsPlaceholder = true;
+				created.Add(root);
+			}
+			Transform t = root.m_Transform;
+			for (int i = 1; i < names.Length; i++) t = t.FindExisting(names[i]) ?? Placeholders.NewChild(names[i], t);
+			if (EngineHost.InactiveFields.Contains(path)) t.m_GameObject.m_ActiveSelf = false;
+			if (colon < 0) return;
+			t.m_GameObject.m_IsPlaceholder = false;	// it holds the script named, and no other
+			Component c = t.m_GameObject.AddComponentInternal(GameObject.FindComponentType(entry.Substring(colon + 1)), false, 0);
+			if ((object)c != null) roots.Add(c);
 		}
 
 		// ================= frame =================

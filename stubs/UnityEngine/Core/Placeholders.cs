@@ -8,14 +8,19 @@
 //   up to 5 nested levels; one that a field initializer already made is filled the same way), GameObject fields a placeholder child named after the field, concrete Component
 //   fields a placeholder child (named after the field) carrying that component (interfaces, abstract types,
 //   Component/Behaviour/MonoBehaviour themselves stay null), Object fields (a prefab the scene refers to) a blank
-//   prefab named after the field. Other Unity objects (Sprite, TextAsset...) stay null. A field that the host names
-//   as a prefab (EngineHost.PrefabFields) gets a blank prefab asset (not in the scene, no lifecycle) instead.
+//   prefab named after the field. Other Unity objects (Sprite, TextAsset...) stay null, unless EngineHost.SceneAssets
+//   names the asset the scene refers to. A field that the host names as a prefab (EngineHost.PrefabFields) gets a blank
+//   prefab asset (not in the scene, no lifecycle) instead. A placeholder child of that name that the scene already
+//   holds (EngineHost.SceneObjects) is the field's object.
 // Depth: the component a fill starts from is level 0; the components made for its fields (level 1) and for
 // theirs (level 2) are filled the same way; the components made below (level 3) only get the plain values (strings, lists,
 // classes): their GameObject/Component fields stay null. A later GetComponent on a placeholder starts a new fill.
 // The engine's own components (UI and the like) are filled by the same rule.
 // A field whose type is one of the loading scene's root controllers refers to that root (one object, as in the
-// scene), not to a new placeholder.
+// scene), not to a new placeholder; an array of that type holds the scene's other roots of the type; the same holds
+// for the scripts of a prefab that the host names (EngineHost.PrefabScripts). Fields in EngineHost.EmptyFields stay
+// null (the scene leaves them empty).
+// A field that the host names in EngineHost.FieldParents gets its placeholder under that path of placeholders.
 // Placeholder children are placeholders themselves, with a RectTransform (the content is mostly UI).
 // On a placeholder GameObject: GetComponent<T>()/GetComponent(Type) adds a missing concrete T (filled as above),
 // GetComponentInChildren adds it on the object itself when no child has it, transform.Find(path)/FindChild makes
@@ -92,9 +97,19 @@ namespace UnityEngine
 				string key = target.GetType().Name + "." + f.Name;
 				// an array that a field initializer made of nulls is what the scene fills
 				if (value != null && !(value is Object[] && EngineHost.ArrayLengths.ContainsKey(key) && Array.TrueForAll((Object[])value, e => (object)e == null))) continue;
+				if (EngineHost.EmptyFields.Contains(key)) continue;
+				string parents, asset;
 				bool prefab = EngineHost.PrefabFields.Contains(key);
-				object made = MakeArray(key, f.FieldType, f.Name, owner, level, prefab)
-					?? (prefab && !f.FieldType.IsArray ? BlankAsset(f.FieldType, f.Name) : Make(f.FieldType, f.Name, owner, level, classDepth));
+				GameObject at = EngineHost.FieldParents.TryGetValue(key, out parents) && parents.Length > 0 ? owner.m_Transform.Find(parents).m_GameObject : owner;
+				object made = MakeArray(key, f.FieldType, f.Name, at, level, prefab)
+					?? (EngineHost.SceneAssets.TryGetValue(key, out asset) ? Resources.Load(asset, f.FieldType) : null)
+					?? (prefab && !f.FieldType.IsArray ? BlankAsset(f.FieldType, f.Name) : Make(f.FieldType, f.Name, at, level, classDepth));
+				if (parents == string.Empty)
+				{
+					// a root object of the scene
+					GameObject root = made as GameObject ?? (made is Component ? ((Component)made).gameObject : null);
+					if (root != null) { root.m_Transform.SetParent(null, false); root.tag = "RootObject"; }
+				}
 				if (EngineHost.InactiveFields.Contains(key))
 				{
 					GameObject go = made as GameObject ?? (made is Component ? ((Component)made).gameObject : null);
@@ -105,22 +120,6 @@ namespace UnityEngine
 					try { f.SetValue(target, made); }
 					catch (Exception) { }
 				}
-			}
-			// a placeholder that the scene holds under another field's object, or as a root (EngineHost.ChildFields)
-			foreach (FieldInfo f in SerializedFields(target.GetType(), null))
-			{
-				string parentField;
-				if (!EngineHost.ChildFields.TryGetValue(target.GetType().Name + "." + f.Name, out parentField)) continue;
-				FieldInfo p = target.GetType().GetField(parentField, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				GameObject child = ObjectOf(f.GetValue(target)), parent = p == null ? null : ObjectOf(p.GetValue(target));
-				if ((object)child == null || !child.m_IsPlaceholder) continue;
-				if (parentField.Length == 0)
-				{
-					// a root object of the scene
-					child.m_Transform.SetParent(null, false);
-					child.tag = "RootObject";
-				}
-				else if ((object)parent != null) child.m_Transform.SetParent(parent.m_Transform, false);
 			}
 			// [Serializable] structs, and classes that the script already made (field initializers), hold their strings etc. too
 			foreach (FieldInfo f in SerializedFields(target.GetType(), null))
@@ -135,11 +134,6 @@ namespace UnityEngine
 				try { f.SetValue(target, boxed); }
 				catch (Exception) { }
 			}
-		}
-
-		static GameObject ObjectOf(object o)
-		{
-			return o as GameObject ?? (o is Component ? ((Component)o).gameObject : null);
 		}
 
 		// An array (or List<>) of scene objects or art whose length the host gives (EngineHost.ArrayLengths): that many
@@ -162,12 +156,22 @@ namespace UnityEngine
 		static object Make(Type t, string fieldName, GameObject owner, int level, int classDepth)
 		{
 			if (t == typeof(string)) return string.Empty;
+			if (t.IsArray && s_SceneRoots != null && typeof(Component).IsAssignableFrom(t.GetElementType()))
+			{
+				List<Component> others = s_SceneRoots.FindAll(r => t.GetElementType().IsInstanceOfType(r) && r.m_GameObject != owner);
+				if (others.Count > 0)
+				{
+					Array array = Array.CreateInstance(t.GetElementType(), others.Count);
+					for (int i = 0; i < others.Count; i++) array.SetValue(others[i], i);
+					return array;
+				}
+			}
 			if (t.IsArray) return t.GetArrayRank() == 1 ? Array.CreateInstance(t.GetElementType(), 0) : null;
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
 			if (t == typeof(GameObject))
 			{
 				if (level > MaxObjectLevel) return null;
-				return NewChild(fieldName, owner.m_Transform).m_GameObject;
+				return (owner.m_Transform.FindExisting(fieldName) ?? NewChild(fieldName, owner.m_Transform)).m_GameObject;
 			}
 			if (typeof(Component).IsAssignableFrom(t))
 			{
@@ -175,8 +179,8 @@ namespace UnityEngine
 					foreach (Component root in s_SceneRoots)
 						if (t.IsInstanceOfType(root)) return root;
 				if (level > MaxObjectLevel || !CanAdd(t)) return null;
-				Transform child = NewChild(fieldName, owner.m_Transform);
-				return child.m_GameObject.AddComponentInternal(t, true, level + 1);
+				Transform child = owner.m_Transform.FindExisting(fieldName) ?? NewChild(fieldName, owner.m_Transform);
+				return child.m_GameObject.FindComponent(t) ?? child.m_GameObject.AddComponentInternal(t, true, level + 1);
 			}
 			if (t == typeof(Object)) return NewPrefab(fieldName);
 			if (typeof(Object).IsAssignableFrom(t)) return null;
@@ -193,6 +197,23 @@ namespace UnityEngine
 				return o;
 			}
 			return null;
+		}
+
+		// A prefab that the host says carries scripts (EngineHost.PrefabScripts): they are added and filled as the
+		// prefab file would give them, a field of one of their types referring to that script on the prefab.
+		internal static void AddPrefabScripts(GameObject prefab, string[] scripts)
+		{
+			List<Component> added = new List<Component>();
+			foreach (string name in scripts)
+			{
+				Type type = GameObject.FindComponentType(name);
+				Component c = (object)type == null ? null : prefab.FindComponent(type) ?? prefab.AddComponentInternal(type, false, 0);
+				if ((object)c != null) added.Add(c);
+			}
+			List<Component> sceneRoots = s_SceneRoots;
+			s_SceneRoots = added;
+			try { foreach (Component c in added) Fill(c, 0); }
+			finally { s_SceneRoots = sceneRoots; }
 		}
 
 		// A blank asset of the requested type, named as asked: a GameObject placeholder for GameObject/Object
