@@ -41,11 +41,11 @@ namespace Player
 			{ "Touch", new[] { "TouchStartManager", "ControlGlobalNavi", "MoveScene" } },
 			{ "AreaSelect", new[] { "AreaSelectTabControl", "ControlTutorialInAreaSelect", "ControlGlobalNavi", "MoveScene" } },
 			{ "DungeonSelect", new[] { "DungeonSelectControl", "ControlTutorialInDungeonSelect", "InitItemPopup", "ControlGlobalNavi", "MoveScene" } },
-			{ "Talk", new[] { "TalkControl" } },
+			{ "Talk", new[] { "TalkControl", "ControlGlobalNavi", "MoveScene" } },
 			{ "QuestStart", new[] { "QuestStartController", "QuestStartButtonControl", "ControlTutorialInQuestStart", "StartErrorPopupControl", "ControlGlobalNavi", "MoveScene" } },
 			{ "Quest", new[] { "QuestMenuManager", "QuestEffectController", "ControlGlobalNavi", "MoveScene" } },
-			{ "Result", new[] { "ResultTouchControl", "ResultControl", "ExpBarControl", "AcquisitionControl", "ResultGraphControl", "ResultTrapControl" } },
-			{ "Review", new[] { "ReviewControl" } },
+			{ "Result", new[] { "ResultTouchControl", "ResultControl", "ExpBarControl", "AcquisitionControl", "ResultGraphControl", "ResultTrapControl", "ControlGlobalNavi", "MoveScene" } },
+			{ "Review", new[] { "ReviewControl", "ControlGlobalNavi", "MoveScene" } },
 		};
 
 		// the length of arrays that the scenes hold (scene objects, art), as "Type.field"
