@@ -42,7 +42,7 @@ namespace Player
 			{ "AreaSelect", new[] { "AreaSelectTabControl", "ControlTutorialInAreaSelect", "ControlGlobalNavi", "MoveScene" } },
 			{ "DungeonSelect", new[] { "DungeonSelectControl", "ControlTutorialInDungeonSelect", "InitItemPopup", "ControlGlobalNavi", "MoveScene" } },
 			{ "Talk", new[] { "TalkControl", "ControlGlobalNavi", "MoveScene" } },
-			{ "QuestStart", new[] { "QuestStartController", "QuestStartButtonControl", "ControlTutorialInQuestStart", "StartErrorPopupControl", "ControlGlobalNavi", "MoveScene" } },
+			{ "QuestStart", new[] { "QuestStartController", "QuestStartButtonControl", "ControlTutorialInQuestStart", "StartErrorPopupControl", "CharacterParameterSetting", "ControlGlobalNavi", "MoveScene" } },
 			{ "Quest", new[] { "QuestMenuManager", "QuestEffectController", "ControlGlobalNavi", "MoveScene" } },
 			{ "Result", new[] { "ResultTouchControl", "ResultControl", "ExpBarControl", "AcquisitionControl", "ResultGraphControl", "ResultTrapControl", "ControlGlobalNavi", "MoveScene" } },
 			{ "Review", new[] { "ReviewControl", "ControlGlobalNavi", "MoveScene" } },

@@ -34,6 +34,11 @@ public class QuestTests : IDisposable
 		game.Run("call DungeonSelectControl DungeonSelectControl.OnPressDungeonStart");
 		game.Until(() => game.Find<QuestStartButtonControl>() != null, 120, "QuestStart");
 		game.Run("tick 30");
+		// QuestStart shows the dungeon and the party
+		Assert.Equal(WebApiUtility.getMstDungeon(SingletonMono<GameDataManager>.Instance.SelectedDungeonId).name, Text("QuestStartController/NameText"));
+		int[] party = { Tables.trn_user_party[0].chara_data_id_0, Tables.trn_user_party[0].chara_data_id_1, Tables.trn_user_party[0].chara_data_id_2 };
+		for (int i = 0; i < 3; i++)
+			Assert.EndsWith(WebApiUtility.getMstChara(WebApiUtility.getTrnUserChara_DataId(party[i]).chara_info_id).name, Text("CharacterParameterSetting" + i + "/Status/Name"));
 		if (finishNow) game.Run("call QuestStartButtonControl QuestStartButtonControl.OnPressReturnButton");
 		game.Run("call QuestStartButtonControl QuestStartButtonControl.OnPressQuestStartButton");
 		game.Until(() => game.Find<QuestMenuManager>() != null, 300, "the Quest scene");
@@ -46,6 +51,8 @@ public class QuestTests : IDisposable
 		DBRecord.trnUserItem item = WebApiUtility.getTrnUserItem_InfoId(itemInfoId);
 		return item == null ? 0 : item.num;
 	}
+
+	private static string Text(string path) { return GameObject.Find(path).GetComponent<UnityEngine.UI.Text>().text; }
 
 	private static int LogNodes() { return GameObject.Find("QuestMenuManager/_scrollController/_content").transform.childCount; }
 
