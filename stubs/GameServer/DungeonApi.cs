@@ -14,6 +14,7 @@ namespace GameServer
 		private const int ErrorDungeonStart = 200003;	// WebApi.A_ERROR_DUNGEON_START_FAIL
 		private const int ErrorWrongParameter = 20000;	// "One of parameters is wrong" (QuestMenuManager): no quest is started
 		private const int ItemExpUp = 1002, ItemContinue = 1003, ItemNowEnd = 1004;
+		private const int StartWaitSeconds = 5;		// the leader's start countdown in a room (出発まで, startWaitEndTime)
 
 		private static readonly string[] Snapshot =
 		{
@@ -422,23 +423,41 @@ namespace GameServer
 			Room room = c.Data.RoomOf(p);
 			if (room != null)
 			{
-				if (room.Members[0] == p.Id)
-				{
-					foreach (Player m in room.Members.Select(c.Data.ById).ToList()) SetRoomStatus(c, m, 0, null);
-					c.Data.Rooms.Remove(room);
-				}
-				else
-				{
-					room.Members.Remove(p.Id);
-				}
+				if (room.Members[0] == p.Id) BreakRoom(c, room);
+				else room.Members.Remove(p.Id);
 			}
 			SetRoomStatus(c, p, 0, null);
+		}
+
+		private static void BreakRoom(Ctx c, Room room)
+		{
+			foreach (Player m in room.Members.Select(c.Data.ById).ToList()) SetRoomStatus(c, m, 0, null);
+			c.Data.Rooms.Remove(room);
+		}
+
+		private static DateTime RoomWaitEnd(Ctx c, Room room)
+		{
+			return J.ParseTime(room.Created).AddSeconds(c.Data.Settings.RoomWaitSeconds);
+		}
+
+		/// <summary>A room whose wait (roomWaitEndTime) ran out before its start breaks up.</summary>
+		private static void BreakExpiredRooms(Ctx c)
+		{
+			foreach (Room room in c.Data.Rooms.Where(r => !r.Started && RoomWaitEnd(c, r) <= DateTime.Now).ToList()) BreakRoom(c, room);
+		}
+
+		/// <summary>A room as the requester sees it: "friend" when its leader is the requester's friend.</summary>
+		private static JsonObject RoomData(Ctx c, Room room)
+		{
+			JsonObject d = c.Data.RoomData(room);
+			d["friend"] = Friends(c, c.Player).Any(p => p.Id == room.Members[0]);
+			return d;
 		}
 
 		private static JsonObject WithRoom(Ctx c, Room room, int errorCode = 0)
 		{
 			var result = Ok(errorCode);
-			result["RoomData"] = c.Data.RoomData(room);
+			result["RoomData"] = RoomData(c, room);
 			return result;
 		}
 
@@ -456,15 +475,17 @@ namespace GameServer
 
 		private static JsonNode MultiRoomList(Ctx c)
 		{
+			BreakExpiredRooms(c);
 			int dungeonId = c.Int("dungeonInfoId");
 			var rooms = c.Data.Rooms.Where(r => !r.Started && r.Members.Count < 3 && !r.Members.Contains(c.Player.Id) && (dungeonId == 0 || r.DungeonId == dungeonId)).ToList();
 			var result = Ok(rooms.Count == 0 ? ErrorRoomNotExists : 0);
-			result["RoomList"] = new JsonArray(rooms.Select(r => (JsonNode)new JsonObject { ["RoomData"] = c.Data.RoomData(r) }).ToArray());
+			result["RoomList"] = new JsonArray(rooms.Select(r => (JsonNode)new JsonObject { ["RoomData"] = RoomData(c, r) }).ToArray());
 			return result;
 		}
 
 		private static JsonNode MultiRoomEntry(Ctx c)
 		{
+			BreakExpiredRooms(c);
 			Room room = c.Data.Rooms.FirstOrDefault(r => r.Id == c.Int("roomDataId"));
 			if (room == null) return Ok(ErrorRoomNotExists);
 			if (room.Members.Contains(c.Player.Id)) return WithRoom(c, room);
@@ -500,15 +521,22 @@ namespace GameServer
 		/// </summary>
 		private static JsonNode MultiRoomCheck(Ctx c)
 		{
+			BreakExpiredRooms(c);
 			Room room = c.Data.RoomOf(c.Player);
 			if (room == null)
 			{
-				if (J.Int(c.Me["multi_quest_status"]) != 0) SetRoomStatus(c, c.Player, 0, null);
+				SetRoomStatus(c, c.Player, 0, null);	// also when the room broke up under the player: the client learns it here
 				return Ok(ErrorNotInRoom);
 			}
 			if (room.Started)
 			{
-				return Latest(c, 1) == null ? WithRoom(c, room) : MultiQuestResponse(c, room);
+				JsonObject latest = Latest(c, 1);
+				if (latest == null) return WithRoom(c, room);
+				// the member's own quest record, started by the leader's request, goes back in this delta
+				c.Touch("trn_user_player", c.Me);
+				c.Touch("trn_user_latest_dungeon", latest);
+				c.Touch("trn_user_dungeon", c.Player.ById("trn_user_dungeon", J.Int(latest["dungeon_data_id"])));
+				return MultiQuestResponse(c, room);
 			}
 			bool leader = room.Members[0] == c.Player.Id;
 			if (leader)
@@ -516,13 +544,14 @@ namespace GameServer
 				room.UseNowEnd = c.Int("useNowEnd");
 				room.UseExpUp = c.Int("useExpUp");
 				room.UseRareDropUp = c.Int("useRareDropUp");
+				room.StartWaitEnd = c.Int("startWait") == 1 ? room.StartWaitEnd ?? J.Time(DateTime.Now.AddSeconds(StartWaitSeconds)) : null;
 			}
 			int startWait = c.Int("startWait");
 			JsonObject result = WithRoom(c, room, leader && startWait == 1 ? ErrorRoomNotChange : 0);
 			result["params"] = new JsonObject {
 				["startWait"] = startWait,
-				["startWaitEndTime"] = null,
-				["roomWaitEndTime"] = J.Time(J.ParseTime(room.Created).AddMinutes(30)),
+				["startWaitEndTime"] = room.StartWaitEnd,
+				["roomWaitEndTime"] = J.Time(RoomWaitEnd(c, room)),
 				["useNowEnd"] = room.UseNowEnd == 1 ? (JsonNode)1 : null,
 				["useExpUp"] = room.UseExpUp == 1 ? (JsonNode)1 : null,
 				["useRareDropUp"] = room.UseRareDropUp == 1 ? (JsonNode)1 : null };
@@ -560,15 +589,17 @@ namespace GameServer
 			if (useNowEnd == 1) PayNowEnd(c);
 
 			room.Started = true;
-			Player me = c.Player;
+			JsonObject first = null;
 			foreach (Player m in room.Members.Select(c.Data.ById).ToList())
 			{
-				// every member's own quest record (the requester's goes back in the delta)
-				c.Player = m;
-				StartQuest(c, mst, 1, useNowEnd, useExpUp, useRareDropUp);
-				SetRoomStatus(c, m, 2, room);
+				// every member's own quest record (the requester's goes back in the delta, the others' at their room check),
+				// all of one quest: the leader's seed and times
+				Ctx mc = m == c.Player ? c : new Ctx(c.Data, c.Key, c.Body) { Player = m };
+				JsonObject latest = StartQuest(mc, mst, 1, useNowEnd, useExpUp, useRareDropUp);
+				if (first == null) first = latest;
+				else foreach (string f in new[] { "quest_seed", "start_time", "end_time" }) latest[f] = first[f].DeepClone();
+				SetRoomStatus(mc, m, 2, room);
 			}
-			c.Player = me;
 			return MultiQuestResponse(c, room);
 		}
 

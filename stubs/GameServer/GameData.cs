@@ -48,6 +48,7 @@ namespace GameServer
 		public string Created;
 		public readonly List<int> Members = new List<int>();	// player ids, the leader first
 		public bool Started;
+		public string StartWaitEnd;			// the leader's start countdown, once asked for
 		public int UseNowEnd, UseExpUp, UseRareDropUp;
 	}
 
@@ -58,6 +59,7 @@ namespace GameServer
 
 		public string Url;			// the url root (api/<key>)
 		public string AssetUrl;		// the asset url root (AssetLoader adds "/" + path)
+		public ServerSettings Settings = new ServerSettings();
 
 		public readonly Dictionary<string, List<JsonObject>> Master = new Dictionary<string, List<JsonObject>>();
 		public readonly Dictionary<string, int> Versions = new Dictionary<string, int>();

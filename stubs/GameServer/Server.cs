@@ -25,6 +25,7 @@ namespace GameServer
 		public int AppUpdate { get; set; }
 		public int ClockShift { get; set; }
 		public string UpdateUrl { get; set; } = "https://example.invalid/store/tansaku";
+		public int RoomWaitSeconds { get; set; } = 1800;	// how long a co-op room waits for its start (roomWaitEndTime)
 	}
 
 	public class Server : IDisposable
@@ -53,6 +54,7 @@ namespace GameServer
 				Maintenance = EnvInt("GAME_SERVER_MAINTENANCE"),
 				AppUpdate = EnvInt("GAME_SERVER_APP_UPDATE"),
 				ClockShift = EnvInt("GAME_SERVER_CLOCK_SHIFT") };
+			data_.Settings = Settings;
 			thread_ = new Thread(Loop) { IsBackground = true, Name = "GameServer" };
 			thread_.Start();
 		}

@@ -46,6 +46,11 @@ namespace Player
 			{ "Quest", new[] { "QuestMenuManager", "QuestEffectController", "ControlGlobalNavi", "MoveScene" } },
 			{ "Result", new[] { "ResultTouchControl", "ResultControl", "ExpBarControl", "AcquisitionControl", "ResultGraphControl", "ResultTrapControl", "ControlGlobalNavi", "MoveScene" } },
 			{ "Review", new[] { "ReviewControl", "ControlGlobalNavi", "MoveScene" } },
+			{ "MultiEditSetting", new[] { "CharacterParameterSettingForMulti", "CheckSelectedMember", "MemoryFormStillSetting", "InitMemoryForm", "ControlGlobalNavi", "MoveScene" } },
+			{ "MultiDungeonSelect", new[] { "DungeonSelectControl", "InitItemPopup", "ControlGlobalNavi", "MoveScene" } },
+			{ "MultiQuestRoomSelect", new[] { "MultiRoomController", "ControlGlobalNavi", "MoveScene" } },
+			// ControlMultiQuestStart, ControlLeftTime and ControlGlobalNavi sit on the objects the code finds by name (SceneObjects)
+			{ "MultiQuestStart", new[] { "CharacterParameterSettingForMulti", "QuestStartButtonControl", "ReturnPopUpControl", "MoveScene" } },
 		};
 
 		// the length of arrays that the scenes hold (scene objects, art), as "Type.field"
@@ -126,6 +131,8 @@ namespace Player
 			"DebugInputManager._PopUp",
 			"Canvas_Touch/Panel/Popup_Lvup/Popup", "Canvas_Touch/Panel/Popup_NoPoint/Popup",
 			"QuestStartButtonControl._fullScreenEffectView", "QuestMenuManager._statusPopup",
+			"CheckSelectedMember.popup", "MemoryFormStillSetting.popup", "MultiRoomController.popup", "Canvas_MultiQuestStart/Popup_Leave/Canvas_Popup",
+			"ControlMultiQuestStart.countDownPopup", "ControlMultiQuestStart._aloneStartPopup", "QuestStartButtonControl._aloneStartPopup",
 		};
 
 		// the named scene objects that the code finds by path, by scene ("path" or "path:Script"; see EngineHost)
@@ -138,6 +145,9 @@ namespace Player
 				"Canvas_Touch/Panel/Popup_NoPoint/Popup" } },
 			{ "AreaSelect", new[] { "AreaSelectTabControl/NormalTab", "AreaSelectTabControl/EventTab", "AreaSelectTabControl/CoopTab", "AreaSelectTabControl/PastTab" } },
 			{ "DungeonSelect", new[] { "StartBg/Title" } },
+			{ "MultiDungeonSelect", new[] { "StartBg/Title" } },
+			{ "MultiQuestStart", new[] { "Canvas_MultiQuestStart:ControlMultiQuestStart", "Canvas_MultiQuestStart/ScrollView/Content/Time:ControlLeftTime",
+				"Canvas_MultiQuestStart/Popup_Leave:InitPopup", "Canvas_MultiQuestStart/Popup_Leave/Canvas_Popup", "Canvas_GlobalNavi:ControlGlobalNavi" } },
 			{ "Result", new[] { "Main Camera", "ResultGraphControl/_ClearRankBaseGo/Star1", "ResultGraphControl/_ClearRankBaseGo/Star2", "ResultGraphControl/_ClearRankBaseGo/Star3" } },
 		};
 
@@ -160,6 +170,7 @@ namespace Player
 		{
 			"QuestEffectController._sdCharaPrefab", "QuestEffectController._monsterPrefabs",
 			"QuestEffectController._treasureEffectPrefab", "QuestEffectController._trapEffectPrefab",
+			"MultiRoomController.roomNodePrefab", "MultiRoomController.flgImage", "MultiRoomController.baseImg",	// a room node, and its art (blank)
 		};
 
 		// component kinds of which a prefab holds one only (the code tells its prefabs apart by them)
@@ -179,6 +190,7 @@ namespace Player
 		{
 			{ "CharacterParameterSetting.m_index", 3 },	// the party's three members
 			{ "MemoryFormStillSetting.m_index", 10 },		// the ten memory (still) slots
+			{ "CharacterParameterSettingForMulti.index", 3 },	// a co-op room's three members
 		};
 
 		// the scene objects that sit deeper than right under their owner (the code reaches their parent), as "Type.field"
@@ -190,6 +202,7 @@ namespace Player
 			{ "initItemList.priceText", "itemDetail/price" },		// the price in the detail panel's price box, shown with it
 			{ "QuestStartButtonControl._questStartEffect", "_fullScreenEffectView" },	// the start effect plays when its view is shown
 			{ "ResultTouchControl.CanvasForResultTreasure", "" },	// a root canvas of the Result scene (""), cloned for the rewards
+			{ "ExpBarControl._ExpBarList", "_characterStatusGo{0}/ExpBar" },	// each member's exp bar in its banner, which co-op hides for the others
 		};
 
 		// the assets that scene objects refer to, as "Type.field" -> Resources path

@@ -103,7 +103,8 @@ namespace UnityEngine
 
 		// Scene content too: the scene objects, by "Type.field", that sit deeper than right under their owner (code
 		// that reaches their transform.parent), as the path of the objects between (e.g. "LimitTime/Frame"), or "" for a
-		// root object of the scene (tagged "RootObject", as are its clones).
+		// root object of the scene (tagged "RootObject", as are its clones); for an array, "{0}" in the path numbers each
+		// element's own parents (e.g. "_characterStatusGo{0}/ExpBar").
 		public static readonly Dictionary<string, string> FieldParents = new Dictionary<string, string>();
 
 		// Scene content too: the assets (TextAssets...) that a scene's objects refer to, by "Type.field": a Resources path.

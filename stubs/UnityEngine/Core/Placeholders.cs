@@ -100,8 +100,9 @@ namespace UnityEngine
 				if (EngineHost.EmptyFields.Contains(key)) continue;
 				string parents, asset;
 				bool prefab = EngineHost.PrefabFields.Contains(key);
-				GameObject at = EngineHost.FieldParents.TryGetValue(key, out parents) && parents.Length > 0 ? owner.m_Transform.Find(parents).m_GameObject : owner;
-				object made = MakeArray(key, f.FieldType, f.Name, at, level, prefab)
+				bool numbered = EngineHost.FieldParents.TryGetValue(key, out parents) && parents.Contains("{0}");
+				GameObject at = parents != null && parents.Length > 0 && !numbered ? owner.m_Transform.Find(parents).m_GameObject : owner;
+				object made = MakeArray(key, f.FieldType, f.Name, at, level, prefab, numbered ? parents : null)
 					?? (EngineHost.SceneAssets.TryGetValue(key, out asset) ? Resources.Load(asset, f.FieldType) : null)
 					?? (prefab && !f.FieldType.IsArray ? BlankAsset(f.FieldType, f.Name) : Make(f.FieldType, f.Name, at, level, classDepth));
 				if (parents == string.Empty)
@@ -137,8 +138,8 @@ namespace UnityEngine
 		}
 
 		// An array (or List<>) of scene objects or art whose length the host gives (EngineHost.ArrayLengths): that many
-		// placeholders or blank assets.
-		static object MakeArray(string key, Type t, string fieldName, GameObject owner, int level, bool prefab)
+		// placeholders or blank assets; with numbered parents ("Member{0}/Bar"), the i-th sits under the i-th parent.
+		static object MakeArray(string key, Type t, string fieldName, GameObject owner, int level, bool prefab, string numberedParents)
 		{
 			int length;
 			bool list = t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
@@ -149,7 +150,7 @@ namespace UnityEngine
 			if (sceneObject && e != typeof(GameObject) && !CanAdd(e)) return null;
 			Array array = Array.CreateInstance(e, length);
 			for (int i = 0; i < length; i++)
-				array.SetValue(sceneObject ? Make(e, fieldName + i, owner, level, 0) : BlankAsset(e, fieldName + i), i);
+				array.SetValue(sceneObject ? Make(e, fieldName + i, numberedParents == null ? owner : owner.m_Transform.Find(string.Format(numberedParents, i)).m_GameObject, level, 0) : BlankAsset(e, fieldName + i), i);
 			return list ? Activator.CreateInstance(t, array) : array;
 		}
 

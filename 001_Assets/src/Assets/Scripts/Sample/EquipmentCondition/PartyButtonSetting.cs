@@ -22,12 +22,16 @@ public class PartyButtonSetting : MonoBehaviour
 	[SerializeField]
 	private Button m_protectorButton;
 
+	private int m_focusCharaDataId;
+
 	/// <summary>
 	/// フォーカスしたキャラをボタンの対象にする
 	/// </summary>
 	/// <param name="charaDataId">キャラのデータID</param>
 	public void OnChangeFocus(int charaDataId)
 	{
+		m_focusCharaDataId = charaDataId;
+
 		SetButton(m_jobChangeButton, () =>
 		{
 			PlayerPrefs.SetInt(PlayerPrefsUtility.PLAYER_PREFS_JOB_ORGANIZE_TARGET_DATA_ID, charaDataId);
@@ -42,6 +46,26 @@ public class PartyButtonSetting : MonoBehaviour
 
 		SetButton(m_weaponButton, () => MoveEquipmentList(charaDataId, EquipCategoryEnum.WEAPON));
 		SetButton(m_protectorButton, () => MoveEquipmentList(charaDataId, EquipCategoryEnum.PROTECTOR));
+	}
+
+	/// <summary>
+	/// 協力クエストの部員に決定（MultiEditSetting のキャラ枠から来たとき）：
+	/// フォーカスしているキャラを、いまの協力用の思い出とともに Dungeon/multiOrganizeParty で編成して戻る
+	/// </summary>
+	public void OnPushedMultiMember()
+	{
+		if (1 != PlayerPrefs.GetInt(PlayerPrefsUtility.PLAYER_PREFS_CAN_ORGANIZE_PARTY_MULTI, 0)) return;
+		MonoSingleton<AudioManager>.instance.PlayButtonSE(true);
+
+		DBRecord.trnUserStillSet set = StatusUtility.GetTrnUserStillSet(PartyType.MultiQuest);
+		int[] stills = (null == set) ? new int[10] : new int[] {
+			set.trn_user_still_id0, set.trn_user_still_id1, set.trn_user_still_id2, set.trn_user_still_id3, set.trn_user_still_id4,
+			set.trn_user_still_id5, set.trn_user_still_id6, set.trn_user_still_id7, set.trn_user_still_id8, set.trn_user_still_id9 };
+		WebApi.GI().Multi_OrganizeParty(() =>
+		{
+			PlayerPrefs.DeleteKey(PlayerPrefsUtility.PLAYER_PREFS_CAN_ORGANIZE_PARTY_MULTI);
+			MonoSingleton<SceneManager>.instance.sceneBack();
+		}, m_focusCharaDataId, stills);
 	}
 
 	private void SetButton(Button button, UnityAction action)

@@ -538,6 +538,7 @@ public class AreaSelectTabControl : MonoBehaviour
 
     void InitializeCoopAreaNode(AreaNode node, mstWorld mstWorld, trnUserWorld userWorld)
     {
+        node.initAssetBundle(_stillIconAssetBundle, _itemiconAssetBundle, _equipmentAssetBundle);
         node.Initialize(mstWorld, userWorld);
 
 
