@@ -417,14 +417,16 @@ namespace GameServer
 			if (p == c.Player) c.Touch("trn_user_player", info);
 		}
 
-		/// <summary>Leaves the room; a leader leaving breaks the room up.</summary>
+		/// <summary>Leaves the room; a leader leaving breaks the room up. A started room stays for the members whose quest goes on.</summary>
 		private static void LeaveRoom(Ctx c, Player p)
 		{
 			Room room = c.Data.RoomOf(p);
 			if (room != null)
 			{
-				if (room.Members[0] == p.Id) BreakRoom(c, room);
+				if (room.Started) room.Ended.Add(p.Id);
+				else if (room.Members[0] == p.Id) BreakRoom(c, room);
 				else room.Members.Remove(p.Id);
+				if (room.Started && room.Members.All(room.Ended.Contains)) c.Data.Rooms.Remove(room);
 			}
 			SetRoomStatus(c, p, 0, null);
 		}
@@ -593,11 +595,11 @@ namespace GameServer
 			foreach (Player m in room.Members.Select(c.Data.ById).ToList())
 			{
 				// every member's own quest record (the requester's goes back in the delta, the others' at their room check),
-				// all of one quest: the leader's seed and times
+				// all of one quest: the leader's seed, times and leading chara
 				Ctx mc = m == c.Player ? c : new Ctx(c.Data, c.Key, c.Body) { Player = m };
 				JsonObject latest = StartQuest(mc, mst, 1, useNowEnd, useExpUp, useRareDropUp);
 				if (first == null) first = latest;
-				else foreach (string f in new[] { "quest_seed", "start_time", "end_time" }) latest[f] = first[f].DeepClone();
+				else foreach (string f in new[] { "quest_seed", "start_time", "end_time", "leader_chara_data_id" }) latest[f] = first[f].DeepClone();
 				SetRoomStatus(mc, m, 2, room);
 			}
 			return MultiQuestResponse(c, room);

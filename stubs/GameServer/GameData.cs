@@ -49,6 +49,7 @@ namespace GameServer
 		public readonly List<int> Members = new List<int>();	// player ids, the leader first
 		public bool Started;
 		public string StartWaitEnd;			// the leader's start countdown, once asked for
+		public readonly HashSet<int> Ended = new HashSet<int>();	// the members who ended the started quest
 		public int UseNowEnd, UseExpUp, UseRareDropUp;
 	}
 
@@ -256,7 +257,7 @@ namespace GameServer
 
 		public Room RoomOf(Player p)
 		{
-			return Rooms.FirstOrDefault(r => r.Members.Contains(p.Id));
+			return Rooms.FirstOrDefault(r => r.Members.Contains(p.Id) && !r.Ended.Contains(p.Id));
 		}
 
 		// ---- what other players see of a player ----

@@ -54,6 +54,7 @@ namespace GameServer
 				Maintenance = EnvInt("GAME_SERVER_MAINTENANCE"),
 				AppUpdate = EnvInt("GAME_SERVER_APP_UPDATE"),
 				ClockShift = EnvInt("GAME_SERVER_CLOCK_SHIFT") };
+			if (EnvInt("GAME_SERVER_ROOM_WAIT") > 0) Settings.RoomWaitSeconds = EnvInt("GAME_SERVER_ROOM_WAIT");
 			data_.Settings = Settings;
 			thread_ = new Thread(Loop) { IsBackground = true, Name = "GameServer" };
 			thread_.Start();

@@ -25,21 +25,22 @@ public class CoopTests : IDisposable
 
 	private static string Text(string path) { return GameObject.Find(path).GetComponent<Text>().text; }
 
-	// another player's request, as its client sends it; the answer's ApiResult
-	private JsonNode Send(string socialKey, string key, JsonObject param)
+	// another player's request, as its client sends it; the answer (ApiResult, UserTableDelta...)
+	private JsonNode Answer(string socialKey, string key, JsonObject param)
 	{
 		string body = new JsonObject { ["param"] = param, ["social_key"] = socialKey }.ToJsonString();
 		var content = new FormUrlEncodedContent(new[] { new System.Collections.Generic.KeyValuePair<string, string>("requestJson", body) });
-		string answer = Http.PostAsync(game.Server.Url + "api/" + key, content).Result.Content.ReadAsStringAsync().Result;
-		return JsonNode.Parse(answer)["ApiResult"];
+		return JsonNode.Parse(Http.PostAsync(game.Server.Url + "api/" + key, content).Result.Content.ReadAsStringAsync().Result);
 	}
+
+	private JsonNode Send(string socialKey, string key, JsonObject param) { return Answer(socialKey, key, param)["ApiResult"]; }
 
 	private int Enter(string socialKey, int roomDataId)
 	{
 		return (int)Send(socialKey, "Dungeon/multiRoomEntry", new JsonObject { ["roomDataId"] = roomDataId })["ErrorCode"];
 	}
 
-	private static int MinatosRoom() { return 1; }	// the first room the server holds
+	private const int MinatosRoom = 1;	// the first room the server holds
 
 	// frames, with the wall clock running (rooms and the start countdown go by the server's time)
 	private void Wait(Func<bool> done, double seconds, string what)
@@ -180,7 +181,7 @@ public class CoopTests : IDisposable
 		EnterMinatosRoom();
 		Assert.Equal(coin - WebApiUtility.getMstDungeon(Tower).entry_cost, Tables.trn_user_player[0].coin);
 		Assert.Equal(new[] { "ミナト", "", "   NO ENTRY ..." }, Enumerable.Range(0, 3).Select(Member));
-		Assert.Equal(MinatosRoom(), Tables.trn_user_player[0].room_data_id);
+		Assert.Equal(MinatosRoom, Tables.trn_user_player[0].room_data_id);
 		Assert.False(GameObject.Find("QuestStartButtonControl/_startButton").GetComponent<Button>().interactable);	// only the leader starts
 
 		// the member's own slot: leave
@@ -190,7 +191,7 @@ public class CoopTests : IDisposable
 		game.Until(() => game.Find<MultiRoomController>() != null, 120, "back to MultiQuestRoomSelect");
 		Assert.Equal(0, Tables.trn_user_player[0].multi_quest_status);
 		JsonNode room = Send(Haruka, "Dungeon/multiRoomList", new JsonObject())["RoomList"][0]["RoomData"];
-		Assert.Equal(MinatosRoom(), (int)room["room_data_id"]);
+		Assert.Equal(MinatosRoom, (int)room["room_data_id"]);
 		Assert.Null(room["member_2"]);
 	}
 
@@ -215,15 +216,9 @@ public class CoopTests : IDisposable
 		Assert.Equal(2, quest.PartyMembers.Count);
 		Assert.Equal(2, Tables.trn_user_player[0].multi_quest_status);
 
-		// ハルカ's client: her room check gives her the same quest
-		JsonNode hers = Send(Haruka, "Dungeon/multiRoomCheck", new JsonObject());
-		Assert.Equal(quest.MultiQuestData.trn_user_latest_dungeon.id, Tables.trn_user_latest_dungeon.Single().id);
-		Assert.Equal((int)hers["room_order"]["1"], Tables.trn_user_player[0].id);
-		Assert.Equal(2, ((JsonObject)hers["trn_user_multi_dungeon_chara"]).Count);
-		Assert.True((int)hers["latestDungeonDatasId"] > 0);
-
 		// the end: each member's own
 		DBRecord.trnUserChara bell = Tables.trn_user_chara.Single(c => c.multi_quest_flg == 1);
+		DBRecord.trnUserLatestDungeon mine = Tables.trn_user_latest_dungeon.Single();
 		int exp = quest.TotalExp, before = bell.chara_exp;
 		game.Run("call QuestMenuManager QuestMenuManager.OnClickQuestResult");
 		game.Until(() => game.Find<AcquisitionControl>() != null, 300, "Result");
@@ -235,6 +230,15 @@ public class CoopTests : IDisposable
 		Assert.Equal(0, Tables.trn_user_player[0].multi_quest_status);
 		Assert.Null(QuestManager.MultiQuest);
 
+		// ハルカ's client: her room check, after the leader's end, still gives her the same quest, which she ends in turn
+		JsonNode answer = Answer(Haruka, "Dungeon/multiRoomCheck", new JsonObject()), hers = answer["ApiResult"];
+		JsonNode herLatest = answer["UserTableDelta"]["trn_user_latest_dungeon"][0];
+		Assert.Equal(new object[] { mine.quest_seed, mine.start_time, mine.leader_chara_data_id, 1 },
+			new object[] { (int)herLatest["quest_seed"], (string)herLatest["start_time"], (int)herLatest["leader_chara_data_id"], (int)herLatest["use_now_end"] });
+		Assert.Equal(2, (int)answer["UserTableDelta"]["trn_user_player"][0]["multi_quest_status"]);
+		Assert.Equal(Tables.trn_user_player[0].id, (int)hers["room_order"]["1"]);
+		Assert.Equal(new[] { 2, 1 }, ((JsonObject)hers["trn_user_multi_dungeon_chara"]).Select(m => (int)m.Value["chara_info_id"]));
+		Assert.True((int)hers["latestDungeonDatasId"] > 0);
 		Assert.Equal(0, (int)Send(Haruka, "Dungeon/multiEndDungeon", new JsonObject { ["endType"] = 1, ["exp"] = exp })["ErrorCode"]);
 		Assert.Equal(20040, (int)Send(Haruka, "Dungeon/multiRoomCheck", new JsonObject())["ErrorCode"]);
 	}
@@ -267,9 +271,9 @@ public class CoopTests : IDisposable
 		switch (state)
 		{
 		case "full":
-			Assert.Equal(0, Enter(Haruka, MinatosRoom()));
+			Assert.Equal(0, Enter(Haruka, MinatosRoom));
 			string third = (string)Send("", "Player/login", new JsonObject())["social_key"];
-			Assert.Equal(0, Enter(third, MinatosRoom()));
+			Assert.Equal(0, Enter(third, MinatosRoom));
 			break;
 		case "started":
 			Send(Minato, "Dungeon/multiStartDungeon", new JsonObject());
