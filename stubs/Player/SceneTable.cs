@@ -39,6 +39,8 @@ namespace Player
 			{ "Room", new[] { "ControlGlobalNavi", "MoveScene" } },
 			{ "Menu", new[] { "ControlGlobalNavi", "MoveScene", "WebviewManager" } },
 			{ "Touch", new[] { "TouchStartManager", "ControlGlobalNavi", "MoveScene" } },
+			{ "NewQuestForTutorial", new[] { "ControlTutorialInQuest", "ControlGlobalNavi", "MoveScene" } },
+			{ "ResultForTutorial", new[] { "ControlTutorialInResult", "ResultTouchControl", "ControlTutorialExpGauge" } },
 		};
 
 		// the length of arrays that the scenes hold (scene objects, art), as "Type.field"
@@ -69,6 +71,8 @@ namespace Player
 			{ "JobChangeLevelupConfirm.m_itemTexts", 3 },
 			{ "initItemList.sortButtons", 3 },		// new, count, default
 			{ "MissionCellControl.m_rewardList", 2 },	// a mission's reward slots (MissionPopup shows up to 2)
+			{ "ControlTutorialExpGauge._characterStatusGo", 3 }, { "ControlTutorialExpGauge._ExpBarList", 3 }, { "ControlTutorialExpGauge._BallonList", 3 },	// the tutorial result: the party's three
+			{ "ControlTutorialExpGauge._LevelUpBallonList", 3 }, { "ControlTutorialExpGauge._LevelUpImageList", 3 },
 			{ "CharaDataControl._Job_Level", 6 }, { "CharaDataControl._Input_Job_Level", 6 }, { "CharaDataControl._Job_Level_Max", 6 },	// JOB_LIST's six jobs
 		};
 
@@ -107,6 +111,7 @@ namespace Player
 			"ControlTitle.errorPopup",
 			"DebugInputManager._PopUp",
 			"Canvas_Touch/Panel/Popup_Lvup/Popup", "Canvas_Touch/Panel/Popup_NoPoint/Popup",
+			"Prefabs/Tutorial/Canvas_Tutorial", "ControlTutorial.popup", "ControlTutorial.commonPopup", "ControlTutorial.coachNamePopup",
 		};
 
 		// the named scene objects that the code finds by path, by scene ("path" or "path:Script"; see EngineHost)
@@ -125,12 +130,14 @@ namespace Player
 			{ "Prefabs/Touch/Live2D_Canvas", new[] { "LAppModelProxy", "Live2DManager" } },
 			{ "Prefabs/Touch/Live2dManager", new[] { "ControlTouch" } },
 			{ "Prefabs/Touch/HeartEffect", new[] { "HeartEffect", "ReturnObject" } },
+			{ "Prefabs/Tutorial/Canvas_Tutorial", new[] { "ControlTutorial" } },	// the tutorial's lines, shown when the scene's controller activates it
 		};
 
 		// the tag of a Resources prefab, by its path
 		public static readonly Dictionary<string, string> PrefabTags = new Dictionary<string, string>
 		{
 			{ "Prefabs/Touch/Live2D_Canvas", "Fureai" }, { "Prefabs/Touch/Live2dManager", "Fureai" },
+			{ "Prefabs/Tutorial/Canvas_Tutorial", "RootObject" },	// leaves with the scene that made it
 		};
 
 		// fields that the scene or prefab leaves empty, as "Type.field" (the code finds the object itself)
@@ -152,6 +159,7 @@ namespace Player
 			{ "MissionCellControl.m_limitDate", "LimitTime/Frame" },	// the frame hidden for a mission without a time limit
 			{ "StillNode.limitBreak", "LimitBreak" },			// the limit-break frame that GachaDetailStillPopup hides
 			{ "initItemList.priceText", "itemDetail/price" },		// the price in the detail panel's price box, shown with it
+			{ "ControlTutorial.coachNamePopup", "Popup_CoachName" },	// the coach-name window inside the popup that closes with it
 		};
 
 		// the assets that scene objects refer to, as "Type.field" -> Resources path

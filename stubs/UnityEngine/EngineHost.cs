@@ -86,7 +86,8 @@ namespace UnityEngine
 		// "Type.field" (e.g. "CharacterParameterSetting.m_index" = 3): roots named Type0..Type(n-1), each holding its i.
 		public static readonly Dictionary<string, int> RootCopies = new Dictionary<string, int>();
 
-		// Scene content too: the scene objects, by "Type.field", that the scene holds inactive at first (popups).
+		// Scene content too: the scene objects, by "Type.field", that the scene holds inactive at first (popups); a
+		// Resources prefab path here is a prefab saved inactive.
 		public static readonly HashSet<string> InactiveFields = new HashSet<string>();
 
 		// Scene content too: the scene object, by root controller type name, that a root controller sits under (the

@@ -71,4 +71,18 @@ sealed class GameRun : IDisposable
 		Run("tick 30");
 		return this;
 	}
+
+	// a new player's first start that takes the tutorial: as ToHome, but Download's start button, then Home at step 0
+	public GameRun ToTutorial()
+	{
+		Run("tick 5", "call WebViewObject WebViewObject.CallFromJS close");
+		Until(() => GameObject.Find("ControlTitle/startButton").GetComponent<UnityEngine.UI.Button>().interactable, 60, "Title's start");
+		Run("click ControlTitle/startButton");
+		Until(() => Find<DownloadControl>() != null && Find<DownloadControl>().transform.Find("_popupPermission").gameObject.activeSelf, 300, "Download's permission");
+		Run("call DownloadControl DownloadControl.OnPushedPermissionOK");
+		Until(() => Find<DownloadControl>().transform.Find("popup").gameObject.activeSelf, 900, "the tutorial's start/skip popup");
+		Run("call DownloadControl DownloadControl.OnStartButton");
+		Until(() => Find<HomeStartManager>() != null, 300, "Home");
+		return this;
+	}
 }

@@ -3,7 +3,7 @@
 // gives the TextAsset when such a file exists, else a prefab. A prefab (GameObject, or a Component type) is a
 // placeholder GameObject asset named after the last path part (not in the scene: Instantiate it); sprites,
 // textures, audio clips, materials... are blank instances named after the path. The same path and type give
-// the same object again, as Unity does.
+// the same object again, as Unity does. A prefab whose path EngineHost.InactiveFields names is saved inactive.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -66,6 +66,7 @@ namespace UnityEngine
 
 			string[] scripts;
 			GameObject prefab = result as GameObject ?? (result is Component ? ((Component)result).gameObject : null);
+			if ((object)prefab != null && EngineHost.InactiveFields.Contains(path)) prefab.m_ActiveSelf = false;
 			if ((object)prefab != null && EngineHost.PrefabScripts.TryGetValue(path, out scripts)) Placeholders.AddPrefabScripts(prefab, scripts);
 			string tag;
 			if ((object)prefab != null && EngineHost.PrefabTags.TryGetValue(path, out tag)) prefab.tag = tag;

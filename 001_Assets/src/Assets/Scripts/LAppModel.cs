@@ -170,6 +170,11 @@ public class LAppModel : L2DBaseModel
         touchCount = (touchCount + 1) % TOUCH_SET_NUM;
         ShowSerif(SelectSerif(TYPE_TOUCH, region), LAppDefine.PRIORITY_NORMAL);
         live2dManager.StartEffect(Input.mousePosition);
+        if (!GameData.IsTutorialEnd() && GameData.GetTutorialProgress() == TutorialState.SEE_LIVE2D_TOUCH_BUBBLE)
+        {
+            // チュートリアル: ふれあいの吹き出しを見たので次の段階(コーチ名)へ
+            WebApi.GI().UpdateTutorialProgress(() => { }, 0);
+        }
     }
 
     private bool IsTouchScene()
