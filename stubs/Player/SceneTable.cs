@@ -39,6 +39,13 @@ namespace Player
 			{ "Room", new[] { "ControlGlobalNavi", "MoveScene" } },
 			{ "Menu", new[] { "ControlGlobalNavi", "MoveScene", "WebviewManager" } },
 			{ "Touch", new[] { "TouchStartManager", "ControlGlobalNavi", "MoveScene" } },
+			{ "AreaSelect", new[] { "AreaSelectTabControl", "ControlTutorialInAreaSelect", "ControlGlobalNavi", "MoveScene" } },
+			{ "DungeonSelect", new[] { "DungeonSelectControl", "ControlTutorialInDungeonSelect", "InitItemPopup", "ControlGlobalNavi", "MoveScene" } },
+			{ "Talk", new[] { "TalkControl", "ControlGlobalNavi", "MoveScene" } },
+			{ "QuestStart", new[] { "QuestStartController", "QuestStartButtonControl", "ControlTutorialInQuestStart", "StartErrorPopupControl", "CharacterParameterSetting", "ControlGlobalNavi", "MoveScene" } },
+			{ "Quest", new[] { "QuestMenuManager", "QuestEffectController", "ControlGlobalNavi", "MoveScene" } },
+			{ "Result", new[] { "ResultTouchControl", "ResultControl", "ExpBarControl", "AcquisitionControl", "ResultGraphControl", "ResultTrapControl", "ControlGlobalNavi", "MoveScene" } },
+			{ "Review", new[] { "ReviewControl", "ControlGlobalNavi", "MoveScene" } },
 			{ "NewQuestForTutorial", new[] { "ControlTutorialInQuest", "ControlGlobalNavi", "MoveScene" } },
 			{ "ResultForTutorial", new[] { "ControlTutorialInResult", "ResultTouchControl", "ControlTutorialExpGauge" } },
 		};
@@ -74,6 +81,17 @@ namespace Player
 			{ "ControlTutorialExpGauge._characterStatusGo", 3 }, { "ControlTutorialExpGauge._ExpBarList", 3 }, { "ControlTutorialExpGauge._BallonList", 3 },	// the tutorial result: the party's three
 			{ "ControlTutorialExpGauge._LevelUpBallonList", 3 }, { "ControlTutorialExpGauge._LevelUpImageList", 3 },
 			{ "CharaDataControl._Job_Level", 6 }, { "CharaDataControl._Input_Job_Level", 6 }, { "CharaDataControl._Job_Level_Max", 6 },	// JOB_LIST's six jobs
+			{ "DungeonInfo.StarImages", 3 },		// QuestStartController: the clear rank's three stars
+			{ "LogNode._iconSprites", 3 },			// a quest log's icon: battle, treasure, other
+			{ "QuestEffectController._statusIcons", 4 },	// the buff icons of the three party members and the enemy
+			{ "QuestEffectController._charaEffects", 3 },	// the party's three walking characters
+			{ "QuestEffectController._monsterPrefabs", 3 },	// a monster per tribe (mst_tribe 1..3)
+			{ "QuestEffectController._damageEffectRoots", 4 },	// where damage numbers show: three characters and the enemy
+			{ "ExpBarControl._characterStatusGo", 3 },		// Result: the party's three banners, exp bars and balloons
+			{ "ExpBarControl._ExpBarList", 3 },
+			{ "ExpBarControl._BallonList", 3 },
+			{ "ExpBarControl._LevelUpBallonList", 3 },
+			{ "ExpBarControl._LevelUpImageList", 3 },
 		};
 
 		// the number of sprites in a sheet of art that the code indexes, by the start of its path
@@ -111,6 +129,7 @@ namespace Player
 			"ControlTitle.errorPopup",
 			"DebugInputManager._PopUp",
 			"Canvas_Touch/Panel/Popup_Lvup/Popup", "Canvas_Touch/Panel/Popup_NoPoint/Popup",
+			"QuestStartButtonControl._fullScreenEffectView", "QuestMenuManager._statusPopup",
 			"Prefabs/Tutorial/Canvas_Tutorial", "ControlTutorial.popup", "ControlTutorial.commonPopup", "ControlTutorial.coachNamePopup",
 		};
 
@@ -122,6 +141,9 @@ namespace Player
 				"Canvas_Touch/Panel/Parameters/BannerGroup/Content:ControlTouchRank",
 				"Canvas_Touch/Panel/Popup_Lvup:InitLevelupPopup", "Canvas_Touch/Panel/Popup_Lvup/Popup",
 				"Canvas_Touch/Panel/Popup_NoPoint/Popup" } },
+			{ "AreaSelect", new[] { "AreaSelectTabControl/NormalTab", "AreaSelectTabControl/EventTab", "AreaSelectTabControl/CoopTab", "AreaSelectTabControl/PastTab" } },
+			{ "DungeonSelect", new[] { "StartBg/Title" } },
+			{ "Result", new[] { "Main Camera", "ResultGraphControl/_ClearRankBaseGo/Star1", "ResultGraphControl/_ClearRankBaseGo/Star2", "ResultGraphControl/_ClearRankBaseGo/Star3" } },
 		};
 
 		// the scripts that a Resources prefab carries, by its path
@@ -140,6 +162,19 @@ namespace Player
 			{ "Prefabs/Tutorial/Canvas_Tutorial", "RootObject" },	// leaves with the scene that made it
 		};
 
+		// the Component/GameObject fields that refer to a prefab the code instantiates (not to a scene object), as "Type.field"
+		public static readonly string[] PrefabFields =
+		{
+			"QuestEffectController._sdCharaPrefab", "QuestEffectController._monsterPrefabs",
+			"QuestEffectController._treasureEffectPrefab", "QuestEffectController._trapEffectPrefab",
+		};
+
+		// component kinds of which a prefab holds one only (the code tells its prefabs apart by them)
+		public static readonly string[][] ExclusiveComponents =
+		{
+			new[] { "DungeonNode", "StoryQuestNode" },	// DungeonSelectControl: a normal or a story quest node
+		};
+
 		// fields that the scene or prefab leaves empty, as "Type.field" (the code finds the object itself)
 		public static readonly string[] EmptyFields =
 		{
@@ -154,11 +189,14 @@ namespace Player
 		};
 
 		// the scene objects that sit deeper than right under their owner (the code reaches their parent), as "Type.field"
+		// ("" = a root object of the scene)
 		public static readonly Dictionary<string, string> FieldParents = new Dictionary<string, string>
 		{
 			{ "MissionCellControl.m_limitDate", "LimitTime/Frame" },	// the frame hidden for a mission without a time limit
 			{ "StillNode.limitBreak", "LimitBreak" },			// the limit-break frame that GachaDetailStillPopup hides
 			{ "initItemList.priceText", "itemDetail/price" },		// the price in the detail panel's price box, shown with it
+			{ "QuestStartButtonControl._questStartEffect", "_fullScreenEffectView" },	// the start effect plays when its view is shown
+			{ "ResultTouchControl.CanvasForResultTreasure", "" },	// a root canvas of the Result scene (""), cloned for the rewards
 			{ "ControlTutorial.coachNamePopup", "Popup_CoachName" },	// the coach-name window inside the popup that closes with it
 		};
 
@@ -189,6 +227,8 @@ namespace Player
 			foreach (string field in EmptyFields) EngineHost.EmptyFields.Add(field);
 			foreach (var length in ArrayLengths) EngineHost.ArrayLengths[length.Key] = length.Value;
 			foreach (string field in InactiveFields) EngineHost.InactiveFields.Add(field);
+			foreach (string field in PrefabFields) EngineHost.PrefabFields.Add(field);
+			foreach (string[] group in ExclusiveComponents) if (!EngineHost.ExclusiveComponents.Contains(group)) EngineHost.ExclusiveComponents.Add(group);
 			foreach (var sheet in SpriteSheets) EngineHost.SpriteSheets[sheet.Key] = sheet.Value;
 			foreach (var parent in RootParents) EngineHost.RootParents[parent.Key] = parent.Value;
 			foreach (var parents in FieldParents) EngineHost.FieldParents[parents.Key] = parents.Value;

@@ -90,12 +90,21 @@ namespace UnityEngine
 		// Resources prefab path here is a prefab saved inactive.
 		public static readonly HashSet<string> InactiveFields = new HashSet<string>();
 
+		// Scene content too: the GameObject/Component fields, by "Type.field", that refer to a prefab (an asset the code
+		// instantiates) rather than to an object of the scene: blank prefabs, which take no part in the frame loop.
+		public static readonly HashSet<string> PrefabFields = new HashSet<string>();
+
+		// Prefab content: groups of component types (by name) of which a prefab holds one kind only, so that a
+		// placeholder holding one is not given another (code that tells prefabs apart by GetComponent).
+		public static readonly List<string[]> ExclusiveComponents = new List<string[]>();
+
 		// Scene content too: the scene object, by root controller type name, that a root controller sits under (the
 		// code reads its transform.parent); made as a placeholder root with the controller as its child.
 		public static readonly Dictionary<string, string> RootParents = new Dictionary<string, string>();
 
 		// Scene content too: the scene objects, by "Type.field", that sit deeper than right under their owner (code
-		// that reaches their transform.parent), as the path of the objects between (e.g. "LimitTime/Frame").
+		// that reaches their transform.parent), as the path of the objects between (e.g. "LimitTime/Frame"), or "" for a
+		// root object of the scene (tagged "RootObject", as are its clones).
 		public static readonly Dictionary<string, string> FieldParents = new Dictionary<string, string>();
 
 		// Scene content too: the assets (TextAssets...) that a scene's objects refer to, by "Type.field": a Resources path.
