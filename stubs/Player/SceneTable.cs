@@ -46,7 +46,7 @@ namespace Player
 			{ "Quest", new[] { "QuestMenuManager", "QuestEffectController", "ControlGlobalNavi", "MoveScene" } },
 			{ "Result", new[] { "ResultTouchControl", "ResultControl", "ExpBarControl", "AcquisitionControl", "ResultGraphControl", "ResultTrapControl", "ControlGlobalNavi", "MoveScene" } },
 			{ "Review", new[] { "ReviewControl", "ControlGlobalNavi", "MoveScene" } },
-			{ "NewQuestForTutorial", new[] { "ControlTutorialInQuest", "ControlGlobalNavi", "MoveScene" } },
+			{ "NewQuestForTutorial", new[] { "ControlTutorialInQuest", "QuestEffectController", "ControlGlobalNavi", "MoveScene" } },
 			{ "ResultForTutorial", new[] { "ControlTutorialInResult", "ResultTouchControl", "ControlTutorialExpGauge" } },
 		};
 
@@ -130,7 +130,7 @@ namespace Player
 			"DebugInputManager._PopUp",
 			"Canvas_Touch/Panel/Popup_Lvup/Popup", "Canvas_Touch/Panel/Popup_NoPoint/Popup",
 			"QuestStartButtonControl._fullScreenEffectView", "QuestMenuManager._statusPopup",
-			"Prefabs/Tutorial/Canvas_Tutorial", "ControlTutorial.popup", "ControlTutorial.commonPopup", "ControlTutorial.coachNamePopup",
+			"Prefabs/Tutorial/Canvas_Tutorial", "ControlTutorialInQuestStart._fullScreenEffectView", "ControlTutorial.popup", "ControlTutorial.commonPopup", "ControlTutorial.coachNamePopup",
 		};
 
 		// the named scene objects that the code finds by path, by scene ("path" or "path:Script"; see EngineHost)
@@ -167,6 +167,7 @@ namespace Player
 		{
 			"QuestEffectController._sdCharaPrefab", "QuestEffectController._monsterPrefabs",
 			"QuestEffectController._treasureEffectPrefab", "QuestEffectController._trapEffectPrefab",
+			"ControlTutorialInQuest.numberEffectPrefab", "ControlTutorialInQuest.treasureEffectPrefab", "ResultTouchControl._friendPreferListPrefab",
 		};
 
 		// component kinds of which a prefab holds one only (the code tells its prefabs apart by them)
@@ -179,6 +180,7 @@ namespace Player
 		public static readonly string[] EmptyFields =
 		{
 			"CharacterChange.m_live2dCanvas",	// the Live2D canvas is made at run time by HomeStartManager
+			"QuestEffectController._questMenuManager",	// NewQuestForTutorial's effects play without a QuestMenuManager (Quest's refers to its root)
 		};
 
 		// the root controllers that a scene holds several of, told apart by a serialized number, as "Type.field"
@@ -198,6 +200,8 @@ namespace Player
 			{ "QuestStartButtonControl._questStartEffect", "_fullScreenEffectView" },	// the start effect plays when its view is shown
 			{ "ResultTouchControl.CanvasForResultTreasure", "" },	// a root canvas of the Result scene (""), cloned for the rewards
 			{ "ControlTutorial.coachNamePopup", "Popup_CoachName" },	// the coach-name window inside the popup that closes with it
+			{ "ControlTutorialInQuest.enemyName", "EnemyInfo" },		// the enemy's name in its panel, hidden once it is beaten
+			{ "ControlTutorialInQuestStart._questStartEffect", "_fullScreenEffectView" },	// the tutorial's start effect, as QuestStartButtonControl's
 		};
 
 		// the assets that scene objects refer to, as "Type.field" -> Resources path

@@ -126,7 +126,8 @@ namespace UnityEngine
 		// Prefab content too: the tag of a Resources prefab, by its path.
 		public static readonly Dictionary<string, string> PrefabTags = new Dictionary<string, string>();
 
-		// Fields, by "Type.field", that the scene or prefab leaves empty (the code finds the object itself).
+		// Fields, by "Type.field", that the scene or prefab leaves empty (the code finds the object itself), unless the
+		// scene holds a root of the field's type.
 		public static readonly HashSet<string> EmptyFields = new HashSet<string>();
 
 		// ---- settings ----

@@ -19,7 +19,7 @@
 // A field whose type is one of the loading scene's root controllers refers to that root (one object, as in the
 // scene), not to a new placeholder; an array of that type holds the scene's other roots of the type; the same holds
 // for the scripts of a prefab that the host names (EngineHost.PrefabScripts). Fields in EngineHost.EmptyFields stay
-// null (the scene leaves them empty).
+// null (the scene leaves them empty), unless the loading scene holds a root of their type (then they refer to it).
 // A field that the host names in EngineHost.FieldParents gets its placeholder under that path of placeholders.
 // Placeholder children are placeholders themselves, with a RectTransform (the content is mostly UI).
 // On a placeholder GameObject: GetComponent<T>()/GetComponent(Type) adds a missing concrete T (filled as above),
@@ -97,7 +97,7 @@ namespace UnityEngine
 				string key = target.GetType().Name + "." + f.Name;
 				// an array that a field initializer made of nulls is what the scene fills
 				if (value != null && !(value is Object[] && EngineHost.ArrayLengths.ContainsKey(key) && Array.TrueForAll((Object[])value, e => (object)e == null))) continue;
-				if (EngineHost.EmptyFields.Contains(key)) continue;
+				if (EngineHost.EmptyFields.Contains(key) && (s_SceneRoots == null || !s_SceneRoots.Exists(r => f.FieldType.IsInstanceOfType(r)))) continue;
 				string parents, asset;
 				bool prefab = EngineHost.PrefabFields.Contains(key);
 				GameObject at = EngineHost.FieldParents.TryGetValue(key, out parents) && parents.Length > 0 ? owner.m_Transform.Find(parents).m_GameObject : owner;

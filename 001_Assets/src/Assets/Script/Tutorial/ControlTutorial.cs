@@ -205,7 +205,7 @@ public class ControlTutorial : MonoBehaviour
 		}
 
 		cg.alpha = 0f;
-		callback();
+		if (null != callback) callback();
 
 		if (30 != this.sectionNo && 35 != this.sectionNo && 37 != this.sectionNo) {
 			mayuImage.gameObject.SetActive(false);
