@@ -51,6 +51,8 @@ namespace Player
 			{ "MultiQuestRoomSelect", new[] { "MultiRoomController", "ControlGlobalNavi", "MoveScene" } },
 			// ControlMultiQuestStart, ControlLeftTime and ControlGlobalNavi sit on the objects the code finds by name (SceneObjects)
 			{ "MultiQuestStart", new[] { "CharacterParameterSettingForMulti", "QuestStartButtonControl", "ReturnPopUpControl", "MoveScene" } },
+			{ "NewQuestForTutorial", new[] { "ControlTutorialInQuest", "QuestEffectController", "ControlGlobalNavi", "MoveScene" } },
+			{ "ResultForTutorial", new[] { "ControlTutorialInResult", "ResultTouchControl", "ControlTutorialExpGauge" } },
 		};
 
 		// the length of arrays that the scenes hold (scene objects, art), as "Type.field"
@@ -81,6 +83,8 @@ namespace Player
 			{ "JobChangeLevelupConfirm.m_itemTexts", 3 },
 			{ "initItemList.sortButtons", 3 },		// new, count, default
 			{ "MissionCellControl.m_rewardList", 2 },	// a mission's reward slots (MissionPopup shows up to 2)
+			{ "ControlTutorialExpGauge._characterStatusGo", 3 }, { "ControlTutorialExpGauge._ExpBarList", 3 }, { "ControlTutorialExpGauge._BallonList", 3 },	// the tutorial result: the party's three
+			{ "ControlTutorialExpGauge._LevelUpBallonList", 3 }, { "ControlTutorialExpGauge._LevelUpImageList", 3 },
 			{ "CharaDataControl._Job_Level", 6 }, { "CharaDataControl._Input_Job_Level", 6 }, { "CharaDataControl._Job_Level_Max", 6 },	// JOB_LIST's six jobs
 			{ "DungeonInfo.StarImages", 3 },		// QuestStartController: the clear rank's three stars
 			{ "LogNode._iconSprites", 3 },			// a quest log's icon: battle, treasure, other
@@ -133,6 +137,7 @@ namespace Player
 			"QuestStartButtonControl._fullScreenEffectView", "QuestMenuManager._statusPopup",
 			"CheckSelectedMember.popup", "MemoryFormStillSetting.popup", "MultiRoomController.popup", "Canvas_MultiQuestStart/Popup_Leave/Canvas_Popup",
 			"ControlMultiQuestStart.countDownPopup", "ControlMultiQuestStart._aloneStartPopup", "QuestStartButtonControl._aloneStartPopup",
+			"Prefabs/Tutorial/Canvas_Tutorial", "ControlTutorialInQuestStart._fullScreenEffectView", "ControlTutorial.popup", "ControlTutorial.commonPopup", "ControlTutorial.coachNamePopup",
 		};
 
 		// the named scene objects that the code finds by path, by scene ("path" or "path:Script"; see EngineHost)
@@ -157,12 +162,14 @@ namespace Player
 			{ "Prefabs/Touch/Live2D_Canvas", new[] { "LAppModelProxy", "Live2DManager" } },
 			{ "Prefabs/Touch/Live2dManager", new[] { "ControlTouch" } },
 			{ "Prefabs/Touch/HeartEffect", new[] { "HeartEffect", "ReturnObject" } },
+			{ "Prefabs/Tutorial/Canvas_Tutorial", new[] { "ControlTutorial" } },	// the tutorial's lines, shown when the scene's controller activates it
 		};
 
 		// the tag of a Resources prefab, by its path
 		public static readonly Dictionary<string, string> PrefabTags = new Dictionary<string, string>
 		{
 			{ "Prefabs/Touch/Live2D_Canvas", "Fureai" }, { "Prefabs/Touch/Live2dManager", "Fureai" },
+			{ "Prefabs/Tutorial/Canvas_Tutorial", "RootObject" },	// leaves with the scene that made it
 		};
 
 		// the Component/GameObject fields that refer to a prefab the code instantiates (not to a scene object), as "Type.field"
@@ -171,6 +178,7 @@ namespace Player
 			"QuestEffectController._sdCharaPrefab", "QuestEffectController._monsterPrefabs",
 			"QuestEffectController._treasureEffectPrefab", "QuestEffectController._trapEffectPrefab",
 			"MultiRoomController.roomNodePrefab", "MultiRoomController.flgImage", "MultiRoomController.baseImg",	// a room node, and its art (blank)
+			"ControlTutorialInQuest.numberEffectPrefab", "ControlTutorialInQuest.treasureEffectPrefab", "ResultTouchControl._friendPreferListPrefab",
 		};
 
 		// component kinds of which a prefab holds one only (the code tells its prefabs apart by them)
@@ -183,6 +191,7 @@ namespace Player
 		public static readonly string[] EmptyFields =
 		{
 			"CharacterChange.m_live2dCanvas",	// the Live2D canvas is made at run time by HomeStartManager
+			"QuestEffectController._questMenuManager",	// NewQuestForTutorial's effects play without a QuestMenuManager (Quest's refers to its root)
 		};
 
 		// the root controllers that a scene holds several of, told apart by a serialized number, as "Type.field"
@@ -203,6 +212,9 @@ namespace Player
 			{ "QuestStartButtonControl._questStartEffect", "_fullScreenEffectView" },	// the start effect plays when its view is shown
 			{ "ResultTouchControl.CanvasForResultTreasure", "" },	// a root canvas of the Result scene (""), cloned for the rewards
 			{ "ExpBarControl._ExpBarList", "_characterStatusGo{0}/ExpBar" },	// each member's exp bar in its banner, which co-op hides for the others
+			{ "ControlTutorial.coachNamePopup", "Popup_CoachName" },	// the coach-name window inside the popup that closes with it
+			{ "ControlTutorialInQuest.enemyName", "EnemyInfo" },		// the enemy's name in its panel, hidden once it is beaten
+			{ "ControlTutorialInQuestStart._questStartEffect", "_fullScreenEffectView" },	// the tutorial's start effect, as QuestStartButtonControl's
 		};
 
 		// the assets that scene objects refer to, as "Type.field" -> Resources path

@@ -86,7 +86,8 @@ namespace UnityEngine
 		// "Type.field" (e.g. "CharacterParameterSetting.m_index" = 3): roots named Type0..Type(n-1), each holding its i.
 		public static readonly Dictionary<string, int> RootCopies = new Dictionary<string, int>();
 
-		// Scene content too: the scene objects, by "Type.field", that the scene holds inactive at first (popups).
+		// Scene content too: the scene objects, by "Type.field", that the scene holds inactive at first (popups); a
+		// Resources prefab path here is a prefab saved inactive.
 		public static readonly HashSet<string> InactiveFields = new HashSet<string>();
 
 		// Scene content too: the GameObject/Component fields, by "Type.field", that refer to a prefab (an asset the code
@@ -126,7 +127,8 @@ namespace UnityEngine
 		// Prefab content too: the tag of a Resources prefab, by its path.
 		public static readonly Dictionary<string, string> PrefabTags = new Dictionary<string, string>();
 
-		// Fields, by "Type.field", that the scene or prefab leaves empty (the code finds the object itself).
+		// Fields, by "Type.field", that the scene or prefab leaves empty (the code finds the object itself), unless the
+		// scene holds a root of the field's type.
 		public static readonly HashSet<string> EmptyFields = new HashSet<string>();
 
 		// ---- settings ----
