@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -136,13 +137,23 @@ public class MemoryFormTests : IDisposable
 	}
 
 	[Fact]
-	public void ChangingAMemberGoesToEquipJobFormFocusedOnThem()
+	public void AMemberChosenOnEquipJobFormTakesTheSlotAndTheRestStay()
 	{
 		game.ToHome();
 		ToMemoryForm();
+		DBRecord.trnUserParty party = WebApi.GI().trnUserTable.trn_user_party[0];
+		int[] before = { party.chara_data_id_0, party.chara_data_id_1, party.chara_data_id_2 };
 		game.Run("call CharacterParameterSetting1 CharacterParameterSetting.OnPushedMemberChange", "tick 30");
 		Assert.Equal("EquipJobForm", game.Scene);
-		Assert.Equal(WebApi.GI().trnUserTable.trn_user_party[0].chara_data_id_1, PlayerPrefs.GetInt(PlayerPrefsUtility.PLAYER_PREFS_EQUIPJOB_INIT_FOCUS));
-		Assert.Equal(1, PlayerPrefs.GetInt(PlayerPrefsUtility.PLAYER_PREF_ORGANIZE_TARGET_INDEX));
+		Assert.Equal(before[1], PlayerPrefs.GetInt(PlayerPrefsUtility.PLAYER_PREFS_EQUIPJOB_INIT_FOCUS));
+
+		// the carousel (in trn_user_chara's order) moves from that member to the chara that is in no slot yet, chosen
+		List<int> charas = WebApi.GI().trnUserTable.trn_user_chara.Select(c => c.id).ToList();
+		int newcomer = charas.First(id => !before.Contains(id));
+		game.Run("call CharacterScroll/ScrollPerspectiveScaler ScrollPerspectiveScaler.OnChangeFocusForce " + (charas.IndexOf(newcomer) - charas.IndexOf(before[1])),
+			"call CharacterScroll/ScrollPerspectiveScaler/m_buttonSetting PartyButtonSetting.OnPushedPartyMember");
+		game.Until(() => game.Scene == "MemoryForm", 120, "back to MemoryForm");
+		party = WebApi.GI().trnUserTable.trn_user_party[0];
+		Assert.Equal(new[] { before[0], newcomer, before[2] }, new[] { party.chara_data_id_0, party.chara_data_id_1, party.chara_data_id_2 });
 	}
 }

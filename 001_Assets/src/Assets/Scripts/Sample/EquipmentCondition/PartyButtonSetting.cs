@@ -49,6 +49,30 @@ public class PartyButtonSetting : MonoBehaviour
 	}
 
 	/// <summary>
+	/// パーティの部員に決定（MemoryForm のキャラ枠から来たとき）：
+	/// フォーカスしているキャラを選んだ枠に入れて（ほかの枠にいれば入れ替えて）Chara/organizeParty で編成して戻る
+	/// </summary>
+	public void OnPushedPartyMember()
+	{
+		if (1 != PlayerPrefs.GetInt(PlayerPrefsUtility.PLAYER_PREF_CAN_ORGANIZE_PARTY, 0)) return;
+		MonoSingleton<AudioManager>.instance.PlayButtonSE(true);
+
+		DBRecord.trnUserParty party = WebApi.GI().trnUserTable.trn_user_party[0];
+		int[] members = { party.chara_data_id_0, party.chara_data_id_1, party.chara_data_id_2 };
+		int index = PlayerPrefs.GetInt(PlayerPrefsUtility.PLAYER_PREF_ORGANIZE_TARGET_INDEX, 0);
+		int leader = party.leader_chara_data_id;
+		int other = System.Array.IndexOf(members, m_focusCharaDataId);
+		if (0 <= other) members[other] = members[index];
+		else if (leader == members[index] || 0 == leader) leader = m_focusCharaDataId;
+		members[index] = m_focusCharaDataId;
+		WebApi.GI().Chara_OrganizeParty(() =>
+		{
+			PlayerPrefs.DeleteKey(PlayerPrefsUtility.PLAYER_PREF_CAN_ORGANIZE_PARTY);
+			MonoSingleton<SceneManager>.instance.sceneBack();
+		}, members[0], members[1], members[2], leader);
+	}
+
+	/// <summary>
 	/// 協力クエストの部員に決定（MultiEditSetting のキャラ枠から来たとき）：
 	/// フォーカスしているキャラを、いまの協力用の思い出とともに Dungeon/multiOrganizeParty で編成して戻る
 	/// </summary>
