@@ -45,12 +45,7 @@ sealed class GameRun : IDisposable
 	// a new player's first start: the terms, Title, Download (its permission, then skipping the tutorial), then Home
 	public GameRun ToHome()
 	{
-		Run("tick 5", "call WebViewObject WebViewObject.CallFromJS close");
-		Until(() => GameObject.Find("ControlTitle/startButton").GetComponent<UnityEngine.UI.Button>().interactable, 60, "Title's start");
-		Run("click ControlTitle/startButton");
-		Until(() => Find<DownloadControl>() != null && Find<DownloadControl>().transform.Find("_popupPermission").gameObject.activeSelf, 300, "Download's permission");
-		Run("call DownloadControl DownloadControl.OnPushedPermissionOK");
-		Until(() => Find<DownloadControl>().transform.Find("popup").gameObject.activeSelf, 900, "the tutorial's start/skip popup");
+		ToTutorialPopup();
 		Run("call DownloadControl DownloadControl.OnSkipButton");
 		Until(() => Find<HomeStartManager>() != null, 300, "Home");
 		Run("tick 30");
@@ -72,8 +67,17 @@ sealed class GameRun : IDisposable
 		return this;
 	}
 
-	// a new player's first start that takes the tutorial: as ToHome, but Download's start button, then Home at step 0
+	// a new player's first start that takes the tutorial: Download's start button, then Home at step 0
 	public GameRun ToTutorial()
+	{
+		ToTutorialPopup();
+		Run("call DownloadControl DownloadControl.OnStartButton");
+		Until(() => Find<HomeStartManager>() != null, 300, "Home");
+		return this;
+	}
+
+	// a new player's terms, Title's start and Download's permission, up to the tutorial's start/skip popup
+	private void ToTutorialPopup()
 	{
 		Run("tick 5", "call WebViewObject WebViewObject.CallFromJS close");
 		Until(() => GameObject.Find("ControlTitle/startButton").GetComponent<UnityEngine.UI.Button>().interactable, 60, "Title's start");
@@ -81,8 +85,5 @@ sealed class GameRun : IDisposable
 		Until(() => Find<DownloadControl>() != null && Find<DownloadControl>().transform.Find("_popupPermission").gameObject.activeSelf, 300, "Download's permission");
 		Run("call DownloadControl DownloadControl.OnPushedPermissionOK");
 		Until(() => Find<DownloadControl>().transform.Find("popup").gameObject.activeSelf, 900, "the tutorial's start/skip popup");
-		Run("call DownloadControl DownloadControl.OnStartButton");
-		Until(() => Find<HomeStartManager>() != null, 300, "Home");
-		return this;
 	}
 }
