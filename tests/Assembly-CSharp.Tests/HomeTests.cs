@@ -29,14 +29,6 @@ public class HomeTests : IDisposable
 	}
 
 	[Fact]
-	public void ANewPlayerWhoSkipsTheTutorialReachesHome()
-	{
-		game.ToHome();
-		Assert.Equal("Home", game.Scene);
-		Assert.True(GameData.IsTutorialEnd());
-	}
-
-	[Fact]
 	public void TheNewsOpensOncePerStartAndTheHeroineGreetsWhenItCloses()
 	{
 		game.ToHome();

@@ -28,15 +28,10 @@ public class PresentTests : IDisposable
 	private void Until(Func<bool> done, string what) { game.Until(done, 30, what); game.Run("tick 1"); }
 
 	[Fact]
-	public void ThePresentBoxListsThePlayersPresents()
+	public void TakingOneOfThePlayersPresentsGivesItAndMarksItTaken()
 	{
 		Assert.Equal(new[] { "【ゆうしゃ石】× 10", "【すぐ帰るチケット】× 1", "【夏祭り】× 1" }, Nodes().Select(n => n.presentName.text).ToArray());
 		Assert.All(Nodes(), n => Assert.True(n.button.interactable));
-	}
-
-	[Fact]
-	public void TakingOnePresentGivesItAndMarksItTaken()
-	{
 		int stones = Me.free_gem;
 
 		Nodes()[0].button.onClick.Invoke();

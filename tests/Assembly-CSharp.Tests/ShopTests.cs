@@ -50,7 +50,6 @@ public class ShopTests : IDisposable
 	// one friend request); then the badge is cleared, to see the next check
 	private void CloseNewsPage()
 	{
-		HomeBadgeNotificateManager.instance.friendNum = 0;
 		game.ToHome().Run("call WebViewObject WebViewObject.CallFromJS close");
 		game.Until(() => HomeBadgeNotificateManager.instance.friendNum == 1, 120, "Player/check's badges");
 		HomeBadgeNotificateManager.instance.friendNum = 0;

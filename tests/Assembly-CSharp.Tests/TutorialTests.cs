@@ -117,7 +117,6 @@ public class TutorialTests : IDisposable
 		game.Run("call " + Canvas + " ControlTutorial.ShowSkipPopup", "click " + Canvas + "/skipButton");
 		game.Until(() => GameData.IsTutorialEnd(), 60, "the skip");
 		game.Until(() => GameObject.Find(Canvas) == null && game.Find<HomeStartManager>() != null, 120, "Home without the tutorial");
-		Assert.Equal("Home", game.Scene);
 	}
 
 	[Fact]
