@@ -61,6 +61,12 @@ public class CoopTests : IDisposable
 		game.Until(() => GameObject.Find("AreaSelectTabControl/parentOfContent") != null, 300, "AreaSelect");
 		game.Run("tick 10", "call AreaSelectTabControl AreaSelectTabControl.ChangeTabStatus AreaSelectTabControl/CoopTab", "tick 10");
 		game.Run("click AreaSelectTabControl/parentOfContent/4");
+		PickTower();
+	}
+
+	// MultiDungeonSelect: 塔の一階 chosen, its start pressed
+	private void PickTower()
+	{
 		game.Until(() => game.Scene == "MultiDungeonSelect" && GameObject.Find("DungeonSelectControl/parentOfContent/" + Tower) != null, 120, "MultiDungeonSelect");
 		game.Run("tick 10", "click DungeonSelectControl/parentOfContent/" + Tower, "call DungeonSelectControl DungeonSelectControl.OnPressDungeonStart");
 	}
@@ -84,8 +90,7 @@ public class CoopTests : IDisposable
 		StartTower();
 		ChooseBell();
 		game.Run("call CheckSelectedMember CheckSelectedMember.CheckMember");
-		game.Until(() => game.Scene == "MultiDungeonSelect" && GameObject.Find("DungeonSelectControl/parentOfContent/" + Tower) != null, 120, "MultiDungeonSelect");
-		game.Run("tick 10", "click DungeonSelectControl/parentOfContent/" + Tower, "call DungeonSelectControl DungeonSelectControl.OnPressDungeonStart");
+		PickTower();
 		game.Until(() => GameObject.Find("MultiRoomController/parent/roomNodePrefab(Clone)") != null, 120, "the room list");
 		game.Run("tick 10");
 	}
@@ -138,8 +143,7 @@ public class CoopTests : IDisposable
 		Assert.Equal(1, WebApiUtility.getTrnUserStill_DataId(Tables.trn_user_still_set[0].trn_user_still_id0).mst_still_id);	// the party's own stay
 
 		game.Run("call CheckSelectedMember CheckSelectedMember.CheckMember");
-		game.Until(() => game.Scene == "MultiDungeonSelect", 120, "MultiDungeonSelect");
-		game.Run("tick 10", "click DungeonSelectControl/parentOfContent/" + Tower, "call DungeonSelectControl DungeonSelectControl.OnPressDungeonStart");
+		PickTower();
 		game.Until(() => game.Find<MultiRoomController>() != null, 120, "MultiQuestRoomSelect, the member being set");
 	}
 

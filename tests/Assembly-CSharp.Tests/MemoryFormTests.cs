@@ -17,6 +17,12 @@ public class MemoryFormTests : IDisposable
 	private void ToMemoryForm()
 	{
 		game.Run("scene MemoryForm");
+		OnMemoryForm();
+	}
+
+	// MemoryForm shown, its slots and total HP set
+	private void OnMemoryForm()
+	{
 		game.Until(() => GameObject.Find("MemoryFormTotalHpSetting") != null, 120, "MemoryForm");
 		game.Run("tick 10");
 	}
@@ -55,8 +61,7 @@ public class MemoryFormTests : IDisposable
 		game.ToHome();
 		game.Find<HomeBannerButton>().setId(13, 0);	// BANNER_TYPE.MemoryForm
 		game.Run("call HomeBannerButton HomeBannerButton.BannerOnClick");
-		game.Until(() => GameObject.Find("MemoryFormTotalHpSetting") != null, 120, "MemoryForm");
-		game.Run("tick 10");
+		OnMemoryForm();
 
 		Assert.Equal(new[] { "【戦士】アリス", "【魔法使い】ベル", "【僧侶】ココ" }, Enumerable.Range(0, 3).Select(Member));
 		Assert.Equal(new[] { true, false, false }, Enumerable.Range(0, 3).Select(IsLeader));
@@ -80,8 +85,7 @@ public class MemoryFormTests : IDisposable
 		nodes[1].button.onClick.Invoke();	// still 2 (defence up for ベル as 魔法使い) on, in the first free place
 		Assert.Equal(new[] { false, true }, nodes.Take(2).Select(n => n.isEquipped));
 		game.Run("click InitStillList/equipButton");
-		game.Until(() => GameObject.Find("MemoryFormTotalHpSetting") != null, 120, "back to MemoryForm");
-		game.Run("tick 10");
+		OnMemoryForm();
 
 		Assert.Equal("still_002", Slot(0));
 		Assert.Equal("360", TotalHp());
@@ -97,8 +101,7 @@ public class MemoryFormTests : IDisposable
 		game.Run("click InitStillList/allDisableButton", "tick 30");
 		Assert.All(Nodes(), n => Assert.False(n.isEquipped));
 		game.Run("call MoveScene MoveScene.sceneBack");
-		game.Until(() => GameObject.Find("MemoryFormTotalHpSetting") != null, 120, "back to MemoryForm");
-		game.Run("tick 10");
+		OnMemoryForm();
 
 		Assert.Equal("new/Icon/Still_s_pvr/ic_still_blank", Slot(0));
 		Assert.Equal("360", TotalHp());

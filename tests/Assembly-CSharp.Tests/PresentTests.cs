@@ -27,6 +27,13 @@ public class PresentTests : IDisposable
 
 	private void Until(Func<bool> done, string what) { game.Until(done, 30, what); game.Run("tick 1"); }
 
+	// the take-all button, up to its popup
+	private void TakeAll()
+	{
+		game.Run("call ControlPresent ControlPresent.BtnCallback");
+		Until(() => GameObject.Find("ControlPresent/popup") != null, "the take-all popup");
+	}
+
 	[Fact]
 	public void TakingOneOfThePlayersPresentsGivesItAndMarksItTaken()
 	{
@@ -49,8 +56,7 @@ public class PresentTests : IDisposable
 	{
 		int tickets = WebApi.GI().trnUserTable.trn_user_item.Where(i => i.item_info_id == 1004).Sum(i => i.num);
 
-		game.Run("call ControlPresent ControlPresent.BtnCallback");
-		Until(() => GameObject.Find("ControlPresent/popup") != null, "the take-all popup");
+		TakeAll();
 
 		Assert.Equal("下記のプレゼントを受け取りました。\n\nゆうしゃ石 × 10\nすぐ帰るチケット × 1\n夏祭り × 1\n\nを受け取りました。", Text("ControlPresent/takeAllPopupText"));
 		Assert.All(WebApi.GI().trnUserTable.trn_user_present, p => Assert.Equal(1, p.accept_flg));
@@ -62,8 +68,7 @@ public class PresentTests : IDisposable
 	[Fact]
 	public void AnEmptyBoxSaysSoWithoutARequestAndHomeShowsNoBadge()
 	{
-		game.Run("call ControlPresent ControlPresent.BtnCallback");
-		Until(() => GameObject.Find("ControlPresent/popup") != null, "the take-all popup");
+		TakeAll();
 		var before = WebApi.GI().trnUserTable.trn_user_present;
 
 		game.Run("call ControlPresent ControlPresent.BtnCallback", "tick 5");

@@ -20,6 +20,15 @@ public class TalkTests : IDisposable
 		game.Run("tick 10");
 	}
 
+	// AreaSelect's first area: Talk with its story
+	private void ToAreaStory()
+	{
+		ToAreaSelect();
+		game.Run("click AreaSelectTabControl/parentOfContent/1");
+		game.Until(() => game.Find<TalkControl>() != null, 120, "Talk");
+		game.Run("tick 5");
+	}
+
 	// the speaker and the text of each line shown: under parentOfContent, a node per line
 	private static string[] Lines(string root)
 	{
@@ -36,10 +45,7 @@ public class TalkTests : IDisposable
 	[Fact]
 	public void AnAreasStoryShowsALinePerTapWithItsSpeakerThenGoesOnToDungeonSelect()
 	{
-		ToAreaSelect();
-		game.Run("click AreaSelectTabControl/parentOfContent/1");
-		game.Until(() => game.Find<TalkControl>() != null, 120, "Talk");
-		game.Run("tick 5");
+		ToAreaStory();
 		Assert.Equal(TalkControl.StoryType.AreaStory, SingletonMono<GameDataManager>.Instance.StoryType);
 		string[] story = StoryLines(WebApiUtility.getMstWorld(1).world_text_info);
 		Assert.True(story.Length >= 2);
@@ -55,10 +61,8 @@ public class TalkTests : IDisposable
 	[Fact]
 	public void AStoryQuestTellsItsOpeningStoryBeforeTheQuestAndItsEndStoryInTheReview()
 	{
-		ToAreaSelect();
-		game.Run("click AreaSelectTabControl/parentOfContent/1");
-		game.Until(() => game.Find<TalkControl>() != null, 120, "Talk");
-		game.Run("tick 5", "call TalkControl TalkControl.OnPressSkip");
+		ToAreaStory();
+		game.Run("call TalkControl TalkControl.OnPressSkip");
 		game.Until(() => GameObject.Find("DungeonSelectControl/parentOfContent/3") != null, 120, "the story quest");
 		game.Run("tick 30", "click DungeonSelectControl/parentOfContent/3", "tick 30", "call DungeonSelectControl DungeonSelectControl.OnPressDungeonStart");
 		game.Until(() => game.Find<TalkControl>() != null, 120, "Talk");
@@ -120,10 +124,8 @@ public class TalkTests : IDisposable
 	[Fact]
 	public void AnAreaStoryIsNotForcedAgainOnceAQuestOfTheAreaHasStarted()
 	{
-		ToAreaSelect();
-		game.Run("click AreaSelectTabControl/parentOfContent/1");
-		game.Until(() => game.Find<TalkControl>() != null, 120, "Talk");
-		game.Run("tick 5", "call TalkControl TalkControl.OnPressSkip");
+		ToAreaStory();
+		game.Run("call TalkControl TalkControl.OnPressSkip");
 		game.Until(() => game.Find<DungeonSelectControl>() != null, 120, "DungeonSelect");
 		game.Run("tick 30", "call DungeonSelectControl DungeonSelectControl.OnPressDungeonStart");
 		game.Until(() => game.Find<QuestStartButtonControl>() != null, 120, "QuestStart");

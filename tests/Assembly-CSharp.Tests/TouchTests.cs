@@ -41,6 +41,13 @@ public class TouchTests : IDisposable
 		game.Run("call Live2D_Canvas(Clone) LAppModelProxy.Touch " + area, "tick " + frames);
 	}
 
+	// five touches on her head: level 2 and its popup
+	private void TouchToLevelTwo()
+	{
+		for (int i = 0; i < 5; i++) Touch("head");
+		game.Until(() => GameObject.Find("Canvas_Touch/Panel/Popup_Lvup/Popup") != null, 60, "the level-up popup");
+	}
+
 	[Theory]
 	[InlineData("Touch", "head", "アリス「えへへ」")]
 	[InlineData("Stroke", "body", "アリス「もう、くすぐったいよ」")]
@@ -58,8 +65,7 @@ public class TouchTests : IDisposable
 	public void EnoughTouchesLevelHerUpWithItsRewardAndTheLevelIsKept()
 	{
 		ToTouch();
-		for (int i = 0; i < 5; i++) Touch("head");
-		game.Until(() => GameObject.Find("Canvas_Touch/Panel/Popup_Lvup/Popup") != null, 60, "the level-up popup");
+		TouchToLevelTwo();
 		Assert.Equal("知り合い", Text("Canvas_Touch/Panel/Popup_Lvup/afterLevelText"));
 		Assert.Contains("ゆうしゃ石 × 20", Text("Canvas_Touch/Panel/Popup_Lvup/presentText"));
 		Assert.Equal(2, Fureai(1).fureai_level);
@@ -80,8 +86,7 @@ public class TouchTests : IDisposable
 	public void ATouchWithNoPointsLeftShowsTheNoPointPopupAndCountsNothing()
 	{
 		ToTouch();
-		for (int i = 0; i < 5; i++) Touch("head");
-		game.Until(() => GameObject.Find("Canvas_Touch/Panel/Popup_Lvup/Popup") != null, 60, "the level-up popup");
+		TouchToLevelTwo();
 		game.Run("click Canvas_Touch/Panel/Popup_Lvup/Popup/PopupBase/Button", "tick 5");
 		for (int i = 0; i < 5; i++) Touch("head");		// the last 50 points
 		Assert.Equal("0", Text("Canvas_GlobalNavi/Panel/Header/fureaiPointText"));
