@@ -266,8 +266,7 @@ public class ControlGlobalNavi : MonoBehaviour
 	void InitValue()
 	{
 		textSceneName.text = sceneName;
-		DBRecord.trnUserPlayer[] players = WebApi.GI().trnUserTable == null ? null : WebApi.GI().trnUserTable.trn_user_player;
-		if (players != null && players.Length > 0) textUserName.text = string.Concat(players[0].name);
+		textUserName.text = WebApi.GI().trnUserTable.trn_user_player[0].name.ToString();
 	}
 
 	void SetFooterButtonImage()
