@@ -58,15 +58,15 @@ public class HomeTests : IDisposable
 	}
 
 	[Theory]
-	[InlineData(1, "Gacha", "")]	// entering Gacha or AreaSelect clears the back stack
-	[InlineData(2, "AreaSelect", "")]
-	[InlineData(3, "Touch", "Home")]
-	[InlineData(4, "Mission", "Home")]
-	[InlineData(5, "Present", "Home")]
-	public void EachBannerMovesToItsScene(int bannerId, string scene, string back)
+	[InlineData(0, "Gacha", "")]	// entering Gacha or AreaSelect clears the back stack
+	[InlineData(1, "AreaSelect", "")]
+	[InlineData(2, "Touch", "Home")]
+	[InlineData(3, "Mission", "Home")]
+	[InlineData(4, "Present", "Home")]
+	public void EachBannerMovesToItsScene(int banner, string scene, string back)
 	{
 		game.ToHome().Run("call WebViewObject WebViewObject.CallFromJS close", "tick 5");
-		game.Run("call HomeBannerSetup/m_content/Banner" + bannerId + " HomeBannerButton.BannerOnClick", "tick 40");
+		game.Run("call HomeBannerSetup/m_content/HomeBanner(Clone)[" + banner + "] HomeBannerButton.BannerOnClick", "tick 40");
 		Assert.Equal(scene, game.Scene);
 		Assert.Equal(back, Scenes.getSceneStackPeek());
 	}

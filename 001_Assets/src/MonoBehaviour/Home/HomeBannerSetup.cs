@@ -16,7 +16,6 @@ public class HomeBannerSetup : MonoBehaviour
         foreach (DBRecord.mstBanner mstBanner in WebApi.GI().masterDataTable.mst_banner)
         {
             GameObject banner = (GameObject)Instantiate(Resources.Load(BANNER_PREFAB_PATH));
-            banner.name = "Banner" + mstBanner.id;
             banner.transform.SetParent(m_content, false);
             banner.GetComponent<HomeBannerButton>().setBanner(mstBanner);
         }
