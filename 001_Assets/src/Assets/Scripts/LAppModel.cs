@@ -14,7 +14,6 @@ public class LAppModel : L2DBaseModel
     private const string TYPE_GREETING = "greeting";    //!< 挨拶のセリフ
     private const string REGION_OTHER = "other";        //!< 当たり判定のない所
     private const string SCENE_TOUCH = "Touch";
-    private const int TOUCH_SET_NUM = 5;                //!< ControlTouch.GetCurrentTouchNumの区切り
     private const float RANDOM_EFFECT_TIME_MIN = 5.0f;  //!< ランダム演出までの秒数
     private const float RANDOM_EFFECT_TIME_MAX = 16.0f;
 
@@ -167,7 +166,6 @@ public class LAppModel : L2DBaseModel
             return;
         }
         controlTouch.UpdateCurrentTouchNum();
-        touchCount = (touchCount + 1) % TOUCH_SET_NUM;
         ShowSerif(SelectSerif(TYPE_TOUCH, region), LAppDefine.PRIORITY_NORMAL);
         live2dManager.StartEffect(Input.mousePosition);
         if (!GameData.IsTutorialEnd() && GameData.GetTutorialProgress() == TutorialState.SEE_LIVE2D_TOUCH_BUBBLE)
@@ -280,7 +278,6 @@ public class LAppModel : L2DBaseModel
         if (IsTouchScene())
         {
             controlTouch.InitForCharaChange();
-            touchCount = controlTouch.GetCurrentTouchNum();
         }
     }
 
