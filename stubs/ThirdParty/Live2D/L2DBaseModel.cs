@@ -11,7 +11,6 @@ public class L2DBaseModel
 
 	private Live2DModelUnity live2DModel;
 	private MotionQueueManager mainMotionManager = new MotionQueueManager();
-	private string expression = string.Empty;
 
 	/// <summary>
 	/// モデルを読み込む(モデルファイルは解釈しない)
@@ -58,15 +57,9 @@ public class L2DBaseModel
 		mainMotionManager.stopAllMotions();
 	}
 
-	/// <summary>表情を設定する</summary>
+	/// <summary>表情を設定する(描かないので持たない)</summary>
 	protected void setExpression(string name)
 	{
-		expression = name ?? string.Empty;
-	}
-
-	public string getExpression()
-	{
-		return expression;
 	}
 
 	/// <summary>読み込んだモデルのその名前の当たり判定に当たるか</summary>
