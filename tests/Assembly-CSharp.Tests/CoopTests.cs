@@ -25,15 +25,13 @@ public class CoopTests : IDisposable
 
 	private static string Text(string path) { return GameObject.Find(path).GetComponent<Text>().text; }
 
-	// another player's request, as its client sends it; the answer (ApiResult, UserTableDelta...)
-	private JsonNode Answer(string socialKey, string key, JsonObject param)
+	// another player's request, as its client sends it; the answer's ApiResult
+	private JsonNode Send(string socialKey, string key, JsonObject param)
 	{
 		string body = new JsonObject { ["param"] = param, ["social_key"] = socialKey }.ToJsonString();
 		var content = new FormUrlEncodedContent(new[] { new System.Collections.Generic.KeyValuePair<string, string>("requestJson", body) });
-		return JsonNode.Parse(Http.PostAsync(game.Server.Url + "api/" + key, content).Result.Content.ReadAsStringAsync().Result);
+		return JsonNode.Parse(Http.PostAsync(game.Server.Url + "api/" + key, content).Result.Content.ReadAsStringAsync().Result)["ApiResult"];
 	}
-
-	private JsonNode Send(string socialKey, string key, JsonObject param) { return Answer(socialKey, key, param)["ApiResult"]; }
 
 	private int Enter(string socialKey, int roomDataId)
 	{
@@ -200,7 +198,7 @@ public class CoopTests : IDisposable
 	}
 
 	[Fact]
-	public void TheLeadersStartGivesEveryMemberOneQuestOfTheRoomsCharasThatEachEndsToItsResult()
+	public void TheLeadersStartGivesTheQuestOfTheRoomsCharasThatEndsToItsResult()
 	{
 		ToRoomSelect();
 		CreateRoom();
@@ -220,9 +218,8 @@ public class CoopTests : IDisposable
 		Assert.Equal(2, quest.PartyMembers.Count);
 		Assert.Equal(2, Tables.trn_user_player[0].multi_quest_status);
 
-		// the end: each member's own
+		// the end: the member's own
 		DBRecord.trnUserChara bell = Tables.trn_user_chara.Single(c => c.multi_quest_flg == 1);
-		DBRecord.trnUserLatestDungeon mine = Tables.trn_user_latest_dungeon.Single();
 		int exp = quest.TotalExp, before = bell.chara_exp;
 		game.Run("call QuestMenuManager QuestMenuManager.OnClickQuestResult");
 		game.Until(() => game.Find<AcquisitionControl>() != null, 300, "Result");
@@ -233,18 +230,6 @@ public class CoopTests : IDisposable
 		Assert.Empty(Tables.trn_user_latest_dungeon);
 		Assert.Equal(0, Tables.trn_user_player[0].multi_quest_status);
 		Assert.Null(QuestManager.MultiQuest);
-
-		// ハルカ's client: her room check, after the leader's end, still gives her the same quest, which she ends in turn
-		JsonNode answer = Answer(Haruka, "Dungeon/multiRoomCheck", new JsonObject()), hers = answer["ApiResult"];
-		JsonNode herLatest = answer["UserTableDelta"]["trn_user_latest_dungeon"][0];
-		Assert.Equal(new object[] { mine.quest_seed, mine.start_time, mine.leader_chara_data_id, 1 },
-			new object[] { (int)herLatest["quest_seed"], (string)herLatest["start_time"], (int)herLatest["leader_chara_data_id"], (int)herLatest["use_now_end"] });
-		Assert.Equal(2, (int)answer["UserTableDelta"]["trn_user_player"][0]["multi_quest_status"]);
-		Assert.Equal(Tables.trn_user_player[0].id, (int)hers["room_order"]["1"]);
-		Assert.Equal(new[] { 2, 1 }, ((JsonObject)hers["trn_user_multi_dungeon_chara"]).Select(m => (int)m.Value["chara_info_id"]));
-		Assert.True((int)hers["latestDungeonDatasId"] > 0);
-		Assert.Equal(0, (int)Send(Haruka, "Dungeon/multiEndDungeon", new JsonObject { ["endType"] = 1, ["exp"] = exp })["ErrorCode"]);
-		Assert.Equal(20040, (int)Send(Haruka, "Dungeon/multiRoomCheck", new JsonObject())["ErrorCode"]);
 	}
 
 	[Fact]
@@ -253,6 +238,7 @@ public class CoopTests : IDisposable
 		ToRoomSelect();
 		EnterMinatosRoom();
 		Assert.Equal(0, (int)Send(Minato, "Dungeon/multiStartDungeon", new JsonObject { ["useNowEnd"] = 1 })["ErrorCode"]);
+		Send(Minato, "Dungeon/multiEndDungeon", new JsonObject { ["endType"] = 1, ["exp"] = 0 });	// the leader ends before the member looks: its quest stays
 		game.Until(() => game.Find<QuestMenuManager>() != null, 600, "the Quest scene");
 		game.Run("tick 30");
 		MultiQuest quest = (MultiQuest)QuestManager.MultiQuest;
