@@ -23,9 +23,9 @@ namespace Player
 			{ "Album", new[] { "AlbumLeaderCharacter", "ControlGlobalNavi", "MoveScene" } },
 			{ "Still", new[] { "InitStillList", "ControlStill", "ControlGlobalNavi", "MoveScene" } },
 			{ "MemoryForm", new[] { "InitMemoryForm", "CharacterParameterSetting", "MemoryFormStillSetting", "MemoryFormTotalHpSetting", "MemoryFormDetailController", "ControlGlobalNavi", "MoveScene" } },
-			{ "EquipJobForm", new[] { "ScrollPerspectiveScaler", "JobParameterSetting", "CharacterFocusSetting", "ControlTutorialInEquipJobForm", "ControlGlobalNavi", "MoveScene" } },
+			{ "EquipJobForm", new[] { "JobParameterSetting", "CharacterFocusSetting", "ControlTutorialInEquipJobForm", "ControlGlobalNavi", "MoveScene" } },	// ScrollPerspectiveScaler: under its scroll view (SceneObjects)
 			{ "EquipmentList", new[] { "InitEquipmentList", "ControlGlobalNavi", "MoveScene" } },
-			{ "JobChange", new[] { "JobChangeScrollControl", "JobChangePopUpControl", "JobInformationSetting", "ControlGlobalNavi", "MoveScene" } },
+			{ "JobChange", new[] { "JobChangePopUpControl", "JobInformationSetting", "ControlGlobalNavi", "MoveScene" } },	// JobChangeScrollControl: under its scroll view (SceneObjects)
 			{ "JobAbility", new[] { "CharacterAbilityControl", "JobAbilityTouchControl", "ControlGlobalNavi", "MoveScene" } },
 			{ "Item", new[] { "initItemList", "ControlItem", "ControlGlobalNavi", "MoveScene" } },
 			{ "HeroStonePurchase", new[] { "ControlHeroStone", "ControlGlobalNavi", "MoveScene" } },
@@ -105,13 +105,6 @@ namespace Player
 			{ "Sprites/Face/", 11 },	// face sheets: AssetLoader.FaceTextureElement.Expression 1..10 (ReviewControl's Object[11])
 		};
 
-		// the scene object a root controller sits under (the code reads its transform.parent), by type name
-		public static readonly Dictionary<string, string> RootParents = new Dictionary<string, string>
-		{
-			{ "ScrollPerspectiveScaler", "CharacterScroll" },	// the carousel's content under its scroll view
-			{ "JobChangeScrollControl", "JobScroll" },
-		};
-
 		// the scene objects that a scene holds inactive at first (popups shown by the code), as "Type.field"
 		public static readonly string[] InactiveFields =
 		{
@@ -140,7 +133,7 @@ namespace Player
 			"Prefabs/Tutorial/Canvas_Tutorial", "ControlTutorialInQuestStart._fullScreenEffectView", "ControlTutorial.popup", "ControlTutorial.commonPopup", "ControlTutorial.coachNamePopup",
 		};
 
-		// the named scene objects that the code finds by path, by scene ("path" or "path:Script"; see EngineHost)
+		// the named scene objects that the code finds by path or whose parents it reads, by scene ("path" or "path:Script"; see EngineHost)
 		public static readonly Dictionary<string, string[]> SceneObjects = new Dictionary<string, string[]>
 		{
 			{ "Touch", new[] { "Main Camera:Camera", "EventSystem", "SSCamera", "Canvas_GlobalNavi/Panel/Header:ControlHeaderData",
@@ -149,6 +142,9 @@ namespace Player
 				"Canvas_Touch/Panel/Popup_Lvup:InitLevelupPopup", "Canvas_Touch/Panel/Popup_Lvup/Popup",
 				"Canvas_Touch/Panel/Popup_NoPoint/Popup" } },
 			{ "AreaSelect", new[] { "AreaSelectTabControl/NormalTab", "AreaSelectTabControl/EventTab", "AreaSelectTabControl/CoopTab", "AreaSelectTabControl/PastTab" } },
+			// the carousels' scripts, under their scroll views (the code reads their transform.parent)
+			{ "EquipJobForm", new[] { "CharacterScroll/ScrollPerspectiveScaler:ScrollPerspectiveScaler" } },
+			{ "JobChange", new[] { "JobScroll/JobChangeScrollControl:JobChangeScrollControl" } },
 			{ "DungeonSelect", new[] { "StartBg/Title" } },
 			{ "MultiDungeonSelect", new[] { "StartBg/Title" } },
 			{ "MultiQuestStart", new[] { "Canvas_MultiQuestStart:ControlMultiQuestStart", "Canvas_MultiQuestStart/ScrollView/Content/Time:ControlLeftTime",
@@ -247,7 +243,6 @@ namespace Player
 			foreach (string field in PrefabFields) EngineHost.PrefabFields.Add(field);
 			foreach (string[] group in ExclusiveComponents) if (!EngineHost.ExclusiveComponents.Contains(group)) EngineHost.ExclusiveComponents.Add(group);
 			foreach (var sheet in SpriteSheets) EngineHost.SpriteSheets[sheet.Key] = sheet.Value;
-			foreach (var parent in RootParents) EngineHost.RootParents[parent.Key] = parent.Value;
 			foreach (var parents in FieldParents) EngineHost.FieldParents[parents.Key] = parents.Value;
 			foreach (var scene in Scenes)
 			{

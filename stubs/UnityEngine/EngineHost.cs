@@ -98,10 +98,6 @@ namespace UnityEngine
 		// placeholder holding one is not given another (code that tells prefabs apart by GetComponent).
 		public static readonly List<string[]> ExclusiveComponents = new List<string[]>();
 
-		// Scene content too: the scene object, by root controller type name, that a root controller sits under (the
-		// code reads its transform.parent); made as a placeholder root with the controller as its child.
-		public static readonly Dictionary<string, string> RootParents = new Dictionary<string, string>();
-
 		// Scene content too: the scene objects, by "Type.field", that sit deeper than right under their owner (code
 		// that reaches their transform.parent), as the path of the objects between (e.g. "LimitTime/Frame"), or "" for a
 		// root object of the scene (tagged "RootObject", as are its clones); for an array, "{0}" in the path numbers each
@@ -115,10 +111,10 @@ namespace UnityEngine
 		// its path (e.g. "Sprites/Face/"); each is a blank sprite.
 		public static readonly Dictionary<string, int> SpriteSheets = new Dictionary<string, int>();
 
-		// Scene content too: the named scene objects that the code finds by path (GameObject.Find), by scene, as
-		// "Canvas_Touch/Panel/Gauge", or with its script "Canvas_Touch/Panel/Content:ControlTouchRank" (that object
-		// holds only the script named); a root named "Main Camera" is the scene's camera (tag MainCamera). A path in
-		// InactiveFields starts inactive.
+		// Scene content too: the named scene objects that the code finds by path (GameObject.Find) or whose parents it
+		// reads, by scene, as "Canvas_Touch/Panel/Gauge", or with its script "Canvas_Touch/Panel/Content:ControlTouchRank"
+		// (that object holds only the script named); a root named "Main Camera" is the scene's camera (tag MainCamera). A
+		// path in InactiveFields starts inactive.
 		public static readonly Dictionary<string, string[]> SceneObjects = new Dictionary<string, string[]>();
 
 		// Prefab content: the scripts a Resources prefab carries, by its path (e.g. "Prefabs/Touch/Live2D_Canvas").

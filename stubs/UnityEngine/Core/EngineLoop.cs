@@ -506,15 +506,6 @@ namespace UnityEngine
 						GameObject go = new GameObject(numbered == null ? type.Name : type.Name + i);
 						go.tag = "RootObject";
 						go.m_IsPlaceholder = true;
-						string parentName;
-						if (EngineHost.RootParents.TryGetValue(type.Name, out parentName))
-						{
-							// the scene object it sits under (its transform.parent): a placeholder root of its own
-							GameObject parent = new GameObject(parentName);
-							parent.tag = "RootObject";
-							parent.m_IsPlaceholder = true;
-							go.m_Transform.SetParent(parent.m_Transform, false);
-						}
 						Component c = go.AddComponentInternal(type, false, 0);
 						if ((object)c != null) roots.Add(c);
 						if ((object)c != null && numbered != null) SetNumber(c, numbered, i);
