@@ -139,7 +139,7 @@ namespace Player
 			{ "Touch", new[] { "Main Camera:Camera", "EventSystem", "SSCamera", "Canvas_GlobalNavi/Panel/Header:ControlHeaderData",
 				"Canvas_Touch/Panel/Parameters/Gauge/Bar", "Canvas_Touch/Panel/Parameters/SelectMenuGroup",
 				"Canvas_Touch/Panel/Parameters/BannerGroup/Content:ControlTouchRank",
-				"Canvas_Touch/Panel/Popup_Lvup:InitLevelupPopup", "Canvas_Touch/Panel/Popup_Lvup/Popup",
+				"Canvas_Touch/Panel/Popup_Lvup/Popup",
 				"Canvas_Touch/Panel/Popup_NoPoint/Popup" } },
 			{ "AreaSelect", new[] { "AreaSelectTabControl/NormalTab", "AreaSelectTabControl/EventTab", "AreaSelectTabControl/CoopTab", "AreaSelectTabControl/PastTab" } },
 			// the carousels' scripts, under their scroll views (the code reads their transform.parent)
@@ -148,17 +148,16 @@ namespace Player
 			{ "DungeonSelect", new[] { "StartBg/Title" } },
 			{ "MultiDungeonSelect", new[] { "StartBg/Title" } },
 			{ "MultiQuestStart", new[] { "Canvas_MultiQuestStart:ControlMultiQuestStart", "Canvas_MultiQuestStart/ScrollView/Content/Time:ControlLeftTime",
-				"Canvas_MultiQuestStart/Popup_Leave:InitPopup", "Canvas_MultiQuestStart/Popup_Leave/Canvas_Popup", "Canvas_GlobalNavi:ControlGlobalNavi" } },
+				"Canvas_MultiQuestStart/Popup_Leave/Canvas_Popup", "Canvas_GlobalNavi:ControlGlobalNavi" } },
 			{ "Result", new[] { "Main Camera", "ResultGraphControl/_ClearRankBaseGo/Star1", "ResultGraphControl/_ClearRankBaseGo/Star2", "ResultGraphControl/_ClearRankBaseGo/Star3" } },
 		};
 
-		// the scripts that a Resources prefab carries, by its path
+		// the scripts that a Resources prefab carries from its start (their own Awake/Start, fields that refer to each
+		// other), by its path; a placeholder gets any other script at its first GetComponent
 		public static readonly Dictionary<string, string[]> PrefabScripts = new Dictionary<string, string[]>
 		{
 			{ "Prefabs/Touch/Live2D_Canvas", new[] { "LAppModelProxy", "Live2DManager" } },
-			{ "Prefabs/Touch/Live2dManager", new[] { "ControlTouch" } },
 			{ "Prefabs/Touch/HeartEffect", new[] { "HeartEffect", "ReturnObject" } },
-			{ "Prefabs/Tutorial/Canvas_Tutorial", new[] { "ControlTutorial" } },	// the tutorial's lines, shown when the scene's controller activates it
 		};
 
 		// the tag of a Resources prefab, by its path

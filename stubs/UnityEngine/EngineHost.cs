@@ -117,7 +117,8 @@ namespace UnityEngine
 		// path in InactiveFields starts inactive.
 		public static readonly Dictionary<string, string[]> SceneObjects = new Dictionary<string, string[]>();
 
-		// Prefab content: the scripts a Resources prefab carries, by its path (e.g. "Prefabs/Touch/Live2D_Canvas").
+		// Prefab content: the scripts a Resources prefab carries from its start, by its path (e.g.
+		// "Prefabs/Touch/Live2D_Canvas"); a placeholder gets any other script at its first GetComponent.
 		public static readonly Dictionary<string, string[]> PrefabScripts = new Dictionary<string, string[]>();
 
 		// Prefab content too: the tag of a Resources prefab, by its path.
