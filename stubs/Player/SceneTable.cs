@@ -167,7 +167,7 @@ namespace Player
 			{ "Prefabs/Tutorial/Canvas_Tutorial", "RootObject" },	// leaves with the scene that made it
 		};
 
-		// the Component/GameObject fields that refer to a prefab the code instantiates (not to a scene object), as "Type.field"
+		// the fields that refer to an asset, not to a scene object (a prefab the code instantiates, or art), as "Type.field"
 		public static readonly string[] PrefabFields =
 		{
 			"QuestEffectController._sdCharaPrefab", "QuestEffectController._monsterPrefabs",

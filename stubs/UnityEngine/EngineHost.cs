@@ -90,8 +90,8 @@ namespace UnityEngine
 		// Resources prefab path here is a prefab saved inactive.
 		public static readonly HashSet<string> InactiveFields = new HashSet<string>();
 
-		// Scene content too: the GameObject/Component fields, by "Type.field", that refer to a prefab (an asset the code
-		// instantiates) rather than to an object of the scene: blank prefabs, which take no part in the frame loop.
+		// Scene content too: the fields, by "Type.field", that refer to an asset rather than to an object of the scene (a
+		// prefab the code instantiates, or art such as a Sprite): blank assets, which take no part in the frame loop.
 		public static readonly HashSet<string> PrefabFields = new HashSet<string>();
 
 		// Prefab content: groups of component types (by name) of which a prefab holds one kind only, so that a

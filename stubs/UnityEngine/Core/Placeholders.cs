@@ -9,10 +9,10 @@
 //   fields a placeholder child (named after the field) carrying that component (interfaces, abstract types,
 //   Component/Behaviour/MonoBehaviour themselves stay null), Object fields (a prefab the scene refers to) a blank
 //   prefab named after the field. Other Unity objects (Sprite, TextAsset...) stay null, unless
-//   EngineHost.SceneAssets names the asset the scene refers to. A field that the host names as a prefab
-//   (EngineHost.PrefabFields) gets a blank prefab asset (not in the scene, no lifecycle) instead. A placeholder
-//   child of that name that the scene already holds (EngineHost.SceneObjects) is the field's object. A
-//   [Serializable] class that a field initializer already made is filled the same way.
+//   EngineHost.SceneAssets names the asset the scene refers to. A field that the host names as an asset
+//   (EngineHost.PrefabFields: a prefab, or art) gets a blank asset (not in the scene, no lifecycle) instead. A
+//   placeholder child of that name that the scene already holds (EngineHost.SceneObjects) is the field's object.
+//   A [Serializable] class that a field initializer already made is filled the same way.
 // Depth: the component a fill starts from is level 0; the components made for its fields (level 1) and for
 // theirs (level 2) are filled the same way; the components made below (level 3) only get the plain values (strings, lists,
 // classes): their GameObject/Component fields stay null. A later GetComponent on a placeholder starts a new fill.
