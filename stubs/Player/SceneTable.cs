@@ -105,7 +105,8 @@ namespace Player
 			{ "Sprites/Face/", 11 },	// face sheets: AssetLoader.FaceTextureElement.Expression 1..10 (ReviewControl's Object[11])
 		};
 
-		// the scene objects that a scene holds inactive at first (popups shown by the code), as "Type.field"
+		// the scene objects that a scene holds inactive at first (popups shown by the code), as "Type.field" or as the path
+		// of a SceneObjects entry; a Resources prefab path: the prefab is saved inactive
 		public static readonly string[] InactiveFields =
 		{
 			"DownloadControl.popup", "DownloadControl._popupPermission",
@@ -212,7 +213,7 @@ namespace Player
 			{ "ControlTutorialInQuestStart._questStartEffect", "_fullScreenEffectView" },	// the tutorial's start effect, as QuestStartButtonControl's
 		};
 
-		// the assets that scene objects refer to, as "Type.field" -> Resources path
+		// the assets whose content the code reads (data files) that scene objects refer to, as "Type.field" -> Resources path
 		public static readonly Dictionary<string, string> SceneAssets = new Dictionary<string, string>
 		{
 			{ "DummyDataLoader.m_masterData", "DummyData/MasterData" },
