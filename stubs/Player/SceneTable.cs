@@ -23,9 +23,9 @@ namespace Player
 			{ "Album", new[] { "AlbumLeaderCharacter", "ControlGlobalNavi", "MoveScene" } },
 			{ "Still", new[] { "InitStillList", "ControlStill", "ControlGlobalNavi", "MoveScene" } },
 			{ "MemoryForm", new[] { "InitMemoryForm", "CharacterParameterSetting", "MemoryFormStillSetting", "MemoryFormTotalHpSetting", "MemoryFormDetailController", "ControlGlobalNavi", "MoveScene" } },
-			{ "EquipJobForm", new[] { "ScrollPerspectiveScaler", "JobParameterSetting", "CharacterFocusSetting", "ControlTutorialInEquipJobForm", "ControlGlobalNavi", "MoveScene" } },
+			{ "EquipJobForm", new[] { "JobParameterSetting", "CharacterFocusSetting", "ControlTutorialInEquipJobForm", "ControlGlobalNavi", "MoveScene" } },	// ScrollPerspectiveScaler: under its scroll view (SceneObjects)
 			{ "EquipmentList", new[] { "InitEquipmentList", "ControlGlobalNavi", "MoveScene" } },
-			{ "JobChange", new[] { "JobChangeScrollControl", "JobChangePopUpControl", "JobInformationSetting", "ControlGlobalNavi", "MoveScene" } },
+			{ "JobChange", new[] { "JobChangePopUpControl", "JobInformationSetting", "ControlGlobalNavi", "MoveScene" } },	// JobChangeScrollControl: under its scroll view (SceneObjects)
 			{ "JobAbility", new[] { "CharacterAbilityControl", "JobAbilityTouchControl", "ControlGlobalNavi", "MoveScene" } },
 			{ "Item", new[] { "initItemList", "ControlItem", "ControlGlobalNavi", "MoveScene" } },
 			{ "HeroStonePurchase", new[] { "ControlHeroStone", "ControlGlobalNavi", "MoveScene" } },
@@ -105,14 +105,8 @@ namespace Player
 			{ "Sprites/Face/", 11 },	// face sheets: AssetLoader.FaceTextureElement.Expression 1..10 (ReviewControl's Object[11])
 		};
 
-		// the scene object a root controller sits under (the code reads its transform.parent), by type name
-		public static readonly Dictionary<string, string> RootParents = new Dictionary<string, string>
-		{
-			{ "ScrollPerspectiveScaler", "CharacterScroll" },	// the carousel's content under its scroll view
-			{ "JobChangeScrollControl", "JobScroll" },
-		};
-
-		// the scene objects that a scene holds inactive at first (popups shown by the code), as "Type.field"
+		// the scene objects that a scene holds inactive at first (popups shown by the code), as "Type.field" or as the path
+		// of a SceneObjects entry; a Resources prefab path: the prefab is saved inactive
 		public static readonly string[] InactiveFields =
 		{
 			"DownloadControl.popup", "DownloadControl._popupPermission",
@@ -140,29 +134,31 @@ namespace Player
 			"Prefabs/Tutorial/Canvas_Tutorial", "ControlTutorialInQuestStart._fullScreenEffectView", "ControlTutorial.popup", "ControlTutorial.commonPopup", "ControlTutorial.coachNamePopup",
 		};
 
-		// the named scene objects that the code finds by path, by scene ("path" or "path:Script"; see EngineHost)
+		// the named scene objects that the code finds by path or whose parents it reads, by scene ("path" or "path:Script"; see EngineHost)
 		public static readonly Dictionary<string, string[]> SceneObjects = new Dictionary<string, string[]>
 		{
 			{ "Touch", new[] { "Main Camera:Camera", "EventSystem", "SSCamera", "Canvas_GlobalNavi/Panel/Header:ControlHeaderData",
 				"Canvas_Touch/Panel/Parameters/Gauge/Bar", "Canvas_Touch/Panel/Parameters/SelectMenuGroup",
 				"Canvas_Touch/Panel/Parameters/BannerGroup/Content:ControlTouchRank",
-				"Canvas_Touch/Panel/Popup_Lvup:InitLevelupPopup", "Canvas_Touch/Panel/Popup_Lvup/Popup",
+				"Canvas_Touch/Panel/Popup_Lvup/Popup",
 				"Canvas_Touch/Panel/Popup_NoPoint/Popup" } },
 			{ "AreaSelect", new[] { "AreaSelectTabControl/NormalTab", "AreaSelectTabControl/EventTab", "AreaSelectTabControl/CoopTab", "AreaSelectTabControl/PastTab" } },
+			// the carousels' scripts, under their scroll views (the code reads their transform.parent)
+			{ "EquipJobForm", new[] { "CharacterScroll/ScrollPerspectiveScaler:ScrollPerspectiveScaler" } },
+			{ "JobChange", new[] { "JobScroll/JobChangeScrollControl:JobChangeScrollControl" } },
 			{ "DungeonSelect", new[] { "StartBg/Title" } },
 			{ "MultiDungeonSelect", new[] { "StartBg/Title" } },
 			{ "MultiQuestStart", new[] { "Canvas_MultiQuestStart:ControlMultiQuestStart", "Canvas_MultiQuestStart/ScrollView/Content/Time:ControlLeftTime",
-				"Canvas_MultiQuestStart/Popup_Leave:InitPopup", "Canvas_MultiQuestStart/Popup_Leave/Canvas_Popup", "Canvas_GlobalNavi:ControlGlobalNavi" } },
+				"Canvas_MultiQuestStart/Popup_Leave/Canvas_Popup", "Canvas_GlobalNavi:ControlGlobalNavi" } },
 			{ "Result", new[] { "Main Camera", "ResultGraphControl/_ClearRankBaseGo/Star1", "ResultGraphControl/_ClearRankBaseGo/Star2", "ResultGraphControl/_ClearRankBaseGo/Star3" } },
 		};
 
-		// the scripts that a Resources prefab carries, by its path
+		// the scripts that a Resources prefab carries from its start (their own Awake/Start, fields that refer to each
+		// other), by its path; a placeholder gets any other script at its first GetComponent
 		public static readonly Dictionary<string, string[]> PrefabScripts = new Dictionary<string, string[]>
 		{
 			{ "Prefabs/Touch/Live2D_Canvas", new[] { "LAppModelProxy", "Live2DManager" } },
-			{ "Prefabs/Touch/Live2dManager", new[] { "ControlTouch" } },
 			{ "Prefabs/Touch/HeartEffect", new[] { "HeartEffect", "ReturnObject" } },
-			{ "Prefabs/Tutorial/Canvas_Tutorial", new[] { "ControlTutorial" } },	// the tutorial's lines, shown when the scene's controller activates it
 		};
 
 		// the tag of a Resources prefab, by its path
@@ -172,7 +168,7 @@ namespace Player
 			{ "Prefabs/Tutorial/Canvas_Tutorial", "RootObject" },	// leaves with the scene that made it
 		};
 
-		// the Component/GameObject fields that refer to a prefab the code instantiates (not to a scene object), as "Type.field"
+		// the fields that refer to an asset, not to a scene object (a prefab the code instantiates, or art), as "Type.field"
 		public static readonly string[] PrefabFields =
 		{
 			"QuestEffectController._sdCharaPrefab", "QuestEffectController._monsterPrefabs",
@@ -217,7 +213,7 @@ namespace Player
 			{ "ControlTutorialInQuestStart._questStartEffect", "_fullScreenEffectView" },	// the tutorial's start effect, as QuestStartButtonControl's
 		};
 
-		// the assets that scene objects refer to, as "Type.field" -> Resources path
+		// the assets whose content the code reads (data files) that scene objects refer to, as "Type.field" -> Resources path
 		public static readonly Dictionary<string, string> SceneAssets = new Dictionary<string, string>
 		{
 			{ "DummyDataLoader.m_masterData", "DummyData/MasterData" },
@@ -247,7 +243,6 @@ namespace Player
 			foreach (string field in PrefabFields) EngineHost.PrefabFields.Add(field);
 			foreach (string[] group in ExclusiveComponents) if (!EngineHost.ExclusiveComponents.Contains(group)) EngineHost.ExclusiveComponents.Add(group);
 			foreach (var sheet in SpriteSheets) EngineHost.SpriteSheets[sheet.Key] = sheet.Value;
-			foreach (var parent in RootParents) EngineHost.RootParents[parent.Key] = parent.Value;
 			foreach (var parents in FieldParents) EngineHost.FieldParents[parents.Key] = parents.Value;
 			foreach (var scene in Scenes)
 			{

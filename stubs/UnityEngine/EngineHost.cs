@@ -90,17 +90,13 @@ namespace UnityEngine
 		// Resources prefab path here is a prefab saved inactive.
 		public static readonly HashSet<string> InactiveFields = new HashSet<string>();
 
-		// Scene content too: the GameObject/Component fields, by "Type.field", that refer to a prefab (an asset the code
-		// instantiates) rather than to an object of the scene: blank prefabs, which take no part in the frame loop.
+		// Scene content too: the fields, by "Type.field", that refer to an asset rather than to an object of the scene (a
+		// prefab the code instantiates, or art such as a Sprite): blank assets, which take no part in the frame loop.
 		public static readonly HashSet<string> PrefabFields = new HashSet<string>();
 
 		// Prefab content: groups of component types (by name) of which a prefab holds one kind only, so that a
 		// placeholder holding one is not given another (code that tells prefabs apart by GetComponent).
 		public static readonly List<string[]> ExclusiveComponents = new List<string[]>();
-
-		// Scene content too: the scene object, by root controller type name, that a root controller sits under (the
-		// code reads its transform.parent); made as a placeholder root with the controller as its child.
-		public static readonly Dictionary<string, string> RootParents = new Dictionary<string, string>();
 
 		// Scene content too: the scene objects, by "Type.field", that sit deeper than right under their owner (code
 		// that reaches their transform.parent), as the path of the objects between (e.g. "LimitTime/Frame"), or "" for a
@@ -115,13 +111,14 @@ namespace UnityEngine
 		// its path (e.g. "Sprites/Face/"); each is a blank sprite.
 		public static readonly Dictionary<string, int> SpriteSheets = new Dictionary<string, int>();
 
-		// Scene content too: the named scene objects that the code finds by path (GameObject.Find), by scene, as
-		// "Canvas_Touch/Panel/Gauge", or with its script "Canvas_Touch/Panel/Content:ControlTouchRank" (that object
-		// holds only the script named); a root named "Main Camera" is the scene's camera (tag MainCamera). A path in
-		// InactiveFields starts inactive.
+		// Scene content too: the named scene objects that the code finds by path (GameObject.Find) or whose parents it
+		// reads, by scene, as "Canvas_Touch/Panel/Gauge", or with its script "Canvas_Touch/Panel/Content:ControlTouchRank"
+		// (that object holds only the script named); a root named "Main Camera" is the scene's camera (tag MainCamera). A
+		// path in InactiveFields starts inactive.
 		public static readonly Dictionary<string, string[]> SceneObjects = new Dictionary<string, string[]>();
 
-		// Prefab content: the scripts a Resources prefab carries, by its path (e.g. "Prefabs/Touch/Live2D_Canvas").
+		// Prefab content: the scripts a Resources prefab carries from its start, by its path (e.g.
+		// "Prefabs/Touch/Live2D_Canvas"); a placeholder gets any other script at its first GetComponent.
 		public static readonly Dictionary<string, string[]> PrefabScripts = new Dictionary<string, string[]>();
 
 		// Prefab content too: the tag of a Resources prefab, by its path.
