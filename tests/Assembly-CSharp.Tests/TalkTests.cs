@@ -37,9 +37,11 @@ public class TalkTests : IDisposable
 			.Select(node => node.Find("Name").GetComponent<Text>().text + ":" + node.Find("Baloon/Text").GetComponent<Text>().text).ToArray();
 	}
 
+	// a story's rows in the master data (mst_world_text, in id order)
 	private static string[] StoryLines(string textId)
 	{
-		return TalkControl.CreateStoryTextList(textId).Select(e => WebApiUtility.getMstChara(e.CharaInfoId).name + ":" + e.Text).ToArray();
+		return WebApi.GI().masterDataTable.mst_world_text.Where(row => row.identifier == textId).OrderBy(row => row.id)
+			.Select(row => WebApiUtility.getMstChara(row.chara_info_id).name + ":" + row.text).ToArray();
 	}
 
 	[Fact]

@@ -1,16 +1,15 @@
 using System.Collections.Generic;
-using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// 会話（ストーリー）画面。会話文は Resources の Story/{テキストID}（1 行に キャラID,表情,本文,ボイスID）から読む。
+/// 会話（ストーリー）画面。会話文はマスターの mst_world_text（テキストIDの行）から読む。
 /// エリアのお話（mst_world.world_text_info）の後はクエスト選択へ、ストーリークエストのお話（mst_dungeon.start_text_id）の後は
 /// 既読を Dungeon/story で送ってクエスト開始へ。タップでひとことずつ出し、最後にスキップ（次へ）ボタンで進む。
 /// </summary>
 public class TalkControl : MonoBehaviour
 {
-	private const string STORY_TEXT_PATH = "Story/";
 	private const string TALK_FACE_IMG_PATH = "Sprites/Face/";
 	private const string NEXT_IMG_PATH = "new/Talk/area_next_button";
 
@@ -168,28 +167,11 @@ public class TalkControl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// テキストIDの会話文を読む。無ければ空
+	/// テキストIDの会話文（mst_world_text の行を id 順に）。無ければ空
 	/// </summary>
 	public static List<StoryTextElement> CreateStoryTextList(string textId)
 	{
-		var list = new List<StoryTextElement>();
-		TextAsset textAsset = Resources.Load<TextAsset>(STORY_TEXT_PATH + textId);
-		if (textAsset == null)
-		{
-			return list;
-		}
-		var reader = new StringReader(textAsset.text);
-		string line;
-		while ((line = reader.ReadLine()) != null)
-		{
-			string[] columns = line.Split(new[] { ',' }, 4);
-			int charaInfoId;
-			if (columns.Length < 3 || !int.TryParse(columns[0], out charaInfoId))
-			{
-				continue;
-			}
-			list.Add(new StoryTextElement(charaInfoId, columns[1], columns[2], columns.Length > 3 ? columns[3] : string.Empty));
-		}
-		return list;
+		return WebApi.GI().masterDataTable.mst_world_text.Where(text => text.identifier == textId).OrderBy(text => text.id)
+			.Select(text => new StoryTextElement(text.chara_info_id, text.expression, text.text, text.voice_id)).ToList();
 	}
 }
