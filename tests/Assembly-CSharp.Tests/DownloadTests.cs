@@ -103,6 +103,19 @@ public class DownloadTests : IDisposable
 		Assert.False(download.transform.Find("_Progress").gameObject.activeSelf);
 	}
 
+	[Fact]
+	public void ANewPlayersNextStartFetchesNoBundleAgain()
+	{
+		using (GameRun game = new GameRun("DownloadTests").ToHome())
+		{
+			string cache = Path.Combine(Application.temporaryCachePath, "bundles");
+			int fetched = Directory.GetFiles(cache).Length;
+			game.Restart().Run("click InitBonus/loginBonusButton", "tick 5", "click InitBonus/surpriseBonusButton", "tick 60");
+			Assert.Equal("Home", game.Scene);
+			Assert.Equal(fetched, Directory.GetFiles(cache).Length);
+		}
+	}
+
 	// the scene's popups start hidden, as in the scene file
 	private static DownloadControl LoadDownloadScene()
 	{

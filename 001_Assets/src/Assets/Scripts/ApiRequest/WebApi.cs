@@ -1221,6 +1221,7 @@ public sealed class WebApi : SimpleLoader
 				// 新規登録時はソーシャルキーを保存
 				var socialKey = (string)org["social_key"];
 				PlayerPrefs.SetString(PlayerPrefsUtility.PLAYRE_PREF_SOCIAL_KEY, socialKey);
+				socialKey_ = socialKey;
 				PlayerPrefs.Save();
 				
 				// 新規登録時はここでチュートリアル開始を計測しておく
