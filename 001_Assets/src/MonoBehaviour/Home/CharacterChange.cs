@@ -238,6 +238,7 @@ public class CharacterChange : MonoBehaviour {
             }
 
             proxy.GetModel().InitForModelChange();
+            m_live2dCanvas.GetComponent<Live2DManager>().InitSerifData( charaInfoId );
             return true;
         }, AssetBundleManager.ResourceType.CHARACTER_LIVE2D, costumeId, charaInfoId );
     }
