@@ -114,6 +114,18 @@ public class TouchTests : IDisposable
 	}
 
 	[Fact]
+	public void ThePagesTouchTagFromMenuOpensTouchWithHerLinesAndTheFooterLeavesIt()
+	{
+		game.ToHome().Run("call WebViewObject WebViewObject.CallFromJS close", "tick 30", "scene Menu", "tick 40");
+		game.Run("call WebviewManager WebviewManager.ShowWebviewFromInspector 1", "call WebViewObject WebViewObject.CallFromJS touch", "tick 40");
+		Touch("head");
+		Assert.Equal("アリス「えへへ」", Line());
+
+		game.Run("call MoveScene MoveScene.moveScene Menu", "tick 40");
+		Assert.Equal("Menu", game.Scene);
+	}
+
+	[Fact]
 	public void ChangingTheCharacterOnTouchSendsHerTouchesAndShowsTheOther()
 	{
 		ToTouch();
