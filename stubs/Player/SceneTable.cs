@@ -34,7 +34,7 @@ namespace Player
 			{ "Exchange", new[] { "ControlExchange", "ControlGlobalNavi", "MoveScene" } },
 			{ "Gacha", new[] { "GachaControl", "GachaScrollControl", "GachaPopupControl", "GachaConnection", "GachaOneMorePopup", "GachaExecuteDirection", "GachaResultControl", "GachaDetailPopupControl", "ControlGlobalNavi", "ControlHeaderData", "MoveScene" } },
 			{ "Present", new[] { "ControlPresent", "ControlGlobalNavi", "ControlHeaderData", "MoveScene" } },
-			{ "Mission", new[] { "MissionList", "MissionTabControl", "MissionConnection", "MissionPopup", "ControlGlobalNavi", "ControlHeaderData", "MoveScene" } },
+			{ "Mission", new[] { "MissionList", "MissionTabControl", "MissionConnection", "MissionPopup", "ShowMissionPopup", "ControlGlobalNavi", "ControlHeaderData", "MoveScene" } },
 			{ "Debug", new[] { "DebugInputManager", "CharaDataControl", "EquipDataControl", "ItemDataControl", "MemoryDataControl" } },	// no name in the code: the debug editors' screen
 			{ "Room", new[] { "ControlGlobalNavi", "MoveScene" } },
 			{ "Menu", new[] { "ControlGlobalNavi", "MoveScene", "WebviewManager" } },
@@ -124,7 +124,7 @@ namespace Player
 			"DataPortingPublishController._panel_Complete", "PublishInputFieldManager.m_errorPopup",
 			"GachaPopupControl.m_executePopup", "GachaPopupControl.m_detailPopup", "GachaPopupControl.m_shortagePopup", "GachaConnection.m_direction", "GachaConnection.m_gachaResult",
 			"ControlPresent.popup", "ControlPresent.presentResultPopup",
-			"MissionConnection.m_resultPopup",
+			"MissionConnection.m_resultPopup", "ShowMissionPopup.missionPopup",
 			"ControlTitle.errorPopup",
 			"DebugInputManager._PopUp",
 			"Canvas_Touch/Panel/Popup_Lvup/Popup", "Canvas_Touch/Panel/Popup_NoPoint/Popup",

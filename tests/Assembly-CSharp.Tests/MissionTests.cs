@@ -70,13 +70,14 @@ public class MissionTests : IDisposable
 	}
 
 	[Theory]
-	[InlineData(3, "Gacha")]		// gacha
-	[InlineData(2, "AreaSelect")]	// enemy_number
-	[InlineData(4, "Friend")]		// friend_number
-	[InlineData(1, "Mission")]		// login: no scene for it, no try button
-	public void TheTryButtonMovesToTheSceneOfTheMissionsType(int missionId, string scene)
+	[InlineData(0, 2, "Gacha")]		// gacha
+	[InlineData(0, 1, "AreaSelect")]	// enemy_number
+	[InlineData(1, 0, "Friend")]		// friend_number
+	[InlineData(0, 0, "Mission")]		// login: no scene for it, no try button
+	public void ACellsTapOpensItsPopupWhoseTryButtonMovesToTheSceneOfTheMissionsType(int tab, int cell, string scene)
 	{
-		game.Run("call MissionPopup MissionPopup.setMissionId " + missionId);
+		Assert.Null(GameObject.Find("MissionPopup"));
+		game.Run("call MissionList MissionList.SwitchList " + tab, "tick 1", "click MissionList/m_content/m_nodePrefab(Clone)[" + cell + "]");
 		Assert.Equal(scene != "Mission", GameObject.Find("MissionPopup/m_tryButton") != null);
 
 		game.Run("call MissionPopup MissionPopup.OnPushedTryButton", "tick 30");

@@ -13,6 +13,9 @@ public class MissionList : MonoBehaviour
     [SerializeField]
     private MissionConnection m_missionConnection;
 
+    [SerializeField]
+    private ShowMissionPopup m_showMissionPopup;
+
     private List<MissionData> m_normalMission;
     private List<MissionData> m_limitMission;
     private List<MissionData> m_clearMission;
@@ -129,6 +132,7 @@ public class MissionList : MonoBehaviour
             MissionCellControl component2 = gameObject.GetComponent<MissionCellControl>();
             component2.missionConnection = this.m_missionConnection;
             component2.setParam(current, ref array);
+            component2.GetComponent<ScrollUiButton>().onClick.AddListener(() => this.m_showMissionPopup.SetPopup(true, component2.missionId));
         }
     }
 
