@@ -91,8 +91,8 @@ public class ControlSetting : MonoBehaviour
         int value = (flg) ? NOTIFICATION_ENABLE : NOTIFICATION_DISABLE;
         PlayerPrefs.SetInt(PlayerPrefsUtility.PLAYER_PREFS_SETTING_NOTIFICATE_LOCAL, value);
 
-        //ローカルプッシュが無効になったら
-        if (!flg)
+        //ローカルプッシュが有効になったら
+        if (flg)
         {
             //念のため一度全てキャンセル
             LocalNotificationService.cancelAll();

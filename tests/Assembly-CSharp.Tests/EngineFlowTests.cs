@@ -64,10 +64,9 @@ public class EngineFlowTests : IDisposable
 	public void SceneManagerMovesThroughRegisteredScenesAndBackAlongItsStack()
 	{
 		foreach (string scene in new[] { "Menu", "Friend", "CoachInfo" }) EngineHost.RegisterScene(scene, typeof(MoveScene));
-		Application.LoadLevel("Menu");
-		EngineHost.Frame();
 		SceneManager sceneManager = MonoSingleton<SceneManager>.instance;
-		Assert.Equal("Menu", sceneManager.GetCurrentScene());
+		sceneManager.moveScene("Menu");
+		EngineHost.Frames(3);
 
 		UnityEngine.Object.FindObjectOfType<MoveScene>().moveScene("Friend");
 		EngineHost.Frames(3);

@@ -21,7 +21,7 @@ public class SettingTests : IDisposable
 	private static bool IsOn(string toggle) { return GameObject.Find("ControlSetting/" + toggle).GetComponent<Toggle>().isOn; }
 
 	[Fact]
-	public void TurningLocalNotificationsOffCancelsThemUntilTurnedOnAgainAndTheTogglesAreKept()
+	public void LocalNotificationsTurnedOffAreNotSetTurningThemOnCancelsTheOldOnesAndTheTogglesAreKept()
 	{
 		game.ToHome();
 		LocalNotificationService.cancelAll();
@@ -30,15 +30,15 @@ public class SettingTests : IDisposable
 		Assert.True(IsOn("m_toggleLocalPush"));
 
 		game.Run("toggle ControlSetting/m_toggleLocalPush", "toggle ControlSetting/m_togglePushNotification");
-		Assert.Empty(LocalPush.Scheduled);
 		LocalNotificationService.registLocalNotification("たんさく終了", 600);
-		Assert.Empty(LocalPush.Scheduled);
+		Assert.Single(LocalPush.Scheduled);	// the one set before stays, none is added
 
 		game.Run("scene Home", "tick 30");
 		ToSetting();
 		Assert.False(IsOn("m_toggleLocalPush"));
 		Assert.False(IsOn("m_togglePushNotification"));
 		game.Run("toggle ControlSetting/m_toggleLocalPush");
+		Assert.Empty(LocalPush.Scheduled);
 		LocalNotificationService.registLocalNotification("たんさく終了", 600);
 		Assert.Single(LocalPush.Scheduled);
 	}

@@ -582,7 +582,7 @@ public class MultiRoomController : MonoBehaviour
 		roomData.room_data_id = int.Parse(json[KEY_JSON.room_data_id.ToString()].ToString());
 		roomData.create_datetime = json[KEY_JSON.create_datetime.ToString()].ToString();
 		roomData.dungeon_info_id = int.Parse(json[KEY_JSON.dungeon_info_id.ToString()].ToString());
-		roomData.friend = ((json[KEY_JSON.friend.ToString()].ToString() == "True") ? true : false);
+		roomData.friend = ((json[KEY_JSON.friend.ToString()].ToString() == "true") ? true : false);
 		roomData.multi_quest_status = int.Parse(json[KEY_JSON.multi_quest_status.ToString()].ToString());
 
 		if(GameDataManager.Instance.SelectedDungeonId != 0 && currentDungeonId != roomData.dungeon_info_id){
@@ -607,7 +607,7 @@ public class MultiRoomController : MonoBehaviour
 		roomData.room_data_id = int.Parse(json[KEY_JSON.room_data_id.ToString()].ToString());
 		roomData.create_datetime = json[KEY_JSON.create_datetime.ToString()].ToString();
 		roomData.dungeon_info_id = int.Parse(json[KEY_JSON.dungeon_info_id.ToString()].ToString());
-		roomData.friend = ((json[KEY_JSON.friend.ToString()].ToString() == "True") ? true : false);
+		roomData.friend = ((json[KEY_JSON.friend.ToString()].ToString() == "true") ? true : false);
 		roomData.multi_quest_status = int.Parse(json[KEY_JSON.multi_quest_status.ToString()].ToString());
 		if (json[KEY_JSON.member_1.ToString()] != null)
 		{

@@ -33,7 +33,7 @@ public class RoomData : MonoSingleton<RoomData>
         multiRoomData.room_data_id = int.Parse(json[RoomData.KEY_JSON.room_data_id.ToString()].ToString());
         multiRoomData.create_datetime = json[RoomData.KEY_JSON.create_datetime.ToString()].ToString();
         multiRoomData.dungeon_info_id = int.Parse(json[RoomData.KEY_JSON.dungeon_info_id.ToString()].ToString());
-        multiRoomData.friend = ((!(json[RoomData.KEY_JSON.friend.ToString()].ToString() == "True")) ? false : true);
+        multiRoomData.friend = ((!(json[RoomData.KEY_JSON.friend.ToString()].ToString() == "true")) ? false : true);
         multiRoomData.multi_quest_status = int.Parse(json[RoomData.KEY_JSON.multi_quest_status.ToString()].ToString());
         if (json[RoomData.KEY_JSON.member_1.ToString()] != null)
         {

@@ -19,7 +19,7 @@ public class SceneManager : MonoSingleton<SceneManager> {
     readonly static string TAIL_SCENE = SCENE_HOME;
 
     private Stack<string> m_sceneNameStack = new Stack<string>();
-	private string m_currentSceneName = Application.loadedLevelName;
+	private string m_currentSceneName = SCENE_HOME;
 	private OnPreTransition m_transitionCallback = null;
     private bool isHome = true;
     private bool isNeedRelease = false;
