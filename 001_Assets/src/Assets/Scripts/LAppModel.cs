@@ -272,8 +272,6 @@ public class LAppModel : L2DBaseModel
     {
         stopAllMotions();
         currentPriority = LAppDefine.PRIORITY_NONE;
-        isPlaying = false;
-        randomEffectBooked = false;
         isTouching = false;
         if (IsTouchScene())
         {
