@@ -14,6 +14,7 @@ public class RequestPipelineTests : IDisposable
 {
 	private readonly string dataPath = ClientState.Reset("RequestPipelineTests");
 	private GameServer.Server server;
+	private bool answered;	// set by a callback that the error answer must not reach; asserted after the frames
 
 	public RequestPipelineTests()
 	{
@@ -84,13 +85,14 @@ public class RequestPipelineTests : IDisposable
 		Assert.True(EngineHost.RunUntil(() => masterLoaded, 60));
 		PlayerPrefs.SetString(PlayerPrefsUtility.PLAYRE_PREF_SOCIAL_KEY, "no-such-player");
 
-		WebApi.GI().player_Login(json => Assert.Fail("an error answer reached the caller"), null);
+		WebApi.GI().player_Login(json => answered = true, null);
 		Assert.True(EngineHost.RunUntil(() => ErrorPopup() != null, 60));
 		ConnectionErrorPopup popup = ErrorPopup();
 		Assert.Contains("ユーザー情報が確認できませんでした", popup.transform.Find("messageText").GetComponent<Text>().text);
 
 		Press(popup, "okButton");
 		Assert.Equal("Title", Application.loadedLevelName);
+		Assert.False(answered, "an error answer reached the caller");
 	}
 
 	[Fact]
@@ -98,9 +100,10 @@ public class RequestPipelineTests : IDisposable
 	{
 		ConnectToServer();
 		server.Settings.Maintenance = WebApi.ERROR_CODE_MAINTENANCE_EMERGENCY;
-		WebApi.GI().system_getAccessUrl(() => Assert.Fail("a maintenance answer reached the caller"));
+		WebApi.GI().system_getAccessUrl(() => answered = true);
 		Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<MaintenanceSceneController>() != null, 90));
 		Assert.True(MaintenanceSceneController.maintenanceEmergency);
+		Assert.False(answered, "a maintenance answer reached the caller");
 	}
 
 	[Fact]
@@ -108,11 +111,12 @@ public class RequestPipelineTests : IDisposable
 	{
 		ConnectToServer();
 		server.Settings.AppUpdate = WebApi.ERROR_ANY_APPLI_VERION_UP;
-		WebApi.GI().player_Login(json => Assert.Fail("an update answer reached the caller"), null);
+		WebApi.GI().player_Login(json => answered = true, null);
 		Assert.True(EngineHost.RunUntil(() => ErrorPopup() != null, 60));
 		Press(ErrorPopup(), "cancelButton");
 		Assert.True(EngineHost.RunUntil(() => MonoSingleton<SceneManager>.instance.GetCurrentScene() == "Download", 90));
 		Assert.Equal(server.Settings.UpdateUrl, Singleton<Config>.GI().getUrlStore());
+		Assert.False(answered, "an update answer reached the caller");
 	}
 
 	[Fact]
@@ -120,11 +124,12 @@ public class RequestPipelineTests : IDisposable
 	{
 		ConnectToServer();
 		server.Settings.AppUpdate = WebApi.ERROR_FORCE_APPLI_VERION_UP;
-		WebApi.GI().player_Login(json => Assert.Fail("an update answer reached the caller"), null);
+		WebApi.GI().player_Login(json => answered = true, null);
 		Assert.True(EngineHost.RunUntil(() => ErrorPopup() != null, 60));
 		Assert.False(ErrorPopup().transform.Find("cancelButton").gameObject.activeSelf);
 		Press(ErrorPopup(), "okButton");
 		Assert.Equal("Title", Application.loadedLevelName);
+		Assert.False(answered, "an update answer reached the caller");
 	}
 
 	[Fact]
@@ -170,12 +175,13 @@ public class RequestPipelineTests : IDisposable
 		{
 			Connect("http://127.0.0.1:" + port + "/");
 			SaveFileManager.save("{}", WebApi.GI().getUserDataFilePath());
-			WebApi.GI().player_Login(json => Assert.Fail("an unreadable answer reached the caller"), null);
+			WebApi.GI().player_Login(json => answered = true, null);
 			Assert.True(EngineHost.RunUntil(() => ErrorPopup() != null, 120));
 			Assert.Equal(3, requests);
 			Press(ErrorPopup(), "okButton");
 			Assert.Equal("Title", Application.loadedLevelName);
 			Assert.False(File.Exists(WebApi.GI().getUserDataFilePath()));
+			Assert.False(answered, "an unreadable answer reached the caller");
 		}
 		finally
 		{
