@@ -2,6 +2,10 @@ using System;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using Xunit;
+
+// Every test that drives EngineHost shares its global state: none run in parallel.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // A fresh client for each test: the engine's objects and the client's process-wide singletons (WebApi keeps the
 // request in flight and the loaded tables; Config keeps the hosts; AssetBundleManager and AssetLoader the bundles
