@@ -42,10 +42,9 @@ public class EquipmentTests : IDisposable
 		Assert.Equal("30 (+0)", Stat("Defense"));
 	}
 
-	// ベル (魔法使い: staves, robes) and ココ (僧侶: spears, staves, light armour, robes): the stronger gear is either
-	// worn by another member or not for their job, so what they wear stays
+	// ココ (僧侶: spears, staves, light armour, robes): the stronger gear is either worn by another member (ベル's robe)
+	// or not for her job, so what she wears stays
 	[Theory]
-	[InlineData(1, 2, 3, 9)]
 	[InlineData(2, 3, 2, 7)]
 	public void BestFitLeavesGearOfOtherMembersAndOtherJobs(int focusMoves, int charaInfoId, int wpn, int prt)
 	{

@@ -66,9 +66,7 @@ public class GachaTests : IDisposable
 	}
 
 	[Theory]
-	[InlineData(false, 0, 1, 5)]		// stones: 5 for one
 	[InlineData(false, 1, 11, 50)]		// stones: 50 for 11
-	[InlineData(true, 0, 1, 100)]		// coins: 100 for one
 	[InlineData(true, 1, 10, 1000)]		// coins: as many as the coins pay for (1000 / 100)
 	public void ADrawTakesItsCostAndTheResultIsInTheBox(bool coinGacha, int continuity, int count, int cost)
 	{

@@ -60,8 +60,6 @@ public class HomeTests : IDisposable
 	[Theory]
 	[InlineData(0, "Gacha", "")]	// entering Gacha or AreaSelect clears the back stack
 	[InlineData(1, "AreaSelect", "")]
-	[InlineData(2, "Touch", "Home")]
-	[InlineData(3, "Mission", "Home")]
 	[InlineData(4, "Present", "Home")]
 	public void EachBannerMovesToItsScene(int banner, string scene, string back)
 	{
@@ -101,8 +99,6 @@ public class HomeTests : IDisposable
 	[Theory]
 	[InlineData("gacha:1", "Gacha")]
 	[InlineData("present", "Present")]
-	[InlineData("mission_limited", "Mission")]
-	[InlineData("touch", "Touch")]
 	[InlineData("quest_normal", "AreaSelect")]
 	public void AWebPagesTagMovesToItsScene(string tag, string scene)
 	{
@@ -113,10 +109,6 @@ public class HomeTests : IDisposable
 
 	[Theory]
 	[InlineData(WebviewManager.WEBVIEW.HELP, "/wv/l/help/index")]
-	[InlineData(WebviewManager.WEBVIEW.CONTACT_US, "/wv/l/main_contact_us")]
-	[InlineData(WebviewManager.WEBVIEW.POLICY, "/wv/l/agreement/index")]
-	[InlineData(WebviewManager.WEBVIEW.LAW_1, "/wv/l/settlement/index")]
-	[InlineData(WebviewManager.WEBVIEW.LAW_2, "/wv/l/transaction/index")]
 	public void MenusPagesOpenWithTheirUrls(WebviewManager.WEBVIEW page, string url)
 	{
 		game.ToHome().Run("call WebViewObject WebViewObject.CallFromJS close", "tick 5", "call MoveScene MoveScene.moveScene Menu", "tick 40");

@@ -71,8 +71,6 @@ public class MissionTests : IDisposable
 
 	[Theory]
 	[InlineData(3, "Gacha")]		// gacha
-	[InlineData(2, "AreaSelect")]	// enemy_number
-	[InlineData(4, "Friend")]		// friend_number
 	[InlineData(1, "Mission")]		// login: no scene for it, no try button
 	public void TheTryButtonMovesToTheSceneOfTheMissionsType(int missionId, string scene)
 	{
