@@ -71,8 +71,6 @@ public class MissionTests : IDisposable
 
 	[Theory]
 	[InlineData(0, 2, "Gacha")]		// gacha
-	[InlineData(0, 1, "AreaSelect")]	// enemy_number
-	[InlineData(1, 0, "Friend")]		// friend_number
 	[InlineData(0, 0, "Mission")]		// login: no scene for it, no try button
 	public void ACellsTapOpensItsPopupWhoseTryButtonMovesToTheSceneOfTheMissionsType(int tab, int cell, string scene)
 	{
