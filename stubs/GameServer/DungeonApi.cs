@@ -271,7 +271,6 @@ namespace GameServer
 			JsonObject userDungeon = c.Player.ById("trn_user_dungeon", J.Int(latest["dungeon_data_id"]));
 			JsonObject mst = userDungeon == null ? null : c.Data.MstById("mst_dungeon", J.Int(userDungeon["dungeon_info_id"]));
 
-			if (J.Int(latest["use_exp_up"]) == 1) exp = exp * 3 / 2;
 			c.Give("coin", 0, coin);
 			c.Give("fureai_point", 0, fureaiPoint);
 			var charaIds = type == 0
