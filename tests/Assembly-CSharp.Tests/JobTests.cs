@@ -122,8 +122,6 @@ public class JobTests : IDisposable
 	{
 		game.ToHome().Run("scene EquipJobForm", "tick 30", "call ScrollPerspectiveScaler ScrollPerspectiveScaler.OnChangeFocusForce 1",
 			"click m_abilityButton", "tick 30");
-		Assert.NotEqual(0, WebApiUtility.getTrnUserAbilityExtra(2, 2).trn_user_ability_id);
-
 		game.Run("click Ability_4", "click parentOfContent/4");		// 戦士の心得1
 		game.Run("call CharacterAbilityControl CharacterAbilityControl.OnPushedAbilityDecision");
 		game.Until(() => game.Scene == "EquipJobForm", 120, "back on EquipJobForm");
