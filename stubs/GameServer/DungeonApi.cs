@@ -625,11 +625,19 @@ namespace GameServer
 				JsonObject job = c.Data.CurrentJob(m, chara);
 				JsonObject set = m["trn_user_still_set"].Skip(1).FirstOrDefault() ?? m["trn_user_still_set"].FirstOrDefault();
 				int charaInfoId = J.Int(chara["chara_info_id"]);
+				// a row of the quest under the id of the member's own row that it copies: the same in every answer, and the
+				// ids that the chara row and the extra abilities name
+				JsonObject Row(string table, JsonObject of)
+				{
+					JsonObject row = c.Data.NewRow(table, m);
+					row["id"] = J.Int(of["id"]);
+					row["room_data_id"] = room.Id;
+					return row;
+				}
 
-				JsonObject mc = c.Data.NewRow("trn_user_multi_dungeon_chara", m);
+				JsonObject mc = Row("trn_user_multi_dungeon_chara", chara);
 				foreach (string f in new[] { "chara_info_id", "job_info_id", "hp", "attack", "defense", "speed", "search", "chara_level", "chara_exp" }) mc[f] = J.Int(chara[f]);
 				mc["chara_data_id"] = J.Int(chara["id"]);
-				mc["room_data_id"] = room.Id;
 				mc["job_level"] = job == null ? 1 : J.Int(job["job_level"]);
 				mc["equip_did_wpn"] = job == null ? 0 : J.Int(job["equip_did_wpn"]);
 				mc["equip_did_prt"] = job == null ? 0 : J.Int(job["equip_did_prt"]);
@@ -641,9 +649,8 @@ namespace GameServer
 				{
 					JsonObject e = job == null ? null : m.ById("trn_user_equip", J.Int(job[slot]));
 					if (e == null) continue;
-					JsonObject me = c.Data.NewRow("trn_user_multi_dungeon_equip", m);
+					JsonObject me = Row("trn_user_multi_dungeon_equip", e);
 					foreach (string f in new[] { "skill_info_id", "equip_info_id", "equipment_lv", "limit_num", "attack", "defense", "speed", "search" }) me[f] = J.Int(e[f]);
-					me["room_data_id"] = room.Id;
 					me["use_chara_data_id"] = J.Int(chara["id"]);
 					eq.Add(me);
 				}
@@ -654,9 +661,8 @@ namespace GameServer
 				{
 					JsonObject still = m.ById("trn_user_still", J.Int(set["trn_user_still_id" + s]));
 					if (still == null) continue;
-					JsonObject ms = c.Data.NewRow("trn_user_multi_dungeon_still", m);
+					JsonObject ms = Row("trn_user_multi_dungeon_still", still);
 					foreach (string f in new[] { "mst_still_id", "limit_num", "number", "horo_flg" }) ms[f] = J.Int(still[f]);
-					ms["room_data_id"] = room.Id;
 					st.Add(ms);
 				}
 				stills[key] = st;
@@ -664,8 +670,7 @@ namespace GameServer
 				var ab = new JsonArray();
 				foreach (JsonObject a in m["trn_user_ability"].Where(x => J.Int(x["mst_chara_id"]) == charaInfoId))
 				{
-					JsonObject ma = c.Data.NewRow("trn_user_multi_dungeon_ability", m);
-					ma["room_data_id"] = room.Id;
+					JsonObject ma = Row("trn_user_multi_dungeon_ability", a);
 					ma["mst_chara_id"] = charaInfoId;
 					ma["mst_ability_rank_id"] = J.Int(a["mst_ability_rank_id"]);
 					ab.Add(ma);
@@ -676,9 +681,8 @@ namespace GameServer
 				JsonObject extra = m.Find("trn_user_ability_extra", x => J.Int(x["mst_chara_id"]) == charaInfoId && J.Int(x["mst_job_id"]) == J.Int(chara["job_info_id"]));
 				if (extra != null)
 				{
-					JsonObject mx = c.Data.NewRow("trn_user_multi_dungeon_ability_extra", m);
+					JsonObject mx = Row("trn_user_multi_dungeon_ability_extra", extra);
 					foreach (string f in new[] { "mst_chara_id", "mst_job_id", "trn_user_ability_id", "trn_user_ability_id2" }) mx[f] = J.Int(extra[f]);
-					mx["room_data_id"] = room.Id;
 					ax.Add(mx);
 				}
 				extras[key] = ax;
