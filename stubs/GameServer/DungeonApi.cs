@@ -517,8 +517,9 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The room poll: RoomData and params while waiting (21046 answers the leader's last check before the start),
-		/// the MultiQuestResponse once the quest has started, 20040 when the player is in no room.
+		/// The room poll: RoomData and params while waiting (21046 answers the leader's checks in the countdown while the
+		/// members stay as they were at its start), the MultiQuestResponse once the quest has started, 20040 when the
+		/// player is in no room.
 		/// </summary>
 		private static JsonNode MultiRoomCheck(Ctx c)
 		{
@@ -540,15 +541,22 @@ namespace GameServer
 				return MultiQuestResponse(c, room);
 			}
 			bool leader = room.Members[0] == c.Player.Id;
+			int startWait = c.Int("startWait");
+			bool changed = false;	// a member joined or left during the countdown: it starts again
 			if (leader)
 			{
 				room.UseNowEnd = c.Int("useNowEnd");
 				room.UseExpUp = c.Int("useExpUp");
 				room.UseRareDropUp = c.Int("useRareDropUp");
-				room.StartWaitEnd = c.Int("startWait") == 1 ? room.StartWaitEnd ?? J.Time(DateTime.Now.AddSeconds(StartWaitSeconds)) : null;
+				changed = room.StartWaitEnd != null && !room.StartMembers.SequenceEqual(room.Members);
+				if (startWait != 1) room.StartWaitEnd = null;
+				else if (room.StartWaitEnd == null || changed)
+				{
+					room.StartWaitEnd = J.Time(DateTime.Now.AddSeconds(StartWaitSeconds));
+					room.StartMembers = room.Members.ToList();
+				}
 			}
-			int startWait = c.Int("startWait");
-			JsonObject result = WithRoom(c, room, leader && startWait == 1 ? ErrorRoomNotChange : 0);
+			JsonObject result = WithRoom(c, room, leader && startWait == 1 && !changed ? ErrorRoomNotChange : 0);
 			result["params"] = new JsonObject {
 				["startWait"] = startWait,
 				["startWaitEndTime"] = room.StartWaitEnd,

@@ -49,6 +49,7 @@ namespace GameServer
 		public readonly List<int> Members = new List<int>();	// player ids, the leader first
 		public bool Started;
 		public string StartWaitEnd;			// the leader's start countdown, once asked for
+		public List<int> StartMembers;		// the members as they stood when the countdown began
 		public readonly HashSet<int> Ended = new HashSet<int>();	// the members who ended the started quest
 		public int UseNowEnd, UseExpUp, UseRareDropUp;
 	}
