@@ -283,24 +283,55 @@ namespace GameServer
 			return p.Find("trn_user_job", j => J.Int(j["chara_data_id"]) == charaId && J.Int(j["job_info_id"]) == jobId);
 		}
 
-		private JsonObject Stats(Player p, JsonObject chara)
+		/// <summary>
+		/// A chara's stats as the client's CharacterGuageStatus.calcStatus makes them for its own: the level's value times
+		/// the job rate, the gear, and the bonus (%) of the still set (0 quests, 1 co-op) on both.
+		/// </summary>
+		private JsonObject Stats(Player p, JsonObject chara, int stillSet)
 		{
 			var s = new JsonObject();
 			JsonObject job = CurrentJob(p, chara);
 			JsonObject wpn = job == null ? null : p.ById("trn_user_equip", J.Int(job["equip_did_wpn"]));
 			JsonObject prt = job == null ? null : p.ById("trn_user_equip", J.Int(job["equip_did_prt"]));
-			foreach (string st in new[] { "attack", "defense", "speed", "search" })
+			JsonObject mstChara = MstById("mst_chara", J.Int(chara["chara_info_id"]));
+			JsonObject mstJob = MstById("mst_job", J.Int(chara["job_info_id"]));
+			float[] bonus = StillBonus(p, p["trn_user_still_set"].Skip(stillSet).FirstOrDefault(), J.Int(chara["chara_info_id"]), J.Int(chara["job_info_id"]));
+			int level = J.Int(chara["chara_level"]), maxLevel = Master["mst_exp"].Count;
+			string[] stats = { "hp", "attack", "defense", "speed", "search" };	// mst_skill.target_id_1 1..5
+			for (int i = 0; i < stats.Length; i++)
 			{
-				s["chara_job_" + st] = J.Int(chara[st]);
-				s["equip_" + st] = (wpn == null ? 0 : J.Int(wpn[st])) + (prt == null ? 0 : J.Int(prt[st]));
-				s["still_" + st] = 0;
+				string st = stats[i];
+				int value = J.Int(mstChara[st]), max = J.Int(mstChara["max_" + st]);
+				value = (int)((value + (max - value) * (float)(level - 1) / (maxLevel - 1)) * (J.Int(mstJob[st + "_rate"]) / 100f));
+				int equip = i == 0 ? 0 : (wpn == null ? 0 : J.Int(wpn[st])) + (prt == null ? 0 : J.Int(prt[st]));
+				s["chara_job_" + st] = value;
+				s["equip_" + st] = equip;
+				s["still_" + st] = (int)((value + equip) * bonus[i + 1] / 100f);
 			}
-			s["chara_job_hp"] = J.Int(chara["hp"]);
-			s["still_hp"] = 0;
 			s["job_level"] = job == null ? 1 : J.Int(job["job_level"]);
 			s["wpn"] = wpn == null ? 0 : J.Int(wpn["equip_info_id"]);
 			s["prt"] = prt == null ? 0 : J.Int(prt["equip_info_id"]);
 			return s;
+		}
+
+		/// <summary>The status bonuses (%) of a still set for a chara in a job, by mst_skill.target_id_1, as the client sums them.</summary>
+		private float[] StillBonus(Player p, JsonObject set, int charaInfoId, int jobInfoId)
+		{
+			var bonus = new float[6];
+			for (int i = 0; set != null && i < 10; i++)
+			{
+				JsonObject still = p.ById("trn_user_still", J.Int(set["trn_user_still_id" + i]));
+				JsonObject mst = still == null ? null : MstById("mst_still", J.Int(still["mst_still_id"]));
+				JsonObject skill = mst == null ? null : MstById("mst_skill", J.Int(mst["skill_info_id"]));
+				int id = mst == null ? 0 : J.Int(mst["id"]);
+				if (skill == null || J.Int(skill["mst_skill_effect_id"]) != 1
+					|| !Mst("mst_still_chara").Any(r => J.Int(r["mst_still_id"]) == id && J.Int(r["mst_chara_id"]) == charaInfoId)
+					|| !Mst("mst_still_job").Any(r => J.Int(r["mst_still_id"]) == id && J.Int(r["mst_job_id"]) == jobInfoId)) continue;
+				int min = J.Int(skill["value_min_1"]), max = J.Int(skill["value_max_1"]), limitMax = J.Int(mst["limit_max"]);
+				float rate = limitMax <= 1 ? 0f : (float)(J.Int(still["limit_num"]) - 1) / (float)(limitMax - 1);
+				bonus[J.Int(skill["target_id_1"])] += min + (int)((max - min) * rate);
+			}
+			return bonus;
 		}
 
 		/// <summary>A player as YushabuFriendData (friend lists, search, quest meetings).</summary>
@@ -308,7 +339,7 @@ namespace GameServer
 		{
 			JsonObject info = p.Info;
 			JsonObject chara = LeaderChara(p);
-			JsonObject s = Stats(p, chara);
+			JsonObject s = Stats(p, chara, 0);
 			JsonObject set = p["trn_user_still_set"].FirstOrDefault();
 			JsonObject still = set == null ? null : p.ById("trn_user_still", J.Int(set["trn_user_still_id0"]));
 			JsonObject mstChara = MstById("mst_chara", J.Int(chara["chara_info_id"]));
@@ -337,10 +368,10 @@ namespace GameServer
 		{
 			JsonObject info = p.Info;
 			JsonObject chara = LeaderChara(p, true);
-			JsonObject s = Stats(p, chara);
+			JsonObject s = Stats(p, chara, 1);
 			var m = new JsonObject {
 				["player_data_id"] = p.Id, ["name"] = J.Str(info["name"]), ["comment"] = J.Str(info["comment"]),
-				["player_rank"] = J.Int(info["player_rank"]), ["fame"] = J.Int(info["fame"]), ["chara_hp"] = J.Int(chara["hp"]) };
+				["player_rank"] = J.Int(info["player_rank"]), ["fame"] = J.Int(info["fame"]), ["chara_hp"] = J.Int(s["chara_job_hp"]) + J.Int(s["still_hp"]) };
 			foreach (string key in new[] { "chara_job_attack", "chara_job_defense", "chara_job_speed", "chara_job_search",
 				"equip_attack", "equip_defense", "equip_speed", "equip_search", "still_attack", "still_defense", "still_speed", "still_search" })
 			{
