@@ -184,8 +184,8 @@ namespace GameServer
 
 		/// <summary>
 		/// Touches: num touches costing exp fureai points, on the row of the costume costumeId (an mst_costume id);
-		/// the exp raises the fureai level (mst_fureai_level of the costume), and each level up sends a present,
-		/// answered in takes {"&lt;present id&gt;": true}.
+		/// the exp raises the fureai level (mst_fureai_level of the costume), and each level up sends its mst_set_item rows
+		/// to the present box, answered in takes {"&lt;present id&gt;": true}.
 		/// </summary>
 		private static JsonNode FureaiUpdate(Ctx c)
 		{
@@ -220,8 +220,11 @@ namespace GameServer
 				fureai["fureai_exp"] = J.Int(fureai["fureai_exp"]) - J.Int(now["next_level_exp"]);
 				fureai["fureai_level"] = level + 1;
 				fureai["fureai_touch_num"] = J.Int(fureai["fureai_exp"]) / Math.Max(1, J.Int(next["need_point"]));	// the touches towards the new level
-				JsonObject present = c.Present("free_gem", 0, 20, J.Str(next["name"]) + "になったお祝い", 2);
-				takes[J.Int(present["id"]).ToString()] = true;
+				foreach (JsonObject set in c.Data.Mst("mst_set_item").Where(r => J.Str(r["table"]) == "mst_fureai_level" && J.Int(r["record_id"]) == J.Int(next["id"])))
+				{
+					JsonObject present = c.Present(J.Str(set["data_type"]), J.Int(set["data_id"]), J.Int(set["data_num"]), J.Str(next["name"]) + "になったお祝い", 2);
+					takes[J.Int(present["id"]).ToString()] = true;
+				}
 			}
 			c.Touch("trn_user_fureai", fureai);
 			var result = Ok();
