@@ -200,7 +200,7 @@ namespace GameServer
 		}
 
 		/// <summary>Badges: unread news (active news in their period without a read trn_user_information row) and
-		/// friend requests received.</summary>
+		/// friend requests received; the player's row goes back too (the header refreshes from it).</summary>
 		private static JsonNode PlayerCheck(Ctx c)
 		{
 			DateTime now = DateTime.Now;
@@ -211,6 +211,7 @@ namespace GameServer
 			result["badge"] = new JsonObject {
 				["information_num"] = unread,
 				["friend_num"] = FriendRows(c, c.Player, 0, true).Count() };
+			c.Touch("trn_user_player", c.Me);
 			return result;
 		}
 
