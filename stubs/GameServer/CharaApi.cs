@@ -234,16 +234,6 @@ namespace GameServer
 
 		// ---- Debug (TD/Debug editors; values come as strings) ----
 
-		private static JsonNode DebugPlayer(Ctx c)
-		{
-			foreach (string f in new[] { "coin", "fureai_point", "charge_gem", "free_gem", "tutorial_progress" })
-			{
-				if (c.Arg(f) != null) c.Me[f] = c.Int(f);
-			}
-			c.Touch("trn_user_player", c.Me);
-			return Ok();
-		}
-
 		private static JsonNode DebugChara(Ctx c)
 		{
 			JsonObject chara = CharaByInfo(c, c.Int("chara_info_id"));
@@ -288,51 +278,6 @@ namespace GameServer
 			JsonObject s = c.GiveStill(c.Int("still_info_id"));
 			if (s == null) return c.Fail(ErrorConnection);
 			c.Set("trn_user_still", s, "limit_num", c.Int("limit_num"));
-			return Ok();
-		}
-
-		private static JsonNode DebugJobAllRelease(Ctx c)
-		{
-			foreach (JsonObject mstJob in c.Data.Mst("mst_job"))
-			{
-				int jobId = J.Int(mstJob["id"]);
-				if (c.Player.Find("trn_user_job_unlock", u => J.Int(u["job_info_id"]) == jobId) != null) continue;
-				c.Add("trn_user_job_unlock")["job_info_id"] = jobId;
-			}
-			return Ok();
-		}
-
-		private static JsonNode DebugQuestAllRelease(Ctx c)
-		{
-			foreach (JsonObject d in c.Data.Mst("mst_dungeon")) OpenDungeon(c, J.Int(d["id"]));
-			foreach (JsonObject w in c.Data.Mst("mst_world"))
-			{
-				int worldId = J.Int(w["id"]);
-				if (c.Player.Find("trn_user_world", u => J.Int(u["world_info_id"]) == worldId) != null) continue;
-				JsonObject row = c.Add("trn_user_world");
-				row["world_info_id"] = worldId;
-				row["unlock_flg"] = 1;
-			}
-			return Ok();
-		}
-
-		private static JsonNode DebugStillAllRelease(Ctx c)
-		{
-			foreach (JsonObject s in c.Data.Mst("mst_still"))
-			{
-				int id = J.Int(s["id"]);
-				if (c.Player.Find("trn_user_still", u => J.Int(u["mst_still_id"]) == id) == null) c.GiveStill(id);
-			}
-			return Ok();
-		}
-
-		private static JsonNode DebugEquipAllRelease(Ctx c)
-		{
-			foreach (JsonObject e in c.Data.Mst("mst_equip"))
-			{
-				int id = J.Int(e["id"]);
-				if (c.Player.Find("trn_user_equip", u => J.Int(u["equip_info_id"]) == id) == null) c.GiveEquip(id, 1, 0);
-			}
 			return Ok();
 		}
 	}

@@ -566,13 +566,13 @@ namespace GameServer
 			return true;
 		}
 
-		/// <summary>Gives what a present, reward, drop or gacha names: free_gem, charge_gem, coin, fureai_point, item, equip, still.</summary>
+		/// <summary>Gives what a present, reward, drop or gacha names: free_gem, coin, fureai_point, item, equip, still. Paid
+		/// stones (charge_gem) come only from a purchase, which the stand-in never makes: refused.</summary>
 		public void Give(string type, int dataId, int num)
 		{
 			switch (type)
 			{
 				case "free_gem":
-				case "charge_gem":
 				case "fureai_point":
 					AddTo("trn_user_player", Me, type, num);
 					break;

@@ -38,7 +38,6 @@ namespace GameServer
 			{ "Player/setMoveDataPassword", PlayerSetMoveDataPassword },
 			{ "Player/execMoveData", PlayerExecMoveData },
 			{ "System/getAccessUrl", SystemGetAccessUrl },
-			{ "System/getMasterTable", SystemGetMasterTable },
 			{ "System/getMasterTableByVersion", SystemGetMasterTableByVersion },
 			{ "System/getSyncTime", c => Ok() },
 			{ "Dungeon/startDungeon", DungeonStart },
@@ -74,22 +73,16 @@ namespace GameServer
 			{ "Equip/changeEquip", EquipChange },
 			{ "Item/sell", ItemSell },
 			{ "Fureai/update", FureaiUpdate },
-			{ "Debug/player", DebugPlayer },
 			{ "Debug/chara", DebugChara },
 			{ "Debug/equip", DebugEquip },
 			{ "Debug/item", DebugItem },
 			{ "Debug/still", DebugStill },
-			{ "Debug/jobAllRelease", DebugJobAllRelease },
-			{ "Debug/questAllRelease", DebugQuestAllRelease },
-			{ "Debug/stillAllRelease", DebugStillAllRelease },
-			{ "Debug/equipAllRelease", DebugEquipAllRelease },
 		};
 
 		/// <summary>Keys answered without a known social key.</summary>
 		public static readonly HashSet<string> WithoutPlayer = new HashSet<string>
 		{
-			"Player/login", "Player/execMoveData", "System/getAccessUrl", "System/getMasterTable",
-			"System/getMasterTableByVersion", "System/getSyncTime",
+			"Player/login", "Player/execMoveData", "System/getAccessUrl", "System/getMasterTableByVersion", "System/getSyncTime",
 		};
 
 		/// <summary>An ApiResult with its ErrorCode (most screens read ApiResult["ErrorCode"]).</summary>
@@ -276,17 +269,6 @@ namespace GameServer
 		{
 			var result = Ok();
 			result["access_url"] = c.Data.Url;
-			return result;
-		}
-
-		/// <summary>Every master table (DBRecord.MasterDataTable).</summary>
-		private static JsonNode SystemGetMasterTable(Ctx c)
-		{
-			var result = new JsonObject();
-			foreach (string table in c.Data.Master.Keys.Where(t => t.StartsWith("mst_", StringComparison.Ordinal)))
-			{
-				result[table] = c.Data.MstArray(table);
-			}
 			return result;
 		}
 
