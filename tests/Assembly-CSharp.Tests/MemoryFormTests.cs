@@ -58,9 +58,8 @@ public class MemoryFormTests : IDisposable
 	[Fact]
 	public void TheHomeBannerOpensThePartyWithItsStillsAndTotalHp()
 	{
-		game.ToHome();
-		game.Find<HomeBannerButton>().setId(13, 0);	// BANNER_TYPE.MemoryForm
-		game.Run("call HomeBannerButton HomeBannerButton.BannerOnClick");
+		game.ToHome().Run("call WebViewObject WebViewObject.CallFromJS close", "tick 5");
+		game.Run("call HomeBannerSetup/m_content/HomeBanner(Clone)[6] HomeBannerButton.BannerOnClick");	// mst_banner 7, MemoryForm
 		OnMemoryForm();
 
 		Assert.Equal(new[] { "【戦士】アリス", "【魔法使い】ベル", "【僧侶】ココ" }, Enumerable.Range(0, 3).Select(Member));
