@@ -28,8 +28,8 @@ public class QuestTests : IDisposable
 		game.Run("tick 30", "click DungeonSelectControl/parentOfContent/" + dungeon, "tick 30");
 	}
 
-	// DungeonSelect → QuestStart → start (finishNow: the start's "return at once" option) → Quest
-	private Quest StartQuest(bool finishNow)
+	// DungeonSelect → QuestStart → start (finishNow: the start's "return at once" option, expUp: the exp-up item) → Quest
+	private Quest StartQuest(bool finishNow, bool expUp = false)
 	{
 		game.Run("call DungeonSelectControl DungeonSelectControl.OnPressDungeonStart");
 		game.Until(() => game.Find<QuestStartButtonControl>() != null, 120, "QuestStart");
@@ -40,6 +40,7 @@ public class QuestTests : IDisposable
 		for (int i = 0; i < 3; i++)
 			Assert.EndsWith(WebApiUtility.getMstChara(WebApiUtility.getTrnUserChara_DataId(party[i]).chara_info_id).name, Text("CharacterParameterSetting" + i + "/Status/Name"));
 		if (finishNow) game.Run("call QuestStartButtonControl QuestStartButtonControl.OnPressReturnButton");
+		if (expUp) game.Run("call QuestStartButtonControl QuestStartButtonControl.OnPressExpUpButton QuestStartButtonControl");
 		game.Run("call QuestStartButtonControl QuestStartButtonControl.OnPressQuestStartButton");
 		game.Until(() => game.Find<QuestMenuManager>() != null, 300, "the Quest scene");
 		game.Run("tick 30");
@@ -74,6 +75,11 @@ public class QuestTests : IDisposable
 		Assert.Equal("獲得+" + exp, GameObject.Find("AcquisitionControl/_expParamText").GetComponent<UnityEngine.UI.Text>().text);
 		Transform stars = GameObject.Find("ResultGraphControl/_ClearRankBaseGo").transform;
 		Assert.Equal(rank, Enumerable.Range(0, 3).Count(i => stars.GetChild(i).GetComponent<UnityEngine.UI.Image>().sprite.name == "new/Result/result_star_icon2"));
+		// the leader's exp bar runs over its level-ups (mst_exp) to the level-up balloon
+		Transform bars = GameObject.Find("ExpBarControl").transform;
+		game.Until(() => bars.Find("_LevelUpBallonList0/NextLevel").GetComponent<UnityEngine.UI.Text>().text != "", 600, "the balloons");
+		Assert.True(bars.Find("_LevelUpBallonList0").gameObject.activeSelf);
+		Assert.False(bars.Find("_BallonList0").gameObject.activeSelf);
 
 		for (int i = 0; i < 5 && game.Find<ResultTouchControl>() != null; i++) game.Run("call ResultTouchControl ResultTouchControl.OnPressResultScreen", "tick 30");
 		game.Until(() => game.Find<ReviewControl>() != null, 120, "Review");
@@ -86,6 +92,18 @@ public class QuestTests : IDisposable
 		Assert.Equal(charaExp + exp, WebApiUtility.getTrnUserChara_DataId(leader).chara_exp);
 		foreach (var drop in drops) Assert.Equal(drop.Value, ItemNum(drop.Key));
 		Assert.Empty(Tables.trn_user_latest_dungeon);
+	}
+
+	[Fact]
+	public void TheExpUpItemsExpIsCountedOnce()
+	{
+		ToDungeonSelect("NormalTab", 1, 1);
+		int leader = Tables.trn_user_party[0].chara_data_id_0, charaExp = WebApiUtility.getTrnUserChara_DataId(leader).chara_exp;
+		Quest quest = StartQuest(true, true);
+		Assert.True(quest.IsExpUp);
+		game.Run("call QuestMenuManager QuestMenuManager.OnClickQuestResult");
+		game.Until(() => game.Find<AcquisitionControl>() != null, 300, "Result");
+		Assert.Equal(charaExp + quest.TotalExp, WebApiUtility.getTrnUserChara_DataId(leader).chara_exp);
 	}
 
 	[Fact]
