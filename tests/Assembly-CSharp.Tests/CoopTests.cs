@@ -249,6 +249,24 @@ public class CoopTests : IDisposable
 		Assert.Empty(Tables.trn_user_latest_dungeon);
 	}
 
+	// the leader's answer and a member's give one quest: the same members with their gear and stills, one clear time
+	[Fact]
+	public void EveryMemberComputesTheSameQuestFromItsOwnAnswer()
+	{
+		ToRoomSelect();
+		EnterMinatosRoom();
+		Assert.Equal(0, Enter(Haruka, MinatosRoom));
+		string leaders = Send(Minato, "Dungeon/multiStartDungeon", new JsonObject { ["useNowEnd"] = 1 }).ToJsonString();
+		game.Until(() => game.Find<QuestMenuManager>() != null, 600, "the Quest scene");
+		MultiQuest mine = (MultiQuest)QuestManager.MultiQuest;
+		var latest = Tables.trn_user_latest_dungeon.Where(d => d.type == 1).ToList();
+		var meetUsers = new System.Collections.Generic.Dictionary<string, YushabuFriendData[]> { { "friend", new YushabuFriendData[0] }, { "other", new YushabuFriendData[0] } };
+		var theirs = new MultiQuest(latest[0], MultiQuestData.GetQuestData(meetUsers, LitJson.JsonMapper.ToObject<DBRecord.MultiQuestResponse>(leaders), latest));
+		for (int i = 0; i < 1000 && !theirs.Finished; i++) theirs.Update();
+		Func<MultiQuest, string> outcome = q => string.Join(",", q.PartyMembers.Select(m => m.Attack + "/" + m.Defence + "/" + m.Speed + "/" + m.Search)) + " " + q.FinishTimeSpan + " " + q.ClearRank;
+		Assert.Equal(outcome(mine), outcome(theirs));
+	}
+
 	// ---- the rules of the rooms ----
 
 	[Theory]
