@@ -184,8 +184,8 @@ namespace GameServer
 
 		/// <summary>
 		/// Touches: num touches costing exp fureai points, on the row of the costume costumeId (an mst_costume id);
-		/// the exp raises the fureai level (mst_fureai_level of the costume), and each level up sends a present,
-		/// answered in takes {"&lt;present id&gt;": true}.
+		/// the exp raises the fureai level (mst_fureai_level of the costume), and each level up sends its mst_set_item rows
+		/// to the present box, answered in takes {"&lt;present id&gt;": true}.
 		/// </summary>
 		private static JsonNode FureaiUpdate(Ctx c)
 		{
@@ -220,8 +220,11 @@ namespace GameServer
 				fureai["fureai_exp"] = J.Int(fureai["fureai_exp"]) - J.Int(now["next_level_exp"]);
 				fureai["fureai_level"] = level + 1;
 				fureai["fureai_touch_num"] = J.Int(fureai["fureai_exp"]) / Math.Max(1, J.Int(next["need_point"]));	// the touches towards the new level
-				JsonObject present = c.Present("free_gem", 0, 20, J.Str(next["name"]) + "になったお祝い", 2);
-				takes[J.Int(present["id"]).ToString()] = true;
+				foreach (JsonObject set in c.Data.Mst("mst_set_item").Where(r => J.Str(r["table"]) == "mst_fureai_level" && J.Int(r["record_id"]) == J.Int(next["id"])))
+				{
+					JsonObject present = c.Present(J.Str(set["data_type"]), J.Int(set["data_id"]), J.Int(set["data_num"]), J.Str(next["name"]) + "になったお祝い", 2);
+					takes[J.Int(present["id"]).ToString()] = true;
+				}
 			}
 			c.Touch("trn_user_fureai", fureai);
 			var result = Ok();
@@ -230,16 +233,6 @@ namespace GameServer
 		}
 
 		// ---- Debug (TD/Debug editors; values come as strings) ----
-
-		private static JsonNode DebugPlayer(Ctx c)
-		{
-			foreach (string f in new[] { "coin", "fureai_point", "charge_gem", "free_gem", "tutorial_progress" })
-			{
-				if (c.Arg(f) != null) c.Me[f] = c.Int(f);
-			}
-			c.Touch("trn_user_player", c.Me);
-			return Ok();
-		}
 
 		private static JsonNode DebugChara(Ctx c)
 		{
@@ -285,51 +278,6 @@ namespace GameServer
 			JsonObject s = c.GiveStill(c.Int("still_info_id"));
 			if (s == null) return c.Fail(ErrorConnection);
 			c.Set("trn_user_still", s, "limit_num", c.Int("limit_num"));
-			return Ok();
-		}
-
-		private static JsonNode DebugJobAllRelease(Ctx c)
-		{
-			foreach (JsonObject mstJob in c.Data.Mst("mst_job"))
-			{
-				int jobId = J.Int(mstJob["id"]);
-				if (c.Player.Find("trn_user_job_unlock", u => J.Int(u["job_info_id"]) == jobId) != null) continue;
-				c.Add("trn_user_job_unlock")["job_info_id"] = jobId;
-			}
-			return Ok();
-		}
-
-		private static JsonNode DebugQuestAllRelease(Ctx c)
-		{
-			foreach (JsonObject d in c.Data.Mst("mst_dungeon")) OpenDungeon(c, J.Int(d["id"]));
-			foreach (JsonObject w in c.Data.Mst("mst_world"))
-			{
-				int worldId = J.Int(w["id"]);
-				if (c.Player.Find("trn_user_world", u => J.Int(u["world_info_id"]) == worldId) != null) continue;
-				JsonObject row = c.Add("trn_user_world");
-				row["world_info_id"] = worldId;
-				row["unlock_flg"] = 1;
-			}
-			return Ok();
-		}
-
-		private static JsonNode DebugStillAllRelease(Ctx c)
-		{
-			foreach (JsonObject s in c.Data.Mst("mst_still"))
-			{
-				int id = J.Int(s["id"]);
-				if (c.Player.Find("trn_user_still", u => J.Int(u["mst_still_id"]) == id) == null) c.GiveStill(id);
-			}
-			return Ok();
-		}
-
-		private static JsonNode DebugEquipAllRelease(Ctx c)
-		{
-			foreach (JsonObject e in c.Data.Mst("mst_equip"))
-			{
-				int id = J.Int(e["id"]);
-				if (c.Player.Find("trn_user_equip", u => J.Int(u["equip_info_id"]) == id) == null) c.GiveEquip(id, 1, 0);
-			}
 			return Ok();
 		}
 	}
