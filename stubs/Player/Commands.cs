@@ -28,8 +28,10 @@ namespace Player
 			case "click":
 				Button button = Find(rest).GetComponent<Button>();
 				if (button == null) throw new ArgumentException("no Button at " + rest);
-				button.onClick.Invoke();
-				Console.WriteLine("clicked " + rest);
+				// as on a device, a button that is inactive or not interactable takes no click
+				bool pressable = button.IsActive() && button.IsInteractable();
+				if (pressable) button.onClick.Invoke();
+				Console.WriteLine((pressable ? "clicked " : "not clicked (inactive or not interactable): ") + rest);
 				break;
 			case "call":
 				Call(rest);
