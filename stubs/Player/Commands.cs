@@ -3,7 +3,9 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Player
@@ -32,6 +34,9 @@ namespace Player
 				bool pressable = button.IsActive() && button.IsInteractable();
 				if (pressable) button.onClick.Invoke();
 				Console.WriteLine((pressable ? "clicked " : "not clicked (inactive or not interactable): ") + rest);
+				break;
+			case "hold":
+				Hold(rest);
 				break;
 			case "call":
 				Call(rest);
@@ -110,6 +115,21 @@ namespace Player
 			}
 			sb.Append('\n');
 			for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1, sb);
+		}
+
+		// hold PATH: a finger held on the object for a second (30 frames, in game and real time), then lifted
+		private static void Hold(string path)
+		{
+			GameObject obj = Find(path);
+			var pointer = new PointerEventData(EventSystem.current);
+			ExecuteEvents.Execute(obj, pointer, ExecuteEvents.pointerDownHandler);
+			for (int i = 0; i < 30; i++)
+			{
+				Thread.Sleep(1000 / 30);
+				EngineHost.Frame();
+			}
+			ExecuteEvents.Execute(obj, pointer, ExecuteEvents.pointerUpHandler);
+			Console.WriteLine("held " + path);
 		}
 
 		// call PATH Component.Method [arg]: what a button bound in the scene would call (an object arg is a path)

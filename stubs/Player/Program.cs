@@ -1,6 +1,6 @@
 // Part of the host (stands for the Unity player, which is not rebuilt): starts the game-server stand-in,
 // loads the Title scene headless, runs frames and takes typed commands from standard input, one a line:
-//   tick N | tree [path] | click PATH | call PATH Component.Method [arg] | type PATH TEXT | toggle PATH | scene NAME | quit
+//   tick N | tree [path] | click PATH | hold PATH | call PATH Component.Method [arg] | type PATH TEXT | toggle PATH | scene NAME | quit
 // Settings: GAME_SERVER_URL (if set, no server stand-in is started), PLAYER_DATA (persistentDataPath, default ./playerdata),
 // PLAYER_SCENE (a scene played on its own with DummyDataLoader's data instead of Title; no server stand-in is started).
 using System;

@@ -40,7 +40,7 @@ public class AlbumTests : IDisposable
 		Assert.Equal("アリス", Text("InitStillList/stillDetail/targetMember"));
 		Assert.False(GameObject.Find("InitStillList/stillDetail").transform.Find("equippedImage").gameObject.activeSelf);
 
-		nodes[1].button.onLongPress.Invoke();
+		game.Run("hold InitStillList/parent/ContentNode_Still(Clone)[1]/button");
 		game.Until(() => Text("InitStillList/stillName") == "はじめての冒険", 60, "the still's card");
 		Assert.Equal("はじめての冒険", Text("InitStillList/stillDetail/stillName"));
 		Assert.True(GameObject.Find("InitStillList").transform.Find("closeButton").gameObject.activeSelf);
