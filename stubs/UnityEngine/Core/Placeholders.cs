@@ -116,6 +116,8 @@ namespace UnityEngine
 				{
 					GameObject go = made as GameObject ?? (made is Component ? ((Component)made).gameObject : null);
 					if (go != null) go.SetActive(false);
+					// a root of the scene held inactive sits under the root that refers to it, and leaves with it
+					if (go != null && go != owner && (object)go.m_Transform.m_Parent == null && s_SceneRoots != null) go.m_Transform.SetParent(owner.m_Transform, false);
 				}
 				if (made != null)
 				{
