@@ -128,7 +128,7 @@ namespace Player
 			"ControlTitle.errorPopup",
 			"DebugInputManager._PopUp",
 			"Canvas_Touch/Panel/Popup_Lvup/Popup", "Canvas_Touch/Panel/Popup_NoPoint/Popup",
-			"QuestStartButtonControl._fullScreenEffectView", "QuestMenuManager._statusPopup",
+			"QuestStartButtonControl._fullScreenEffectView", "QuestMenuManager._statusPopup", "QuestCanvas/ItemErrorPopup",
 			"CheckSelectedMember.popup", "MemoryFormStillSetting.popup", "MultiRoomController.popup", "Canvas_MultiQuestStart/Popup_Leave/Canvas_Popup",
 			"ControlMultiQuestStart.countDownPopup", "ControlMultiQuestStart._aloneStartPopup", "QuestStartButtonControl._aloneStartPopup",
 			"Prefabs/Tutorial/Canvas_Tutorial", "ControlTutorialInQuestStart._fullScreenEffectView", "ControlTutorial.popup", "ControlTutorial.commonPopup", "ControlTutorial.coachNamePopup",
@@ -150,6 +150,7 @@ namespace Player
 			{ "MultiDungeonSelect", new[] { "StartBg/Title" } },
 			{ "MultiQuestStart", new[] { "Canvas_MultiQuestStart:ControlMultiQuestStart", "Canvas_MultiQuestStart/ScrollView/Content/Time:ControlLeftTime",
 				"Canvas_MultiQuestStart/Popup_Leave/Canvas_Popup", "Canvas_GlobalNavi:ControlGlobalNavi" } },
+			{ "Quest", new[] { "QuestCanvas/ItemErrorPopup" } },	// shown when the server refuses a continue for want of items (20005)
 			{ "Result", new[] { "Main Camera", "ResultGraphControl/_ClearRankBaseGo/Star1", "ResultGraphControl/_ClearRankBaseGo/Star2", "ResultGraphControl/_ClearRankBaseGo/Star3" } },
 		};
 

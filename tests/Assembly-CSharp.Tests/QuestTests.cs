@@ -15,10 +15,10 @@ public class QuestTests : IDisposable
 
 	private static DBRecord.UserTable Tables { get { return WebApi.GI().trnUserTable; } }
 
-	// Home → AreaSelect → the area's node (its story, if any, skipped) → DungeonSelect, the node of the dungeon chosen
-	private void ToDungeonSelect(string tab, int world, int dungeon)
+	// Home (and what is done there first) → AreaSelect → the area's node (its story, if any, skipped) → DungeonSelect, the node of the dungeon chosen
+	private void ToDungeonSelect(string tab, int world, int dungeon, params string[] atHome)
 	{
-		game.ToHome();
+		game.ToHome().Run(atHome);
 		game.Run("click HomeQuestStateController/m_questButton");
 		game.Until(() => GameObject.Find("AreaSelectTabControl/parentOfContent/1") != null, 300, "AreaSelect's areas");
 		game.Run("call AreaSelectTabControl AreaSelectTabControl.ChangeTabStatus AreaSelectTabControl/" + tab, "click AreaSelectTabControl/parentOfContent/" + world);
@@ -109,6 +109,24 @@ public class QuestTests : IDisposable
 		Assert.Equal(0, SingletonMono<GameDataManager>.Instance.QuestResultData.endType);
 		Assert.True(GameObject.Find("ResultControl/_MaskFailure") != null);
 		Assert.Equal(0, WebApiUtility.getTrnUserDungeon(5).clear_flg);
+	}
+
+	[Fact]
+	public void AContinueRefusedForWantOfOrbsAndStonesShowsTheItemErrorPopupAndTheQuestStays()
+	{
+		// the new player's 100 stones spent on two draws of 11
+		string[] draw = { "call GachaPopupControl GachaPopupControl.OnPushedExecuteButton", "call GachaOneMorePopup GachaOneMorePopup.OnPuhsedRunGacha 1", "tick 10",
+			"call GachaExecuteDirection GachaExecuteDirection.OnPushedSkipButton", "tick 10" };
+		ToDungeonSelect("EventTab", 3, 5, new[] { "scene Gacha", "tick 30" }.Concat(draw).Concat(draw).Concat(new[] { "scene Home", "tick 60" }).ToArray());
+		StartQuest(true);
+		for (int orbs = 2; orbs >= 0; orbs--)	// two continues on the new player's time orbs, then none left
+		{
+			game.Until(() => GameObject.Find("QuestMenuManager/_statusPopup/_okButton") != null, 300, "the continue popup");
+			game.Run("click QuestMenuManager/_statusPopup/_okButton", "tick 60");
+		}
+		Assert.NotNull(GameObject.Find("QuestCanvas/ItemErrorPopup"));
+		Assert.Equal("Quest", game.Scene);
+		Assert.NotEmpty(Tables.trn_user_latest_dungeon);
 	}
 
 	[Fact]
