@@ -212,6 +212,7 @@ namespace Player
 			{ "ControlTutorial.coachNamePopup", "Popup_CoachName" },	// the coach-name window inside the popup that closes with it
 			{ "ControlTutorialInQuest.enemyName", "EnemyInfo" },		// the enemy's name in its panel, hidden once it is beaten
 			{ "ControlTutorialInQuestStart._questStartEffect", "_fullScreenEffectView" },	// the tutorial's start effect, as QuestStartButtonControl's
+			{ "ControlEquipmentDetail.equippedCharaImage", "equippedCharaFrame" },	// the wearer's image in its frame, hidden for gear nobody wears
 		};
 
 		// the assets whose content the code reads (data files) that scene objects refer to, as "Type.field" -> Resources path

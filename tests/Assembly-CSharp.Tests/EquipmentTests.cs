@@ -65,6 +65,7 @@ public class EquipmentTests : IDisposable
 
 		// the weapons アリス's 戦士 can wear: 木の剣, 銅の槍, 勇者の剣
 		game.Run("click parent/ContentNode_item(Clone)[2]/button");
+		Assert.Equal("勇者の剣", GameObject.Find("equipmentDetail/equipmentName").GetComponent<Text>().text);	// worn by nobody, still shown
 		game.Run("click equipButton");
 		game.Until(() => game.Scene == "EquipJobForm" && GameObject.Find("ParameterWindow") != null, 120, "back on EquipJobForm");
 		game.Run("tick 5");
