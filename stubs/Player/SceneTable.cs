@@ -189,6 +189,7 @@ namespace Player
 		{
 			"CharacterChange.m_live2dCanvas",	// the Live2D canvas is made at run time by HomeStartManager
 			"QuestEffectController._questMenuManager",	// NewQuestForTutorial's effects play without a QuestMenuManager (Quest's refers to its root)
+			"ControlFriendPopup.popup",	// the code takes the PopupController from its canvas
 		};
 
 		// the root controllers that a scene holds several of, told apart by a serialized number, as "Type.field"

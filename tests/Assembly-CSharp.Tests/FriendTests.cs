@@ -45,6 +45,7 @@ public class FriendTests : IDisposable
 	{
 		game.Run("click InitFriendList/parent/" + node + "(Clone)/" + button,
 			"call ControlFriendPopup ControlFriendPopup.ShowPopup " + popup, "call ControlFriendPopup ControlFriendPopup.TappedOKBtn", "tick 30");
+		Assert.Null(GameObject.Find("ControlFriendPopup/canvas"));	// the popup closes after the answer
 	}
 
 	private static string Text(string path) { return GameObject.Find(path).GetComponent<Text>().text; }
