@@ -146,6 +146,7 @@ namespace Player
 			// the carousels' scripts, under their scroll views (the code reads their transform.parent)
 			{ "EquipJobForm", new[] { "CharacterScroll/ScrollPerspectiveScaler:ScrollPerspectiveScaler" } },
 			{ "JobChange", new[] { "JobScroll/JobChangeScrollControl:JobChangeScrollControl" } },
+			{ "CoachInfoDetail", new[] { "InitCoachInfodetail/Popup_Input:PopupController" } },	// the popup ControlCoachInfoDetail opens and InitCoachInfodetail closes (every PopupController field of the scene refers to it: name and comment alike)
 			{ "DungeonSelect", new[] { "StartBg/Title" } },
 			{ "MultiDungeonSelect", new[] { "StartBg/Title" } },
 			{ "MultiQuestStart", new[] { "Canvas_MultiQuestStart:ControlMultiQuestStart", "Canvas_MultiQuestStart/ScrollView/Content/Time:ControlLeftTime",

@@ -157,6 +157,7 @@ public class FriendTests : IDisposable
 			"type InitCoachInfodetail/commentInPopup がんばります", "click InitCoachInfodetail/commentConfirmButton", "tick 30");
 		Assert.Equal("コーチ太郎", Text("InitCoachInfodetail/userName"));
 		Assert.Equal("がんばります", Text("InitCoachInfodetail/comment"));
+		Assert.Null(game.Find<PopupController>());	// the name and comment popups closed once their change was taken
 
 		game.Run("call MoveScene MoveScene.sceneBack", "tick 30");
 		Assert.Equal("コーチ太郎", Text("InitCoachInfo/userName"));
