@@ -215,6 +215,13 @@ namespace Player
 			{ "ControlTutorialInQuest.enemyName", "EnemyInfo" },		// the enemy's name in its panel, hidden once it is beaten
 			{ "ControlTutorialInQuestStart._questStartEffect", "_fullScreenEffectView" },	// the tutorial's start effect, as QuestStartButtonControl's
 			{ "ControlEquipmentDetail.equippedCharaImage", "equippedCharaFrame" },	// the wearer's image in its frame, hidden for gear nobody wears
+			{ "ControlTouchRank.leftButton", ".." }, { "ControlTouchRank.rightButton", ".." },	// the rank list's arrows, beside its Content (not among its nodes)
+		};
+
+		// the numbers that the scene sets on serialized fields, as "Type.field"
+		public static readonly Dictionary<string, float> SceneValues = new Dictionary<string, float>
+		{
+			{ "ControlTouchRank.nodeWidth", 640 },	// a rank banner's width, the screen's (UpdateBanner centres the list at 320): an arrow moves one rank
 		};
 
 		// the assets whose content the code reads (data files) that scene objects refer to, as "Type.field" -> Resources path
@@ -248,6 +255,7 @@ namespace Player
 			foreach (string[] group in ExclusiveComponents) if (!EngineHost.ExclusiveComponents.Contains(group)) EngineHost.ExclusiveComponents.Add(group);
 			foreach (var sheet in SpriteSheets) EngineHost.SpriteSheets[sheet.Key] = sheet.Value;
 			foreach (var parents in FieldParents) EngineHost.FieldParents[parents.Key] = parents.Value;
+			foreach (var value in SceneValues) EngineHost.SceneValues[value.Key] = value.Value;
 			foreach (var scene in Scenes)
 			{
 				var types = new List<Type>();

@@ -104,6 +104,9 @@ namespace UnityEngine
 		// element's own parents (e.g. "_characterStatusGo{0}/ExpBar").
 		public static readonly Dictionary<string, string> FieldParents = new Dictionary<string, string>();
 
+		// Scene content too: the numbers that the scene sets on serialized fields, by "Type.field" (e.g. a list node's width).
+		public static readonly Dictionary<string, float> SceneValues = new Dictionary<string, float>();
+
 		// Scene content too: the assets (TextAssets...) that a scene's objects refer to, by "Type.field": a Resources path.
 		public static readonly Dictionary<string, string> SceneAssets = new Dictionary<string, string>();
 

@@ -21,7 +21,8 @@
 // scene), not to a new placeholder; an array of that type holds the scene's other roots of the type; the same holds
 // for the scripts of a prefab that the host names (EngineHost.PrefabScripts). Fields in EngineHost.EmptyFields stay
 // null (the scene leaves them empty), unless the loading scene holds a root of their type (then they refer to it).
-// A field that the host names in EngineHost.FieldParents gets its placeholder under that path of placeholders.
+// A field that the host names in EngineHost.FieldParents gets its placeholder under that path of placeholders; one in
+// EngineHost.SceneValues gets that number.
 // Placeholder children are placeholders themselves, with a RectTransform (the content is mostly UI).
 // On a placeholder GameObject: GetComponent<T>()/GetComponent(Type) adds a missing concrete T (filled as above),
 // GetComponentInChildren adds it on the object itself when no child has it, transform.Find(path)/FindChild makes
@@ -96,6 +97,8 @@ namespace UnityEngine
 				try { value = f.GetValue(target); }
 				catch (Exception) { continue; }
 				string key = target.GetType().Name + "." + f.Name;
+				float number;
+				if (EngineHost.SceneValues.TryGetValue(key, out number)) { f.SetValue(target, Convert.ChangeType(number, f.FieldType)); continue; }
 				// an array that a field initializer made of nulls is what the scene fills
 				if (value != null && !(value is Object[] && EngineHost.ArrayLengths.ContainsKey(key) && Array.TrueForAll((Object[])value, e => (object)e == null))) continue;
 				if (EngineHost.EmptyFields.Contains(key) && (s_SceneRoots == null || !s_SceneRoots.Exists(r => f.FieldType.IsInstanceOfType(r)))) continue;
