@@ -128,7 +128,7 @@ namespace Player
 			"ControlTitle.errorPopup",
 			"DebugInputManager._PopUp",
 			"Canvas_Touch/Panel/Popup_Lvup/Popup", "Canvas_Touch/Panel/Popup_NoPoint/Popup",
-			"QuestStartButtonControl._fullScreenEffectView", "QuestMenuManager._statusPopup",
+			"QuestStartButtonControl._fullScreenEffectView", "QuestMenuManager._statusPopup", "QuestCanvas/ItemErrorPopup",
 			"CheckSelectedMember.popup", "MemoryFormStillSetting.popup", "MultiRoomController.popup", "Canvas_MultiQuestStart/Popup_Leave/Canvas_Popup",
 			"ControlMultiQuestStart.countDownPopup", "ControlMultiQuestStart._aloneStartPopup", "QuestStartButtonControl._aloneStartPopup",
 			"Prefabs/Tutorial/Canvas_Tutorial", "ControlTutorialInQuestStart._fullScreenEffectView", "ControlTutorial.popup", "ControlTutorial.commonPopup", "ControlTutorial.coachNamePopup",
@@ -146,10 +146,12 @@ namespace Player
 			// the carousels' scripts, under their scroll views (the code reads their transform.parent)
 			{ "EquipJobForm", new[] { "CharacterScroll/ScrollPerspectiveScaler:ScrollPerspectiveScaler" } },
 			{ "JobChange", new[] { "JobScroll/JobChangeScrollControl:JobChangeScrollControl" } },
+			{ "CoachInfoDetail", new[] { "InitCoachInfodetail/Popup_Input:PopupController" } },	// the popup ControlCoachInfoDetail opens and InitCoachInfodetail closes (every PopupController field of the scene refers to it: name and comment alike)
 			{ "DungeonSelect", new[] { "StartBg/Title" } },
 			{ "MultiDungeonSelect", new[] { "StartBg/Title" } },
 			{ "MultiQuestStart", new[] { "Canvas_MultiQuestStart:ControlMultiQuestStart", "Canvas_MultiQuestStart/ScrollView/Content/Time:ControlLeftTime",
 				"Canvas_MultiQuestStart/Popup_Leave/Canvas_Popup", "Canvas_GlobalNavi:ControlGlobalNavi" } },
+			{ "Quest", new[] { "QuestCanvas/ItemErrorPopup" } },	// shown when the server refuses a continue for want of items (20005)
 			{ "Result", new[] { "Main Camera", "ResultGraphControl/_ClearRankBaseGo/Star1", "ResultGraphControl/_ClearRankBaseGo/Star2", "ResultGraphControl/_ClearRankBaseGo/Star3" } },
 		};
 
@@ -188,6 +190,7 @@ namespace Player
 		{
 			"CharacterChange.m_live2dCanvas",	// the Live2D canvas is made at run time by HomeStartManager
 			"QuestEffectController._questMenuManager",	// NewQuestForTutorial's effects play without a QuestMenuManager (Quest's refers to its root)
+			"ControlFriendPopup.popup",	// the code takes the PopupController from its canvas
 		};
 
 		// the root controllers that a scene holds several of, told apart by a serialized number, as "Type.field"
@@ -211,6 +214,14 @@ namespace Player
 			{ "ControlTutorial.coachNamePopup", "Popup_CoachName" },	// the coach-name window inside the popup that closes with it
 			{ "ControlTutorialInQuest.enemyName", "EnemyInfo" },		// the enemy's name in its panel, hidden once it is beaten
 			{ "ControlTutorialInQuestStart._questStartEffect", "_fullScreenEffectView" },	// the tutorial's start effect, as QuestStartButtonControl's
+			{ "ControlEquipmentDetail.equippedCharaImage", "equippedCharaFrame" },	// the wearer's image in its frame, hidden for gear nobody wears
+			{ "ControlTouchRank.leftButton", ".." }, { "ControlTouchRank.rightButton", ".." },	// the rank list's arrows, beside its Content (not among its nodes)
+		};
+
+		// the numbers that the scene sets on serialized fields, as "Type.field"
+		public static readonly Dictionary<string, float> SceneValues = new Dictionary<string, float>
+		{
+			{ "ControlTouchRank.nodeWidth", 640 },	// a rank banner's width, the screen's (UpdateBanner centres the list at 320): an arrow moves one rank
 		};
 
 		// the assets whose content the code reads (data files) that scene objects refer to, as "Type.field" -> Resources path
@@ -244,6 +255,7 @@ namespace Player
 			foreach (string[] group in ExclusiveComponents) if (!EngineHost.ExclusiveComponents.Contains(group)) EngineHost.ExclusiveComponents.Add(group);
 			foreach (var sheet in SpriteSheets) EngineHost.SpriteSheets[sheet.Key] = sheet.Value;
 			foreach (var parents in FieldParents) EngineHost.FieldParents[parents.Key] = parents.Value;
+			foreach (var value in SceneValues) EngineHost.SceneValues[value.Key] = value.Value;
 			foreach (var scene in Scenes)
 			{
 				var types = new List<Type>();
