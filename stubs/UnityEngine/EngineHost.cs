@@ -9,8 +9,8 @@
 // - Frame(): (1) waits (up to 10 s real time) for the WWW requests in flight, so that a request started in frame
 //   N is done in frame N+1; (2) advances Time by 1/30 s; (3) runs Start, Update,
 //   coroutines, Invoke, LateUpdate, end-of-frame coroutines, pending Destroys, pending scene loads.
-// - Settings (fixed defaults, settable): ScreenWidth/ScreenHeight/ScreenDpi, DeviceUniqueIdentifier,
-//   DeviceModel, DeviceName, OperatingSystem, Platform, InternetReachability, and the Input
+// - Settings (fixed defaults, settable): ScreenWidth/ScreenHeight, DeviceModel,
+//   OperatingSystem, InternetReachability, and the Input
 //   state (Touches, MouseButtons, MousePosition; nothing is pressed unless the host sets it).
 using System;
 using System.Collections.Generic;
@@ -134,12 +134,8 @@ namespace UnityEngine
 		// ---- settings ----
 		public static int ScreenWidth = 640;
 		public static int ScreenHeight = 1136;
-		public static float ScreenDpi = 326f;
-		public static string DeviceUniqueIdentifier = "standin-0000-0000-0000-000000000001";
 		public static string DeviceModel = "StandIn Phone";
-		public static string DeviceName = "standin";
 		public static string OperatingSystem = "Android OS 7.0 / API-24 (NRD90M/0001)";
-		public static RuntimePlatform Platform = RuntimePlatform.Android;
 		public static NetworkReachability InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static readonly List<Touch> Touches = new List<Touch>();
 		public static readonly HashSet<int> MouseButtons = new HashSet<int>();

@@ -11,9 +11,6 @@ namespace UnityEngine
 
 	public sealed class Animator : Behaviour
 	{
-		public float speed { get; set; } = 1f;
-		public bool isInitialized { get { return true; } }
-
 		// Unity's state and parameter hashes are CRC-32 of the name.
 		public static int StringToHash(string name)
 		{
@@ -26,13 +23,7 @@ namespace UnityEngine
 			return (int)~crc;
 		}
 
-		public void Play(string stateName) { }
-		public void Play(string stateName, int layer) { }
-		public void Play(string stateName, int layer, float normalizedTime) { }
 		public void Play(int stateNameHash) { }
-		public void Play(int stateNameHash, int layer) { }
-		public void Play(int stateNameHash, int layer, float normalizedTime) { }
-		public void Update(float deltaTime) { }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
 	}

@@ -14,21 +14,9 @@ namespace UnityEngine
 
 		public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
 		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
-		public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
 		public bool loop { get; set; }
-		public bool mute { get; set; }
-		public bool playOnAwake { get; set; } = true;
 		public int priority { get; set; } = 128;
-		public float panStereo { get; set; }
 		public float panLevel { get; set; } = 1f;
-		public float spatialBlend { get; set; }
-		public float pan { get; set; }
-		public float dopplerLevel { get; set; } = 1f;
-		public float minDistance { get; set; } = 1f;
-		public float maxDistance { get; set; } = 500f;
-		public bool bypassEffects { get; set; }
-		public bool ignoreListenerVolume { get; set; }
-		public bool ignoreListenerPause { get; set; }
 
 		private float ClipLength { get { return m_Clip != null ? m_Clip.length : 0f; } }
 		private float Rate { get { return Mathf.Abs(m_Pitch) > 0f ? Mathf.Abs(m_Pitch) : 1f; } }
@@ -69,12 +57,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int timeSamples
-		{
-			get { return m_Clip != null ? (int)(time * m_Clip.frequency) : 0; }
-			set { if (m_Clip != null && m_Clip.frequency > 0) time = (float)value / m_Clip.frequency; }
-		}
-
 		public void Play()
 		{
 			if (m_Clip == null) return;
@@ -83,44 +65,10 @@ namespace UnityEngine
 			m_StartTime = Time.time;
 		}
 
-		public void Play(ulong delay) { PlayDelayed(delay / 44100f); }
-
-		public void PlayDelayed(float delay)
-		{
-			if (m_Clip == null) return;
-			m_Playing = true;
-			m_Paused = false;
-			m_StartTime = Time.time + delay;
-		}
-
-		public void PlayScheduled(double time) { PlayDelayed(0f); }
-
-		// One-shots overlap the source's own clip and are not reported by isPlaying.
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
-
 		public void Stop()
 		{
 			m_Playing = false;
 			m_Paused = false;
 		}
-
-		public void Pause()
-		{
-			UpdateState();
-			if (!m_Playing || m_Paused) return;
-			m_PausedAt = time;
-			m_Paused = true;
-		}
-
-		public void UnPause()
-		{
-			if (!m_Paused) return;
-			m_Paused = false;
-			m_StartTime = Time.time - m_PausedAt / Rate;
-		}
-
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
 	}
 }

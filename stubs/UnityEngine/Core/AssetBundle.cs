@@ -21,21 +21,10 @@ namespace UnityEngine
 			name = n.Substring(n.LastIndexOf('/') + 1);
 		}
 
-		// The bundle's bytes as downloaded (not a Unity member).
-		internal byte[] bytes { get { return m_Bytes; } }
-
-		public Object mainAsset { get { return LoadAsset(name, typeof(GameObject)); } }
-
-		public bool Contains(string name) { return true; }
 		public string[] GetAllAssetNames() { return new string[0]; }
-		public string[] GetAllScenePaths() { return new string[0]; }
 
 		public Object Load(string name) { return LoadAsset(name, typeof(Object)); }
 		public Object Load(string name, Type type) { return LoadAsset(name, type); }
-		public T Load<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
-
-		public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
-		public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
 
 		public Object LoadAsset(string name, Type type)
 		{
@@ -50,20 +39,12 @@ namespace UnityEngine
 		}
 
 		public AssetBundleRequest LoadAsync(string name, Type type) { return LoadAssetAsync(name, type); }
-		public AssetBundleRequest LoadAssetAsync(string name) { return LoadAssetAsync(name, typeof(Object)); }
-		public AssetBundleRequest LoadAssetAsync<T>(string name) { return LoadAssetAsync(name, typeof(T)); }
 
 		public AssetBundleRequest LoadAssetAsync(string name, Type type)
 		{
 			Object o = LoadAsset(name, type);
 			return new AssetBundleRequest { m_Asset = o, m_All = o == null ? new Object[0] : new Object[] { o } };
 		}
-
-		public Object[] LoadAll() { return new Object[0]; }
-		public Object[] LoadAll(Type type) { return new Object[0]; }
-		public Object[] LoadAllAssets() { return new Object[0]; }
-		public Object[] LoadAllAssets(Type type) { return new Object[0]; }
-		public T[] LoadAllAssets<T>() where T : Object { return new T[0]; }
 
 		public void Unload(bool unloadAllLoadedObjects)
 		{
@@ -79,6 +60,5 @@ namespace UnityEngine
 		internal Object m_Asset;
 		internal Object[] m_All;
 		public Object asset { get { return m_Asset; } }
-		public Object[] allAssets { get { return m_All; } }
 	}
 }

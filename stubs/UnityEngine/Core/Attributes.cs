@@ -6,12 +6,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = false)]
 	public sealed class SerializeField : Attribute { }
 
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = false)]
-	public sealed class HideInInspector : Attribute { }
-
 	public abstract class PropertyAttribute : Attribute
 	{
-		public int order { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = false)]
@@ -29,13 +25,6 @@ namespace UnityEngine
 		public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
 	}
 
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public class HeaderAttribute : PropertyAttribute
-	{
-		public readonly string header;
-		public HeaderAttribute(string header) { this.header = header; }
-	}
-
 	// AddComponent adds the required components first (as Unity does).
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
@@ -44,7 +33,5 @@ namespace UnityEngine
 		public Type m_Type1;
 		public Type m_Type2;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
 	}
 }

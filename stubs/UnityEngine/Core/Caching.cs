@@ -15,7 +15,6 @@ namespace UnityEngine
 		static readonly object s_Lock = new object();
 
 		public static bool ready { get { return true; } }
-		public static bool enabled { get; set; } = true;
 
 		static string Dir { get { return Path.Combine(Application.temporaryCachePath, "bundles"); } }
 

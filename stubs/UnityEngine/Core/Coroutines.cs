@@ -29,13 +29,6 @@ namespace UnityEngine
 		public virtual void Reset() { }
 	}
 
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> m_Predicate;
-		public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-		public override bool keepWaiting { get { return !m_Predicate(); } }
-	}
-
 	public sealed class WaitWhile : CustomYieldInstruction
 	{
 		readonly Func<bool> m_Predicate;
@@ -48,14 +41,5 @@ namespace UnityEngine
 	{
 		internal bool m_IsDone = true;
 		public bool isDone { get { return m_IsDone; } }
-		public float progress { get { return m_IsDone ? 1f : 0f; } }
-		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; } = true;
-	}
-
-	public class ResourceRequest : AsyncOperation
-	{
-		internal Object m_Asset;
-		public Object asset { get { return m_Asset; } }
 	}
 }

@@ -458,13 +458,6 @@ namespace UnityEngine
 				if (ReferenceEquals(e.owner, owner) && (methodName == null || e.method == methodName)) e.cancelled = true;
 		}
 
-		internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-		{
-			foreach (InvokeEntry e in s_Invokes)
-				if (!e.cancelled && ReferenceEquals(e.owner, owner) && (methodName == null || e.method == methodName)) return true;
-			return false;
-		}
-
 		// ================= scenes =================
 		// Loading happens at the end of the current frame (as Unity does); a load asked for outside a frame
 		// happens at the end of the next EngineHost.Frame().

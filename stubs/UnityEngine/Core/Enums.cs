@@ -6,35 +6,18 @@ namespace UnityEngine
 	[Flags]
 	public enum HideFlags
 	{
-		None = 0,
-		HideInHierarchy = 1,
-		HideInInspector = 2,
 		DontSaveInEditor = 4,
-		NotEditable = 8,
-		DontSaveInBuild = 16,
-		DontUnloadUnusedAsset = 32,
-		DontSave = 52,
-		HideAndDontSave = 61
+		DontSave = 52
 	}
 
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 
 	public enum Space { World = 0, Self = 1 }
 
-
-	public enum RuntimePlatform
-	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-		LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
-	}
-
-	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-
-
+	public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 
 	public sealed class SleepTimeout
 	{
-		public const int NeverSleep = -1;
 		public const int SystemSetting = -2;
 	}
 
@@ -42,6 +25,5 @@ namespace UnityEngine
 	{
 		public UnityException() : base("A Unity Runtime error occurred!") { }
 		public UnityException(string message) : base(message) { }
-		public UnityException(string message, Exception innerException) : base(message, innerException) { }
 	}
 }

@@ -73,13 +73,6 @@ namespace UnityEngine
 			}
 		}
 
-		[Obsolete("GameObject.active is obsolete. Use GameObject.SetActive(), GameObject.activeSelf or GameObject.activeInHierarchy.")]
-		public bool active
-		{
-			get { return activeInHierarchy; }
-			set { SetActive(value); }
-		}
-
 		public void SetActive(bool value)
 		{
 			if (m_Destroyed || m_ActiveSelf == value) return;
@@ -237,14 +230,6 @@ namespace UnityEngine
 			return c;
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> list = new List<Component>();
-			foreach (Component c in m_Components)
-				if (!c.m_Destroyed && type.IsInstanceOfType(c)) list.Add(c);
-			return list.ToArray();
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> list = new List<T>();
@@ -260,8 +245,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T), false); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
 
 		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
@@ -284,14 +267,6 @@ namespace UnityEngine
 			foreach (Component c in GetComponentsInChildren(typeof(T), includeInactive)) list.Add((T)(object)c);
 			return list.ToArray();
 		}
-
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
-		{
-			result.Clear();
-			result.AddRange(GetComponentsInChildren<T>(includeInactive));
-		}
-
-		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
 
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
 		{
@@ -318,34 +293,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-
-		public T[] GetComponentsInParent<T>(bool includeInactive)
-		{
-			List<T> list = new List<T>();
-			foreach (Component c in GetComponentsInParent(typeof(T), includeInactive)) list.Add((T)(object)c);
-			return list.ToArray();
-		}
-
-		public Component[] GetComponentsInParent(Type type) { return GetComponentsInParent(type, false); }
-
-		public Component[] GetComponentsInParent(Type type, bool includeInactive)
-		{
-			List<Component> list = new List<Component>();
-			for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
-			{
-				if (!includeInactive && !t.m_GameObject.activeInHierarchy) continue;
-				foreach (Component c in t.m_GameObject.m_Components)
-					if (!c.m_Destroyed && type.IsInstanceOfType(c)) list.Add(c);
-			}
-			return list.ToArray();
-		}
-
 		// ---- messages ----
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			// as Unity: inactive objects get no messages

@@ -13,17 +13,11 @@ namespace UnityEngine
 		internal bool m_Started;       // Start has been called
 		internal bool m_EnabledState;  // OnEnable called and no OnDisable since (enabled and active in hierarchy)
 
-		public bool useGUILayout { get; set; } = true;
-
-		public static void print(object message) { Debug.Log(message); }
-
 		// ---- coroutines ----
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			return StartRoutine(routine, null);
 		}
-
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartRoutine(routine, null); }
 
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 
@@ -64,7 +58,6 @@ namespace UnityEngine
 			return EngineLoop.StartRoutine(this, routine, methodName);
 		}
 
-		public void StopCoroutine(IEnumerator routine) { EngineLoop.StopRoutines(this, routine, null, null); }
 		public void StopCoroutine(Coroutine routine) { if (routine != null) EngineLoop.StopRoutines(this, null, routine, null); }
 		public void StopCoroutine(string methodName) { EngineLoop.StopRoutines(this, null, null, methodName); }
 		public void StopAllCoroutines() { EngineLoop.StopAllRoutines(this); }
@@ -72,14 +65,7 @@ namespace UnityEngine
 		// ---- Invoke (game time) ----
 		public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }
 
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			EngineLoop.AddInvoke(this, methodName, time, repeatRate);
-		}
-
 		public void CancelInvoke() { EngineLoop.CancelInvokes(this, null); }
 		public void CancelInvoke(string methodName) { EngineLoop.CancelInvokes(this, methodName); }
-		public bool IsInvoking() { return EngineLoop.IsInvoking(this, null); }
-		public bool IsInvoking(string methodName) { return EngineLoop.IsInvoking(this, methodName); }
 	}
 }

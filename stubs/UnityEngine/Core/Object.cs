@@ -30,8 +30,6 @@ namespace UnityEngine
 
 		public HideFlags hideFlags { get; set; }
 
-		public int GetInstanceID() { return m_InstanceID; }
-
 		public override int GetHashCode() { return m_InstanceID; }
 
 		public override bool Equals(object other)
@@ -71,21 +69,6 @@ namespace UnityEngine
 			return Cloner.Instantiate(original, null, false, position, rotation);
 		}
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{
-			return Cloner.Instantiate(original, parent, false, position, rotation);
-		}
-
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			return Cloner.Instantiate(original, parent, false, null, null);
-		}
-
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-		{
-			return Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null);
-		}
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return (T)Cloner.Instantiate(original, null, false, null, null);
@@ -94,21 +77,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			return (T)Cloner.Instantiate(original, null, false, position, rotation);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)Cloner.Instantiate(original, parent, false, position, rotation);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return (T)Cloner.Instantiate(original, parent, false, null, null);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-		{
-			return (T)Cloner.Instantiate(original, parent, worldPositionStays, null, null);
 		}
 
 		internal Object MemberwiseCloneObject()
@@ -144,9 +112,6 @@ namespace UnityEngine
 			EngineLoop.DestroyNow(obj);
 		}
 
-		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject;
@@ -165,11 +130,6 @@ namespace UnityEngine
 		public static T FindObjectOfType<T>() where T : Object
 		{
 			return (T)FindObjectOfType(typeof(T));
-		}
-
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			return new List<Object>(EngineLoop.FindObjects(type, false)).ToArray();
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object

@@ -63,11 +63,6 @@ namespace UnityEngine
 			lock (s_Lock) { Store d = Data; Remove(d, key); d.ints[key] = value; Write(); }
 		}
 
-		public static void SetFloat(string key, float value)
-		{
-			lock (s_Lock) { Store d = Data; Remove(d, key); d.floats[key] = value; Write(); }
-		}
-
 		public static void SetString(string key, string value)
 		{
 			lock (s_Lock) { Store d = Data; Remove(d, key); d.strings[key] = value ?? string.Empty; Write(); }
@@ -79,8 +74,6 @@ namespace UnityEngine
 		{
 			lock (s_Lock) { int v; return Data.ints.TryGetValue(key, out v) ? v : defaultValue; }
 		}
-
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 
 		public static float GetFloat(string key, float defaultValue)
 		{

@@ -71,7 +71,5 @@ namespace UnityEngine
 				return new Rect(-m_Pivot.x * size.x, -m_Pivot.y * size.y, size.x, size.y);
 			}
 		}
-
-		public void ForceUpdateRectTransforms() { }
 	}
 }

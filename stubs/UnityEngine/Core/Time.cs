@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Time. Game time advances a fixed step of 1/30 s (times timeScale) per
+// Stand-in for the Unity engine: Time. Game time advances a fixed step of 1/30 s per
 // EngineHost.Frame(); realtimeSinceStartup is the real wall-clock time (the scripts compare it with DateTime.Now).
 using System.Diagnostics;
 
@@ -20,21 +20,10 @@ namespace UnityEngine
 		public static float unscaledTime { get { return (float)s_UnscaledTime; } }
 		public static float deltaTime { get { return s_DeltaTime; } }
 		public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
-		public static float smoothDeltaTime { get { return s_DeltaTime; } }
-		public static float fixedTime { get { return (float)s_Time; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float maximumDeltaTime { get; set; } = 1f / 3f;
 		public static int frameCount { get { return s_FrameCount; } }
-		public static int renderedFrameCount { get { return s_FrameCount; } }
 		public static float realtimeSinceStartup { get { return (float)s_Clock.Elapsed.TotalSeconds; } }
 		public static float timeSinceLevelLoad { get { return (float)s_Time - EngineLoop.s_LevelLoadTime; } }
-		public static int captureFramerate { get; set; }
-
-		public static float timeScale
-		{
-			get { return s_TimeScale; }
-			set { s_TimeScale = value < 0f ? 0f : value; }
-		}
 
 		internal static void Advance()
 		{

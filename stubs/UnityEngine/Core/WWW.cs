@@ -5,7 +5,6 @@
 // reason) for an HTTP error, or the exception's message. LoadFromCacheOrDownload answers from Caching when
 // that url+version was downloaded before.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
@@ -31,27 +30,12 @@ namespace UnityEngine
 		string m_Error;
 		Dictionary<string, string> m_ResponseHeaders = new Dictionary<string, string>();
 		AssetBundle m_AssetBundle;
-		Texture2D m_Texture;
 		string m_CacheKey;   // url+version for LoadFromCacheOrDownload
 
 		public WWW(string url)
 		{
 			m_Url = url;
 			Begin(null, null);
-		}
-
-		public WWW(string url, WWWForm form)
-		{
-			m_Url = url;
-			Dictionary<string, string> headers = new Dictionary<string, string>();
-			foreach (DictionaryEntry e in form.headers) headers[(string)e.Key] = (string)e.Value;
-			Begin(form.data, headers);
-		}
-
-		public WWW(string url, byte[] postData)
-		{
-			m_Url = url;
-			Begin(postData ?? new byte[0], null);
 		}
 
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
@@ -159,13 +143,6 @@ namespace UnityEngine
 
 		public override bool keepWaiting { get { return !m_IsDone; } }
 		public bool isDone { get { return m_IsDone; } }
-		public float progress { get { return m_IsDone ? 1f : 0f; } }
-		public float uploadProgress { get { return m_IsDone ? 1f : 0f; } }
-		public int bytesDownloaded { get { return m_IsDone && m_Bytes != null ? m_Bytes.Length : 0; } }
-		public string url { get { return m_Url; } }
-		public string error { get { return m_IsDone ? m_Error : null; } }
-		public byte[] bytes { get { return m_IsDone && m_Bytes != null ? m_Bytes : new byte[0]; } }
-		public int size { get { return bytes.Length; } }
 
 		public string text
 		{
@@ -181,18 +158,6 @@ namespace UnityEngine
 			get { return m_IsDone ? m_ResponseHeaders : new Dictionary<string, string>(); }
 		}
 
-		// A blank texture (images are not decoded).
-		public Texture2D texture
-		{
-			get
-			{
-				if (m_Texture == null) m_Texture = new Texture2D(2, 2) { name = m_Url ?? string.Empty };
-				return m_Texture;
-			}
-		}
-
-		public Texture2D textureNonReadable { get { return texture; } }
-
 		public AssetBundle assetBundle
 		{
 			get
@@ -204,10 +169,5 @@ namespace UnityEngine
 		}
 
 		public void Dispose() { }
-
-		public static string EscapeURL(string s) { return s == null ? null : WebUtility.UrlEncode(s); }
-		public static string EscapeURL(string s, Encoding e) { return EscapeURL(s); }
-		public static string UnEscapeURL(string s) { return s == null ? null : WebUtility.UrlDecode(s); }
-		public static string UnEscapeURL(string s, Encoding e) { return UnEscapeURL(s); }
 	}
 }

@@ -1,14 +1,8 @@
 // Stand-in for the Unity engine: AbstractEventData, BaseEventData and PointerEventData, plain holders of an event's values.
-using System.Collections.Generic;
-
 namespace UnityEngine.EventSystems
 {
 	public abstract class AbstractEventData
 	{
-		protected bool m_Used;
-		public virtual void Reset() { m_Used = false; }
-		public virtual void Use() { m_Used = true; }
-		public virtual bool used { get { return m_Used; } }
 	}
 
 	public class BaseEventData : AbstractEventData
@@ -16,13 +10,6 @@ namespace UnityEngine.EventSystems
 		private readonly EventSystem m_EventSystem;
 
 		public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-
-		public BaseInputModule currentInputModule { get { return m_EventSystem != null ? m_EventSystem.currentInputModule : null; } }
-		public GameObject selectedObject
-		{
-			get { return m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null; }
-			set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value, this); }
-		}
 	}
 
 	public class PointerEventData : BaseEventData
@@ -30,11 +17,7 @@ namespace UnityEngine.EventSystems
 		public enum InputButton
 		{
 			Left = 0,
-			Right = 1,
-			Middle = 2
 		}
-
-		public List<GameObject> hovered = new List<GameObject>();
 
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem)
 		{
@@ -53,15 +36,12 @@ namespace UnityEngine.EventSystems
 
 		public GameObject pointerEnter { get; set; }
 		public GameObject lastPress { get; private set; }
-		public GameObject rawPointerPress { get; set; }
 		public GameObject pointerDrag { get; set; }
 		public bool eligibleForClick { get; set; }
 		public int pointerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 delta { get; set; }
 		public Vector2 pressPosition { get; set; }
-		public Vector3 worldPosition { get; set; }
-		public Vector3 worldNormal { get; set; }
 		public float clickTime { get; set; }
 		public int clickCount { get; set; }
 		public Vector2 scrollDelta { get; set; }
@@ -80,9 +60,6 @@ namespace UnityEngine.EventSystems
 				m_PointerPress = value;
 			}
 		}
-
-		public bool IsPointerMoving() { return delta.sqrMagnitude > 0f; }
-		public bool IsScrolling() { return scrollDelta.sqrMagnitude > 0f; }
 
 		public override string ToString()
 		{

@@ -9,10 +9,6 @@ namespace UnityEngine.EventSystems
 		private GameObject m_CurrentSelected;
 		private bool m_SelectionGuard;
 
-		private GameObject m_FirstSelected;
-		private bool m_sendNavigationEvents = true;
-		private int m_DragThreshold = 5;
-
 		public static EventSystem current
 		{
 			get { return s_Systems.Count > 0 ? s_Systems[0] : null; }
@@ -27,16 +23,7 @@ namespace UnityEngine.EventSystems
 			}
 		}
 
-		public bool sendNavigationEvents { get { return m_sendNavigationEvents; } set { m_sendNavigationEvents = value; } }
-		public int pixelDragThreshold { get { return m_DragThreshold; } set { m_DragThreshold = value; } }
-		public GameObject firstSelectedGameObject { get { return m_FirstSelected; } set { m_FirstSelected = value; } }
 		public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
-		public GameObject lastSelectedGameObject { get { return null; } }
-		public bool alreadySelecting { get { return m_SelectionGuard; } }
-		public BaseInputModule currentInputModule { get { return GetComponent<BaseInputModule>(); } }
-		public bool isFocused { get { return true; } }
-
-		public void SetSelectedGameObject(GameObject selected) { SetSelectedGameObject(selected, new BaseEventData(this)); }
 
 		public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
 		{
@@ -48,12 +35,6 @@ namespace UnityEngine.EventSystems
 			ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.selectHandler);
 			m_SelectionGuard = false;
 		}
-
-		// No pointer is ever over a UI object in a headless run.
-		public bool IsPointerOverGameObject() { return false; }
-		public bool IsPointerOverGameObject(int pointerId) { return false; }
-
-		public void UpdateModules() { }
 
 		protected override void OnEnable()
 		{

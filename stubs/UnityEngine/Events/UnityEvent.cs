@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEvent and its generic forms (1 to 4 arguments); Invoke really calls the listeners.
+// Stand-in for the Unity engine: UnityEvent and its generic forms (1 and 2 arguments); Invoke really calls the listeners.
 using System;
 
 namespace UnityEngine.Events
@@ -8,7 +8,6 @@ namespace UnityEngine.Events
 	{
 		public UnityEvent() { }
 		public void AddListener(UnityAction call) { AddCall(call); }
-		public void RemoveListener(UnityAction call) { RemoveCall(call); }
 		public void Invoke()
 		{
 			foreach (Delegate d in GetCalls()) ((UnityAction)d)();
@@ -19,7 +18,6 @@ namespace UnityEngine.Events
 	public abstract class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { AddCall(call); }
-		public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
 		public void Invoke(T0 arg0)
 		{
 			foreach (Delegate d in GetCalls()) ((UnityAction<T0>)d)(arg0);
@@ -29,33 +27,9 @@ namespace UnityEngine.Events
 	[Serializable]
 	public abstract class UnityEvent<T0, T1> : UnityEventBase
 	{
-		public void AddListener(UnityAction<T0, T1> call) { AddCall(call); }
-		public void RemoveListener(UnityAction<T0, T1> call) { RemoveCall(call); }
 		public void Invoke(T0 arg0, T1 arg1)
 		{
 			foreach (Delegate d in GetCalls()) ((UnityAction<T0, T1>)d)(arg0, arg1);
-		}
-	}
-
-	[Serializable]
-	public abstract class UnityEvent<T0, T1, T2> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1, T2> call) { AddCall(call); }
-		public void RemoveListener(UnityAction<T0, T1, T2> call) { RemoveCall(call); }
-		public void Invoke(T0 arg0, T1 arg1, T2 arg2)
-		{
-			foreach (Delegate d in GetCalls()) ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2);
-		}
-	}
-
-	[Serializable]
-	public abstract class UnityEvent<T0, T1, T2, T3> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1, T2, T3> call) { AddCall(call); }
-		public void RemoveListener(UnityAction<T0, T1, T2, T3> call) { RemoveCall(call); }
-		public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3)
-		{
-			foreach (Delegate d in GetCalls()) ((UnityAction<T0, T1, T2, T3>)d)(arg0, arg1, arg2, arg3);
 		}
 	}
 }

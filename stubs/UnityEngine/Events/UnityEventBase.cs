@@ -8,8 +8,6 @@ namespace UnityEngine.Events
 	public enum UnityEventCallState
 	{
 		Off = 0,
-		EditorAndRuntime = 1,
-		RuntimeOnly = 2
 	}
 
 	[Serializable]
@@ -22,18 +20,9 @@ namespace UnityEngine.Events
 			if (call != null) m_Calls.Add(call);
 		}
 
-		protected void RemoveCall(Delegate call)
-		{
-			// Unity removes every registration of the same target and method.
-			m_Calls.RemoveAll(c => c.Equals(call));
-		}
-
 		// A copy, so listeners may add or remove listeners while being called.
 		protected Delegate[] GetCalls() { return m_Calls.ToArray(); }
 
-		public int GetPersistentEventCount() { return 0; }
-		public string GetPersistentMethodName(int index) { return string.Empty; }
-		public Object GetPersistentTarget(int index) { return null; }
 		public void SetPersistentListenerState(int index, UnityEventCallState state) { }
 
 		public void RemoveAllListeners() { m_Calls.Clear(); }

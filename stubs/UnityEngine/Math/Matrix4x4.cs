@@ -12,20 +12,6 @@ namespace UnityEngine
 		public float m02; public float m12; public float m22; public float m32;
 		public float m03; public float m13; public float m23; public float m33;
 
-		public Matrix4x4(Vector4 column0, Vector4 column1, Vector4 column2, Vector4 column3)
-		{
-			m00 = column0.x; m01 = column1.x; m02 = column2.x; m03 = column3.x;
-			m10 = column0.y; m11 = column1.y; m12 = column2.y; m13 = column3.y;
-			m20 = column0.z; m21 = column1.z; m22 = column2.z; m23 = column3.z;
-			m30 = column0.w; m31 = column1.w; m32 = column2.w; m33 = column3.w;
-		}
-
-		public float this[int row, int column]
-		{
-			get { return this[row + column * 4]; }
-			set { this[row + column * 4] = value; }
-		}
-
 		public float this[int index]
 		{
 			get
@@ -52,7 +38,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static Matrix4x4 zero { get { return new Matrix4x4(); } }
 		public static Matrix4x4 identity
 		{
 			get { Matrix4x4 m = new Matrix4x4(); m.m00 = 1f; m.m11 = 1f; m.m22 = 1f; m.m33 = 1f; return m; }
@@ -74,22 +59,6 @@ namespace UnityEngine
 				m20 * v.x + m21 * v.y + m22 * v.z);
 		}
 
-		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
-		{
-			Matrix4x4 r = new Matrix4x4();
-			for (int row = 0; row < 4; row++)
-				for (int col = 0; col < 4; col++)
-					r[row, col] = a[row, 0] * b[0, col] + a[row, 1] * b[1, col] + a[row, 2] * b[2, col] + a[row, 3] * b[3, col];
-			return r;
-		}
-		public static Vector4 operator *(Matrix4x4 m, Vector4 v)
-		{
-			return new Vector4(
-				m.m00 * v.x + m.m01 * v.y + m.m02 * v.z + m.m03 * v.w,
-				m.m10 * v.x + m.m11 * v.y + m.m12 * v.z + m.m13 * v.w,
-				m.m20 * v.x + m.m21 * v.y + m.m22 * v.z + m.m23 * v.w,
-				m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
-		}
 		public static bool operator ==(Matrix4x4 a, Matrix4x4 b)
 		{
 			for (int i = 0; i < 16; i++) if (a[i] != b[i]) return false;

@@ -12,9 +12,6 @@ namespace UnityEngine
 		private Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
 
 		public bool orthographic { get; set; }
-		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
-		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
-		public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
 
 		public Rect pixelRect
 		{
@@ -36,9 +33,6 @@ namespace UnityEngine
 				return null;
 			}
 		}
-
-		// Only set while a camera renders, which never happens here.
-		public static Camera current { get { return null; } }
 
 		// Half the view's height at distance z in front of the camera.
 		private float HalfHeightAt(float z)

@@ -4,7 +4,5 @@ namespace UnityEngine
 	public sealed class Graphics
 	{
 		public static void DrawMeshNow(Mesh mesh, Matrix4x4 matrix) { }
-		public static void DrawMeshNow(Mesh mesh, Matrix4x4 matrix, int materialIndex) { }
-		public static void DrawMeshNow(Mesh mesh, Vector3 position, Quaternion rotation) { }
 	}
 }

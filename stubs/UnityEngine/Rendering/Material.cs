@@ -14,9 +14,6 @@ namespace UnityEngine
 			s.name = name;
 			return s;
 		}
-
-		public bool isSupported { get { return true; } }
-		public int renderQueue { get { return 2000; } }
 	}
 
 	public class Material : Object
@@ -45,23 +42,11 @@ namespace UnityEngine
 		}
 
 		public Shader shader { get; set; }
-		public int passCount { get { return 1; } }
-
-		public int renderQueue
-		{
-			get { return m_RenderQueue >= 0 ? m_RenderQueue : (shader != null ? shader.renderQueue : 2000); }
-			set { m_RenderQueue = value; }
-		}
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
-		public string[] shaderKeywords
-		{
-			get { return new List<string>(m_Keywords).ToArray(); }
-			set { m_Keywords.Clear(); if (value != null) foreach (string k in value) m_Keywords.Add(k); }
-		}
 
 		private T Get<T>(string name, T fallback)
 		{
@@ -69,22 +54,8 @@ namespace UnityEngine
 			return m_Props.TryGetValue(name, out v) && v is T ? (T)v : fallback;
 		}
 
-		public bool HasProperty(string name) { return m_Props.ContainsKey(name); }
-
 		public void SetColor(string name, Color value) { m_Props[name] = value; }
 		public Color GetColor(string name) { return Get(name, Color.white); }
-
-		public void SetVector(string name, Vector4 value) { m_Props[name] = value; }
-		public Vector4 GetVector(string name) { return Get(name, Vector4.zero); }
-
-		public void SetFloat(string name, float value) { m_Props[name] = value; }
-		public float GetFloat(string name) { object v; return m_Props.TryGetValue(name, out v) ? (v is int ? (int)v : v is float ? (float)v : 0f) : 0f; }
-
-		public void SetInt(string name, int value) { m_Props[name] = (float)value; }
-		public int GetInt(string name) { return (int)GetFloat(name); }
-
-		public void SetMatrix(string name, Matrix4x4 value) { m_Props[name] = value; }
-		public Matrix4x4 GetMatrix(string name) { return Get(name, Matrix4x4.identity); }
 
 		public void SetTexture(string name, Texture value) { m_Props[name] = value; }
 		public Texture GetTexture(string name) { return Get<Texture>(name, null); }
@@ -94,17 +65,7 @@ namespace UnityEngine
 		public void SetTextureScale(string name, Vector2 value) { m_Props[name + "_ST.scale"] = value; }
 		public Vector2 GetTextureScale(string name) { return Get(name + "_ST.scale", Vector2.one); }
 
-		public void EnableKeyword(string keyword) { m_Keywords.Add(keyword); }
-		public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
-		public bool IsKeywordEnabled(string keyword) { return m_Keywords.Contains(keyword); }
-
 		// Nothing is drawn; the pass is always "ready".
 		public bool SetPass(int pass) { return true; }
-
-		public void CopyPropertiesFromMaterial(Material mat)
-		{
-			if (mat == null) return;
-			foreach (KeyValuePair<string, object> kv in mat.m_Props) m_Props[kv.Key] = kv.Value;
-		}
 	}
 }

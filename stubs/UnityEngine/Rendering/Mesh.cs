@@ -21,7 +21,6 @@ namespace UnityEngine
 		public Mesh() { }
 
 		public Vector3[] vertices { get { return (Vector3[])m_Vertices.Clone(); } set { m_Vertices = value != null ? (Vector3[])value.Clone() : new Vector3[0]; } }
-		public Vector3[] normals { get { return (Vector3[])m_Normals.Clone(); } set { m_Normals = value != null ? (Vector3[])value.Clone() : new Vector3[0]; } }
 		public Vector2[] uv { get { return (Vector2[])m_UV.Clone(); } set { m_UV = value != null ? (Vector2[])value.Clone() : new Vector2[0]; } }
 		public Color[] colors { get { return (Color[])m_Colors.Clone(); } set { m_Colors = value != null ? (Color[])value.Clone() : new Color[0]; } }
 
@@ -37,17 +36,6 @@ namespace UnityEngine
 			{
 				m_SubMeshes = new List<int[]> { value != null ? (int[])value.Clone() : new int[0] };
 			}
-		}
-
-		public void Clear() { Clear(true); }
-
-		public void Clear(bool keepVertexLayout)
-		{
-			m_Vertices = new Vector3[0];
-			m_Normals = new Vector3[0];
-			m_UV = new Vector2[0];
-			m_Colors = new Color[0];
-			m_SubMeshes = new List<int[]> { new int[0] };
 		}
 
 		// Face normals summed per vertex and normalised.
@@ -72,7 +60,6 @@ namespace UnityEngine
 		public void Optimize() { }
 
 		public void CombineMeshes(CombineInstance[] combine) { CombineMeshes(combine, true, true); }
-		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes) { CombineMeshes(combine, mergeSubMeshes, true); }
 
 		// Appends every instance's vertices (moved by its transform when useMatrices), uvs, colours and triangles.
 		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)

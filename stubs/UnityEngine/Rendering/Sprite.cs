@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Sprite, a rectangle of a texture with its pivot, border and pixels per unit.
+// Stand-in for the Unity engine: Sprite, a rectangle of a texture.
 namespace UnityEngine
 {
 	public sealed class Sprite : Object
@@ -8,8 +8,5 @@ namespace UnityEngine
 
 		public Texture2D texture { get { return null; } }
 		public Rect rect { get { return new Rect(); } }
-		public Vector2 pivot { get { return Vector2.zero; } }
-		public float pixelsPerUnit { get { return 100f; } }
-		public Vector4 border { get { return Vector4.zero; } }
 	}
 }

@@ -6,8 +6,6 @@ namespace UnityEngine
 	{
 		Repeat = 0,
 		Clamp = 1,
-		Mirror = 2,
-		MirrorOnce = 3
 	}
 
 	public class Texture : Object
@@ -32,9 +30,5 @@ namespace UnityEngine
 			m_Width = width;
 			m_Height = height;
 		}
-
-		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Button, whose onClick really invokes its listeners when clicked (pointer click or submit).
+// Stand-in for the Unity engine: Button, whose onClick really invokes its listeners when clicked (a pointer click).
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -25,7 +25,5 @@ namespace UnityEngine.UI
 			if (eventData.button != PointerEventData.InputButton.Left) return;
 			Press();
 		}
-
-		public virtual void OnSubmit(BaseEventData eventData) { Press(); }
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: CanvasGroup, a holder of alpha, interactable and blocksRaycasts for a UI subtree.
+// Stand-in for the Unity engine: CanvasGroup, a holder of alpha, interactable and ignoreParentGroups for a UI subtree.
 namespace UnityEngine
 {
 	public sealed class CanvasGroup : Behaviour
@@ -7,9 +7,6 @@ namespace UnityEngine
 
 		public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
 		public bool interactable { get; set; } = true;
-		public bool blocksRaycasts { get; set; } = true;
 		public bool ignoreParentGroups { get; set; }
-
-		public bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera) { return blocksRaycasts; }
 	}
 }

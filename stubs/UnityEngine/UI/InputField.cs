@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: InputField; setting text fires onValueChanged (and the old onValueChange), typing is done by the host.
+// Stand-in for the Unity engine: InputField; setting text shows it on the text component, typing is done by the host.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -9,41 +9,24 @@ namespace UnityEngine.UI
 	{
 		public enum ContentType
 		{
-			Standard = 0,
-			Autocorrected = 1,
-			IntegerNumber = 2,
-			DecimalNumber = 3,
-			Alphanumeric = 4,
-			Name = 5,
-			EmailAddress = 6,
 			Password = 7,
-			Pin = 8,
-			Custom = 9
 		}
 
 		public enum InputType
 		{
-			Standard = 0,
-			AutoCorrect = 1,
 			Password = 2
 		}
 
 		public enum LineType
 		{
 			SingleLine = 0,
-			MultiLineSubmit = 1,
-			MultiLineNewline = 2
 		}
 
 		[Serializable]
 		public class SubmitEvent : UnityEvent<string> { }
 
-		[Serializable]
-		public class OnChangeEvent : UnityEvent<string> { }
-
 		private string m_Text = string.Empty;
 		private SubmitEvent m_OnEndEdit = new SubmitEvent();
-		private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 
 		public Text textComponent { get; set; }
 		public Graphic placeholder { get; set; }
@@ -51,21 +34,14 @@ namespace UnityEngine.UI
 		public InputType inputType { get; set; }
 		public LineType lineType { get; set; }
 		public int characterLimit { get; set; }
-		public bool readOnly { get; set; }
-		public bool shouldHideMobileInput { get; set; }
 		public char asteriskChar { get; set; } = '*';
-		public Color selectionColor { get; set; } = new Color(0.65882355f, 0.807843149f, 1f, 0.7529412f);
-		public float caretBlinkRate { get; set; } = 0.85f;
 		public int caretPosition { get; set; }
 		public bool isFocused { get; private set; }
 		public bool multiLine { get { return lineType != LineType.SingleLine; } }
 
 		public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
-		public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-		[Obsolete("onValueChange has been renamed to onValueChanged")]
-		public OnChangeEvent onValueChange { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
-		// Setting text cuts it to characterLimit, shows it on the text component and fires onValueChanged when it changed.
+		// Setting text cuts it to characterLimit, and shows it on the text component.
 		public string text
 		{
 			get { return m_Text; }
@@ -78,7 +54,6 @@ namespace UnityEngine.UI
 				m_Text = v;
 				caretPosition = v.Length;
 				UpdateLabel();
-				m_OnValueChanged.Invoke(m_Text);
 			}
 		}
 
@@ -102,8 +77,6 @@ namespace UnityEngine.UI
 			m_OnEndEdit.Invoke(m_Text);
 		}
 
-		public void ForceLabelUpdate() { UpdateLabel(); }
-
 		public override void OnSelect(BaseEventData eventData)
 		{
 			base.OnSelect(eventData);
@@ -114,13 +87,6 @@ namespace UnityEngine.UI
 		{
 			DeactivateInputField();
 			base.OnDeselect(eventData);
-		}
-
-		public virtual void OnSubmit(BaseEventData eventData)
-		{
-			if (!IsActive() || !IsInteractable()) return;
-			if (!isFocused) ActivateInputField();
-			else DeactivateInputField();
 		}
 
 		protected override void OnEnable()

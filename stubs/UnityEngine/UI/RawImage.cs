@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: RawImage, a UI texture holder (texture, uvRect).
+// Stand-in for the Unity engine: RawImage, a UI texture holder (texture).
 namespace UnityEngine.UI
 {
 	public class RawImage : MaskableGraphic
@@ -7,7 +7,6 @@ namespace UnityEngine.UI
 		private Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
 
 		public Texture texture { get { return m_Texture; } set { m_Texture = value; } }
-		public Rect uvRect { get { return m_UVRect; } set { m_UVRect = value; } }
 
 		public override Texture mainTexture { get { return m_Texture; } }
 

@@ -1,6 +1,4 @@
-// Stand-in for the Unity engine: ScrollRect, holding its content and scroll position; setting a position moves the content and fires onValueChanged.
-using System;
-using UnityEngine.Events;
+// Stand-in for the Unity engine: ScrollRect, holding its content and scroll position; setting a position moves the content.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -10,32 +8,18 @@ namespace UnityEngine.UI
 	{
 		public enum MovementType
 		{
-			Unrestricted = 0,
 			Elastic = 1,
 			Clamped = 2
 		}
-
-		[Serializable]
-		public class ScrollRectEvent : UnityEvent<Vector2> { }
-
-		private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
-		private RectTransform m_Viewport;
 
 		public RectTransform content { get; set; }
 		public bool horizontal { get; set; } = true;
 		public bool vertical { get; set; } = true;
 		public MovementType movementType { get; set; } = MovementType.Elastic;
-		public float elasticity { get; set; } = 0.1f;
-		public bool inertia { get; set; } = true;
-		public float decelerationRate { get; set; } = 0.135f;
 		public float scrollSensitivity { get; set; } = 1f;
-		public Scrollbar horizontalScrollbar { get; set; }
-		public Scrollbar verticalScrollbar { get; set; }
 		public Vector2 velocity { get; set; }
-		public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
-		public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
-		private RectTransform viewRect { get { return m_Viewport != null ? m_Viewport : transform as RectTransform; } }
+		private RectTransform viewRect { get { return transform as RectTransform; } }
 
 		public Vector2 normalizedPosition
 		{
@@ -91,7 +75,6 @@ namespace UnityEngine.UI
 				lp[axis] += offset;
 				content.localPosition = lp;
 				velocity = new Vector2(axis == 0 ? 0f : velocity.x, axis == 1 ? 0f : velocity.y);
-				m_OnValueChanged.Invoke(normalizedPosition);
 			}
 		}
 
@@ -110,7 +93,6 @@ namespace UnityEngine.UI
 			if (!vertical) d.y = 0f;
 			if (d == Vector2.zero) return;
 			content.localPosition += new Vector3(d.x, d.y, 0f);
-			m_OnValueChanged.Invoke(normalizedPosition);
 		}
 
 		public virtual void OnScroll(PointerEventData data)
@@ -122,7 +104,6 @@ namespace UnityEngine.UI
 			if (!vertical) d.y = 0f;
 			if (d == Vector2.zero) return;
 			content.localPosition += new Vector3(d.x, d.y, 0f);
-			m_OnValueChanged.Invoke(normalizedPosition);
 		}
 	}
 }

@@ -6,11 +6,6 @@ namespace UnityEngine.UI
 	public class Text : MaskableGraphic
 	{
 		private int m_FontSize = 14;
-		private bool m_BestFit;
-		private int m_MinSize = 10;
-		private int m_MaxSize = 40;
-		private TextAnchor m_Alignment = TextAnchor.UpperLeft;
-		private bool m_AlignByGeometry;
 		private bool m_RichText = true;
 		private float m_LineSpacing = 1f;
 		protected string m_Text = string.Empty;
@@ -22,14 +17,6 @@ namespace UnityEngine.UI
 		}
 
 		public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
-		public bool resizeTextForBestFit { get { return m_BestFit; } set { m_BestFit = value; } }
-		public int resizeTextMinSize { get { return m_MinSize; } set { m_MinSize = value; } }
-		public int resizeTextMaxSize { get { return m_MaxSize; } set { m_MaxSize = value; } }
-		public TextAnchor alignment { get { return m_Alignment; } set { m_Alignment = value; } }
-		public bool alignByGeometry { get { return m_AlignByGeometry; } set { m_AlignByGeometry = value; } }
-		public bool supportRichText { get { return m_RichText; } set { m_RichText = value; } }
-		public float lineSpacing { get { return m_LineSpacing; } set { m_LineSpacing = value; } }
-		public float pixelsPerUnit { get { return 1f; } }
 
 		// Estimate: half the font size for a narrow (ASCII) character, the full size for a wide one; rich-text tags are skipped.
 		public virtual float preferredWidth
@@ -51,11 +38,6 @@ namespace UnityEngine.UI
 				return m_FontSize * (1f + (lines.Length - 1) * m_LineSpacing);
 			}
 		}
-
-		public virtual float minWidth { get { return 0f; } }
-		public virtual float minHeight { get { return 0f; } }
-		public virtual float flexibleWidth { get { return -1f; } }
-		public virtual float flexibleHeight { get { return -1f; } }
 
 		private string[] Lines() { return StripTags(m_Text).Split('\n'); }
 

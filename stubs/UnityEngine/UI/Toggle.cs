@@ -16,16 +16,6 @@ namespace UnityEngine.UI
 		public ToggleEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 		private bool m_IsOn;
 
-		public ToggleGroup group
-		{
-			get { return m_Group; }
-			set
-			{
-				m_Group = value;
-				SetToggleGroup(m_Group, true);
-			}
-		}
-
 		public bool isOn
 		{
 			get { return m_IsOn; }
@@ -56,20 +46,6 @@ namespace UnityEngine.UI
 			if (graphic != null) graphic.CrossFadeAlpha(m_IsOn ? 1f : 0f, 0f, true);
 			if (sendCallback) onValueChanged.Invoke(m_IsOn);
 		}
-
-		private void InternalToggle()
-		{
-			if (!IsActive() || !IsInteractable()) return;
-			isOn = !isOn;
-		}
-
-		public virtual void OnPointerClick(PointerEventData eventData)
-		{
-			if (eventData.button != PointerEventData.InputButton.Left) return;
-			InternalToggle();
-		}
-
-		public virtual void OnSubmit(BaseEventData eventData) { InternalToggle(); }
 
 		protected override void OnEnable()
 		{

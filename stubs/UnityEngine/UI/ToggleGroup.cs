@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: ToggleGroup, which keeps at most one of its toggles on.
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -29,15 +28,5 @@ namespace UnityEngine.UI
 		}
 
 		public bool AnyTogglesOn() { return m_Toggles.Find(x => x.isOn) != null; }
-
-		public IEnumerable<Toggle> ActiveToggles() { return m_Toggles.Where(x => x.isOn); }
-
-		public void SetAllTogglesOff()
-		{
-			bool old = m_AllowSwitchOff;
-			m_AllowSwitchOff = true;
-			foreach (Toggle t in m_Toggles.ToArray()) t.isOn = false;
-			m_AllowSwitchOff = old;
-		}
 	}
 }
