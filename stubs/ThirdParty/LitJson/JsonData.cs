@@ -30,12 +30,7 @@ namespace LitJson
 		}
 
 		public bool IsArray { get { return type == JsonType.Array; } }
-		public bool IsBoolean { get { return type == JsonType.Boolean; } }
-		public bool IsDouble { get { return type == JsonType.Double; } }
-		public bool IsInt { get { return type == JsonType.Int; } }
-		public bool IsLong { get { return type == JsonType.Long; } }
 		public bool IsObject { get { return type == JsonType.Object; } }
-		public bool IsString { get { return type == JsonType.String; } }
 
 		public ICollection<string> Keys
 		{
@@ -146,29 +141,7 @@ namespace LitJson
 		#endregion
 
 		#region Conversions
-		public static implicit operator JsonData(bool data) { return new JsonData(data); }
-		public static implicit operator JsonData(double data) { return new JsonData(data); }
-		public static implicit operator JsonData(int data) { return new JsonData(data); }
-		public static implicit operator JsonData(long data) { return new JsonData(data); }
 		public static implicit operator JsonData(string data) { return new JsonData(data); }
-
-		public static explicit operator bool(JsonData data)
-		{
-			if (data.type != JsonType.Boolean) {
-				throw new InvalidCastException("Instance of JsonData doesn't hold a boolean");
-			}
-			return data.inst_boolean;
-		}
-
-		public static explicit operator double(JsonData data)
-		{
-			switch (data.type) {
-				case JsonType.Double: return data.inst_double;
-				case JsonType.Int: return data.inst_int;
-				case JsonType.Long: return data.inst_long;
-			}
-			throw new InvalidCastException("Instance of JsonData doesn't hold a double");
-		}
 
 		public static explicit operator int(JsonData data)
 		{
@@ -176,15 +149,6 @@ namespace LitJson
 				throw new InvalidCastException("Instance of JsonData doesn't hold an int");
 			}
 			return data.inst_int;
-		}
-
-		public static explicit operator long(JsonData data)
-		{
-			switch (data.type) {
-				case JsonType.Long: return data.inst_long;
-				case JsonType.Int: return data.inst_int;
-			}
-			throw new InvalidCastException("Instance of JsonData doesn't hold a long");
 		}
 
 		public static explicit operator string(JsonData data)

@@ -26,19 +26,10 @@ namespace LitJson
 		private readonly Stack<WriterContext> ctx_stack = new Stack<WriterContext>();
 		private WriterContext context = new WriterContext();
 
-		public TextWriter TextWriter
-		{
-			get { return writer; }
-		}
-
 		public JsonWriter()
 		{
 			inst_string_builder = new StringBuilder();
 			writer = new StringWriter(inst_string_builder, CultureInfo.InvariantCulture);
-		}
-
-		public JsonWriter(StringBuilder sb) : this(new StringWriter(sb, CultureInfo.InvariantCulture))
-		{
 		}
 
 		public JsonWriter(TextWriter writer)

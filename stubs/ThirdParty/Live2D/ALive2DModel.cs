@@ -1,6 +1,6 @@
 // Stand-in for the Live2D Cubism 2 SDK (a renderer, not rebuilt): the model base class that the project's
 // Live2DModelUnityCustom derives from. A model file is not parsed: loading notes where the model came from and
-// gives an empty model whose parameters are really held (setParamFloat / getParamFloat store and read them).
+// gives an empty model.
 using System.IO;
 
 namespace live2d
@@ -38,22 +38,6 @@ namespace live2d
 				}
 			}
 			model.modelContext.init("(" + length + " bytes)");
-		}
-
-		public void setParamFloat(string paramID, float value)
-		{
-			modelContext.setParamFloat(paramID, value);
-		}
-
-		public void setParamFloat(string paramID, float value, float weight)
-		{
-			float current = modelContext.getParamFloat(paramID);
-			modelContext.setParamFloat(paramID, current * (1.0f - weight) + value * weight);
-		}
-
-		public float getParamFloat(string paramID)
-		{
-			return modelContext.getParamFloat(paramID);
 		}
 
 		public void update()

@@ -15,10 +15,5 @@ namespace live2d
 		{
 			return new Live2DMotion(name);
 		}
-
-		public string getName()
-		{
-			return name;
-		}
 	}
 }

@@ -19,7 +19,6 @@ public static class StorePlugin
 	public class Purchase
 	{
 		public string productId;
-		public string receipt;			// iOS
 		public string signature;		// Android
 		public string purchaseData;		// Android
 	}

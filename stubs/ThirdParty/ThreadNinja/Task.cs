@@ -24,7 +24,6 @@ namespace CielaSpike
 			PendingYield,
 			ToBackground,
 			RunningSync,
-			CancellationRequested,
 			Done,
 			Error
 		}
@@ -38,31 +37,10 @@ namespace CielaSpike
 
 		public Exception Exception { get; private set; }
 
-		public TaskState State
-		{
-			get
-			{
-				switch (_state) {
-					case RunningState.CancellationRequested: return TaskState.Cancelled;
-					case RunningState.Done: return TaskState.Done;
-					case RunningState.Error: return TaskState.Error;
-					case RunningState.Init: return TaskState.Init;
-					default: return TaskState.Running;
-				}
-			}
-		}
-
 		public Task(IEnumerator routine)
 		{
 			_innerRoutine = routine;
 			_state = RunningState.Init;
-		}
-
-		public void Cancel()
-		{
-			if (State == TaskState.Running) {
-				GotoState(RunningState.CancellationRequested);
-			}
 		}
 
 		public bool MoveNext()
@@ -120,9 +98,6 @@ namespace CielaSpike
 		{
 			try {
 				bool yielded = _innerRoutine.MoveNext();
-				if (_state == RunningState.CancellationRequested) {
-					return;
-				}
 				if (yielded) {
 					_pendingCurrent = _innerRoutine.Current;
 					_state = RunningState.PendingYield;

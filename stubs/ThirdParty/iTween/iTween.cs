@@ -24,8 +24,7 @@ public class iTween : MonoBehaviour
 		linear, spring,
 		easeInBounce, easeOutBounce, easeInOutBounce,
 		easeInBack, easeOutBack, easeInOutBack,
-		easeInElastic, easeOutElastic, easeInOutElastic,
-		punch
+		easeInElastic, easeOutElastic, easeInOutElastic
 	}
 
 	public enum LoopType
