@@ -36,7 +36,6 @@ namespace UnityEngine
 
 		public static void RegisterScene(string name, params Type[] rootTypes)
 		{
-			if (!EngineLoop.s_Scenes.ContainsKey(name)) EngineLoop.s_SceneOrder.Add(name);
 			EngineLoop.s_Scenes[name] = rootTypes ?? Type.EmptyTypes;
 		}
 

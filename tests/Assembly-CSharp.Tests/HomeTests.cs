@@ -124,6 +124,7 @@ public class HomeTests : IDisposable
 		game.Run("call CharacterChange CharacterChange.onTapCharacter 2", "tick 30");
 		Assert.Equal(3, PlayerPrefs.GetInt(PlayerPrefsUtility.PLAYER_PREF_HOME_MEMBER));
 		Assert.Equal("Live2D/chara03/chara03_01.model", GameObject.Find("Live2D_Canvas(Clone)").GetComponent<LAppModelProxy>().path);
+		game.Until(() => Greeting().StartsWith("ココ「"), 600, "the new character's idle line");
 
 		game.Restart().Run("click InitBonus/loginBonusButton", "tick 5", "click InitBonus/surpriseBonusButton", "tick 60");
 		Assert.Equal("Home", game.Scene);

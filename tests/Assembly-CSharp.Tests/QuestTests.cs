@@ -266,6 +266,7 @@ public class QuestTests : IDisposable
 
 	[Theory]
 	[InlineData(100, 100, 0.94f, false)]	// equal speeds: 1 - 100/1575 of the hits land
+	[InlineData(100, 100, 0.936f, true)]
 	[InlineData(800, 100, 0.951f, false)]	// a much faster attacker still misses one in twenty
 	[InlineData(100, 1500, 0.49f, true)]	// a much slower one still hits one in two
 	public void AHitLandsByTheSpeedsOfAttackerAndTarget(int attackSpeed, int defenceSpeed, float rand, bool hit)

@@ -23,7 +23,6 @@ namespace UnityEngine
 
 		// scenes
 		internal static readonly Dictionary<string, Type[]> s_Scenes = new Dictionary<string, Type[]>();
-		internal static readonly List<string> s_SceneOrder = new List<string>();
 		static readonly List<PendingLoad> s_PendingLoads = new List<PendingLoad>();
 		internal static string s_LoadedLevelName = string.Empty;
 		internal static float s_LevelLoadTime;
@@ -33,7 +32,6 @@ namespace UnityEngine
 			internal MonoBehaviour owner;
 			internal string method;
 			internal float time;
-			internal float repeat;
 			internal bool cancelled;
 		}
 
@@ -447,9 +445,9 @@ namespace UnityEngine
 		}
 
 		// ================= Invoke =================
-		internal static void AddInvoke(MonoBehaviour owner, string methodName, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string methodName, float time)
 		{
-			s_Invokes.Add(new InvokeEntry { owner = owner, method = methodName, time = Time.time + Math.Max(0f, time), repeat = repeat });
+			s_Invokes.Add(new InvokeEntry { owner = owner, method = methodName, time = Time.time + Math.Max(0f, time) });
 		}
 
 		internal static void CancelInvokes(MonoBehaviour owner, string methodName)
@@ -588,8 +586,7 @@ namespace UnityEngine
 					if (e.cancelled) continue;
 					if (e.owner.m_Destroyed) { e.cancelled = true; continue; }
 					if (e.time > Time.time) continue;
-					if (e.repeat > 0f) e.time += e.repeat;
-					else e.cancelled = true;
+					e.cancelled = true;
 					MethodInfo mi = FindMethod(e.owner.GetType(), e.method, 0, true);
 					if (mi == null)
 					{
@@ -661,7 +658,6 @@ namespace UnityEngine
 			s_Invokes.Clear();
 			s_Destroys.Clear();
 			s_Scenes.Clear();
-			s_SceneOrder.Clear();
 			s_PendingLoads.Clear();
 			s_LoadedLevelName = string.Empty;
 			s_LevelLoadTime = 0f;

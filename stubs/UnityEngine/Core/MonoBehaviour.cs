@@ -63,7 +63,7 @@ namespace UnityEngine
 		public void StopAllCoroutines() { EngineLoop.StopAllRoutines(this); }
 
 		// ---- Invoke (game time) ----
-		public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }
+		public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time); }
 
 		public void CancelInvoke() { EngineLoop.CancelInvokes(this, null); }
 		public void CancelInvoke(string methodName) { EngineLoop.CancelInvokes(this, methodName); }
