@@ -146,6 +146,7 @@ namespace Player
 			// the carousels' scripts, under their scroll views (the code reads their transform.parent)
 			{ "EquipJobForm", new[] { "CharacterScroll/ScrollPerspectiveScaler:ScrollPerspectiveScaler" } },
 			{ "JobChange", new[] { "JobScroll/JobChangeScrollControl:JobChangeScrollControl" } },
+			{ "Friend", new[] { "InitCoachInfo/detailWindow:PopupController" } },	// the profile window that ShowFriendDetail opens and its back button closes
 			{ "CoachInfoDetail", new[] { "InitCoachInfodetail/Popup_Input:PopupController" } },	// the popup ControlCoachInfoDetail opens and InitCoachInfodetail closes (every PopupController field of the scene refers to it: name and comment alike)
 			{ "DungeonSelect", new[] { "StartBg/Title" } },
 			{ "MultiDungeonSelect", new[] { "StartBg/Title" } },

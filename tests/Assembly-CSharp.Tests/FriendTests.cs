@@ -135,6 +135,8 @@ public class FriendTests : IDisposable
 		Assert.Equal("ミナト", Text("InitCoachInfo/userName"));
 		Assert.Equal("いっしょに冒険しよう！", Text("InitCoachInfo/comment"));
 		Assert.Equal("【一人前】（名声値:250）", Text("InitCoachInfo/gradeName"));
+		game.Run("click InitCoachInfo/closeButton");
+		Assert.False(GameObject.Find("InitCoachInfo").transform.Find("detailWindow").gameObject.activeSelf);
 	}
 
 	private void ToCoachInfoDetail()

@@ -20,7 +20,7 @@
 // A field whose type is one of the loading scene's root controllers refers to that root (one object, as in the
 // scene), not to a new placeholder; an array of that type holds the scene's other roots of the type; the same holds
 // for the scripts of a prefab that the host names (EngineHost.PrefabScripts). Fields in EngineHost.EmptyFields stay
-// null (the scene leaves them empty), unless the loading scene holds a root of their type (then they refer to it).
+// null (the scene leaves them empty), unless the loading scene's row holds a root of their type (then they refer to it).
 // A field that the host names in EngineHost.FieldParents gets its placeholder under that path of placeholders; one in
 // EngineHost.SceneValues gets that number.
 // Placeholder children are placeholders themselves, with a RectTransform (the content is mostly UI).
@@ -101,7 +101,7 @@ namespace UnityEngine
 				if (EngineHost.SceneValues.TryGetValue(key, out number)) { f.SetValue(target, Convert.ChangeType(number, f.FieldType)); continue; }
 				// an array that a field initializer made of nulls is what the scene fills
 				if (value != null && !(value is Object[] && EngineHost.ArrayLengths.ContainsKey(key) && Array.TrueForAll((Object[])value, e => (object)e == null))) continue;
-				if (EngineHost.EmptyFields.Contains(key) && (s_SceneRoots == null || !s_SceneRoots.Exists(r => f.FieldType.IsInstanceOfType(r)))) continue;
+				if (EngineHost.EmptyFields.Contains(key) && (s_SceneRoots == null || !s_SceneRoots.Exists(r => r.m_GameObject.m_IsPlaceholder && f.FieldType.IsInstanceOfType(r)))) continue;
 				string parents, asset;
 				bool prefab = EngineHost.PrefabFields.Contains(key);
 				bool numbered = EngineHost.FieldParents.TryGetValue(key, out parents) && parents.Contains("{0}");
