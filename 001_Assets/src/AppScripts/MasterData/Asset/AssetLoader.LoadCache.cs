@@ -23,14 +23,26 @@ public sealed partial class AssetLoader
         }
 
         AssetBundle assetBundle = null;
+        bool requestDone = false;
         request(delegate (AssetBundle bundle)
         {
             assetBundle = bundle;
+            requestDone = true;
         }, "image/body", null);
 
-        while (assetBundle == null)
+        while (!requestDone)
         {
             yield return null;
+        }
+
+        if (assetBundle == null)
+        {
+            assetBundleCacheState_ = AssetBundleCacheState.Ready;
+            if (callback != null)
+            {
+                callback();
+            }
+            yield break;
         }
 
         foreach (DBRecord.CharaInfo charaInfo in WebApi.GI().masterTable.charaInfos.Values)
