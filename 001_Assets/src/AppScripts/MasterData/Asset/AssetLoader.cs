@@ -278,14 +278,25 @@ public sealed partial class AssetLoader : SimpleLoader
     private IEnumerator LoadFaceTextureCacheCoroutine(Action callback, IEnumerable<FaceTextureElement> faceTextureElementList)
     {
         AssetBundle assetBundle = null;
+        bool received = false;
         request(delegate (AssetBundle bundle)
         {
             assetBundle = bundle;
+            received = true;
         }, "image/face", null);
 
-        while (assetBundle == null)
+        while (!received)
         {
             yield return null;
+        }
+
+        if (assetBundle == null)
+        {
+            if (callback != null)
+            {
+                callback();
+            }
+            yield break;
         }
 
         foreach (FaceTextureElement faceTextureElement in faceTextureElementList)
@@ -526,10 +537,12 @@ public sealed partial class AssetLoader : SimpleLoader
         DeserializeStopper = true;
 
         AssetBundle bundle = null;
+        bool failed = false;
         request(delegate (AssetBundle ret) 
         {
             if (ret == null) 
             {
+                failed = true;
                 string hashName;
                 string originalUrl;
                 string versionUrl;
@@ -540,9 +553,15 @@ public sealed partial class AssetLoader : SimpleLoader
             bundle = ret;
         }, key, null);
 
-        while(bundle == null)
+        while(bundle == null && !failed)
         {
             yield return null;
+        }
+
+        if (bundle == null)
+        {
+            DeserializeStopper = false;
+            yield break;
         }
 
         AssetBundleRequest assetReq = bundle.LoadAsync(name, typeof(T));
