@@ -167,7 +167,7 @@ public class WebviewManager : MonoBehaviour
 		});
 
 		var headerDic = WebApi.GI().GetHeader();
-		webview.PostUrl(url, headerDic);
+		webview.PostUrl(detailPageUrl, headerDic);
 
 		webview.SetVisibility(true);
 		backgroundImage.SetActive(true);
