@@ -51,7 +51,7 @@ public class BaloonControl : MonoBehaviour
                 if (nextPos < text.text.Length)
                 {
                     //もし,現在行が最大文字数より大きい or 前行が最大文字数より大きかったら
-                    if (text.text.IndexOf(newLineStr, nextPos) - lineFlagPos > TextMaxLenght || lineFlagPos - prePos > TextMaxLenght) {
+                    if ((text.text.IndexOf(newLineStr, nextPos) < 0 ? text.text.Length : text.text.IndexOf(newLineStr, nextPos)) - lineFlagPos > TextMaxLenght || lineFlagPos - prePos > TextMaxLenght) {
                         line++;
                     }
 
