@@ -456,7 +456,7 @@ public class MemoryFormStillParameterSetting : MonoBehaviour
             {
                 CharaAnim.alpha += Time.deltaTime;
                 EffectAnim.alpha += Time.deltaTime;
-                if (CharaAnim.alpha > 1)
+                if (CharaAnim.alpha >= 1)
                 {
 
                     _fadeIn = false;
@@ -470,7 +470,7 @@ public class MemoryFormStillParameterSetting : MonoBehaviour
             {
                 CharaAnim.alpha -= Time.deltaTime;
                 EffectAnim.alpha -= Time.deltaTime;
-                if (CharaAnim.alpha < 0)
+                if (CharaAnim.alpha <= 0)
                 {
                     changeCharacterEffectImage();
                     _fadeOut = false;
