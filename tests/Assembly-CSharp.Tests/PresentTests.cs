@@ -65,6 +65,16 @@ public class PresentTests : IDisposable
 		Assert.All(Nodes(), n => Assert.Equal("受取済み", n.buttonText.text));
 	}
 
+	// a present open from the start (the server's all-zero open date) is listed last, after the dated ones
+	[Fact]
+	public void APresentWithTheDefaultOpenDateIsListed()
+	{
+		WebApi.GI().trnUserTable.trn_user_present[0].open_datetime = "0000-00-00 00:00:00";
+		game.Run("scene Present", "tick 30");
+		game.Until(() => Nodes().Length == 3, 60, "the present list");
+		Assert.Equal("【ゆうしゃ石】× 10", Nodes()[2].presentName.text);
+	}
+
 	[Fact]
 	public void AnEmptyBoxSaysSoWithoutARequestAndHomeShowsNoBadge()
 	{

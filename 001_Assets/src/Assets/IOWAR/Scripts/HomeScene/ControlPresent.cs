@@ -205,8 +205,8 @@ public class ControlPresent : MonoBehaviour
             Dictionary<int, DateTime> times = new Dictionary<int, DateTime>();
             info.Sort((x, y) =>
             {
-                if (!times.ContainsKey(x.id)) { times.Add(x.id, DateTime.Parse(x.open_datetime)); }
-                if (!times.ContainsKey(y.id)) { times.Add(y.id, DateTime.Parse(y.open_datetime)); }
+                if (!times.ContainsKey(x.id)) { times.Add(x.id, (this.DEFAULT_OPEN_DATETIME == x.open_datetime) ? DateTime.MinValue : DateTime.Parse(x.open_datetime)); }
+                if (!times.ContainsKey(y.id)) { times.Add(y.id, (this.DEFAULT_OPEN_DATETIME == y.open_datetime) ? DateTime.MinValue : DateTime.Parse(y.open_datetime)); }
 
                 //新しいものを上に
                 var timeX = times[x.id];
