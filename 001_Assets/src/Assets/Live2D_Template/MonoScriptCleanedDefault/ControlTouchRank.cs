@@ -90,18 +90,10 @@ public class ControlTouchRank : MonoBehaviour
 		}
 		else if (this.centerX > this.rt.localPosition.x)
 		{
-			if (!this.IsCanMove(false))
-			{
-				return;
-			}
 			base.StartCoroutine("InitPositionToLeft");
 		}
 		else
 		{
-			if (!this.IsCanMove(true))
-			{
-				return;
-			}
 			base.StartCoroutine("InitPositionToRight");
 		}
 	}
