@@ -82,7 +82,7 @@ namespace live2d
 				unityMatrix[i] = matrix[i];
 			}
 
-			if (0 < anisotropy)
+			if (0 < anisotropy && mainMaterial.mainTexture != null)
 			{
 				mainMaterial.mainTexture.anisoLevel = anisotropy;
 			}
@@ -397,11 +397,9 @@ namespace live2d
 		internal void destroyGameObjects()
 		{
 			if (mainMaterial != null) {
-				UnityEngine.Object.DestroyImmediate(mainMaterial.shader);
 				UnityEngine.Object.DestroyImmediate(mainMaterial);
 			}
 			if (convertMaterial != null) {
-				UnityEngine.Object.DestroyImmediate(convertMaterial.shader);
 				UnityEngine.Object.DestroyImmediate(convertMaterial);
 			}
 
