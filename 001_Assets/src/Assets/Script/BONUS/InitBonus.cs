@@ -143,7 +143,11 @@ public class InitBonus : MonoBehaviour {
 		}
 
 		for (int j = 0; j < 15; j++) {
-			bonusNodes [j].BonusCount.text = string.Format ("×{0}" ,mstSetItemList [j].data_num);
+			int k = FindLoginSetItemIndex (mstSetItemList, j + 1);
+			if (k < 0) {
+				continue;
+			}
+			bonusNodes [j].BonusCount.text = string.Format ("×{0}" ,mstSetItemList [k].data_num);
 			if (j + 1 <= this.today) {
 				if (j + 1 != 15) {
 					bonusNodes [j].SelectedCircleImage.sprite = selectedImage [0];
@@ -151,11 +155,22 @@ public class InitBonus : MonoBehaviour {
 					bonusNodes [j].SelectedCircleImage.sprite = selectedImage [1];
 				}
 			}
-			SetBonusImage (ref bonusNodes [j], mstSetItemList [j]);
+			SetBonusImage (ref bonusNodes [j], mstSetItemList [k]);
 			if (j + 1 == this.today) {
-				SetDatasInLoginPopup (mstSetItemList [j]);
+				SetDatasInLoginPopup (mstSetItemList [k]);
 			}
 		}
+	}
+
+	private int FindLoginSetItemIndex (List<DBRecord.mstSetItem> list, int day) {
+		int loginBonusInfoId = WebApiUtility.getMstLoginReward (BonusData.instance.LoginRewardRecordIDs [0]).login_bonus_info_id;
+		for (int i = 0; i < list.Count; i++) {
+			DBRecord.mstLoginReward reward = WebApiUtility.getMstLoginReward (list [i].record_id);
+			if (reward.login_bonus_info_id == loginBonusInfoId && reward.day == day) {
+				return i;
+			}
+		}
+		return -1;
 	}
 
 	void SetDatasInLoginPopup (DBRecord.mstSetItem data) {
