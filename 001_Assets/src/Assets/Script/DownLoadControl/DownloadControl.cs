@@ -178,13 +178,13 @@ public class DownloadControl : MonoBehaviour
 		}
 		if (org[KEYS.BonusInfo.ToString()] != null) {
 			global::LitJson.JsonData bonusInfo = org [KEYS.BonusInfo.ToString ()];
-			if (bonusInfo[KEYS.login.ToString()] != null) {
+			if (((IDictionary)bonusInfo).Contains(KEYS.login.ToString()) && bonusInfo[KEYS.login.ToString()] != null) {
 				global::LitJson.JsonData loginInfo = bonusInfo [KEYS.login.ToString ()];
 				for (int i = 0; i < loginInfo.Count; i++) {
 					BonusData.instance.SetLoginRewardRecordID (int.Parse(loginInfo [i] [0].ToString())); 
 				}
 			}
-			if (bonusInfo[KEYS.surprise.ToString()] != null) {
+			if (((IDictionary)bonusInfo).Contains(KEYS.surprise.ToString()) && bonusInfo[KEYS.surprise.ToString()] != null) {
 				global::LitJson.JsonData surpriseInfo = bonusInfo [KEYS.surprise.ToString ()];
 				for (int i = 0; i < surpriseInfo.Count; i++) {
 					BonusData.instance.SetSurpriseRewardRecordID (int.Parse(surpriseInfo [i] [0].ToString()));
