@@ -105,7 +105,7 @@ public class JobTests : IDisposable
 		game.ToHome().Run("scene EquipJobForm", "tick 30", "click m_abilityButton", "tick 30");
 		Assert.Equal("JobAbility", game.Scene);
 
-		game.Run("click Ability_4", "click parentOfContent/5");		// the free slot, then 魔法使いの心得1
+		game.Run("click Ability_4", "click parentOfContent/1");		// the free slot, then 魔法使いの心得1
 		Assert.Equal("魔法使いの心得1", TextAt("m_equipAbilitySetting/Ability_4/m_text"));
 		game.Run("call CharacterAbilityControl CharacterAbilityControl.OnPushedAbilityDecision");
 		game.Until(() => game.Scene == "EquipJobForm", 120, "back on EquipJobForm");
@@ -122,7 +122,7 @@ public class JobTests : IDisposable
 	{
 		game.ToHome().Run("scene EquipJobForm", "tick 30", "call ScrollPerspectiveScaler ScrollPerspectiveScaler.OnChangeFocusForce 1",
 			"click m_abilityButton", "tick 30");
-		game.Run("click Ability_4", "click parentOfContent/4");		// 戦士の心得1
+		game.Run("click Ability_4", "click parentOfContent/1");		// 戦士の心得1
 		game.Run("call CharacterAbilityControl CharacterAbilityControl.OnPushedAbilityDecision");
 		game.Until(() => game.Scene == "EquipJobForm", 120, "back on EquipJobForm");
 

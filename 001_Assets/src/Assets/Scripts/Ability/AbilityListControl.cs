@@ -31,9 +31,10 @@ public class AbilityListControl : MonoBehaviour {
     public void relocate(ref int[] abilityIdList) {
         int length = abilityIdList.Length;
         int child = parentOfContent.transform.childCount;
-        for (int i = 0; i < child; i++) {
+        for (int i = child - 1; i >= 0; i--) {
             GameObject cellObj = parentOfContent.transform.GetChild(i).gameObject;
             if (!cellObj.Equals(removeAbilityNode)) {
+                cellObj.transform.SetParent(null);
                 Object.Destroy(cellObj);
             }
         }
