@@ -36,7 +36,7 @@ public class DownloadTests : IDisposable
 
 		SaveFileManager.save("{\"mst_version\":[]}", path);
 		Assert.DoesNotContain("mst_version", File.ReadAllText(path));
-		Assert.Equal("{\"mst_version\":[]}", SaveFileManager.load(path).TrimEnd('\0'));
+		Assert.Equal("{\"mst_version\":[]}", SaveFileManager.load(path));
 	}
 
 	[Fact]

@@ -131,8 +131,15 @@ public class AesCryptGraphy
 
         MemoryStream msDecrypt = new MemoryStream(toEncryptArray);
         CryptoStream csDecrypt = new CryptoStream(msDecrypt, decryptor, CryptoStreamMode.Read);
-        csDecrypt.Read(fromEncrypt, 0, fromEncrypt.Length);
+        MemoryStream msPlain = new MemoryStream();
+        csDecrypt.CopyTo(msPlain);
+        fromEncrypt = msPlain.ToArray();
 
-        return System.Text.UTF8Encoding.UTF8.GetString(fromEncrypt);
+        string plainText = System.Text.UTF8Encoding.UTF8.GetString(fromEncrypt);
+        if (pMode == PaddingMode.Zeros)
+        {
+            plainText = plainText.TrimEnd('\0');
+        }
+        return plainText;
     }
 }
