@@ -44,5 +44,9 @@ public class AlbumTests : IDisposable
 		game.Until(() => Text("InitStillList/stillName") == "はじめての冒険", 60, "the still's card");
 		Assert.Equal("はじめての冒険", Text("InitStillList/stillDetail/stillName"));
 		Assert.True(GameObject.Find("InitStillList").transform.Find("closeButton").gameObject.activeSelf);
+
+		// the newest-first sort, confirmed, puts the nodes in its order
+		game.Run("click InitStillList/sortButtons0", "click InitStillList/confirmButton", "tick 1");
+		Assert.Equal(new[] { "ic_still_003", "ic_still_002", "ic_still_001" }, Nodes().Take(3).Select(n => n.stillImage.sprite.name));
 	}
 }

@@ -675,6 +675,16 @@ public class InitStillList : MonoBehaviour {
         if (memberButtons[memberButtons.Length - 1].GetValue())
         {
             ResetList();            
+            if (!MonoSingleton<SceneManager>.instance.IsAlbumScene())
+            {
+                for (int i = 0; i < nodeList.Count; i++)
+                {
+                    if (!nodeList[i].AlreadyHave)
+                    {
+                        nodeList[i].gameObject.SetActive(false);
+                    }
+                }
+            }
         }
         else
         {
@@ -1119,6 +1129,7 @@ public class InitStillList : MonoBehaviour {
         for (int i = 0; i < nodeList.Count; i++)
         {
             nodeList[i].transform.parent = parent;
+            nodeList[i].transform.SetSiblingIndex(i);
             nodeList[i].index = i;
         }
 
