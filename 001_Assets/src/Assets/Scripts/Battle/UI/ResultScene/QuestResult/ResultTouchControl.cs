@@ -142,6 +142,7 @@ public class ResultTouchControl : MonoBehaviour {
 
       if (!IsGetDungeonClearBonus() && !IsGetWorldClearBonus() && !IsMeetPlayers() && GameData.IsTutorialEnd()) {
         EndResultScene();
+        break;
       }
       if (IsGetDungeonClearBonus()) {
         CreateBonusPopup(bonusPopup, GetDungeonReward(_resultData.DungeonId));
