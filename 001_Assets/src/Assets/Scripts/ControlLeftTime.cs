@@ -82,7 +82,7 @@ public class ControlLeftTime : MonoBehaviour
     {
         DateTime dateTime = DateTime.Parse(time);
         TimeSpan timeSpan = dateTime - WebApi.GI().nowSyncTimeServer;
-        this.SetTime((float)timeSpan.Seconds, callback);
+        this.SetTime((float)timeSpan.TotalSeconds, callback);
     }
 
     public void SetTime(float time, Action callback)
@@ -104,7 +104,7 @@ public class ControlLeftTime : MonoBehaviour
             methodName = "CountTime";
             break;
         case ControlLeftTime.TYPE_TIME.MEMBER:
-            methodName = "CountTimeForMember";
+            methodName = "CountTime";
             break;
         }
         base.StopCoroutine(methodName);
@@ -114,7 +114,7 @@ public class ControlLeftTime : MonoBehaviour
     {
         DateTime dateTime = DateTime.Parse(time);
         TimeSpan timeSpan = dateTime - WebApi.GI().nowSyncTimeServer;
-        this.SetTimeForMember((float)timeSpan.Seconds, callback);
+        this.SetTimeForMember((float)timeSpan.TotalSeconds, callback);
     }
 
     public void SetTimeForMember(float time, Action callback)
