@@ -359,10 +359,15 @@ public class ControlMultiQuestStart : MonoBehaviour
             this.alreadySetTimeForMember = false;
             this.ExecuteMultiQuestRoomCheck(0, 0, 0, 0);
             DBRecord.mstValueSetting mstValueSetting = WebApiUtility.getMstValueSetting("last_room_check_second");
-            base.Invoke("ExecuteMultiQuestRoomCheck", (float)((int)mstValueSetting.value));
+            base.Invoke("ExecuteMultiQuestRoomCheckForMember", (float)((int)mstValueSetting.value));
             this.DisableLeaveButtons();
         });
         this.alreadySetTimeForMember = true;
+    }
+
+    private void ExecuteMultiQuestRoomCheckForMember()
+    {
+        this.ExecuteMultiQuestRoomCheck(0, 0, 0, 0);
     }
 
     private void countDownPopupAutoClose()
