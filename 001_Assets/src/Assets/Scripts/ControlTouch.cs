@@ -416,8 +416,10 @@ public class ControlTouch : MonoBehaviour
             int showMemberId = PlayerPrefs.GetInt(PlayerPrefsUtility.PLAYER_PREF_HOME_MEMBER);
             DBRecord.mstCostume _mstCostume = WebApiUtility.getMstCostume(showMemberId, currentCostumeId);
             int costumeId = (_mstCostume != null) ? _mstCostume.id : 0;
+            int sentTouchNum = currentTouchNum;
             WebApi.GI().fureai_update(() => {
                 isUpdatedMoreThanOnce = false;
+                beforeTouchNum = sentTouchNum;
                 InitFureaiPoint();
                 controlHeader.UpdateHeaderDatas();
                 callback();
