@@ -78,6 +78,11 @@ public class NumberEffect : MonoBehaviour
   {
     foreach (Transform transform in (Transform) this._numberRootTransform)
       UnityEngine.Object.Destroy((UnityEngine.Object) transform.gameObject);
+    if ((UnityEngine.Object) this._numberExtraRootTransform != (UnityEngine.Object) null)
+    {
+      foreach (Transform transform in (Transform) this._numberExtraRootTransform)
+        UnityEngine.Object.Destroy((UnityEngine.Object) transform.gameObject);
+    }
     if (this._miss)
     {
       this.AddNumber(11, this._numColor);
