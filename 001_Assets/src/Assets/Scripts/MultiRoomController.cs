@@ -455,6 +455,10 @@ public class MultiRoomController : MonoBehaviour
 				}
 			}
 
+			if (!JsonData.JsonDataContainsKey(obj, KEY_JSON.RoomData.ToString()))
+			{
+				return;
+			}
 			JsonData jsonRoomData = obj[KEY_JSON.RoomData.ToString()];
 			MonoSingleton<RoomData>.instance.SetData(GetDataParseJsonAfter(jsonRoomData));
 			MonoSingleton<SceneManager>.instance.moveScene("MultiQuestStart");
@@ -569,6 +573,14 @@ public class MultiRoomController : MonoBehaviour
 				JsonData jsonRoomData = obj[KEY_JSON.RoomData.ToString()];
 				multiRoomDatas.Clear();
 				ParseJson(jsonRoomData);
+			}
+			else
+			{
+				return;
+			}
+			if (multiRoomDatas.Count == 0)
+			{
+				return;
 			}
 			MonoSingleton<RoomData>.instance.SetData(multiRoomDatas[0]);
 			GameDataManager.Instance.SelectedDungeonId = multiRoomDatas[0].dungeon_info_id;
