@@ -363,11 +363,11 @@ public class ControlSubtitle : MonoBehaviour
 	private int GetCurrentSceneNo(string SceneFileName)
 	{
 		int intScene = -1;
-		foreach (object s in System.Enum.GetValues(typeof(SCENE)))
+		foreach (string s in System.Enum.GetNames(typeof(SCENE)))
 		{
-			if (s.ToString() == SceneFileName)
+			if (s == SceneFileName)
 			{
-				intScene = (int)s;
+				intScene = (int)System.Enum.Parse(typeof(SCENE), s);
 				break;
 			}
 		}
