@@ -52,7 +52,9 @@ public class MultiQuest : Quest
 
 		{
 			foreach ( var member in this.PartyMembers ) {
-				this.PartyLeaderCharacter = member;
+				if ( this.PartyLeaderCharacter == null ) {
+					this.PartyLeaderCharacter = member;
+				}
 				break;
 			}
 		}
