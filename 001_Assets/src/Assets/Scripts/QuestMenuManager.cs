@@ -179,7 +179,10 @@ public class QuestMenuManager : MonoBehaviour
 		});
 
 		// 持ちキャラのボイスから始まっているかもしれないので、チェック
-		StartCoroutine(PlayStartMessageVoice());
+		if (isLogEmpty)
+		{
+			StartCoroutine(PlayStartMessageVoice());
+		}
 	}
 
 	private IEnumerator PlayStartMessageVoice()
@@ -189,11 +192,9 @@ public class QuestMenuManager : MonoBehaviour
 		{
 			var mstCharaId = questLog.MstCharaMessage.chara_info_id;
 			var voiceId = questLog.MstCharaMessage.voice_id;
-			if (!_charaMsgVoiceAssetBundles.ContainsKey(mstCharaId))
+			while (!_charaMsgVoiceAssetBundles.ContainsKey(mstCharaId))
 			{
 				yield return null;
-				yield return StartCoroutine(PlayStartMessageVoice());
-				yield break;
 			}
 
 			PlayMessageVoice(mstCharaId, voiceId);
