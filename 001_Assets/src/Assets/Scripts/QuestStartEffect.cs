@@ -103,6 +103,10 @@ public class QuestStartEffect : MonoBehaviour
 		if (_canUpdate && _partsRoot == null)
 		{
 			_partsRoot = GetComponentInChildren<Script_SpriteStudio_PartsRoot>();
+			if (_partsRoot == null)
+			{
+				return;
+			}
 			MemberTextureSetup();
             _partsRoot.FunctionPlayEnd = control =>
             {
