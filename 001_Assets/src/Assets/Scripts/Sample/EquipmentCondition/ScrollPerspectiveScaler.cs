@@ -90,6 +90,10 @@ public class ScrollPerspectiveScaler : MonoBehaviour
         Vector3 center = transform.parent.position;
         foreach (RawImage image in m_visibleList)
         {
+            if (null == image)
+            {
+                continue;
+            }
             float param = 0.5f + 0.5f * (1f - (image.transform.position.x - center.x) / (Screen.width - center.x));
             image.transform.transform.localScale = new Vector3(param, param, 1);
             if (0.0f > param)
@@ -161,7 +165,7 @@ public class ScrollPerspectiveScaler : MonoBehaviour
             {
                 m_visibleList[diff] = image;
                 image.gameObject.SetActive(true);
-                vec.x = center.x + (diff - 1) * m_space;
+                vec.x = center.x + (1 == Count ? 0 : diff - 1) * m_space;
                 image.transform.position = vec;
                 image.transform.SetSiblingIndex(Count - diff - 1);
             }
