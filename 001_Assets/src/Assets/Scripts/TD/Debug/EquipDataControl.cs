@@ -100,6 +100,10 @@ public class EquipDataControl : MonoBehaviour {
         debugEquipId = _DIManager.tryParse(tempEquipId, 9);
 
         DBRecord.mstEquip mstEquip = getMstEquip(debugEquipId);
+        if (mstEquip == null) {
+            _DIManager.errorPopUp(ErrorMessage);
+            return;
+        }
 
 
         string tempLimitBreak = _Input_LimitBreak_Count.text;
@@ -168,6 +172,9 @@ public class EquipDataControl : MonoBehaviour {
         _Equip_Id.text = equipId.ToString();
         _Equip_Id.enabled = true;
         DBRecord.mstEquip mstEquip = getMstEquip(equipId);
+        if (mstEquip == null) {
+            return;
+        }
         DBRecord.mstEquipRarity mstEquipRarity = getMstEquipRarity(mstEquip.equip_rarity_info_id);
         _Equip_Name.text = mstEquip.name;
         _Equip_Rare.text = mstEquipRarity.name_s;
