@@ -89,7 +89,7 @@ public class ItemDataControl : MonoBehaviour {
 
         //アイテムID取得
         string tempItemId = _Input_Item_Id.text;
-        if (tempItemId.Length.Equals(0)) {
+        if (tempItemId.Length.Equals(0) || !_Input_Item_Id.enabled) {
             tempItemId = _Item_Id.text;
         }
         if (_DIManager.errorCheck(_DIManager.tryParse(tempItemId, 9))) {
