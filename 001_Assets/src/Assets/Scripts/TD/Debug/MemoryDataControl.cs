@@ -118,7 +118,7 @@ public class MemoryDataControl : MonoBehaviour {
         int debugLimitBreak = 0;
 
         string tempMemoryId = _Input_Memory_Id.text;
-        if (tempMemoryId.Length.Equals(0)) {
+        if (tempMemoryId.Length.Equals(0) || !_Input_Memory_Id.enabled) {
             tempMemoryId = _Memory_Id.text;
         }
         if (_DIManager.errorCheck(_DIManager.tryParse(tempMemoryId, 9))) {
