@@ -124,8 +124,10 @@ public class GameDataManager : SingletonMono<GameDataManager>
 		}
 
 		//まだWebApiのレスポンスが帰ってきていない場合
-		if (WebApi.GI().masterDataTable == null)
+		if (WebApi.GI().masterDataTable == null) {
+			NormalPastQuests.AddRange(normalPastQuests);
 			return;
+		}
 
 
 		foreach (NormalQuestData qestData in normalPastQuests) {
