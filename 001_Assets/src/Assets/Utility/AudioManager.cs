@@ -745,7 +745,7 @@ public class AudioManager : MonoSingleton<AudioManager>
 
 	private IEnumerator AfterJingleFinish(bool stopBGM)
 	{
-		while (this.jingleModule.clip.length > this.jingleModule.time)
+		while (this.jingleModule.clip != null && this.jingleModule.isPlaying && this.jingleModule.clip.length > this.jingleModule.time)
 		{
 			yield return null;
 		}
