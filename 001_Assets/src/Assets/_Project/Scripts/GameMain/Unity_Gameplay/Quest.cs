@@ -440,6 +440,10 @@ public class Quest
 		: this(questData.trn_user_latest_dungeon, false)
 	{
 		IsPast = isPast;
+		NormalQuestData = questData;
+		this.MeetUsers = new List<YushabuFriendData>();
+		this._meetFriendList = new List<YushabuFriendData>(questData.meetUsers["friend"]);
+		this._meetUserQueue = new Queue<YushabuFriendData>(questData.meetUsers["other"]);
 
 		var latestDungeon = questData.trn_user_latest_dungeon;
 
@@ -731,7 +735,7 @@ public class Quest
 			}
 			break;
 		case StatusUtility.AbilityEffectType.HateUpBuff:
-			return (character) => this.PlayerHateUpBuffAttackAction(character, 10000, abilityRank.mst_ability_id, abilityRank.effect_time, mstAbility.name);
+			return (character) => this.PlayerHateUpBuffAttackAction(character, abilityRank.mst_ability_id, 10000, abilityRank.effect_time, mstAbility.name);
 		case StatusUtility.AbilityEffectType.CounterBuff:
 			return (character) => this.PlayerCounterBuffAttackAction(character, abilityRank.mst_ability_id, abilityRank.effect_time, mstAbility.name);
 		case StatusUtility.AbilityEffectType.HealBuff:
@@ -1095,7 +1099,7 @@ public class Quest
 
 		if (this._nowEndActive)
 		{
-			if (EndTime < _activeActionEndTime)
+			if (this._nowAction != ActionType.End && EndTime < _activeActionEndTime)
 			{
 				this._nowAction = ActionType.End;
 				this.Result = QuestResult.Timeup;
@@ -1107,7 +1111,7 @@ public class Quest
 		}
 		else if (this._activeActionEndTime < WebApi.GI().nowSyncTimeServer)
 		{
-			if (EndTime < _activeActionEndTime)
+			if (this._nowAction != ActionType.End && EndTime < _activeActionEndTime)
 			{
 				this._nowAction = ActionType.End;
 				this.Result = QuestResult.Timeup;
