@@ -140,8 +140,9 @@ public class SceneManager : MonoSingleton<SceneManager> {
 
             debugPrint();
         } else if (TAIL_SCENE != m_currentSceneName) {
-            m_currentSceneName = TAIL_SCENE;
+            SetFureaiObjectDeleteFlag(TAIL_SCENE);
             move(TAIL_SCENE);
+            m_currentSceneName = TAIL_SCENE;
         }
     }
 
