@@ -476,7 +476,7 @@ public class InitEquipmentList : MonoBehaviour
             case SORT_TYPE_NEW_ARRIVE:
                 nodeList.Sort(delegate (EquipmentNode a, EquipmentNode b)
                 {
-                    return a.index - b.index;
+                    return a.originIndex - b.originIndex;
                 });
                 nodeList.Reverse();
                 break;
@@ -497,6 +497,7 @@ public class InitEquipmentList : MonoBehaviour
         for (int i = 0; i < nodeList.Count; i++)
         {
             nodeList[i].transform.parent = parent;
+            nodeList[i].transform.SetSiblingIndex(i);
             nodeList[i].index = i;
         }
         beforeSortType = sortType;
@@ -514,8 +515,12 @@ public class InitEquipmentList : MonoBehaviour
         var userCharaList = WebApi.GI().trnUserTable.trn_user_chara;
         foreach (var userChara in userCharaList)
         {
-            equippedCharaImageListL.Add(Resources.Load<Sprite>(
-                IMAGE_PATH_EQUIP_ICON_M + string.Format("{0:00}", userChara.chara_info_id)));
+            while (equippedCharaImageListL.Count < userChara.chara_info_id)
+            {
+                equippedCharaImageListL.Add(null);
+            }
+            equippedCharaImageListL[userChara.chara_info_id - 1] = Resources.Load<Sprite>(
+                IMAGE_PATH_EQUIP_ICON_M + string.Format("{0:00}", userChara.chara_info_id));
         }
 
         var listLength = WebApi.GI().masterDataTable.mst_equip.Length;
@@ -702,6 +707,7 @@ public class InitEquipmentList : MonoBehaviour
                     
                 node.limitBreak.transform.parent.gameObject.SetActive(false);
                 node.button.enabled = true;
+                node.MstId = userEquip.equip_info_id;
 
                 var maxLv = mstEquip.max_lv;
                 if (maxLv == userEquip.equipment_lv)
