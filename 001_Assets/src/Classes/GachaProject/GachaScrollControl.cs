@@ -179,13 +179,14 @@ public class GachaScrollControl : MonoBehaviour
 
         for (int i = 0; i < this.CloneList.Count; i++)
         {
+            var y = i < pos.Length ? pos[i] : pos[pos.Length - 1] - 114f * (i - pos.Length + 1);
             if (i == this.CloneList.Count - 1)
             {
-                iTween.MoveTo(this.CloneList[i].gameObject, iTween.Hash("y", pos[i], "time", 0.5, "islocal", true, "oncomplete", "CompleteHandler", "oncompleteparams", index, "oncompletetarget", this.gameObject));
+                iTween.MoveTo(this.CloneList[i].gameObject, iTween.Hash("y", y, "time", 0.5, "islocal", true, "oncomplete", "CompleteHandler", "oncompleteparams", index, "oncompletetarget", this.gameObject));
             }
             else
             {
-                iTween.MoveTo(this.CloneList[i].gameObject, iTween.Hash("y", pos[i], "time", 0.5, "islocal", true));
+                iTween.MoveTo(this.CloneList[i].gameObject, iTween.Hash("y", y, "time", 0.5, "islocal", true));
             }
         }
     }
@@ -194,11 +195,12 @@ public class GachaScrollControl : MonoBehaviour
     {
         if (index == -1)
         {
-            this.CloneList[0].transform.localPosition = new Vector2(this.CloneList[0].transform.localPosition.x, -171);
+            this.CloneList[0].transform.localPosition = new Vector2(this.CloneList[0].transform.localPosition.x, 171 - 114 * (this.CloneList.Count - 1));
         }
         else
         {
-            this.CloneList[3].transform.localPosition = new Vector2(this.CloneList[3].transform.localPosition.x, 171);
+            var last = this.CloneList[this.CloneList.Count - 1];
+            last.transform.localPosition = new Vector2(last.transform.localPosition.x, 171);
         }
         this.CloneList.Sort((a, b) => (int)b.transform.localPosition.y - (int)a.transform.localPosition.y);
 
