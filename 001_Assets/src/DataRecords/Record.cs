@@ -57,7 +57,7 @@ namespace DBRecord {
 		/// <param name="key">キー</param>
 		/// <returns>ダブル要素</returns>
 		protected double getDoubleElement(System.Collections.Hashtable json, string key) {
-			return System.Convert.ToDouble(getStringElement(json, key));
+			return System.Convert.ToDouble(getStringElement(json, key), System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>
