@@ -478,7 +478,7 @@ public static partial class Util
             list.Add(Input.mousePosition);
 
         foreach (Touch t in Input.touches)
-            list.Add(t.position);
+            list.Add((Vector3)t.position);
 
         //タッチしているか
         if (list.Count > 0)
@@ -856,7 +856,7 @@ parent		: 親オブジェクト
         for (; list.Count > 0; )
         {
             targetNode = list.First;
-            for (int i = 0; i < UnityEngine.Random.Range(0, list.Count); i ++ )
+            for (int i = 0, n = UnityEngine.Random.Range(0, list.Count); i < n; i ++ )
             {
                 if (targetNode.Next == null)
                 {
