@@ -224,6 +224,7 @@ public class initItemList : MonoBehaviour
         mstItem mst = WebApiUtility.getMstItem(userItem.item_info_id);
         if (mst.type == ITEM_TYPE_NOTLIST)
         {
+            Destroy(nodeObject);
             return;
         }
 
@@ -246,7 +247,7 @@ public class initItemList : MonoBehaviour
         node.itemName = mst.name;
         node.id = userItem.id;
         node.itemDescription = mst.text;
-        node.index = index;
+        node.index = nodeList.Count;
         node.originIndex = index;
         node.button.onClick.AddListener(() =>
         {
@@ -368,6 +369,7 @@ public class initItemList : MonoBehaviour
         for (int i = 0; i < nodeList.Count; i++)
         {
             nodeList[i].transform.parent = parent;
+            nodeList[i].transform.SetSiblingIndex(i);
             nodeList[i].index = i;
         }
         beforeSortType = sortType;
