@@ -28,14 +28,22 @@ public class JobChangeItemInfoPopup : MonoBehaviour
 
         string dataType = "item";
         int debugCount = 0;
+        int searchIndex = 0;
 
         foreach (GameObject obj in m_questList)
         {
-            DBRecord.mstTreasureBox mstTreasureBox = System.Array.Find(WebApi.GI().masterDataTable.mst_treasure_box, (DBRecord.mstTreasureBox mst) =>
+            DBRecord.mstTreasureBox[] treasureBoxes = WebApi.GI().masterDataTable.mst_treasure_box;
+            int boxIndex = System.Array.FindIndex(treasureBoxes, searchIndex, (DBRecord.mstTreasureBox mst) =>
             {
                 debugCount++;
                 return mst.data_type.Equals(dataType) && item.id == mst.data_id;
             });
+            DBRecord.mstTreasureBox mstTreasureBox = null;
+            if (boxIndex >= 0)
+            {
+                mstTreasureBox = treasureBoxes[boxIndex];
+                searchIndex = boxIndex + 1;
+            }
 
             if (mstTreasureBox != null)
             {
