@@ -82,9 +82,10 @@ public class JobLevelupResult : MonoBehaviour
         for (int i = 0; i < newAbilities.Length; ++i)
         {
             DBRecord.trnUserAbility candidate = newAbilities[i];
+            DBRecord.mstAbilityRank candidateRank = WebApiUtility.getMstAbilityRank(candidate.mst_ability_rank_id);
             int index = System.Array.FindIndex(oldAbilities, (DBRecord.trnUserAbility ability) =>
             {
-                return ability.mst_ability_rank_id == candidate.mst_ability_rank_id;
+                return WebApiUtility.getMstAbilityRank(ability.mst_ability_rank_id).mst_ability_id == candidateRank.mst_ability_id;
             });
 
             if (index == -1)
