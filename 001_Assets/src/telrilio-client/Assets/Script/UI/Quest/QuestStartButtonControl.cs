@@ -97,7 +97,10 @@ public class QuestStartButtonControl : MonoBehaviour
             // 石の数が足りているかチェックする
             if (TrnUserDataUtility.CanConsumeHeroStone(_needGemCount + QuestStartController.ExpUpNeedGemCount))
             {
-                AddNeedGemCount(QuestStartController.ExpUpNeedGemCount);
+                if (!TrnUserDataUtility.CanConsumeItem(1002))
+                {
+                    AddNeedGemCount(QuestStartController.ExpUpNeedGemCount);
+                }
                 _isExpUp = true;
             }
             else
