@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Mission (job 13): the normal, limited and cleared lists, a cleared mission's reward (Mission/takeReward), the
+// Mission: the normal, limited and cleared lists, a cleared mission's reward (Mission/takeReward), the
 // "try" button's move by mission type, and Home's mission badge afterwards.
 public class MissionTests : IDisposable
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Present (job 10): the player's presents, taking one or all of them (Present/takePresent), the empty box, and
+// Present: the player's presents, taking one or all of them (Present/takePresent), the empty box, and
 // Home's present badge afterwards.
 public class PresentTests : IDisposable
 {
