@@ -165,7 +165,7 @@ namespace GameServer
 				try
 				{
 					// base64 whose '+' a plain form encoder left unescaped came in as ' '
-					requestJson = AesCryptGraphy.connectParameterDecryptRJ128(requestJson.Replace(' ', '+'), AesKey()).TrimEnd('\0');
+					requestJson = AesCryptGraphy.connectParameterDecryptRJ128(requestJson.Replace(' ', '+'), AesKey());
 				}
 				catch (Exception e) when (e is FormatException || e is ArgumentException || e is System.Security.Cryptography.CryptographicException)
 				{

@@ -1,7 +1,6 @@
 // Stand-in for LitJson (not served by the package registries): JSON text <-> JsonData and the project's records.
-// The text is parsed by System.Text.Json (JsonDocument, comments and trailing commas allowed); trailing NUL
-// characters, which the AES decryption with zero padding leaves, are cut off first. Numbers become Int when they
-// fit an int, else Long, else Double; a number with '.' or an exponent is a Double, as in LitJson.
+// The text is parsed by System.Text.Json (JsonDocument, comments and trailing commas allowed). Numbers become Int
+// when they fit an int, else Long, else Double; a number with '.' or an exponent is a Double, as in LitJson.
 // ToObject<T> fills public fields and properties with a setter (also a private one) of classes and structs, arrays,
 // lists, dictionaries (keys converted from the property name), enums, DateTime and JsonData; unknown keys are
 // skipped. Scalars convert as LitJson's importers do (int into long/float/double/decimal…), and also a JSON number
@@ -61,7 +60,7 @@ namespace LitJson
 		#region Parsing
 		private static bool IsBlank(string json)
 		{
-			return json == null || json.Trim('\0', ' ', '\t', '\r', '\n', '\uFEFF').Length == 0;
+			return json == null || json.Trim(' ', '\t', '\r', '\n', '\uFEFF').Length == 0;
 		}
 
 		private static JsonData Parse(string json)
@@ -69,7 +68,7 @@ namespace LitJson
 			if (IsBlank(json)) {
 				return null;
 			}
-			string text = json.TrimEnd('\0').TrimStart('\uFEFF');
+			string text = json.TrimStart('\uFEFF');
 			try {
 				using (JsonDocument doc = JsonDocument.Parse(text, parse_options)) {
 					return FromElement(doc.RootElement);
