@@ -179,8 +179,8 @@ public class InitCoachInfodetail : MonoBehaviour {
 		gradeGauges [(int)GRADE_POSITION.CHARA].fillAmount = gradeGauges[(int)GRADE_POSITION.EQUIPMENT].fillAmount + charaGauge.fillAmount;
 		gradeGauges [(int)GRADE_POSITION.JOB].fillAmount = gradeGauges[(int)GRADE_POSITION.CHARA].fillAmount + jobGauge.fillAmount;
 
-		etcRecord [(int)ETC_RECORD.CONTINUE_LZOGIN].text = userPlayer.continue_login_count + "日";
-		etcRecord [(int)ETC_RECORD.LZOGIN].text = userPlayer.login_count + "日";
+		etcRecord [(int)ETC_RECORD.CONTINUE_LOGIN].text = userPlayer.continue_login_count + "日";
+		etcRecord [(int)ETC_RECORD.LOGIN].text = userPlayer.login_count + "日";
 		etcRecord [(int)ETC_RECORD.POINT].text = userPlayer.coin_total + "";
 		etcRecord [(int)ETC_RECORD.EXP].text = userRecord.exp_total + "";
 		etcRecord [(int)ETC_RECORD.QUEST_PLAY_COUNT].text = userRecord.noramal_quest_play_total + "";

@@ -34,8 +34,8 @@ internal enum GRADE_POSITION
 [Serializable]
 internal enum ETC_RECORD
 {
-	CONTINUE_LZOGIN,
-	LZOGIN,
+	CONTINUE_LOGIN,
+	LOGIN,
 	POINT,
 	EXP,
 	QUEST_PLAY_COUNT,
