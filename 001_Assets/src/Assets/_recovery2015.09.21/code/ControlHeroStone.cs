@@ -10,7 +10,7 @@ public class ControlHeroStone : MonoBehaviour
 
     private enum BUTTONS
     {
-        INVENTORY, POLICY, LAW_1, LAW_2, PURCHASE, AGE_16, AGE_16_20, AGE_OVER_20, POPUP_CANCEL, POPUP_OK, POPUP_KCIK, AGE_EXTRA_NO, UNKNOWN = 100
+        INVENTORY, POLICY, LAW_1, LAW_2, PURCHASE, AGE_16, AGE_16_20, AGE_OVER_20, POPUP_CANCEL, POPUP_OK, POPUP_KICK, AGE_EXTRA_NO, UNKNOWN = 100
     }
 
     [SerializeField]
@@ -44,8 +44,8 @@ public class ControlHeroStone : MonoBehaviour
     private ResetContentPosition resetContent;
     private PopupController popupConfirmController;
 
-    public void ControlButton(int name) {
-        BUTTONS button = (BUTTONS)name;
+    public void ControlButton(int buttonNo) {
+        BUTTONS button = (BUTTONS)buttonNo;
         if (BUTTONS.POPUP_CANCEL == button) {
             MonoSingleton<AudioManager>.instance.PlayButtonSE(false);
         } else {
@@ -89,7 +89,7 @@ public class ControlHeroStone : MonoBehaviour
 					addProduct ();
 				});
 				break;
-			case BUTTONS.POPUP_KCIK:
+			case BUTTONS.POPUP_KICK:
 				MonoSingleton<SceneManager>.instance.moveScene (SCENE_HOME);
 				break;
 			case BUTTONS.AGE_EXTRA_NO:
