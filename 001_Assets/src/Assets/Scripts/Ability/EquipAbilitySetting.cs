@@ -102,7 +102,7 @@ public class EquipAbilitySetting : MonoBehaviour {
         }
     }
 
-    private void setButtonCallBack(GameObject go, JobAbilityCellControl.STATE state, int charaInfoId, DBRecord.mstAbilityRank abilityRank, int index, bool isLean) {
+    private void setButtonCallBack(GameObject go, JobAbilityCellControl.STATE state, int charaInfoId, DBRecord.mstAbilityRank abilityRank, int index, bool isLearn) {
         ScrollUiButton button = null;
 
         switch (state) {
@@ -126,15 +126,15 @@ public class EquipAbilitySetting : MonoBehaviour {
                 });
                 break;
         }
-        setAbilityWindow(go, state, charaInfoId, abilityRank, index, isLean);
+        setAbilityWindow(go, state, charaInfoId, abilityRank, index, isLearn);
     }
 
-    private void setAbilityWindow(GameObject go, JobAbilityCellControl.STATE state, int charaInfoId, DBRecord.mstAbilityRank abilityRank, int index, bool isLean) {
+    private void setAbilityWindow(GameObject go, JobAbilityCellControl.STATE state, int charaInfoId, DBRecord.mstAbilityRank abilityRank, int index, bool isLearn) {
         JobAbilityCellControl cellControl = go.GetComponent<JobAbilityCellControl>();
-        cellControl.setParameter(charaInfoId, abilityRank, index, isLean);
+        cellControl.setParameter(charaInfoId, abilityRank, index, isLearn);
         cellControl.setState(state);
 
-        if (isLean) {
+        if (isLearn) {
             ScrollUiButton buttonControl = go.GetComponent<ScrollUiButton>();
             buttonControl.onLongPress.RemoveAllListeners();
             buttonControl.onLongPress.AddListener(() => {

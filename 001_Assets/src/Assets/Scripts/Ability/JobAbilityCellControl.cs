@@ -62,14 +62,14 @@ public class JobAbilityCellControl : MonoBehaviour {
     /// <param name="charaInfoId"></param>
     /// <param name="abilityRank"></param>
     /// <param name="index"></param>
-    /// <param name="isLean"></param>
-    public void setParameter(int charaInfoId, DBRecord.mstAbilityRank abilityRank, int index, bool isLean) {
+    /// <param name="isLearn"></param>
+    public void setParameter(int charaInfoId, DBRecord.mstAbilityRank abilityRank, int index, bool isLearn) {
         m_cellIndex = index;
         if (abilityRank != null) {
             m_mstAbilityRank = abilityRank.id;
             DBRecord.mstAbility ability = WebApiUtility.getMstAbility(abilityRank.mst_ability_id);
 
-            if (isLean) {
+            if (isLearn) {
                 int jobLevel = abilityRank.rank;
                 setParameter(ability.mst_job_id, jobLevel.ToString(), ability.name);
             } else {

@@ -288,8 +288,8 @@ public class InitCoachInfo : MonoBehaviour
 		DBRecord.trnUserJob jobTable = WebApiUtility.getTrnUserJob_InfoId(leaderCharaTable.job_info_id, leaderCharaTable.id);
 		jobLevel.text = string.Format("Lv.{0}", jobTable.job_level);
 
-		int leaderInfoId = WebApiUtility.getTrnUserChara_DataId(party.leader_chara_data_id).job_info_id;
-		SetJobTexture(jobIcon, leaderInfoId);
+		int leaderJobInfoId = WebApiUtility.getTrnUserChara_DataId(party.leader_chara_data_id).job_info_id;
+		SetJobTexture(jobIcon, leaderJobInfoId);
 
 		DBRecord.mstJob mstJob = WebApiUtility.getMstJob(jobTable.job_info_id);
 
