@@ -233,8 +233,8 @@ public class QuestStartButtonControl : MonoBehaviour
                             // 最終体力消費分、無料分があるかどうか
                             bool hasFreeCount = (WebApi.GI().trnUserTable.trn_user_player[0].dungeon_free_now_end == 0) ? false : true;
                             // アイテムを持ってるかどうか
-                            DBRecord.trnUserItem trnnUserItem = WebApiUtility.getTrnUserItem_InfoId(1004);
-                            bool isItemHave = (trnnUserItem == null || 0 >= trnnUserItem.num) ? false : true;
+                            DBRecord.trnUserItem trnUserItem = WebApiUtility.getTrnUserItem_InfoId(1004);
+                            bool isItemHave = (trnUserItem == null || 0 >= trnUserItem.num) ? false : true;
                             isReturn = !hasFreeCount && !isItemHave;
                         }
 
