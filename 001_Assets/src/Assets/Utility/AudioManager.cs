@@ -283,16 +283,16 @@ public class AudioManager : MonoSingleton<AudioManager>
 	{
 		if (!this.isInitialized)
 		{
-			float @float = PlayerPrefs.GetFloat(PlayerPrefsUtility.PLAYER_PREFS_SETTING_BGM_VOLUME, 0.8f);
-			float float2 = PlayerPrefs.GetFloat(PlayerPrefsUtility.PLAYER_PREFS_SETTING_SE_VOLUME, 0.5f);
-			float float3 = PlayerPrefs.GetFloat(PlayerPrefsUtility.PLAYER_PREFS_SETTING_VOICE_VOLUME, 1f);
-			@float = Mathf.Clamp01(@float);
-			float2 = Mathf.Clamp01(float2);
-			float3 = Mathf.Clamp01(float3);
+			float bgmVolume = PlayerPrefs.GetFloat(PlayerPrefsUtility.PLAYER_PREFS_SETTING_BGM_VOLUME, 0.8f);
+			float seVolume = PlayerPrefs.GetFloat(PlayerPrefsUtility.PLAYER_PREFS_SETTING_SE_VOLUME, 0.5f);
+			float voiceVolume = PlayerPrefs.GetFloat(PlayerPrefsUtility.PLAYER_PREFS_SETTING_VOICE_VOLUME, 1f);
+			bgmVolume = Mathf.Clamp01(bgmVolume);
+			seVolume = Mathf.Clamp01(seVolume);
+			voiceVolume = Mathf.Clamp01(voiceVolume);
 			this.bgmModule = base.gameObject.AddComponent<AudioSource>();
 			this.bgmModule.loop = true;
 			this.bgmModule.panLevel = 0f;
-			this.bgmModule.volume = @float;
+			this.bgmModule.volume = bgmVolume;
 			this.bgmModule.priority = 192;
 			this.seModuleTarget = 0;
 			this.seModuleList = new List<AudioSource>();
@@ -301,24 +301,24 @@ public class AudioManager : MonoSingleton<AudioManager>
 				this.seModuleList.Add(base.gameObject.AddComponent<AudioSource>());
 				this.seModuleList[i].loop = false;
 				this.seModuleList[i].panLevel = 0f;
-				this.seModuleList[i].volume = float2;
+				this.seModuleList[i].volume = seVolume;
 			}
 			this.seModuleOnlyOne = base.gameObject.AddComponent<AudioSource>();
 			this.seModuleOnlyOne.loop = false;
 			this.seModuleOnlyOne.panLevel = 0f;
-			this.seModuleOnlyOne.volume = float2;
+			this.seModuleOnlyOne.volume = seVolume;
 			this.seModuleMonster = base.gameObject.AddComponent<AudioSource>();
 			this.seModuleMonster.loop = false;
 			this.seModuleMonster.panLevel = 0f;
-			this.seModuleMonster.volume = float2;
+			this.seModuleMonster.volume = seVolume;
 			this.voiceModule = base.gameObject.AddComponent<AudioSource>();
 			this.voiceModule.loop = false;
 			this.voiceModule.panLevel = 0f;
-			this.voiceModule.volume = float3;
+			this.voiceModule.volume = voiceVolume;
 			this.jingleModule = base.gameObject.AddComponent<AudioSource>();
 			this.jingleModule.loop = false;
 			this.jingleModule.panLevel = 0f;
-			this.jingleModule.volume = @float;
+			this.jingleModule.volume = bgmVolume;
 			this.isInitialized = true;
 		}
 	}
