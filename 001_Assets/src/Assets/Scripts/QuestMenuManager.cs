@@ -1074,8 +1074,8 @@ public class QuestMenuManager : MonoBehaviour
 		int clearTime = (int)timeSpan.TotalSeconds;
 		int clearRank = quest.CalcClearRank(timeSpan);
 
-		rs<int, int, int, int, int, int, List<DropItem>, List<Dictionary<string, int>>, List<Dictionary<string, int>>, int, int, int> rStatus
-			= new rs<int, int, int, int, int, int, List<DropItem>, List<Dictionary<string, int>>, List<Dictionary<string, int>>, int, int, int>
+		EndDungeonParam<int, int, int, int, int, int, List<DropItem>, List<Dictionary<string, int>>, List<Dictionary<string, int>>, int, int, int> rStatus
+			= new EndDungeonParam<int, int, int, int, int, int, List<DropItem>, List<Dictionary<string, int>>, List<Dictionary<string, int>>, int, int, int>
 			(
 			(quest.Result == QuestResult.Success) ? (1) : (0),
 			(int)quest.FinishTimeSpan.TotalSeconds,

@@ -1725,7 +1725,7 @@ public sealed class WebApi : SimpleLoader
 	*/
 	public UnityEngine.Coroutine Dungeon_Story(Action<JsonData> callback, int mstDungeonId)
     {
-    	var param = CreateRequestParam(new en<int>(mstDungeonId));
+    	var param = CreateRequestParam(new DungeonStoryParam<int>(mstDungeonId));
 
         return this.request(callback, "Dungeon/story", (JsonData)JsonMapper.ToJson(param), null);
     }
