@@ -87,7 +87,7 @@ public class QuestStartButtonControl : MonoBehaviour
         if (_isExpUp)
         {
             _isExpUp = false;
-            if (!TrnUserDataUtility.CanConsumeItem(1002))
+            if (!TrnUserDataUtility.CanConsumeItem(QuestStartController.ExpUpMstItemId))
             {
                 AddNeedGemCount(-QuestStartController.ExpUpNeedGemCount);
             }
@@ -97,7 +97,7 @@ public class QuestStartButtonControl : MonoBehaviour
             // 石の数が足りているかチェックする
             if (TrnUserDataUtility.CanConsumeHeroStone(_needGemCount + QuestStartController.ExpUpNeedGemCount))
             {
-                if (!TrnUserDataUtility.CanConsumeItem(1002))
+                if (!TrnUserDataUtility.CanConsumeItem(QuestStartController.ExpUpMstItemId))
                 {
                     AddNeedGemCount(QuestStartController.ExpUpNeedGemCount);
                 }
@@ -238,7 +238,7 @@ public class QuestStartButtonControl : MonoBehaviour
                             isReturn = !hasFreeCount && !isItemHave;
                         }
 
-                        bool isExpUp = _isExpUp && !TrnUserDataUtility.CanConsumeItem(1002);
+                        bool isExpUp = _isExpUp && !TrnUserDataUtility.CanConsumeItem(QuestStartController.ExpUpMstItemId);
 
                         NormalQuestSaveData saveData = new NormalQuestSaveData(meetUsers);
                         QuestManager.SaveNormalQuestToPlayerPrefs(saveData);
