@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Present (job 10): the player's presents, taking one or all of them (Present/takePresent), the empty box, and
+// Present: the player's presents, taking one or all of them (Present/takePresent), the empty box, and
 // Home's present badge afterwards.
 public class PresentTests : IDisposable
 {
@@ -63,6 +63,16 @@ public class PresentTests : IDisposable
 		Assert.Equal(tickets + 1, WebApi.GI().trnUserTable.trn_user_item.Where(i => i.item_info_id == 1004).Sum(i => i.num));
 		Assert.Contains(WebApi.GI().trnUserTable.trn_user_still, s => s.mst_still_id == 4);
 		Assert.All(Nodes(), n => Assert.Equal("受取済み", n.buttonText.text));
+	}
+
+	// a present open from the start (the server's all-zero open date) is listed last, after the dated ones
+	[Fact]
+	public void APresentWithTheDefaultOpenDateIsListed()
+	{
+		WebApi.GI().trnUserTable.trn_user_present[0].open_datetime = "0000-00-00 00:00:00";
+		game.Run("scene Present", "tick 30");
+		game.Until(() => Nodes().Length == 3, 60, "the present list");
+		Assert.Equal("【ゆうしゃ石】× 10", Nodes()[2].presentName.text);
 	}
 
 	[Fact]

@@ -179,7 +179,10 @@ public class QuestMenuManager : MonoBehaviour
 		});
 
 		// 持ちキャラのボイスから始まっているかもしれないので、チェック
-		StartCoroutine(PlayStartMessageVoice());
+		if (isLogEmpty)
+		{
+			StartCoroutine(PlayStartMessageVoice());
+		}
 	}
 
 	private IEnumerator PlayStartMessageVoice()
@@ -189,11 +192,9 @@ public class QuestMenuManager : MonoBehaviour
 		{
 			var mstCharaId = questLog.MstCharaMessage.chara_info_id;
 			var voiceId = questLog.MstCharaMessage.voice_id;
-			if (!_charaMsgVoiceAssetBundles.ContainsKey(mstCharaId))
+			while (!_charaMsgVoiceAssetBundles.ContainsKey(mstCharaId))
 			{
 				yield return null;
-				yield return StartCoroutine(PlayStartMessageVoice());
-				yield break;
 			}
 
 			PlayMessageVoice(mstCharaId, voiceId);
@@ -1073,8 +1074,8 @@ public class QuestMenuManager : MonoBehaviour
 		int clearTime = (int)timeSpan.TotalSeconds;
 		int clearRank = quest.CalcClearRank(timeSpan);
 
-		rs<int, int, int, int, int, int, List<DropItem>, List<Dictionary<string, int>>, List<Dictionary<string, int>>, int, int, int> rStatus
-			= new rs<int, int, int, int, int, int, List<DropItem>, List<Dictionary<string, int>>, List<Dictionary<string, int>>, int, int, int>
+		EndDungeonParam<int, int, int, int, int, int, List<DropItem>, List<Dictionary<string, int>>, List<Dictionary<string, int>>, int, int, int> rStatus
+			= new EndDungeonParam<int, int, int, int, int, int, List<DropItem>, List<Dictionary<string, int>>, List<Dictionary<string, int>>, int, int, int>
 			(
 			(quest.Result == QuestResult.Success) ? (1) : (0),
 			(int)quest.FinishTimeSpan.TotalSeconds,

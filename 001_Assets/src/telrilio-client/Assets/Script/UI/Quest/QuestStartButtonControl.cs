@@ -87,7 +87,7 @@ public class QuestStartButtonControl : MonoBehaviour
         if (_isExpUp)
         {
             _isExpUp = false;
-            if (!TrnUserDataUtility.CanConsumeItem(1002))
+            if (!TrnUserDataUtility.CanConsumeItem(QuestStartController.ExpUpMstItemId))
             {
                 AddNeedGemCount(-QuestStartController.ExpUpNeedGemCount);
             }
@@ -97,7 +97,10 @@ public class QuestStartButtonControl : MonoBehaviour
             // 石の数が足りているかチェックする
             if (TrnUserDataUtility.CanConsumeHeroStone(_needGemCount + QuestStartController.ExpUpNeedGemCount))
             {
-                AddNeedGemCount(QuestStartController.ExpUpNeedGemCount);
+                if (!TrnUserDataUtility.CanConsumeItem(QuestStartController.ExpUpMstItemId))
+                {
+                    AddNeedGemCount(QuestStartController.ExpUpNeedGemCount);
+                }
                 _isExpUp = true;
             }
             else
@@ -230,12 +233,12 @@ public class QuestStartButtonControl : MonoBehaviour
                             // 最終体力消費分、無料分があるかどうか
                             bool hasFreeCount = (WebApi.GI().trnUserTable.trn_user_player[0].dungeon_free_now_end == 0) ? false : true;
                             // アイテムを持ってるかどうか
-                            DBRecord.trnUserItem trnnUserItem = WebApiUtility.getTrnUserItem_InfoId(1004);
-                            bool isItemHave = (trnnUserItem == null || 0 >= trnnUserItem.num) ? false : true;
+                            DBRecord.trnUserItem trnUserItem = WebApiUtility.getTrnUserItem_InfoId(1004);
+                            bool isItemHave = (trnUserItem == null || 0 >= trnUserItem.num) ? false : true;
                             isReturn = !hasFreeCount && !isItemHave;
                         }
 
-                        bool isExpUp = _isExpUp && !TrnUserDataUtility.CanConsumeItem(1002);
+                        bool isExpUp = _isExpUp && !TrnUserDataUtility.CanConsumeItem(QuestStartController.ExpUpMstItemId);
 
                         NormalQuestSaveData saveData = new NormalQuestSaveData(meetUsers);
                         QuestManager.SaveNormalQuestToPlayerPrefs(saveData);
