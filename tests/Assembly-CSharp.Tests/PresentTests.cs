@@ -65,7 +65,7 @@ public class PresentTests : IDisposable
 		Assert.All(Nodes(), n => Assert.Equal("受取済み", n.buttonText.text));
 	}
 
-	// a present open from the start (the server's all-zero open date) is listed last, after the dated ones
+	// a present open from the start (the all-zero date that ControlPresent takes as open) is listed last
 	[Fact]
 	public void APresentWithTheDefaultOpenDateIsListed()
 	{
