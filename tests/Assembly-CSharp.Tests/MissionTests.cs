@@ -69,6 +69,15 @@ public class MissionTests : IDisposable
 		Assert.Equal(new[] { "はじめてのクエスト", "ガチャを回そう" }, Titles(0));
 	}
 
+	[Fact]
+	public void TheLimitedMissionBannerOpensTheLimitedList()
+	{
+		game.Run("scene Home", "tick 40", "call HomeBannerSetup/m_content/HomeBanner(Clone)[3] HomeBannerButton.BannerOnClick");	// mst_banner 4
+		game.Until(() => GameObject.Find("MissionList") != null, 60, "Mission");
+		game.Run("tick 5");
+		Assert.Equal(new[] { "フレンドをつくろう" }, Cells().Select(c => c.transform.Find("m_title").GetComponent<Text>().text).ToArray());
+	}
+
 	[Theory]
 	[InlineData(0, 2, "Gacha")]		// gacha
 	[InlineData(0, 0, "Mission")]		// login: no scene for it, no try button

@@ -42,7 +42,7 @@ public class MissionList : MonoBehaviour
         }
         this.m_normalMission.Sort(new Comparison<MissionData>(MissionList.Sort));
         this.m_limitMission.Sort(new Comparison<MissionData>(MissionList.Sort));
-        this.SwitchList(0);
+        this.SwitchList((int)MissionTabControl._tabType);
     }
 
 
