@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -113,6 +114,18 @@ public class DownloadTests : IDisposable
 			game.Restart().Run("click InitBonus/loginBonusButton", "tick 5", "click InitBonus/surpriseBonusButton", "tick 60");
 			Assert.Equal("Home", game.Scene);
 			Assert.Equal(fetched, Directory.GetFiles(cache).Length);
+		}
+	}
+
+	[Fact]
+	public void BundleRequestsMadeWhileOneLoadsAreLoadedInTheOrderTheyWereMade()
+	{
+		using (GameRun game = new GameRun("DownloadTests").ToHome())
+		{
+			List<string> done = new List<string>();
+			foreach (string key in new[] { "audio/se", "audio/jingle", "image/face" }) AssetLoader.GI().requestCrc(crc => done.Add(key), key);
+			game.Until(() => done.Count == 3, 300, "the three CRCs");
+			Assert.Equal(new[] { "audio/se", "audio/jingle", "image/face" }, done);
 		}
 	}
 

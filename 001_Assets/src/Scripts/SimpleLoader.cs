@@ -275,10 +275,10 @@ public abstract class SimpleLoader : MngBase
         if ((waitOneRequestType != WaitOneRequestType.NoWait) && (loadComplete_ == false)) {
             switch (waitOneRequestType) {
                 case WaitOneRequestType.WaitFirstInFirstOut:
-                    requestWaitTable_.AddFirst(req);
+                    requestWaitTable_.AddLast(req);
                     break;
                 case WaitOneRequestType.WaitLastInFirstOut:
-                    requestWaitTable_.AddLast(req);
+                    requestWaitTable_.AddFirst(req);
                     break;
                 default:
                     throw new System.SystemException("error");
