@@ -68,6 +68,9 @@ public class JobTests : IDisposable
 		Assert.False(GameObject.Find("m_jobLevelUpButton").GetComponent<Button>().interactable);
 		Assert.Null(AliceJob(5));
 		Assert.Equal(1, WebApiUtility.getTrnUserChara_InfoId(1).job_info_id);
+
+		game.Run("click JobChangeScrollControl/job_1_unlock");	// the unlocked neighbour of the focused, locked 騎士
+		Assert.Equal("戦士に変更しますか？", TextAt("_JobChangeText"));
 	}
 
 	[Fact]

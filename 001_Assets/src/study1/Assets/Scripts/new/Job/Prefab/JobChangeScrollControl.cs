@@ -114,6 +114,7 @@ public class JobChangeScrollControl : MonoBehaviour
             b.onClick.AddListener(
                 () =>
                 {
+                    ChangeFocus(m_imageList.IndexOf(imageData));
                     _JobPopUpControl.OnPressJobImage(character);
                 }
             );
@@ -125,6 +126,7 @@ public class JobChangeScrollControl : MonoBehaviour
             b.onClick.AddListener(
                 () =>
                 {
+                    ChangeFocus(m_imageList.IndexOf(imageData));
                     _JobPopUpControl.OnPressNotLeanJobImage();
                 }
             );
