@@ -111,7 +111,7 @@ namespace DBRecord {
 		protected System.Collections.ArrayList getArrayElement(System.Collections.Hashtable json, string key) {
 			System.Collections.Hashtable hashtable = getHashtableElement(json, key);
 			System.Collections.ArrayList array = new System.Collections.ArrayList(hashtable.Keys.Count);
-			foreach(object hashKey in hashtable.Keys) {
+			foreach(object hashKey in System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Cast<object>(hashtable.Keys), indexKey => System.Convert.ToInt64(indexKey.ToString()))) {
 				array.Add(hashtable[hashKey]);
 			}
 			return array;
@@ -126,7 +126,7 @@ namespace DBRecord {
 		protected System.Collections.Generic.List<T> getListElement<T>(System.Collections.Hashtable json, string key) {
 			System.Collections.Hashtable table = getHashtableElement(json, key);
 			System.Collections.Generic.List<T> list = new System.Collections.Generic.List<T>(table.Keys.Count);
-			foreach(object tableKey in table.Keys) {
+			foreach(object tableKey in System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Cast<object>(table.Keys), indexKey => System.Convert.ToInt64(indexKey.ToString()))) {
 				list.Add((T)table[tableKey]);
 			}
 			return list;
